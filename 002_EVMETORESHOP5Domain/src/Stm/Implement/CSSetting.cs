@@ -1,0 +1,9 @@
+namespace EVMETOR.ESHOP5.Domain.Stm.Implement
+{
+    /// <summary>
+    /// Implements the interface with no members of its own.
+    /// </summary>
+    public class CSSetting : Contract.ICSSetting
+    {
+    }
+}

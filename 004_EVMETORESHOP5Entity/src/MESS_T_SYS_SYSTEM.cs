@@ -1,0 +1,16 @@
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace EVMETOR.ESHOP5.Entity
+{
+    /// <summary>
+    /// String id, name and value triple; sys_var_id carries no Key attribute.
+    /// </summary>
+    public class mess_t_sys_system : BaseEntity
+    {
+        public  string sys_var_id { get; set; } // sys_var_id
+        public  string sys_var_name { get; set; } // sys_var_name
+        public  string sys_var_value { get; set; } // sys_var_value
+
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+
+namespace EVMETOR.ESHOP5.Entity
+{
+    /// <summary>
+    /// 未分类
+    /// </summary>
+    public class t_bd_selfpurchase_master : BaseEntity
+    {
+        /// <summary>
+        /// The oper_* and confirm_* pairs record who made and who confirmed the sheet. Their dates
+        /// are nullable, so a missing step reads as null, not a default date.
+        /// </summary>
+        public string sp_no { get; set; }
+        public string sp_memo { get; set; }
+        public string supcust_no { get; set; }
+        public string approve_flag { get; set; }
+        public string branch_no { get; set; }
+        public string oper_id { get; set; }
+        public DateTime? oper_date { get; set; }
+        public string confirm_id { get; set; }
+        public DateTime? confirm_date { get; set; }
+    }
+}

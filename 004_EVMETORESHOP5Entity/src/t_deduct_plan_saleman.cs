@@ -1,0 +1,23 @@
+namespace EVMETOR.ESHOP5.Entity
+{
+    /// <summary>
+    /// 扣点促销促销参与员工
+    /// </summary>
+    public class t_deduct_plan_saleman : BaseEntity
+    {
+        /// <summary>
+        /// 扣点促销单号
+        /// </summary>
+        public string plan_no { get; set; }
+
+        /// <summary>
+        /// 销售员,为空表示参与全员,empty为设置直接计扣点
+        /// </summary>
+        public string sale_id { get; set; }
+
+        /// <summary>
+        /// 备注
+        /// </summary>
+        public string memo { get; set; }
+    }
+}

@@ -1,0 +1,27 @@
+using EVMETOR.ESHOP5.Common.Attributes;
+
+namespace EVMETOR.ESHOP5.Entity
+{
+    /// <summary>
+    /// 保底计划赠送证书明细表
+    /// </summary>
+    public class t_vip_bd_plan_cert : BaseEntity
+    {
+
+        /// <summary>
+        /// 保底方案代码
+        /// </summary>
+        public string plan_no { get; set; }
+
+        /// <summary>
+        /// 证书代码
+        /// </summary>
+        public string cert_code { get; set; }
+
+        /// <summary>
+        /// 发证数量
+        /// </summary>
+        public decimal? send_num { get; set; }
+
+    }
+}

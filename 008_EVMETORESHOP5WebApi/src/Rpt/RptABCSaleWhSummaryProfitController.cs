@@ -1,0 +1,21 @@
+using EVMETOR.ESHOP5.Application.Rpt;
+using System.Net.Http;
+using System.Web.Http;
+
+namespace EVMETOR.ESHOP5.WebApi.Rpt
+{
+    /// <summary>
+    /// 企业客户端，仓库ABC分类统计利润视图控制器。
+    /// </summary>
+    public class RptABCSaleWhSummaryProfitController : BaseReportController<Application.Rpt.RptABCSaleWhSummaryProfitDTO>
+    {
+        /// <summary>
+        /// 企业客户端，仓库ABC分类统计利润视图控制器构造方法。
+        /// </summary>
+        public RptABCSaleWhSummaryProfitController()
+            : base(new RptABCSaleWhSummaryProfitAppService())
+        {
+
+        }
+    }
+}
