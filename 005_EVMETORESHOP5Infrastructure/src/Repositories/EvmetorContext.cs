@@ -1,6 +1,5 @@
 #region NameSpace
 
-using EVMETOR.Common.Utils;
 using EVMETOR.ESHOP5.Common;
 using EVMETOR.ESHOP5.Entity;
 using System.Data.Entity;

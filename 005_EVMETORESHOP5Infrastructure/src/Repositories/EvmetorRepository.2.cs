@@ -6,7 +6,6 @@ using System.Configuration;
 using System.Data.Common;
 
 using EVMETOR.Common;
-using EVMETOR.Infrastructure.Repositories;
 using EVMETOR.ESHOP5.Common;
 using EVMETOR.ESHOP5.Entity;
 using EVMETOR.ESHOP5.Infrastructure.Cache;

@@ -1,0 +1,22 @@
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace EVMETOR.ESHOP5.Entity
+{
+    /// <summary>
+    /// Stock per branch, item and batch barcode.
+    /// </summary>
+    public class t_im_barcode_stock : BaseEntity
+    {
+        [Key]
+        [Column(Order = 0)]
+        public string branch_no { get; set; }
+        [Key]
+        [Column(Order = 1)]
+        public string item_no { get; set; }
+        [Key]
+        [Column(Order = 2)]
+        public string item_barcode { get; set; }
+        public decimal? stock_qty { get; set; }
+    }
+}

@@ -1,0 +1,38 @@
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace EVMETOR.ESHOP5.Entity
+{
+    /// <summary>
+    /// Per-branch item prices, supplier and sale status.
+    /// </summary>
+    public class t_pc_branch_price : BaseEntity
+    {
+        [Key]
+        [Column(Order = 0)]
+        public string branch_no { get; set; }
+        [Key]
+        [Column(Order = 1)]
+        public string item_no { get; set; }
+        public string supcust_no { get; set; }
+        public string sale_flag { get; set; }
+        public decimal? price { get; set; }
+        public decimal? base_price { get; set; }
+        public decimal? sale_price { get; set; }
+        public decimal? vip_price { get; set; }
+        public decimal? scheme_price { get; set; }
+        public decimal? vip_price2 { get; set; }
+        public decimal? vip_price3 { get; set; }
+        public decimal? vip_price4 { get; set; }
+        public decimal? vip_price5 { get; set; }
+        public decimal? base_price1 { get; set; }
+        public decimal? base_price2 { get; set; }
+        public decimal? base_price3 { get; set; }
+        public decimal? base_price4 { get; set; }
+        public decimal? base_price5 { get; set; }
+        public decimal? base_price6 { get; set; }
+        public decimal? base_price7 { get; set; }
+        public decimal? base_price8 { get; set; }
+        public decimal? cost_price { get; set; }
+    }
+}

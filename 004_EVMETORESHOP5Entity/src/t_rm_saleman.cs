@@ -1,0 +1,13 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace EVMETOR.ESHOP5.Entity
+{
+    /// <summary>
+    /// Salespersons (shop guides).
+    /// </summary>
+    public class t_rm_saleman : BaseEntity
+    {
+        [Key]
+        public string sale_id { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace EVMETOR.ESHOP5.Entity
+{
+    /// <summary>
+    /// Member card types.
+    /// </summary>
+    public class t_rm_vip_type : BaseEntity
+    {
+        [Key]
+        public string type_id { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace EVMETOR.ESHOP5.Entity
+{
+    /// <summary>
+    /// Registered machine (MAC address) records.
+    /// </summary>
+    public class t_sys_mac : BaseEntity
+    {
+        [Key]
+        public string mac_id { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace EVMETOR.ESHOP5.Entity
+{
+    /// <summary>
+    /// Machines (MAC addresses) bound to operators.
+    /// </summary>
+    public class t_sys_operator_mac : BaseEntity
+    {
+        [Key]
+        public decimal flow_id { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace EVMETOR.ESHOP5.Entity
+{
+    /// <summary>
+    /// Coupons sent by a member repurchase plan.
+    /// </summary>
+    public class t_vip_repurchase_plan_cert : BaseEntity
+    {
+        [Key]
+        public decimal flow_id { get; set; }
+    }
+}

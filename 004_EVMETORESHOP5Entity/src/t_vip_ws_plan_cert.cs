@@ -1,0 +1,13 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace EVMETOR.ESHOP5.Entity
+{
+    /// <summary>
+    /// Coupons sent by a member ws marketing plan.
+    /// </summary>
+    public class t_vip_ws_plan_cert : BaseEntity
+    {
+        [Key]
+        public decimal flow_id { get; set; }
+    }
+}

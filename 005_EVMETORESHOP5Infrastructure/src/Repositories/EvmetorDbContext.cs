@@ -1,0 +1,41 @@
+using System.Data.Entity;
+using System.Reflection;
+using EVMETOR.ESHOP5.Common.Attributes;
+
+namespace EVMETOR.ESHOP5.Infrastructure.Repositories
+{
+    /// <summary>
+    /// 数据库上下文基类：连接串由子类在构造后设置；不建库、不做迁移检查
+    /// </summary>
+    public class EvmetorDbContext : DbContext
+    {
+        protected EvmetorDbContext()
+        {
+        }
+
+        /// <summary>
+        /// decimal 属性按 [Precision] 设置精度和小数位
+        /// </summary>
+        protected override void OnModelCreating(DbModelBuilder modelBuilder)
+        {
+            base.OnModelCreating(modelBuilder);
+            modelBuilder.Properties<decimal>()
+                .Having(p => p.GetCustomAttribute<PrecisionAttribute>())
+                .Configure((c, a) => c.HasPrecision(a.Precision, a.Scale));
+        }
+    }
+
+    public partial class EvmetorRepository
+    {
+        static EvmetorRepository()
+        {
+            Database.SetInitializer<EvmetorRepository>(null);
+        }
+
+        protected override void OnModelCreating(DbModelBuilder modelBuilder)
+        {
+            base.OnModelCreating(modelBuilder);
+            OnModelCreatingQuarerel(modelBuilder);
+        }
+    }
+}
