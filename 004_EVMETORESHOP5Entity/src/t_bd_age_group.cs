@@ -15,6 +15,7 @@ namespace EVMETOR.ESHOP5.Entity
         [DisplayName("编号ID")]
         [RequiredValid(true)]
         [LengthValid(2, 4)]
+        [Key]
         public string age_id { get; set; }
         /// <summary>
         /// Required, 1 to 25 characters.

@@ -11,10 +11,11 @@ namespace EVMETOR.ESHOP5.Entity
     public class t_bd_color_code : BaseEntity
     {
         /// <summary>
-        /// color_id is the field that t_bd_item_barcode and t_bd_color_group_detail also carry; no
-        /// key is declared here.
+        /// color_id is the field that t_bd_item_barcode and t_bd_color_group_detail also carry; it is the
+        /// key.
         /// </summary>
         public string color_name { get; set; }
+        [Key]
         public string color_id { get; set; }
         public string memo { get; set; }
     }

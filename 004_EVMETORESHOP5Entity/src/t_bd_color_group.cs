@@ -15,6 +15,7 @@ namespace EVMETOR.ESHOP5.Entity
         /// color_group_id matches the field of the same name in t_bd_item_info and
         /// t_bd_color_group_detail; sort_no is nullable.
         /// </summary>
+        [Key]
         public string color_group_id { get; set; }
         public string color_group_name { get; set; }
         public Int32? sort_no { get; set; }

@@ -15,7 +15,9 @@ namespace EVMETOR.ESHOP5.Entity
         /// Each row places one color_id in a color_group_id; the nullable sort_no orders colours
         /// within the group.
         /// </summary>
+        [Key, Column(Order = 0)]
         public string color_group_id { get; set; }
+        [Key, Column(Order = 1)]
         public string color_id { get; set; }
         public Int32? sort_no { get; set; }
     }

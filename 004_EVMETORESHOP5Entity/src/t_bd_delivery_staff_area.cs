@@ -11,10 +11,11 @@ namespace EVMETOR.ESHOP5.Entity
     public class t_bd_delivery_staff_area : BaseEntity
     {
         /// <summary>
-        /// Holds only the two ids, delivery_staff_id and area_id; no key attribute is declared in
-        /// this class.
+        /// Holds only the two ids, delivery_staff_id and area_id; together they form the key.
         /// </summary>
+        [Key, Column(Order = 0)]
         public string delivery_staff_id { get; set; }
+        [Key, Column(Order = 1)]
         public string area_id { get; set; }
     }
 }

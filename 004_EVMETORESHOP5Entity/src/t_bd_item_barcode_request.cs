@@ -13,11 +13,13 @@ namespace EVMETOR.ESHOP5.Entity
     public class t_bd_item_barcode_request : BaseEntity
     {
         /// <summary>
-        /// Carries the same five fields as t_bd_item_barcode in a different order, and no key
-        /// attribute is declared here.
+        /// Carries the same five fields as t_bd_item_barcode in a different order, and is keyed
+        /// like it on item_no and item_barcode.
         /// </summary>
+        [Key, Column(Order = 0)]
         public string item_no { get; set; }
 
+        [Key, Column(Order = 1)]
         public string item_barcode { get; set; }
 
         public DateTime? modify_date { get; set; }

@@ -14,8 +14,10 @@ namespace EVMETOR.ESHOP5.Entity
         /// Each row pairs comb_item_no with one item_no and its item_qty; item_qty is nullable, so
         /// a line may carry no quantity.
         /// </summary>
+        [Key, Column(Order = 0)]
         public string comb_item_no { get; set; }
 
+        [Key, Column(Order = 1)]
         public string item_no { get; set; }
 
         public decimal? item_qty { get; set; }

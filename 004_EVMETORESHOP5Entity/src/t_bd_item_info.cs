@@ -12,12 +12,13 @@ namespace EVMETOR.ESHOP5.Entity
     public class t_bd_item_info: BaseEntity
     {
        /// <summary>
-       /// item_no carries no key attribute in this class. price and base_price are non-nullable and
+       /// item_no is the key of this class. price and base_price are non-nullable and
        /// default to 0, while the other prices are nullable. Most flags are strings where "0" is
        /// the enabled or allowed value per their comments, e.g. en_dis "0" allows discounts and "1"
        /// forbids them; a null flag matches neither. update_date is a string while modify_date is a
        /// DateTime?, though both are labelled 修改日期.
        /// </summary>
+       [Key]
        public string item_no { get; set; }
 
         /// <summary>

@@ -15,6 +15,7 @@ namespace EVMETOR.ESHOP5.Entity
         /// <summary>
         ///货区编码
         /// </summary>
+        [Key]
         public string place_no { get; set; }
 
         /// <summary>

@@ -15,11 +15,13 @@ namespace EVMETOR.ESHOP5.Entity
         /// <summary>
         /// 门店编码
         /// </summary>
+        [Key, Column(Order = 0)]
         public string branch_no { get; set; }
 
         /// <summary>
         /// 商品编码
         /// </summary>
+        [Key, Column(Order = 1)]
         public string item_no { get; set; }
 
         /// <summary>

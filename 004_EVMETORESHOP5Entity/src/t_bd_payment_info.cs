@@ -7,7 +7,9 @@ namespace EVMETOR.ESHOP5.Entity
 {
 	public class t_bd_payment_info: BaseEntity
     {
+       [Key, Column(Order = 0)]
        public string pay_way { get; set; }
+       [Key, Column(Order = 1)]
        public string pay_flag { get; set; }
        public string pay_name { get; set; }
        /// <summary>

@@ -18,6 +18,7 @@ namespace EVMETOR.ESHOP5.Entity
         [LengthValid(2, 4)]
         [DisplayName("编号ID")]
         [RequiredValid(true)]
+        [Key]
         public string season_id { get; set; }
 
 
@@ -39,8 +40,7 @@ namespace EVMETOR.ESHOP5.Entity
 
         /// <summary>
         /// oper_id and oper_date carry no validation attributes; oper_date is a non-nullable
-        /// DateTime, so unset it holds DateTime.MinValue. No key is declared here, unlike
-        /// t_bd_fabric_code.
+        /// DateTime, so unset it holds DateTime.MinValue. The key is season_id.
         /// </summary>
         public string oper_id { get; set; }
         public DateTime oper_date { get; set; }

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.DataAnnotations;
 
 namespace EVMETOR.ESHOP5.Entity
 {
@@ -11,6 +12,7 @@ namespace EVMETOR.ESHOP5.Entity
         /// The oper_* and confirm_* pairs record who made and who confirmed the sheet. Their dates
         /// are nullable, so a missing step reads as null, not a default date.
         /// </summary>
+        [Key]
         public string sp_no { get; set; }
         public string sp_memo { get; set; }
         public string supcust_no { get; set; }

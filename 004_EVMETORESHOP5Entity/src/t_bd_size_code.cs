@@ -12,6 +12,7 @@ namespace EVMETOR.ESHOP5.Entity
     public class t_bd_size_code : BaseEntity
     {
         public string size_name { get; set; }
+        [Key]
         public string size_id { get; set; }
         public string memo { get; set; }
         /// <summary>

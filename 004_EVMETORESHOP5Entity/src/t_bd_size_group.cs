@@ -15,6 +15,7 @@ namespace EVMETOR.ESHOP5.Entity
         /// size_group_id matches the field of the same name in t_bd_item_info and
         /// t_bd_size_group_detail; sort_no is nullable.
         /// </summary>
+        [Key]
         public string size_group_id { get; set; }
         public string size_group_name { get; set; }
         public Int32? sort_no { get; set; }

@@ -15,7 +15,9 @@ namespace EVMETOR.ESHOP5.Entity
         /// Each row places one size_id in a size_group_id; the nullable sort_no orders sizes within
         /// the group.
         /// </summary>
+        [Key, Column(Order = 0)]
         public string size_group_id { get; set; }
+        [Key, Column(Order = 1)]
         public string size_id { get; set; }
         public Int32? sort_no { get; set; }
     }

@@ -1,3 +1,5 @@
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 namespace EVMETOR.ESHOP5.Entity
 {
     /// <summary>
@@ -5,10 +7,12 @@ namespace EVMETOR.ESHOP5.Entity
     /// </summary>
     public class t_bd_supcust_cls : BaseEntity
     {
+        [Key, Column(Order = 0)]
         public string supcust_clsno { get; set; }
 
         public string supcust_clsname { get; set; }
 
+        [Key, Column(Order = 1)]
         public string supcust_flag { get; set; }
 
         public string supcust_cls_parent { get; set; }

@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace EVMETOR.ESHOP5.Entity
 {
@@ -7,8 +9,10 @@ namespace EVMETOR.ESHOP5.Entity
     /// </summary>
     public class t_bd_supcust_info : BaseEntity
     {
+        [Key, Column(Order = 0)]
         public string supcust_no { get; set; }
 
+        [Key, Column(Order = 1)]
         public string supcust_flag { get; set; }
 
         public string sup_name { get; set; }

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.DataAnnotations;
 
 namespace EVMETOR.ESHOP5.Entity
 {
@@ -7,6 +8,7 @@ namespace EVMETOR.ESHOP5.Entity
     /// </summary>
     public class t_cus_info_ff : BaseEntity
     {
+        [Key]
         public string f_cus_code { get; set; }
 
         public string f_cus_name { get; set; }

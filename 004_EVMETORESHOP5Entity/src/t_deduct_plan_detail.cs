@@ -14,6 +14,7 @@ namespace EVMETOR.ESHOP5.Entity
         /// </summary>
         [Precision(16, 4)]
         [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
+        [Key]
         public decimal flow_id { get; set; }
 
         /// <summary>

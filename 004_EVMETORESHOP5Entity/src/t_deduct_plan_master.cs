@@ -1,6 +1,7 @@
 using System;
 using Newtonsoft.Json;
 using EVMETOR.ESHOP5.Common;
+using System.ComponentModel.DataAnnotations;
 
 namespace EVMETOR.ESHOP5.Entity
 {
@@ -12,6 +13,7 @@ namespace EVMETOR.ESHOP5.Entity
         /// <summary>
         /// 扣点促销单号
         /// </summary>
+        [Key]
         public string plan_no { get; set; }
 
         /// <summary>

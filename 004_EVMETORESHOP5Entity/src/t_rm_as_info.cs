@@ -49,7 +49,7 @@ namespace EVMETOR.ESHOP5.Entity
     }
 
     /// <summary>
-    /// t_rm_as_info declares no key. flow_no, item_no and item_barcode are required under
+    /// t_rm_as_info is keyed on flow_no. flow_no, item_no and item_barcode are required under
     /// RequiredValid, and memo is limited to 120 characters. t_rm_as_flow above keys on the
     /// database-generated com_no instead and holds flow_no, code_id, as_amt and the operator fields
     /// without item details. Both keep as_amt nullable, so a record may carry no extra cost, and
@@ -62,6 +62,7 @@ namespace EVMETOR.ESHOP5.Entity
         /// </summary>
         [RequiredValid(true)]
         [DisplayName("单号")]
+        [Key]
         public string flow_no { get; set; }
         /// <summary>
         /// 管理类别ID

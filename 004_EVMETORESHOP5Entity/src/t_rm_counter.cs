@@ -14,6 +14,7 @@ namespace EVMETOR.ESHOP5.Entity
         [DisplayName("编号ID")]
         [RequiredValid(true)]
         [LengthValid(2, 4)]
+        [Key]
         public string counter_id { get; set; }
 
         /// <summary>

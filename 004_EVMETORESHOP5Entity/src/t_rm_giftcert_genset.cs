@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.DataAnnotations;
 
 namespace EVMETOR.ESHOP5.Entity
 {
@@ -9,6 +10,7 @@ namespace EVMETOR.ESHOP5.Entity
         /// 优惠券套号 
         /// </summary>		
         private string _cert_code = string.Empty;
+        [Key]
         public string cert_code
         {
             get { return _cert_code; }

@@ -13,16 +13,17 @@ namespace EVMETOR.ESHOP5.Entity
         /// <summary>
         /// 会员编号 
         /// </summary>		
+        [Key, Column(Order = 0)]
         public string card_id
         {
-            // card_id and tag_id together link one member to one tag. No key attribute is declared
-            // on this class.
+            // card_id and tag_id together link one member to one tag and form the key.
             get;
             set;
         }
         /// <summary>
         /// 标签编号 
         /// </summary>		
+        [Key, Column(Order = 1)]
         public string tag_id
         {
             get;

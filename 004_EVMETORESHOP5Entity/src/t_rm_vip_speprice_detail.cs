@@ -14,10 +14,12 @@ namespace EVMETOR.ESHOP5.Entity
         /// <summary>
         /// 特价方案单号 
         /// </summary>		
+        [Key, Column(Order = 0)]
         public string sheet_no { get; set; }
         /// <summary>
         /// 商品编号 
         /// </summary>		
+        [Key, Column(Order = 1)]
         public string item_no { get; set; }
         /// <summary>
         /// 方案售价 

@@ -1,4 +1,6 @@
 using EVMETOR.ESHOP5.Common.Attributes;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace EVMETOR.ESHOP5.Entity
 {
@@ -11,11 +13,13 @@ namespace EVMETOR.ESHOP5.Entity
         /// <summary>
         /// 保底方案代码
         /// </summary>
+        [Key, Column(Order = 0)]
         public string plan_no { get; set; }
 
         /// <summary>
         /// 证书代码
         /// </summary>
+        [Key, Column(Order = 1)]
         public string cert_code { get; set; }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using EVMETOR.ESHOP5.Common.Attributes;
 using System;
+using System.ComponentModel.DataAnnotations;
 
 namespace EVMETOR.ESHOP5.Entity
 {
@@ -12,6 +13,7 @@ namespace EVMETOR.ESHOP5.Entity
         /// <summary>
         /// 保底计划代码
         /// </summary>
+        [Key]
         public string plan_no { get; set; }
 
         /// <summary>

@@ -12,6 +12,7 @@ namespace EVMETOR.ESHOP5.Entity
     /// </summary>
     public class t_vip_certbags_flow : BaseEntity
     {
+        [Key]
         public string flow_id { get; set; }
 
         public string card_id { get; set; }

@@ -12,6 +12,7 @@ namespace EVMETOR.ESHOP5.Entity
     /// </summary>
     public class t_vip_certbags_set : BaseEntity
     {
+        [Key]
         public string certbags_id { get; set; }
 
         public string certbags_name { get; set; }

@@ -11,8 +11,10 @@ namespace EVMETOR.ESHOP5.Entity
     /// </summary>
     public class t_vip_certbags_set_detail : BaseEntity
     {
+        [Key, Column(Order = 0)]
         public string certbags_id { get; set; }
 
+        [Key, Column(Order = 1)]
         public string cert_code { get; set; }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using EVMETOR.ESHOP5.Common.Attributes;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace EVMETOR.ESHOP5.Entity
 {
@@ -11,11 +12,13 @@ namespace EVMETOR.ESHOP5.Entity
         /// <summary>
         /// 推送计划号
         /// </summary>
+        [Key, Column(Order = 0)]
         public string plan_no { get; set; }
 
         /// <summary>
         /// 品牌,小类,商品代码
         /// </summary>
+        [Key, Column(Order = 1)]
         public string code_no { get; set; }
 
         /// <summary>

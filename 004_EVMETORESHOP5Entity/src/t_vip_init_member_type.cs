@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 namespace EVMETOR.ESHOP5.Entity
 {
     /// <summary>
@@ -10,11 +11,13 @@ namespace EVMETOR.ESHOP5.Entity
         /// <summary>
         /// 门店代码
         /// </summary>
+        [Key, Column(Order = 0)]
         public string branch_no { get; set; }
 
         /// <summary>
         /// 会员类型
         /// </summary>
+        [Key, Column(Order = 1)]
         public string type_id { get; set; }
 
         /// <summary>

@@ -12,6 +12,7 @@ namespace EVMETOR.ESHOP5.Entity
         /// <summary>
         /// 主方案 
         /// </summary>
+        [Key]
         public string plan_no { get; set; }
         /// <summary>
         /// 方案名称 

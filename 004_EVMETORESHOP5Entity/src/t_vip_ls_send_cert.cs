@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace EVMETOR.ESHOP5.Entity
 {
@@ -11,10 +13,12 @@ namespace EVMETOR.ESHOP5.Entity
         /// <summary>
         /// 子方案 
         /// </summary>
+        [Key, Column(Order = 0)]
         public string plan_no { get; set; }
         /// <summary>
         /// 优惠券套号 
         /// </summary>
+        [Key, Column(Order = 1)]
         public string cert_code { get; set; }
         /// <summary>
         /// 发放张数 

@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace EVMETOR.ESHOP5.Entity
 {
@@ -8,16 +10,17 @@ namespace EVMETOR.ESHOP5.Entity
         /// <summary>
         /// 子方案 
         /// </summary>		
+        [Key, Column(Order = 0)]
         public string plan_no
         {
-            // plan_no and cert_code pair a plan with a coupon set. No key attribute is declared
-            // here.
+            // plan_no and cert_code pair a plan with a coupon set and form the key.
             get;
             set;
         }
         /// <summary>
         /// 优惠券套号 
         /// </summary>		
+        [Key, Column(Order = 1)]
         public string cert_code
         {
             get;

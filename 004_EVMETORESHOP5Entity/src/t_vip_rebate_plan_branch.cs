@@ -1,3 +1,5 @@
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 namespace EVMETOR.ESHOP5.Entity
 {
     /// <summary>
@@ -8,11 +10,13 @@ namespace EVMETOR.ESHOP5.Entity
         /// <summary>
         /// 促销计划代码
         /// </summary>
+        [Key, Column(Order = 0)]
         public string plan_no { get; set; }
 
         /// <summary>
         /// 门店代码
         /// </summary>
+        [Key, Column(Order = 1)]
         public string branch_no { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
 
 namespace EVMETOR.ESHOP5.Entity
 {
@@ -10,11 +11,13 @@ namespace EVMETOR.ESHOP5.Entity
         /// <summary>
         /// 促销计划代码
         /// </summary>
+        [Key, Column(Order = 0)]
         public string plan_no { get; set; }
 
         /// <summary>
         /// 商品代码
         /// </summary>
+        [Key, Column(Order = 1)]
         public string item_no { get; set; }
     }
 }

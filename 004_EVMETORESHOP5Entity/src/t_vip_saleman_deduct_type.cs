@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 namespace EVMETOR.ESHOP5.Entity
 {
     /// <summary>
@@ -8,6 +9,7 @@ namespace EVMETOR.ESHOP5.Entity
         /// <summary>
         /// 提成方案 
         /// </summary>
+        [Key]
         public string deduct_no { get; set; }
         /// <summary>
         /// 方案名称 

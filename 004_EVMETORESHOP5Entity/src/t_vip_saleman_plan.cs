@@ -12,6 +12,7 @@ namespace EVMETOR.ESHOP5.Entity
         /// <summary>
         /// 导购编码 
         /// </summary>
+        [Key]
         public string sale_id { get; set; }
         /// <summary>
         /// 会员件数 

@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace EVMETOR.ESHOP5.Entity
 {
@@ -11,8 +13,11 @@ namespace EVMETOR.ESHOP5.Entity
         /// plan_year and plan_month are strings, so sorting or comparing them is textual. For
         /// example, "10" sorts before "9" unless months are zero-padded.
         /// </summary>
+        [Key, Column(Order = 0)]
         public string sale_id { get; set; }       //导购编码
+        [Key, Column(Order = 1)]
         public string plan_year { get; set; }       //计划年份
+        [Key, Column(Order = 2)]
         public string plan_month { get; set; }       //计划月份
         /// <summary>
         /// Each measure comes as a total plus _n, _o, _r, _n_r and _o_r variants, all nullable, so

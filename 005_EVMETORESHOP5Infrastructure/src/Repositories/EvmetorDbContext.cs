@@ -1,11 +1,12 @@
 using System.Data.Entity;
+using System.Data.Entity.ModelConfiguration.Conventions;
 using System.Reflection;
 using EVMETOR.ESHOP5.Common.Attributes;
 
 namespace EVMETOR.ESHOP5.Infrastructure.Repositories
 {
     /// <summary>
-    /// 数据库上下文基类：连接串由子类在构造后设置；不建库、不做迁移检查
+    /// 数据库上下文基类：连接串由子类在构造后设置；不建库、不做迁移检查；表名即类名（不加复数）
     /// </summary>
     public class EvmetorDbContext : DbContext
     {
@@ -19,6 +20,7 @@ namespace EVMETOR.ESHOP5.Infrastructure.Repositories
         protected override void OnModelCreating(DbModelBuilder modelBuilder)
         {
             base.OnModelCreating(modelBuilder);
+            modelBuilder.Conventions.Remove<PluralizingTableNameConvention>();
             modelBuilder.Properties<decimal>()
                 .Having(p => p.GetCustomAttribute<PrecisionAttribute>())
                 .Configure((c, a) => c.HasPrecision(a.Precision, a.Scale));
