@@ -5,7 +5,7 @@ namespace EVMETOR.ESHOP5.Common
     /// <summary>
     /// 安全类型转换：null、DBNull 或无法转换的值返回默认值
     /// </summary>
-    public static class SIConverter
+    public static partial class SIConverter
     {
         public static string TryStr(this object value)
         {

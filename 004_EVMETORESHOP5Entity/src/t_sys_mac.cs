@@ -9,5 +9,7 @@ namespace EVMETOR.ESHOP5.Entity
     {
         [Key]
         public string mac_id { get; set; }
+        public string mac_addr { get; set; }
+        public bool? approve_flag { get; set; }
     }
 }

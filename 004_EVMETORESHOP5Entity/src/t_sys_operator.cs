@@ -9,6 +9,10 @@ namespace EVMETOR.ESHOP5.Entity
     {
         [Key]
         public string oper_id { get; set; }
+        public string oper_name { get; set; }
+        public string oper_pw { get; set; }
+        public string branch_no { get; set; }
+        public bool? approval_mac_flag { get; set; }
         public string oper_status { get; set; }
         public string data_grant { get; set; }
         public string price_grant { get; set; }

@@ -9,5 +9,7 @@ namespace EVMETOR.ESHOP5.Entity
     {
         [Key]
         public decimal flow_id { get; set; }
+        public string oper_id { get; set; }
+        public string mac_addr { get; set; }
     }
 }

@@ -194,6 +194,10 @@ namespace EVMETOR.ESHOP5.PublicComponent
             get { return this._OperGuid; }
             set { this._OperGuid = value; }
         }
+        /// <summary>
+        /// 登录单号，许可证服务的登录和在线刷新带上它
+        /// </summary>
+        public string LoginBillNo { get; set; } = "";
         private string _OperId;
         public string OperId
         {

@@ -1,5 +1,6 @@
 using System.Data.Entity;
 using System.Data.Entity.ModelConfiguration.Conventions;
+using System.ComponentModel.DataAnnotations;
 using System.Reflection;
 using EVMETOR.ESHOP5.Common.Attributes;
 
@@ -24,6 +25,10 @@ namespace EVMETOR.ESHOP5.Infrastructure.Repositories
             modelBuilder.Properties<decimal>()
                 .Having(p => p.GetCustomAttribute<PrecisionAttribute>())
                 .Configure((c, a) => c.HasPrecision(a.Precision, a.Scale));
+            // decimal 主键是整数流水号（自增列只能是 0 位小数）
+            modelBuilder.Properties<decimal>()
+                .Where(p => p.IsDefined(typeof(KeyAttribute), true))
+                .Configure(c => c.HasPrecision(18, 0));
         }
     }
 
