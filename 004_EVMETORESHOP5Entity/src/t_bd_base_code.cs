@@ -14,5 +14,6 @@ namespace EVMETOR.ESHOP5.Entity
         [Key]
         [Column(Order = 1)]
         public string code_id { get; set; }
+        public string code_name { get; set; }
     }
 }

@@ -13,5 +13,7 @@ namespace EVMETOR.ESHOP5.Entity
         public decimal flow_id { get; set; }
         public string voucher_no { get; set; }
         public string check_flag { get; set; }
+        public string supcust_no { get; set; }
+        public decimal? sheet_amt { get; set; }
     }
 }

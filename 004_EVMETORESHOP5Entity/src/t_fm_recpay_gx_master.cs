@@ -8,5 +8,6 @@ namespace EVMETOR.ESHOP5.Entity
         public string branch_no { get; set; }
         public string sup_no { get; set; }
         public string pay_way { get; set; }
+        public string approve_flag { get; set; }
     }
 }

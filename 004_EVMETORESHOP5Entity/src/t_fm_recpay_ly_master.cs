@@ -11,5 +11,6 @@ namespace EVMETOR.ESHOP5.Entity
         public string sup_no { get; set; }
         public DateTime? start_date { get; set; }
         public DateTime? end_date { get; set; }
+        public string approve_flag { get; set; }
     }
 }

@@ -11,5 +11,9 @@ namespace EVMETOR.ESHOP5.Entity
         [Key]
         [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public decimal flow_id { get; set; }
+        public string branch_no { get; set; }
+        public string item_no { get; set; }
+        public decimal? stock_qty { get; set; }
+        public decimal? cost_price { get; set; }
     }
 }

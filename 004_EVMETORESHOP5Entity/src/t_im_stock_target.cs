@@ -14,5 +14,7 @@ namespace EVMETOR.ESHOP5.Entity
         [Key]
         [Column(Order = 1)]
         public string item_no { get; set; }
+        public decimal? min_qty { get; set; }
+        public decimal? max_qty { get; set; }
     }
 }

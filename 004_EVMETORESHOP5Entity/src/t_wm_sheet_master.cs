@@ -11,5 +11,6 @@ namespace EVMETOR.ESHOP5.Entity
         public string car_id { get; set; }
         public string voucher_no { get; set; }
         public DateTime? valid_date { get; set; }
+        public string pay_way { get; set; }
     }
 }

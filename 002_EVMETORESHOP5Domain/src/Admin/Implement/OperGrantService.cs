@@ -10,6 +10,7 @@ using System.Web;
 using System.Data.SqlClient;
 using System.IO;
 using EVMETOR.ESHOP5.PublicComponent;
+using EVMETOR.ESHOP5.PublicComponent.Http;
 
 namespace EVMETOR.ESHOP5.Domain.Admin.Implement
 {

@@ -1,13 +1,9 @@
 using EVMETOR.ESHOP5.Domain.Admin.Contract;
 using EVMETOR.ESHOP5.Domain.Admin.Implement;
 using EVMETOR.ESHOP5.Domain.Bas.Contract;
-using EVMETOR.ESHOP5.Domain.Cmc.Contract;
 using EVMETOR.ESHOP5.Domain.Core;
-using EVMETOR.ESHOP5.Domain.Pc.Implement;
-using EVMETOR.ESHOP5.Domain.Plam.Contract;
 using EVMETOR.ESHOP5.Entity;
 using EVMETOR.ESHOP5.Infrastructure.Repositories;
-using EVMETOR.ESHOP5.PublicComponent.GlobalContext;
 using System;
 using System.Collections.Generic;
 using System.Linq;

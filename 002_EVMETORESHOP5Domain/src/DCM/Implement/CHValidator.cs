@@ -13,8 +13,6 @@ using EVMETOR.ESHOP5.Domain.Pur.Implement;
 using EVMETOR.ESHOP5.Domain.Admin.Contract;
 using EVMETOR.ESHOP5.Domain.Admin.Implement;
 using EVMETOR.ESHOP5.PublicComponent;
-using EVMETOR.ESHOP5.Domain.Im.Contract;
-using EVMETOR.ESHOP5.Domain.Im.Implement;
 using EVMETOR.ESHOP5.Domain.Bas.Contract;
 using EVMETOR.ESHOP5.Domain.Bas.Implement;
 

@@ -12,12 +12,7 @@ using EVMETOR.ESHOP5.Domain.Core;
 using EVMETOR.ESHOP5.Domain.Pur.Contract;
 using EVMETOR.ESHOP5.Domain.Pur.Implement;
 using EVMETOR.ESHOP5.Entity;
-using EVMETOR.ESHOP5.Infrastructure.Anotations;
-using EVMETOR.ESHOP5.Infrastructure.ExtensionMethod;
-using EVMETOR.ESHOP5.PublicComponent.GlobalContext;
-using EVMETOR.ISHOP4.DAL;
-using EVMETOR.ESHOP5.Infrastructure.Exceptions;
-using EVMETOR.ESHOP5.Entity.ViewType;
+using EVMETOR.ESHOP5.PublicComponent;
 using EVMETOR.ESHOP5.Domain.DCM.Contract;
 namespace EVMETOR.ESHOP5.Domain.DCM.Implement
 {

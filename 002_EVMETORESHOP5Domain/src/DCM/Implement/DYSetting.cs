@@ -6,12 +6,9 @@ using System.Linq;
 using System.Linq.Expressions;
 using EVMETOR.ESHOP5.Common;
 using EVMETOR.ESHOP5.Domain.Core;
-using EVMETOR.ESHOP5.Domain.DCM.CommonClass;
 using EVMETOR.ESHOP5.Domain.DCM.Contract;
 using EVMETOR.ESHOP5.Entity;
-using EVMETOR.ESHOP5.Entity.DCM;
 using EVMETOR.ESHOP5.Infrastructure.Repositories;
-using EVMETOR.ESHOP5.PublicComponent.DCM;
 
 namespace EVMETOR.ESHOP5.Domain.DCM.Implement
 {

@@ -1,5 +1,4 @@
 using EVMETOR.ESHOP5.Common;
-using EVMETOR.ESHOP5.Common.Constant;
 using EVMETOR.ESHOP5.Domain.Admin.Contract;
 using EVMETOR.ESHOP5.Domain.Admin.Implement;
 using EVMETOR.ESHOP5.Domain.Bas.Contract;

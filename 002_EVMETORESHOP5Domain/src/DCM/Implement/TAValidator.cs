@@ -6,24 +6,14 @@ using EVMETOR.ESHOP5.Domain.DCM.Contract;
 using EVMETOR.ESHOP5.Entity;
 using EVMETOR.ESHOP5.Domain.Core;
 using EVMETOR.ESHOP5.Domain.Bas.Contract;
-using EVMETOR.ESHOP5.Common.CustomException;
 using EVMETOR.ESHOP5.Common;
-using EVMETOR.ESHOP5.Domain.Core.Message;
 using EVMETOR.ESHOP5.Domain.Admin.Contract;
 using EVMETOR.ESHOP5.Domain.Admin.Implement;
 using EVMETOR.ESHOP5.Domain.Bas.Implement;
 using EVMETOR.ESHOP5.Domain.Pur.Implement;
-using EVMETOR.ESHOP5.Domain.DCM.Enum;
 using EVMETOR.ESHOP5.Domain.Pur.Contract;
-using EVMETOR.ESHOP5.Domain.Pur.Model;
-using EVMETOR.ESHOP5.Entity.Enum;
 using Newtonsoft.Json;
-using EVMETOR.ESHOP5.Domain.CRM.Implement;
-using EVMETOR.ESHOP5.Domain.Sale.Contract;
-using EVMETOR.ESHOP5.Domain.Sale.Implement;
-using EVMETOR.ESHOP5.Domain.Sale.Model;
 using EVMETOR.ESHOP5.Infrastructure.Repositories;
-using EVMETOR.ESHOP5.Infrastructure.Uow;
 
 namespace EVMETOR.ESHOP5.Domain.DCM.Implement
 {

@@ -1,8 +1,6 @@
 using System;
 using EVMETOR.ESHOP5.Domain.Core;
 using EVMETOR.ESHOP5.Entity;
-using EVMETOR.ESHOP5.Domain.Bas.Contract.Base;
-using EVMETOR.ESHOP5.Domain.Bas.Implement.Base;
 using EVMETOR.ESHOP5.PublicComponent;
 using EVMETOR.ESHOP5.Domain.Bas.Contract;
 using EVMETOR.ESHOP5.Domain.Bas.Implement;

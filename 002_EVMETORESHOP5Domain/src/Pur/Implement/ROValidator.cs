@@ -5,7 +5,7 @@ using System.Text;
 using EVMETOR.ESHOP5.Entity;
 using EVMETOR.ESHOP5.Domain.Core;
 using EVMETOR.ESHOP5.Domain.Pur.Contract;
-using EVMETOR.ESHOP5.PublicComponent.GlobalContext;
+using static EVMETOR.ESHOP5.PublicComponent.GlobalContext;
 using EVMETOR.ESHOP5.Domain.Admin.Contract;
 using EVMETOR.ESHOP5.Domain.Admin.Implement;
 using EVMETOR.ESHOP5.Infrastructure.Repositories;

@@ -1,13 +1,10 @@
 using EVMETOR.ESHOP5.Infrastructure.Repositories;
-using EVMETOR.ESHOP5.Domain.Core.Rtm;
 using EVMETOR.ESHOP5.Domain.Rtm.Contract;
 using EVMETOR.ESHOP5.Entity;
 using EVMETOR.ESHOP5.Domain.Vip;
 using EVMETOR.ESHOP5.Infrastructure;
 using System.Data.Entity;
-using EVMETOR.ESHOP5.PublicComponent.Model;
 using EVMETOR.ESHOP5.Common;
-using EVMETOR.ESHOP5.Entity.PostModel;
 using EVMETOR.ESHOP5.Domain.Core;
 using System.Web;
 using EVMETOR.ESHOP5.PublicComponent;

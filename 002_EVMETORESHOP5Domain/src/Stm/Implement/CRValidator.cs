@@ -91,7 +91,7 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
             t_im_check_master masterData;
             // Reads the stored row rather than trusting the client, so approval done elsewhere
             // since the sheet was loaded still blocks deletion.
-            masterData = _rep.Query<t_im_check_master, string>(m => m.sheet_no == sheetNo, m => m.sheet_no).FirstOrDefault();
+            masterData = _rep.Query<t_im_check_master, string>(m => m.sheet_no == sheetNo, m => m.sheet_no, true).FirstOrDefault();
             if (masterData == null)
             {
                 err = "单据已被删除，请刷新！";

@@ -1,8 +1,6 @@
 using EVMETOR.ESHOP5.Domain.Stm.Contract;
 using EVMETOR.ESHOP5.PublicComponent.Http;
 using EVMETOR.ESHOP5.Common;
-using EVMETOR.ESHOP5.PublicComponent.Db;
-using EVMETOR.ESHOP5.Common.Extension;
 using Newtonsoft.Json.Linq;
 
 namespace EVMETOR.ESHOP5.Domain.Stm.Implement

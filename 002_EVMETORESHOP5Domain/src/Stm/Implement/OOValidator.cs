@@ -3,22 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using EVMETOR.ESHOP5.Domain.Core;
-using EVMETOR.ESHOP5.Domain.Core.Min;
 using EVMETOR.ESHOP5.Entity;
-using EVMETOR.ESHOP5.Domain.Contract;
 using EVMETOR.ESHOP5.Domain.Stm.Contract;
 using EVMETOR.ESHOP5.Infrastructure.Repositories;
-using EVMETOR.ESHOP5.Common.Const;
 using Newtonsoft.Json;
-using EVMETOR.ESHOP5.PublicComponent.GlobalContext;
+using static EVMETOR.ESHOP5.PublicComponent.GlobalContext;
 using EVMETOR.ESHOP5.Domain.Pur.Contract;
 using EVMETOR.ESHOP5.Domain.Pur.Implement;
 using EVMETOR.ESHOP5.Domain.Admin.Contract;
 using EVMETOR.ESHOP5.Domain.Admin.Implement;
 using EVMETOR.ESHOP5.Domain.Bas.Contract;
 using EVMETOR.ESHOP5.Domain.Bas.Implement;
-using EVMETOR.ESHOP5.Domain.Factory;
-using EVMETOR.ESHOP5.Domain.Core.BIModel;
 
 namespace EVMETOR.ESHOP5.Domain.Stm.Implement
 {

@@ -56,7 +56,7 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement {
             // Updated rows go through CheckDeletedDetails before their items are checked; lstDic
             // only collects results and is not read afterwards.
             if (updatedDetails != null && updatedDetails.Count > 0) {
-                if (!CheckDeletedDetails(master.sheet_no, updatedDetails.ToList<t_pc_price_flow_detail>(), ref lstDic, ref err, focus)) return false;
+                if (!CheckDeletedDetails(master.sheet_no, updatedDetails.ToList<t_pc_price_flow_detail>(), out lstDic, ref err, focus)) return false;
                 //验证商品
                 if (!this.CheckValidateItemNo(master, updatedDetails, ref err, focus)) return false;
             }
@@ -84,7 +84,7 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement {
             if (maysheet.approve_flag == "1") { err = "单据已被审核，请重新打开单据！"; return false; }
             var lstDic = new List<t_pc_price_flow_detail>();
             if (details != null && details.Count > 0) {
-                if (!CheckDeletedDetails(master.sheet_no, details.ToList<t_pc_price_flow_detail>(), ref lstDic, ref err, focus)) return false; 
+                if (!CheckDeletedDetails(master.sheet_no, details.ToList<t_pc_price_flow_detail>(), out lstDic, ref err, focus)) return false; 
             }
             // Runs even when details is empty, so an imported sheet with no rows still reaches the
             // item check.
@@ -157,6 +157,24 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement {
                 }
             }
             return true;
+        }
+
+        /// <summary>
+        /// 校验单品(淘汰)：按商品档案（t_bd_item_info）的 sale_flag 判断，"2" 为淘汰。
+        /// 没有淘汰商品返回 true；有则返回 false，err 列出淘汰的商品
+        /// </summary>
+        private bool CheckValidateItemNo(t_pc_price_flow_master master, IList<t_pc_price_flow_detail> details, ref string err, FocusHelper focus) {
+            var itemNos = details.Select(d => d.item_no).ToList();
+            var saleoutItem = _rep.t_bd_item_info.Where(i => itemNos.Contains(i.item_no) && i.sale_flag == "2").Select(i => i.item_no).ToList();
+            if (saleoutItem.Count == 0) {
+                return true;
+            }
+            err = string.Format("商品【{0}】已淘汰,禁止发生业务！", string.Join(",", saleoutItem.ToArray()));
+            if (focus != null) {
+                focus.key = new Dictionary<string, string>() { { "item_no", saleoutItem[0] } };
+                focus.field = "item_no";
+            }
+            return false;
         }
     }
 }

@@ -1,0 +1,12 @@
+using EVMETOR.ESHOP5.Domain.Core;
+using EVMETOR.ESHOP5.Entity;
+
+namespace EVMETOR.ESHOP5.Domain.DCM.Contract
+{
+    /// <summary>
+    /// 门店要货单验证接口
+    /// </summary>
+    public interface IAPValidator : IBusinessValidator<t_im_sheet_master, t_im_sheet_detail>
+    {
+    }
+}

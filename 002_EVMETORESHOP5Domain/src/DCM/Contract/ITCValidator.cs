@@ -1,0 +1,12 @@
+using EVMETOR.ESHOP5.Domain.Core;
+using EVMETOR.ESHOP5.Entity;
+
+namespace EVMETOR.ESHOP5.Domain.DCM.Contract
+{
+    /// <summary>
+    /// 试用品出库单验证接口
+    /// </summary>
+    public interface ITCValidator : IBusinessValidator<t_im_sheet_master, t_im_sheet_detail>
+    {
+    }
+}

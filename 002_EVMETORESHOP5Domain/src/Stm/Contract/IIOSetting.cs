@@ -1,0 +1,9 @@
+namespace EVMETOR.ESHOP5.Domain.Stm.Contract
+{
+    /// <summary>
+    /// IO单据参数（暂无参数项）
+    /// </summary>
+    public interface IIOSetting
+    {
+    }
+}
