@@ -1,7 +1,6 @@
 using Microsoft.CSharp.RuntimeBinder;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using EVMETOR.ESHOP5.Application.Admin.Contract;
 using EVMETOR.ESHOP5.Application.Bas;
 using EVMETOR.ESHOP5.Application.Core;
 using EVMETOR.ESHOP5.Application.Report;
@@ -11,9 +10,7 @@ using EVMETOR.ESHOP5.Domain;
 using EVMETOR.ESHOP5.Domain.Admin.Contract;
 using EVMETOR.ESHOP5.Domain.Admin.Implement;
 using EVMETOR.ESHOP5.Domain.Core;
-using EVMETOR.ESHOP5.Domain.Report.Contract;
 using EVMETOR.ESHOP5.Entity;
-using EVMETOR.ESHOP5.WebApi.Code;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -1156,7 +1153,7 @@ namespace EVMETOR.ESHOP5.WebApi
             string fileServerPath = "";
             try
             {
-                Dictionary<string, object> dic = CreateUploadParamsDic();
+                Dictionary<string, dynamic> dic = CreateUploadParamsDic();
 
                 if (!dic.ContainsKey("gridPattern"))
                 {

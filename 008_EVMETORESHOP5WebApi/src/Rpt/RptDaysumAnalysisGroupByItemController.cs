@@ -3,7 +3,6 @@ using System.Web.Http;
 using EVMETOR.ESHOP5.WebApi;
 using EVMETOR.ESHOP5.Application.Core;
 using EVMETOR.ESHOP5.Application.Rpt;
-using EVMETOR.ESHOP5.Common.Utility;
 using Newtonsoft.Json.Linq;
 using EVMETOR.ESHOP5.Common;
 

@@ -3,7 +3,6 @@ using Newtonsoft.Json.Linq;
 using EVMETOR.ESHOP5.Application.Core;
 using EVMETOR.ESHOP5.Application.WeiXin;
 using EVMETOR.ESHOP5.Common;
-using EVMETOR.ESHOP5.Entity.PublicQuery;
 using System.Collections.Generic;
 using System.Web.Http;
 

@@ -1,0 +1,32 @@
+using EVMETOR.ESHOP5.Application.Core;
+
+namespace EVMETOR.ESHOP5.Application.Rpt
+{
+    /// <summary>
+    /// 区域销售查询[大类]的一行
+    /// </summary>
+    public class RptAreaSaleQueryBigClassDTO
+    {
+        public string branch_clsno { get; set; }
+        public string branch_clsname { get; set; }
+        public string item_clsno { get; set; }
+        public string item_clsname { get; set; }
+        public decimal? sale_qty { get; set; }
+        public decimal? sale_amt { get; set; }
+    }
+
+    /// <summary>
+    /// 区域销售查询[大类]
+    /// </summary>
+    public class RptAreaSaleQueryBigClassAppService : BaseReportAppService<RptAreaSaleQueryBigClassDTO>
+    {
+        /// <summary>
+        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 RptAreaSaleQueryBigClassDTO 的属性同名，条件值用参数）；
+        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
+        /// </summary>
+        protected override ReportSql GetReportSql(ReportArgs args)
+        {
+            return null; // 报表 SQL 待写
+        }
+    }
+}

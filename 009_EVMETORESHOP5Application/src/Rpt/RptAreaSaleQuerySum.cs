@@ -1,0 +1,30 @@
+using EVMETOR.ESHOP5.Application.Core;
+
+namespace EVMETOR.ESHOP5.Application.Rpt
+{
+    /// <summary>
+    /// 区域销售查询[汇总]的一行
+    /// </summary>
+    public class RptAreaSaleQuerySumDTO
+    {
+        public string branch_clsno { get; set; }
+        public string branch_clsname { get; set; }
+        public decimal? sale_qty { get; set; }
+        public decimal? sale_amt { get; set; }
+    }
+
+    /// <summary>
+    /// 区域销售查询[汇总]
+    /// </summary>
+    public class RptAreaSaleQuerySumAppService : BaseReportAppService<RptAreaSaleQuerySumDTO>
+    {
+        /// <summary>
+        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 RptAreaSaleQuerySumDTO 的属性同名，条件值用参数）；
+        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
+        /// </summary>
+        protected override ReportSql GetReportSql(ReportArgs args)
+        {
+            return null; // 报表 SQL 待写
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using EVMETOR.ESHOP5.Application.Core;
+using System;
+
+namespace EVMETOR.ESHOP5.Application.Rpt
+{
+    /// <summary>
+    /// 商品日变动的一行
+    /// </summary>
+    public class RptItemDailyVariationDTO
+    {
+        public DateTime? oper_date { get; set; }
+        public string item_no { get; set; }
+        public string item_name { get; set; }
+        public string item_subno { get; set; }
+        public string unit_no { get; set; }
+        public string item_size { get; set; }
+        public decimal? begin_qty { get; set; }
+        public decimal? in_qty { get; set; }
+        public decimal? out_qty { get; set; }
+        public decimal? sale_qty { get; set; }
+        public decimal? end_qty { get; set; }
+    }
+
+    /// <summary>
+    /// 商品日变动
+    /// </summary>
+    public class RptItemDailyVariationAppService : BaseReportAppService<RptItemDailyVariationDTO>
+    {
+        /// <summary>
+        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 RptItemDailyVariationDTO 的属性同名，条件值用参数）；
+        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
+        /// </summary>
+        protected override ReportSql GetReportSql(ReportArgs args)
+        {
+            return null; // 报表 SQL 待写
+        }
+    }
+}
