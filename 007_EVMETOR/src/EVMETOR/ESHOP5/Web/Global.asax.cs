@@ -1,6 +1,5 @@
 using log4net.Config;
 using EVMETOR.ESHOP5.Common;
-using EVMETOR.ESHOP5.Core.Config;
 using EVMETOR.ESHOP5.Infrastructure.Repositories;
 using EVMETOR.ESHOP5.PublicComponent;
 using EVMETOR.ESHOP5.WebApi;

@@ -1,4 +1,3 @@
-using EVMETOR.ESHOP5.Application.Adm;
 using EVMETOR.ESHOP5.Application.WeiXin;
 using EVMETOR.ESHOP5.Common;
 using EVMETOR.ESHOP5.Dto.Base;

@@ -1,0 +1,56 @@
+using System.Data;
+using EVMETOR.ISHOP4.DAL;
+using EVMETOR.ISHOP4.MODEL;
+
+namespace EVMETOR.ISHOP4.BLL
+{
+    /// <summary>
+    /// 公用业务：系统参数、菜单权限、按钮权限
+    /// </summary>
+    public class CommonBLL
+    {
+        /// <summary>
+        /// 系统参数值，不存在时为空串
+        /// </summary>
+        public static string GetSystemValue(string varId)
+        {
+            return CommonDAL.GetSystemValue(varId, "");
+        }
+
+        /// <summary>
+        /// 操作员在菜单上的权限行（grant0…grant9），无授权为 null
+        /// </summary>
+        public static DataRow GetUserGrant(string menuId, string operId)
+        {
+            return CommonDAL.GetUserGrant(menuId, operId);
+        }
+
+        /// <summary>
+        /// 操作员级权限；系统操作员 1001 拥有全部权限
+        /// </summary>
+        public static bool GetUserGrant(string operId, EnOperGrant operGrant)
+        {
+            if (operId.Trim().Equals("1001"))
+            {
+                return true;
+            }
+            string column;
+            switch (operGrant)
+            {
+                case EnOperGrant.DataGrant: column = "data_grant"; break;
+                case EnOperGrant.StockFlag: column = "stock_flag"; break;
+                case EnOperGrant.OtherStockFlag: column = "other_stock_flag"; break;
+                default: column = "super_grant_flag"; break;
+            }
+            return CommonDAL.GetOperatorValue(operId, column).Trim() == "1";
+        }
+
+        /// <summary>
+        /// 菜单的按钮分组（GRANT_ID、BUTTONS）
+        /// </summary>
+        public static DataTable GetRightButtons(string menuId)
+        {
+            return CommonDAL.GetRightButtons(menuId);
+        }
+    }
+}

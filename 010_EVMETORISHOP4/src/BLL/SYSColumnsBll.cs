@@ -1,0 +1,28 @@
+using EVMETOR.ISHOP4.DAL;
+
+namespace EVMETOR.ISHOP4.BLL
+{
+    /// <summary>
+    /// 列表列设置
+    /// </summary>
+    public class SYSColumnsBll
+    {
+        private readonly SYSColumnsDAL _dal = new SYSColumnsDAL();
+
+        /// <summary>
+        /// 操作员在该界面表格上是否已有列设置
+        /// </summary>
+        public bool ExistsSettings(string frmId, int tableId, string operId)
+        {
+            return _dal.GetCount(frmId, tableId, operId) > 0;
+        }
+
+        /// <summary>
+        /// 新增一列的设置
+        /// </summary>
+        public void AddColumn(string frmId, int tableId, string operId, string colName, string colTitle, int colWidth, bool colVisible, int colOrder)
+        {
+            _dal.Add(frmId, tableId, operId, colName, colTitle, colWidth, colVisible, colOrder);
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using EVMETOR.ISHOP4.DAL;
+
+/// <summary>
+/// 公用方法（旧程序集的全局命名空间类：Settings.cs 等不加 using 直接调用）：系统参数 t_sys_system 的读写
+/// </summary>
+public class PubClass
+{
+    /// <summary>
+    /// 系统参数值，不存在时为空串
+    /// </summary>
+    public static string GetSystemValue(string varId)
+    {
+        return CommonDAL.GetSystemValue(varId, "");
+    }
+
+    /// <summary>
+    /// 系统参数值，不存在时为 defaultValue
+    /// </summary>
+    public static string GetSystemValue(string varId, string defaultValue)
+    {
+        return CommonDAL.GetSystemValue(varId, defaultValue);
+    }
+
+    /// <summary>
+    /// 保存系统参数，成功返回 true
+    /// </summary>
+    public static bool SetSystemValue(string varId, string value)
+    {
+        return CommonDAL.SetSystemValue(varId, value);
+    }
+}
