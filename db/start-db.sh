@@ -80,6 +80,14 @@ if [ -z "$(psql_admin -tAc "SELECT 1 FROM pg_roles WHERE rolname = '$DB_USER'")"
 fi
 psql_admin -c "ALTER ROLE $DB_USER SET search_path = dbo, public"
 
+# a database loaded from other db/*.sql than these is loaded again
+SUM="$(cat "$ROOT"/db/*.sql | sha1sum | cut -c1-40)"
+if [ -n "$(psql_admin -tAc "SELECT 1 FROM pg_database WHERE datname = '$DB'")" ] &&
+   [ "$(psql_admin -tAc "SELECT shobj_description(oid, 'pg_database') FROM pg_database WHERE datname = '$DB'")" != "$SUM" ]; then
+  echo "db/*.sql changed since the database was loaded: reloading"
+  RELOAD=1
+fi
+
 if [ "$RELOAD" = 1 ]; then
   stop_standin
   psql_admin -c "DROP DATABASE IF EXISTS $DB WITH (FORCE)"
@@ -99,6 +107,7 @@ if [ -z "$(psql_admin -tAc "SELECT 1 FROM pg_database WHERE datname = '$DB'")" ]
       exit 1
     fi
   done
+  psql_admin -c "COMMENT ON DATABASE $DB IS '$SUM'"
   echo "database $DB created"
 fi
 
