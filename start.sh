@@ -2,7 +2,7 @@
 # Starts the program on this machine, everything on 127.0.0.1:
 #   1. builds the solution when 007_EVMETOR/site/bin lacks EVMETOR.ESHOP5.Web.dll or a source is newer than the build;
 #   2. db/start-db.sh: PostgreSQL, the eshop5 database, the SQL Server stand-in (stubs/SqlServer) on port 1433;
-#   3. the licence stand-in (stubs/Licence) on LICENCE_PORT;
+#   3. the licence stand-in (stubs/Licence) on LICENCE_PORT and the WeChat services stand-in (stubs/WeiXin) on WEIXIN_PORT;
 #   4. fastcgi-mono-server4 for the web root 007_EVMETOR/site and nginx in front of it (a private nginx.conf in .run/),
 #      then waits until /Login.aspx answers 200 and prints the URL and the pids.
 # Run again, it stops what it started before (pid files in .run/) and starts afresh.
@@ -11,7 +11,7 @@
 #   ./start.sh stop     stop what start.sh started (PostgreSQL itself keeps running)
 #
 # Settings (environment): PORT web port (8080), FASTCGI_PORT (PORT+1000), LICENCE_PORT (8091, as LicenceServiceUrl in
-# site/web.config), START_TIMEOUT seconds to wait for the login page (180). Logs: .run/*.log, .run/nginx/logs/.
+# site/web.config), WEIXIN_PORT (8092, as the WeChat service addresses in db/90_seed.sql), START_TIMEOUT seconds to wait for the login page (180). Logs: .run/*.log, .run/nginx/logs/.
 set -uo pipefail
 
 ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)"
@@ -22,6 +22,7 @@ SLN="$ROOT/EVMETOR.ESHOP5.slnx"
 PORT="${PORT:-8080}"
 FASTCGI_PORT="${FASTCGI_PORT:-$((PORT + 1000))}"
 LICENCE_PORT="${LICENCE_PORT:-8091}"
+WEIXIN_PORT="${WEIXIN_PORT:-8092}"
 START_TIMEOUT="${START_TIMEOUT:-180}"
 export DOTNET_NOLOGO=1 DOTNET_CLI_TELEMETRY_OPTOUT=1
 
@@ -53,6 +54,7 @@ stop_all() {
   stop_one nginx "nginx"
   stop_one fastcgi "fastcgi-mono-server4"
   stop_one licence "licence-bin"
+  stop_one weixin "weixin-bin"
   if [ -x "$ROOT/db/start-db.sh" ]; then "$ROOT/db/start-db.sh" --stop; fi
 }
 
@@ -121,25 +123,31 @@ if [ -x "$ROOT/db/start-db.sh" ]; then
   "$ROOT/db/start-db.sh" || fail "db/start-db.sh failed"
 fi
 
-# ------------------------------------------------------------------ 3. licence stand-in
-LICENCE_DIR="$ROOT/stubs/Licence"
-proj="$(ls "$LICENCE_DIR"/*.csproj 2>/dev/null | head -n 1)"
-if [ -n "$proj" ]; then
-  name="$(sed -n 's:.*<AssemblyName>\(.*\)</AssemblyName>.*:\1:p' "$proj" | head -n 1)"
-  name="${name:-$(basename "$proj" .csproj)}"
-  dll="$RUN/licence-bin/$name.dll"
-  if [ ! -f "$dll" ] || [ -n "$(find "$LICENCE_DIR" \( -name bin -o -name obj \) -prune -o -type f -newer "$dll" -print -quit)" ]; then
-    say "building stubs/Licence (log .run/licence-build.log)"
-    dotnet build "$proj" -c Release -nologo -o "$RUN/licence-bin" >"$RUN/licence-build.log" 2>&1 \
-      || { tail -n 20 "$RUN/licence-build.log" >&2; fail "stubs/Licence did not build"; }
+# ------------------------------------------------------------------ 3. HTTP stand-ins
+# builds stubs/<folder> into .run/<name>-bin when a source is newer than the build, starts it on <port> and waits for it
+http_standin() {   # name folder port port-variable
+  local name="$1" dir="$ROOT/stubs/$2" port="$3" var="$4" proj asm dll
+  proj="$(ls "$dir"/*.csproj 2>/dev/null | head -n 1)"
+  [ -n "$proj" ] || return 0
+  asm="$(sed -n 's:.*<AssemblyName>\(.*\)</AssemblyName>.*:\1:p' "$proj" | head -n 1)"
+  asm="${asm:-$(basename "$proj" .csproj)}"
+  dll="$RUN/$name-bin/$asm.dll"
+  if [ ! -f "$dll" ] || [ -n "$(find "$dir" \( -name bin -o -name obj \) -prune -o -type f -newer "$dll" -print -quit)" ]; then
+    say "building stubs/$2 (log .run/$name-build.log)"
+    dotnet build "$proj" -c Release -nologo -o "$RUN/$name-bin" >"$RUN/$name-build.log" 2>&1 \
+      || { tail -n 20 "$RUN/$name-build.log" >&2; fail "stubs/$2 did not build"; }
     touch "$dll"
   fi
-  port_open "$LICENCE_PORT" && fail "port $LICENCE_PORT is taken by another process; set LICENCE_PORT"
-  spawn licence "$RUN/licence.log" env LICENCE_PORT="$LICENCE_PORT" dotnet "$dll" --port "$LICENCE_PORT"
-  for _ in $(seq 100); do port_open "$LICENCE_PORT" && break; sleep 0.2; done
-  port_open "$LICENCE_PORT" || { tail -n 20 "$RUN/licence.log" >&2; fail "the licence stand-in did not start"; }
-  say "licence stand-in: pid $(cat "$RUN/licence.pid"), http://127.0.0.1:$LICENCE_PORT/"
-fi
+  port_open "$port" && fail "port $port is taken by another process; set $var"
+  spawn "$name" "$RUN/$name.log" env "$var=$port" dotnet "$dll" --port "$port"
+  for _ in $(seq 100); do port_open "$port" && break; sleep 0.2; done
+  port_open "$port" || { tail -n 20 "$RUN/$name.log" >&2; fail "the $name stand-in did not start"; }
+  say "$name stand-in: pid $(cat "$RUN/$name.pid"), http://127.0.0.1:$port/"
+}
+# the licence server that LockOper asks (web.config LicenceServiceUrl)
+http_standin licence Licence "$LICENCE_PORT" LICENCE_PORT
+# the WeChat-side services (system values ydgj_app_active_domain, wxd_api_domain, wx_service_domain in db/90_seed.sql)
+http_standin weixin WeiXin "$WEIXIN_PORT" WEIXIN_PORT
 
 # ------------------------------------------------------------------ 4. web site
 if [ ! -f "$WEB_DLL" ]; then
@@ -179,6 +187,9 @@ http {
     location = / { return 302 /Login.aspx; }
     # Mono serves these folders as plain files; IIS would refuse them
     location ~* ^/(bin|app_data|app_code|app_browsers|app_globalresources|app_localresources)(/|$) { return 404; }
+    # RightModule sends operators without a grant to ~/NoRightPage.htm and ~/NORIGHTPAGE.HTM; one file serves both
+    # casings (Mono on Linux matches file names by case)
+    location ~* ^/norightpage\.htm\$ { default_type "text/html; charset=utf-8"; try_files /NoRightPage.htm =404; }
     location / {
       include /etc/nginx/fastcgi_params;
       fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
@@ -218,4 +229,4 @@ if [ "$code" != 200 ]; then
   fail "$url/Login.aspx answered $code, not 200, within $START_TIMEOUT s; the servers are still running (./start.sh stop)"
 fi
 say "the site answers: $url/Login.aspx"
-say "pids: fastcgi-mono-server4 $(cat "$RUN/fastcgi.pid"), nginx $(cat "$RUN/nginx.pid")$([ -s "$RUN/licence.pid" ] && echo ", licence stand-in $(cat "$RUN/licence.pid")")$([ -s "$RUN/sqlserver.pid" ] && echo ", SQL Server stand-in $(cat "$RUN/sqlserver.pid")"); stop with ./start.sh stop"
+say "pids: fastcgi-mono-server4 $(cat "$RUN/fastcgi.pid"), nginx $(cat "$RUN/nginx.pid")$([ -s "$RUN/licence.pid" ] && echo ", licence stand-in $(cat "$RUN/licence.pid")")$([ -s "$RUN/weixin.pid" ] && echo ", WeiXin stand-in $(cat "$RUN/weixin.pid")")$([ -s "$RUN/sqlserver.pid" ] && echo ", SQL Server stand-in $(cat "$RUN/sqlserver.pid")"); stop with ./start.sh stop"

@@ -211,6 +211,12 @@ create table dbo."t_bd_item_info" (
     "pro_code7" text,
     "pro_code8" text,
     "pro_code9" text,
+    "pro_code10" text,
+    "pro_code11" text,
+    "pro_code12" text,
+    "pro_code13" text,
+    "pro_code14" text,
+    "pro_code15" text,
     "scheme_price" numeric(18,2),
     "vip_price2" numeric(18,2),
     "vip_price3" numeric(18,2),
@@ -510,10 +516,66 @@ create table dbo."t_cus_info_ff" (
 );
 create table dbo."t_da_jxc_daysum" (
     "flow_id" numeric(18,0) not null default nextval('dbo.identity_seq'),
+    "oper_date" timestamp(3),
+    "item_no" text,
+    "branch_no" text,
+    "cost_price" numeric(16,4),
+    "init_qty" numeric(16,4),
+    "init_amt" numeric(18,2),
+    "purchase_qty" numeric(16,4),
+    "purchase_amt" numeric(18,2),
+    "dist_in_qty" numeric(16,4),
+    "dist_in_amt" numeric(18,2),
+    "dist_out_qty" numeric(16,4),
+    "dist_out_amt" numeric(18,2),
+    "move_in_qty" numeric(16,4),
+    "move_in_amt" numeric(18,2),
+    "move_out_qty" numeric(16,4),
+    "move_out_amt" numeric(18,2),
+    "other_in_qty" numeric(16,4),
+    "other_in_amt" numeric(18,2),
+    "other_out_qty" numeric(16,4),
+    "other_out_amt" numeric(18,2),
+    "wholesale_qty" numeric(16,4),
+    "wholesale_amt" numeric(18,2),
+    "retail_qty" numeric(16,4),
+    "retail_amt" numeric(18,2),
+    "sale_cost_amt" numeric(18,2),
+    "avg_profit_amt" numeric(18,2),
+    "end_qty" numeric(16,4),
+    "end_amt" numeric(18,2),
     primary key ("flow_id")
 );
 create table dbo."t_da_jxc_month" (
     "flow_id" numeric(18,0) not null default nextval('dbo.identity_seq'),
+    "oper_date" timestamp(3),
+    "item_no" text,
+    "branch_no" text,
+    "cost_price" numeric(16,4),
+    "init_qty" numeric(16,4),
+    "init_amt" numeric(18,2),
+    "purchase_qty" numeric(16,4),
+    "purchase_amt" numeric(18,2),
+    "dist_in_qty" numeric(16,4),
+    "dist_in_amt" numeric(18,2),
+    "dist_out_qty" numeric(16,4),
+    "dist_out_amt" numeric(18,2),
+    "move_in_qty" numeric(16,4),
+    "move_in_amt" numeric(18,2),
+    "move_out_qty" numeric(16,4),
+    "move_out_amt" numeric(18,2),
+    "other_in_qty" numeric(16,4),
+    "other_in_amt" numeric(18,2),
+    "other_out_qty" numeric(16,4),
+    "other_out_amt" numeric(18,2),
+    "wholesale_qty" numeric(16,4),
+    "wholesale_amt" numeric(18,2),
+    "retail_qty" numeric(16,4),
+    "retail_amt" numeric(18,2),
+    "sale_cost_amt" numeric(18,2),
+    "avg_profit_amt" numeric(18,2),
+    "end_qty" numeric(16,4),
+    "end_amt" numeric(18,2),
     primary key ("flow_id")
 );
 create table dbo."t_da_jxc_week" (
@@ -741,6 +803,13 @@ create table dbo."t_im_flow" (
     "item_no" text,
     "price" numeric(18,2),
     "oper_date" timestamp(3),
+    "branch_no" text,
+    "trans_no" text,
+    "db_no" text,
+    "real_qty" numeric(16,4),
+    "cost_price" numeric(16,4),
+    "sheet_amt" numeric(18,2),
+    "supcust_no" text,
     primary key ("flow_id")
 );
 create table dbo."t_im_item_sn" (
@@ -844,6 +913,11 @@ create table dbo."t_order_bill_weixin" (
     "sheet_no" varchar(128) not null,
     "IsDownload" text,
     "ver" text,
+    "card_id" text,
+    "branch_no" text,
+    "oper_date" timestamp(3),
+    "sheet_amt" numeric(18,2),
+    "order_status" text,
     primary key ("sheet_no")
 );
 create table dbo."t_pc_branch_price" (
@@ -1006,6 +1080,9 @@ create table dbo."t_rm_delivery_staff" (
 );
 create table dbo."t_rm_giftcert_baseinfo" (
     "cert_code" varchar(128) not null,
+    "cert_type" text,
+    "cert_amt" numeric(18,2),
+    "memo" text,
     primary key ("cert_code")
 );
 create table dbo."t_rm_giftcert_genset" (
@@ -1033,7 +1110,17 @@ create table dbo."t_rm_giftgoods" (
 );
 create table dbo."t_rm_payflow" (
     "flow_no" varchar(128) not null,
-    primary key ("flow_no")
+    "flow_id" numeric(18,0) not null,
+    "branch_no" text,
+    "pay_way" text,
+    "pay_amount" numeric(18,2),
+    "sell_way" text,
+    "card_no" text,
+    "card_id" text,
+    "oper_id" text,
+    "sale_man" text,
+    "oper_date" timestamp(3),
+    primary key ("flow_no", "flow_id")
 );
 create table dbo."t_rm_payin_detail" (
     "flow_id" numeric(18,0) not null,
@@ -1056,11 +1143,26 @@ create table dbo."t_rm_plan_rule" (
     primary key ("rule_no")
 );
 create table dbo."t_rm_saleflow" (
+    "flow_no" varchar(128) not null,
     "flow_id" numeric(18,0) not null,
-    primary key ("flow_id")
+    "branch_no" text,
+    "item_no" text,
+    "item_barcode" text,
+    "source_price" numeric(16,4),
+    "sale_price" numeric(16,4),
+    "cost_price" numeric(16,4),
+    "sale_qnty" numeric(16,4),
+    "sale_money" numeric(18,2),
+    "sell_way" text,
+    "oper_id" text,
+    "sale_man" text,
+    "card_id" text,
+    "oper_date" timestamp(3),
+    primary key ("flow_no", "flow_id")
 );
 create table dbo."t_rm_saleman" (
     "sale_id" varchar(128) not null,
+    "saleman_name" text,
     primary key ("sale_id")
 );
 create table dbo."t_rm_tend_vip_conver_detail" (
@@ -1093,6 +1195,13 @@ create table dbo."t_rm_vip_delivery_time" (
 );
 create table dbo."t_rm_vip_info" (
     "card_id" varchar(128) not null,
+    "card_no" text,
+    "card_type" text,
+    "vip_name" text,
+    "mobile" text,
+    "card_status" text,
+    "branch_no" text,
+    "oper_date" timestamp(3),
     primary key ("card_id")
 );
 create table dbo."t_rm_vip_info_tag" (
@@ -1238,6 +1347,7 @@ create table dbo."t_rm_vip_storedinfo" (
 );
 create table dbo."t_rm_vip_type" (
     "type_id" varchar(128) not null,
+    "type_name" text,
     primary key ("type_id")
 );
 create table dbo."t_rm_vip_visit_master" (
@@ -1245,7 +1355,15 @@ create table dbo."t_rm_vip_visit_master" (
     primary key ("sheet_no")
 );
 create table dbo."t_sys_columns" (
-    "flow_id" numeric(18,0) not null,
+    "flow_id" numeric(18,0) not null default nextval('dbo.identity_seq'),
+    "frm_id" text,
+    "table_id" int not null,
+    "oper_id" text,
+    "col_name" text,
+    "col_title" text,
+    "col_width" int not null,
+    "col_visible" text,
+    "col_order" int not null,
     primary key ("flow_id")
 );
 create table dbo."t_sys_connection" (

@@ -159,3 +159,124 @@ insert into dbo.t_bd_branch_info (branch_no, branch_name, branch_header, trade_t
 insert into dbo.t_sys_operator (oper_id, oper_name, oper_pw, branch_no, approval_mac_flag, oper_status, data_grant,
                                 price_grant, stock_flag, other_stock_flag, super_grant_flag) values
     ('1001', '系统管理员', 'dGR2aw==', '0000', false, '正常', '1', '111111', '1', '1', '1');
+
+-- Menus: one row for every menu id that MainPage/MainFrame.aspx links (menu_code: the page as 007 resolves it,
+-- ResolveUrl(menu_code); where several links share an id, the first page), and one 'MODU' module row per first
+-- character of the menu ids, as pr_getOperationRights and the role page group them (促销 3xxx share module 3000,
+-- 修改密码 C201 has module C000). menu_type: MODU module, EDIT page, REPT query page; net_flag 0 = eShop menu.
+insert into dbo.t_sys_menu (menu_id, menu_name, menu_type, menu_code, net_flag) values
+    ('1000', '基础资料', 'MODU', null, '0'),
+    ('3000', '采购管理', 'MODU', null, '0'),
+    ('4000', '微信商城', 'MODU', null, '0'),
+    ('6000', '零售管理', 'MODU', null, '0'),
+    ('7000', '批发管理', 'MODU', null, '0'),
+    ('8000', '会员管理', 'MODU', null, '0'),
+    ('9000', '库存管理', 'MODU', null, '0'),
+    ('A000', '配送管理', 'MODU', null, '0'),
+    ('B000', '财务管理', 'MODU', null, '0'),
+    ('C000', '个人设置', 'MODU', null, '0'),
+    ('D000', '报表与结算', 'MODU', null, '0'),
+    ('E000', '系统管理', 'MODU', null, '0'),
+    ('1102', '收支代码', 'EDIT', '~/ProCode/Bas/AccountingCode.aspx', '0'),
+    ('1105', '商品品牌', 'EDIT', '~/ProCode/Bas/ItemBrand.aspx', '0'),
+    ('1106', '调价公式', 'EDIT', '~/ProCode/Bas/AdjustPriceFormula.aspx', '0'),
+    ('1110', '商品设置', 'EDIT', '~/ProCode/Bas/ItemSetting.aspx', '0'),
+    ('1208', '新品申请', 'EDIT', '~/ProCode/Bas/BasItemListApp.aspx', '0'),
+    ('1301', '商品档案', 'EDIT', '~/ProCode/Bas/BasItemList.aspx', '0'),
+    ('1304', '商品淘汰', 'EDIT', '~/ProCode/Bas/ItemOut.aspx', '0'),
+    ('1305', '商品更号', 'EDIT', '~/ProCode/Bas/ItemNoUpdate.aspx', '0'),
+    ('1309', '商品批量修改', 'EDIT', '~/ProCode/Bas/ItemAllUpdate.aspx', '0'),
+    ('1310', '商品批量修改（其他）', 'EDIT', '~/ProCode/Bas/ItemAllUpdateOther.aspx', '0'),
+    ('1311', '批改商品列表', 'EDIT', '~/ProCode/Bas/UpdateItemList.aspx', '0'),
+    ('1501', '存量指标', 'EDIT', '~/ProCode/Bas/StockageInput.aspx', '0'),
+    ('1502', '存量指标复制', 'EDIT', '~/ProCode/Bas/StockageCopy.aspx', '0'),
+    ('3102', '供应商', 'EDIT', '~/ProCode/Pur/Supplier.aspx', '0'),
+    ('3103', '采购向导', 'EDIT', '~/ProCode/Pur/PurchaseGuide.aspx', '0'),
+    ('3104', '采购设置', 'EDIT', '~/ProCode/Pur/PurchaseSetting.aspx', '0'),
+    ('3202', '礼券查询', 'REPT', '~/ProCode/Prc/RptGiftQury.aspx', '0'),
+    ('3203', '礼券批量生成', 'EDIT', '~/ProCode/Prc/GiftCertificateBatch.aspx', '0'),
+    ('3301', '促销方案', 'EDIT', '~/ProCode/Prc/PromotionProject.aspx', '0'),
+    ('4501', '微信订单', 'REPT', '~/ProCode/Weixin/WOrderBillQuery.aspx', '0'),
+    ('4503', '微信会员', 'EDIT', '~/ProCode/Weixin/WVipInfo.aspx', '0'),
+    ('4504', '微商城设置', 'EDIT', '~/ProCode/Weixin/WShopSetting.aspx', '0'),
+    ('4505', '有赞设置', 'EDIT', '~/ProCode/Weixin/YZSystemSettingNew.aspx', '0'),
+    ('6104', '销售设置', 'EDIT', '~/ProCode/Rtm/SaleSetting.aspx', '0'),
+    ('6105', 'POS打印设置', 'EDIT', '~/ProCode/DCM/PosPrintSet.aspx', '0'),
+    ('7101', '客户', 'EDIT', '~/ProCode/Wsm/Customer.aspx', '0'),
+    ('7104', '批发设置', 'EDIT', '~/ProCode/Wsm/WholesaleSetting.aspx', '0'),
+    ('8101', '会员档案', 'EDIT', '~/ProCode/Vip/VipInfo.aspx', '0'),
+    ('8102', '会员卡设置', 'EDIT', '~/ProCode/Vip/VipCardSetting.aspx', '0'),
+    ('8103', '会员设置', 'EDIT', '~/ProCode/Vip/VipSetting.aspx', '0'),
+    ('8104', '积分规则', 'EDIT', '~/ProCode/Vip/ScoreRule.aspx', '0'),
+    ('8105', '会员升级规则', 'EDIT', '~/ProCode/Vip/VipUpgrade.aspx', '0'),
+    ('8106', '换卡', 'EDIT', '~/ProCode/Vip/CardChange.aspx', '0'),
+    ('8107', '卡操作', 'EDIT', '~/ProCode/Vip/CardOperate.aspx', '0'),
+    ('8108', '储值卡充值', 'EDIT', '~/ProCode/VIP/ValueCardRecharge.aspx', '0'),
+    ('8109', '储值卡退款', 'EDIT', '~/ProCode/VIP/ValueCardRefund.aspx', '0'),
+    ('8110', '充值赠送', 'EDIT', '~/ProCode/Vip/VipRechargePresent.aspx', '0'),
+    ('8111', '计次方案', 'EDIT', '~/ProCode/Vip/JCPlan.aspx', '0'),
+    ('8112', '积分礼品', 'EDIT', '~/ProCode/Vip/VipGoods.aspx', '0'),
+    ('8113', '积分冲减/兑换', 'EDIT', '~/ProCode/Vip/ScoreToGoods.aspx', '0'),
+    ('8201', '会员回访任务', 'EDIT', '~/ProCode/Visit/AddVisit.aspx', '0'),
+    ('8202', '会员回访', 'EDIT', '~/ProCode/Visit/AddVip.aspx', '0'),
+    ('8601', '发送短信', 'EDIT', '~/ProCode/Sms/SendOne.aspx', '0'),
+    ('9101', '库存设置', 'EDIT', '~/ProCode/Stm/StockSetting.aspx', '0'),
+    ('9102', '盘点批号申请', 'EDIT', '~/ProCode/Stm/CheckNoApply.aspx', '0'),
+    ('9103', '门店库存分布', 'REPT', '~/ProCode/Stm/RptBranchStockQuery.aspx', '0'),
+    ('A101', '要货向导', 'EDIT', '~/ProCode/Dcm/DYGuide.aspx', '0'),
+    ('A102', '配送向导', 'EDIT', '~/ProCode/Dcm/DcmGuide.aspx', '0'),
+    ('A103', '直调入库查询', 'REPT', '~/ProCode/Adm/DIInformationQuery.aspx', '0'),
+    ('A104', '配送设置', 'EDIT', '~/ProCode/DCM/DeliverySetting.aspx', '0'),
+    ('B101', '结算设置', 'EDIT', '~/ProCode/Fim/FimSetting.aspx', '0'),
+    ('C201', '修改密码', 'EDIT', '~/ProCode/Adm/ModifyPwd.aspx', '0'),
+    ('D501', '进销存重算', 'EDIT', '~/ProCode/Rpt/JxcBalance.aspx', '0'),
+    ('D502', '月结', 'EDIT', '~/ProCode/Rpt/MonthBalance.aspx', '0'),
+    ('E201', '系统设置', 'EDIT', '~/ProCode/Adm/SystemSetting.aspx', '0'),
+    ('E202', '小票设置', 'EDIT', '~/ProCode/Adm/AutoPosSetting.aspx', '0'),
+    ('E203', '门店支付设置', 'EDIT', '~/ProCode/Adm/BranchPaySetting.aspx', '0'),
+    ('E204', '门店支付宝账号', 'EDIT', '~/ProCode/Adm/BranchZfb.aspx', '0'),
+    ('E205', '翼支付设置', 'EDIT', '~/ProCode/Adm/OtherPaySetting.aspx', '0'),
+    ('E206', '支付申请', 'EDIT', '~/ProCode/Adm/JalviNoPayApply.aspx', '0'),
+    ('E301', '操作员', 'EDIT', '~/ProCode/Adm/Operator.aspx', '0'),
+    ('E302', '角色权限', 'EDIT', '~/ProCode/Adm/Role.aspx', '0'),
+    ('E303', '操作日志', 'EDIT', '~/ProCode/Adm/OperatorLog.aspx', '0'),
+    ('E304', '在线操作员', 'EDIT', '~/ProCode/Adm/OperatorStop.aspx', '0'),
+    ('E305', '电脑审批', 'EDIT', '~/ProCode/Adm/macApproval.aspx', '0'),
+    ('E401', '公告', 'EDIT', '~/ProCode/Amd/PublicNotice.aspx', '0'),
+    ('E402', '运营指挥中心设置', 'EDIT', '~/ProCode/Adm/OperationCenter.aspx', '0'),
+    ('E403', '运营指挥中心', 'EDIT', '~/ProCode/Adm/OperationDataCenter.aspx', '0'),
+    ('E404', '移动网站', 'EDIT', '~/ProCode/Adm/MobileAdm.aspx', '0'),
+    ('E405', '移动网站与APP', 'EDIT', '~/ProCode/Adm/MobileAdm2.aspx', '0'),
+    ('E407', '增值功能注册', 'EDIT', '~/ProCode/Adm/Increment.aspx', '0'),
+    ('E408', 'POS安装设置', 'EDIT', '~/ProCode/Adm/InitialSetting.aspx', '0'),
+    ('E409', '资源下载', 'EDIT', '~/ProCode/Adm/ResourceDownload.aspx', '0'),
+    ('E410', '关于', 'EDIT', '~/ProCode/Adm/About.aspx', '0');
+
+-- Role 0001 holds every grant (grant0 open .. grant9 print template) on every menu. Operator 1001 is the super user
+-- in code (RightModule, pr_getOperationRights) and also holds the role; operator 1002 (password "1002") holds it as
+-- an ordinary operator with full rights. Operator 1003 (password "1003") has no role: RightModule sends it to the
+-- no-right page for any menu. Passwords as the login compares them: SIConverter.Encrypt of the password.
+insert into dbo.t_sys_role (role_id, project_role) values ('0001', 0);
+
+insert into dbo.t_sys_operator (oper_id, oper_name, oper_pw, branch_no, approval_mac_flag, oper_status, data_grant,
+                                price_grant, stock_flag, other_stock_flag, super_grant_flag) values
+    ('1002', '管理员', 'dGR2aA==', '0000', false, '正常', '1', '111111', '1', '1', '0'),
+    ('1003', '无权限操作员', 'dGR2aQ==', '0000', false, '正常', '0', '000000', '0', '0', '0');
+
+insert into dbo.t_sys_oper_roles (oper_id, role_id) values ('1001', '0001'), ('1002', '0001');
+
+insert into dbo.t_sys_role_grant (flow_id, role_id, menu_id, grant0, grant1, grant2, grant3, grant4, grant5, grant6,
+                                  grant7, grant9)
+select row_number() over (order by m.menu_id), '0001', m.menu_id, '1', '1', '1', '1', '1', '1', '1', '1', '1'
+from dbo.t_sys_menu m
+where m.menu_type <> 'MODU';
+
+-- The WeChat-side services that the WeiXin code calls (the code's default addresses are .example hosts) point at the
+-- stand-in stubs/WeiXin, which start.sh runs on WEIXIN_PORT (8092): the shop registration service
+-- (WeiXinService.PostWeiXinConfiguration, api/WeiXin/PostConfig), the micro-shop platform (OperGrantService.GetWxdToken,
+-- api/WOrderPage/GetToken; asked only once wxd_shopid opens the micro-shop) and the WeChat service that binds operators
+-- (WeiXinService.BindOperWeiXinUser, api/WeiXin/BindWeiXinUser).
+insert into dbo.t_sys_system (sys_var_id, sys_var_value) values
+    ('ydgj_app_active_domain', 'http://127.0.0.1:8092'),
+    ('wx_service_domain', 'http://127.0.0.1:8092');
+update dbo.t_sys_system set sys_var_value = 'http://127.0.0.1:8092/mall' where sys_var_id = 'wxd_api_domain';

@@ -271,6 +271,15 @@ namespace EVMETOR.ESHOP5.Entity
         public string pro_code8 { get; set; }
         public string pro_code9 { get; set; }
         /// <summary>
+        /// 扩展属性10至15（系统参数 item_pro_code10..15 给出名称；基础代码类别 SM、SF、SG、SH、SN、SJ）
+        /// </summary>
+        public string pro_code10 { get; set; }
+        public string pro_code11 { get; set; }
+        public string pro_code12 { get; set; }
+        public string pro_code13 { get; set; }
+        public string pro_code14 { get; set; }
+        public string pro_code15 { get; set; }
+        /// <summary>
         /// scheme_price and vip_price2 to vip_price5 are nullable, like vip_price above. In C#, a
         /// null in a decimal? sum makes the result null, e.g. 10.00 + null is null, so totals over
         /// these fields must handle null.

@@ -9,5 +9,8 @@ namespace EVMETOR.ESHOP5.Entity
     {
         [Key]
         public string sale_id { get; set; }
+
+        /// <summary>营业员姓名</summary>
+        public string saleman_name { get; set; }
     }
 }

@@ -9,5 +9,8 @@ namespace EVMETOR.ESHOP5.Entity
     {
         [Key]
         public string type_id { get; set; }
+
+        /// <summary>卡类别名称</summary>
+        public string type_name { get; set; }
     }
 }

@@ -8,7 +8,8 @@ using System.Web.Http;
 namespace EVMETOR.ESHOP5.WebApi
 {
     /// <summary>
-    /// 图表控制器的基类：POST api/&lt;图表&gt;/Query 按请求体中的条件取全部数据点（不分页），data 为数据点
+    /// 图表控制器的基类：POST api/&lt;图表&gt;/Query 按请求体中的条件取全部数据点（不分页），data 为数据点，
+    /// sum 为数值的合计（如饼图各块之和）
     /// </summary>
     public abstract class BaseChartController<TDTO> : BaseApiController where TDTO : new()
     {
@@ -49,6 +50,7 @@ namespace EVMETOR.ESHOP5.WebApi
                 }
 
                 response.data = result.Rows;
+                response.sum = result.Summary;
                 return response;
             }
             catch (Exception ex)

@@ -16,15 +16,17 @@ namespace EVMETOR.ESHOP5.Application.Pur
     /// <summary>
     /// 采购进货查询[品牌]
     /// </summary>
-    public class RptPurchaseItemQueryBrandAppService : BaseReportAppService<RptPurchaseItemQueryBrandDTO>
+    public class RptPurchaseItemQueryBrandAppService : PurSheetReportAppService<RptPurchaseItemQueryBrandDTO>
     {
         /// <summary>
-        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 RptPurchaseItemQueryBrandDTO 的属性同名，条件值用参数）；
-        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
+        /// 已审核的采购收货单（PI）按品牌（商品的 item_brand）合计数量（real_qty）与金额（sub_amt）；条件见 PurSheetReportAppService
         /// </summary>
         protected override ReportSql GetReportSql(ReportArgs args)
         {
-            return null; // 报表 SQL 待写
+            return Build(args, new[] { Receipt },
+                "i.item_brand AS item_brand, MAX(ISNULL(b.item_brandname, i.item_brandname)) AS item_brandname,"
+                + " SUM(d.real_qty) AS in_qty, SUM(d.sub_amt) AS in_amt",
+                "i.item_brand", "t.[item_brand]");
         }
     }
 }

@@ -19,15 +19,18 @@ namespace EVMETOR.ESHOP5.Application.Pur
     /// <summary>
     /// 采购进货查询[商品]
     /// </summary>
-    public class RptPurchaseItemQueryItemAppService : BaseReportAppService<RptPurchaseItemQueryItemDTO>
+    public class RptPurchaseItemQueryItemAppService : PurSheetReportAppService<RptPurchaseItemQueryItemDTO>
     {
         /// <summary>
-        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 RptPurchaseItemQueryItemDTO 的属性同名，条件值用参数）；
-        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
+        /// 已审核的采购收货单（PI）按商品合计数量（real_qty）与金额（sub_amt）；条件见 PurSheetReportAppService
         /// </summary>
         protected override ReportSql GetReportSql(ReportArgs args)
         {
-            return null; // 报表 SQL 待写
+            return Build(args, new[] { Receipt },
+                "d.item_no AS item_no, MAX(i.item_name) AS item_name, MAX(i.item_subno) AS item_subno,"
+                + " MAX(i.unit_no) AS unit_no, MAX(i.item_size) AS item_size,"
+                + " SUM(d.real_qty) AS in_qty, SUM(d.sub_amt) AS in_amt",
+                "d.item_no", "t.[item_no]");
         }
     }
 }

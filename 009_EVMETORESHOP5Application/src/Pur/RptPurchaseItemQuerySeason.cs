@@ -9,6 +9,7 @@ namespace EVMETOR.ESHOP5.Application.Pur
     {
         public string year_no { get; set; }
         public string season_no { get; set; }
+        public string season_name { get; set; }
         public decimal? in_qty { get; set; }
         public decimal? in_amt { get; set; }
     }
@@ -16,15 +17,17 @@ namespace EVMETOR.ESHOP5.Application.Pur
     /// <summary>
     /// 采购进货查询[季节]
     /// </summary>
-    public class RptPurchaseItemQuerySeasonAppService : BaseReportAppService<RptPurchaseItemQuerySeasonDTO>
+    public class RptPurchaseItemQuerySeasonAppService : PurSheetReportAppService<RptPurchaseItemQuerySeasonDTO>
     {
         /// <summary>
-        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 RptPurchaseItemQuerySeasonDTO 的属性同名，条件值用参数）；
-        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
+        /// 已审核的采购收货单（PI）按商品的年份与季节（year_no、season_no）合计数量（real_qty）与金额（sub_amt）；条件见 PurSheetReportAppService
         /// </summary>
         protected override ReportSql GetReportSql(ReportArgs args)
         {
-            return null; // 报表 SQL 待写
+            return Build(args, new[] { Receipt },
+                "i.year_no AS year_no, i.season_no AS season_no, MAX(sc.season_name) AS season_name,"
+                + " SUM(d.real_qty) AS in_qty, SUM(d.sub_amt) AS in_amt",
+                "i.year_no, i.season_no", "t.[year_no], t.[season_no]");
         }
     }
 }

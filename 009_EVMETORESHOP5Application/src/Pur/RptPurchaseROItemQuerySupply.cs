@@ -16,15 +16,17 @@ namespace EVMETOR.ESHOP5.Application.Pur
     /// <summary>
     /// 采购退货查询[供应商]
     /// </summary>
-    public class RptPurchaseROItemQuerySupplyAppService : BaseReportAppService<RptPurchaseROItemQuerySupplyDTO>
+    public class RptPurchaseROItemQuerySupplyAppService : PurSheetReportAppService<RptPurchaseROItemQuerySupplyDTO>
     {
         /// <summary>
-        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 RptPurchaseROItemQuerySupplyDTO 的属性同名，条件值用参数）；
-        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
+        /// 已审核的采购退货单（RO）按供应商合计数量（real_qty）与金额（sub_amt）；条件见 PurSheetReportAppService
         /// </summary>
         protected override ReportSql GetReportSql(ReportArgs args)
         {
-            return null; // 报表 SQL 待写
+            return Build(args, new[] { Return },
+                "m.supcust_no AS supcust_no, MAX(s.sup_name) AS sup_name,"
+                + " SUM(d.real_qty) AS ret_qty, SUM(d.sub_amt) AS ret_amt",
+                "m.supcust_no", "t.[supcust_no]");
         }
     }
 }

@@ -3,17 +3,14 @@ using EVMETOR.ESHOP5.Application.Core;
 namespace EVMETOR.ESHOP5.Application.Rpt
 {
     /// <summary>
-    /// 消费时段分析[销售数量分析]
+    /// 消费时段分析[销售数量分析]：每个门店一组（category），每个小时一个点（name），value 为销售数量。
+    /// 条件：start_date、end_date 必填，branch_no、branch_clsno、item_clsno、item_brand、supcust_no、item_no 可选
     /// </summary>
-    public class ChartConsumPeriodAnalysisAppService : BaseReportAppService<BaseChartWithCategoryDTO>
+    public class ChartConsumPeriodAnalysisAppService : ChartSaleAppService<BaseChartWithCategoryDTO>
     {
-        /// <summary>
-        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 BaseChartWithCategoryDTO 的属性同名，条件值用参数）；
-        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
-        /// </summary>
         protected override ReportSql GetReportSql(ReportArgs args)
         {
-            return null; // 报表 SQL 待写
+            return PeriodChart(args, FlowQty);
         }
     }
 }

@@ -3,17 +3,15 @@ using EVMETOR.ESHOP5.Application.Core;
 namespace EVMETOR.ESHOP5.Application.Rpt
 {
     /// <summary>
-    /// 品牌销售分布[销售数量分析]
+    /// 品牌销售分布[销售数量分析]：每个品牌一块，value 为销售数量。
+    /// 条件：start_date、end_date 必填，branch_no、branch_clsno、item_clsno、item_brand、supcust_no、item_no 可选
     /// </summary>
-    public class ChartSaleQtyAnalysisBrandAppService : BaseReportAppService<BaseChartWithNotCategoryDecDTO>
+    public class ChartSaleQtyAnalysisBrandAppService : ChartSaleAppService<BaseChartWithNotCategoryDecDTO>
     {
-        /// <summary>
-        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 BaseChartWithNotCategoryDecDTO 的属性同名，条件值用参数）；
-        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
-        /// </summary>
         protected override ReportSql GetReportSql(ReportArgs args)
         {
-            return null; // 报表 SQL 待写
+            return SaleFlowChart(args, "ISNULL(MAX(b.item_brandname), ISNULL(i.item_brand, '无品牌')) AS name, SUM(" + FlowQty + ") AS value",
+                " LEFT JOIN t_bd_item_brand b ON b.item_brand = i.item_brand", "i.item_brand", "value DESC, name");
         }
     }
 }

@@ -24,15 +24,14 @@ namespace EVMETOR.ESHOP5.Application.Rpt
     /// <summary>
     /// ABC分类统计[利润]
     /// </summary>
-    public class RptABCSaleSummaryProfitAppService : BaseReportAppService<RptABCSaleSummaryProfitDTO>
+    public class RptABCSaleSummaryProfitAppService : RptABCSaleAppService<RptABCSaleSummaryProfitDTO>
     {
         /// <summary>
-        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 RptABCSaleSummaryProfitDTO 的属性同名，条件值用参数）；
-        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
+        /// ABC分类统计[利润]：按商品的毛利分 A、B、C 类（见 RptABCSaleAppService）
         /// </summary>
         protected override ReportSql GetReportSql(ReportArgs args)
         {
-            return null; // 报表 SQL 待写
+            return BuildABC(args, true, false);
         }
     }
 }

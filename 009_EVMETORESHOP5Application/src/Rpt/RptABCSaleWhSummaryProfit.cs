@@ -26,15 +26,14 @@ namespace EVMETOR.ESHOP5.Application.Rpt
     /// <summary>
     /// 仓库ABC分类统计[利润]
     /// </summary>
-    public class RptABCSaleWhSummaryProfitAppService : BaseReportAppService<RptABCSaleWhSummaryProfitDTO>
+    public class RptABCSaleWhSummaryProfitAppService : RptABCSaleAppService<RptABCSaleWhSummaryProfitDTO>
     {
         /// <summary>
-        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 RptABCSaleWhSummaryProfitDTO 的属性同名，条件值用参数）；
-        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
+        /// 仓库ABC分类统计[利润]：每个机构（门店/仓库）内按商品的毛利分 A、B、C 类（见 RptABCSaleAppService）
         /// </summary>
         protected override ReportSql GetReportSql(ReportArgs args)
         {
-            return null; // 报表 SQL 待写
+            return BuildABC(args, true, true);
         }
     }
 }

@@ -18,15 +18,25 @@ namespace EVMETOR.ESHOP5.Application.Rpt
     /// <summary>
     /// 区域销售查询[日]
     /// </summary>
-    public class RptAreaSaleQueryDayAppService : BaseReportAppService<RptAreaSaleQueryDayDTO>
+    public class RptAreaSaleQueryDayAppService : RptSalesReportAppService<RptAreaSaleQueryDayDTO>
     {
         /// <summary>
-        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 RptAreaSaleQueryDayDTO 的属性同名，条件值用参数）；
-        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
+        /// 区域销售查询[日]：销售流水 t_rm_saleflow 在起止日期内按门店所属区域与销售日汇总数量、金额
         /// </summary>
         protected override ReportSql GetReportSql(ReportArgs args)
         {
-            return null; // 报表 SQL 待写
+            SqlFilter f = DateFilter(args, "s.oper_date");
+            AddBranchFilters(f, args, "s.branch_no", "br.branch_clsno");
+            AddItemFilters(f, args, "s.item_no");
+            string sql = "SELECT br.branch_clsno, MAX(ba.branch_clsname) AS branch_clsname, CAST(s.oper_date AS date) AS oper_date,"
+                + " SUM(" + FlowQty + ") AS sale_qty, SUM(" + FlowAmt + ") AS sale_amt"
+                + " FROM t_rm_saleflow s"
+                + " LEFT JOIN t_bd_item_info i ON i.item_no = s.item_no"
+                + " LEFT JOIN t_bd_branch_info br ON br.branch_no = s.branch_no"
+                + " LEFT JOIN t_bd_branch_area ba ON ba.branch_clsno = br.branch_clsno"
+                + " WHERE " + f
+                + " GROUP BY br.branch_clsno, CAST(s.oper_date AS date)";
+            return f.ToReport(sql, "t.[oper_date], t.[branch_clsno]");
         }
     }
 }

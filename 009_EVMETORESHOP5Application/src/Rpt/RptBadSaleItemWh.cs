@@ -3,17 +3,15 @@ using EVMETOR.ESHOP5.Application.Core;
 namespace EVMETOR.ESHOP5.Application.Rpt
 {
     /// <summary>
-    /// 商品滞销分析（厂商）
+    /// 商品滞销分析（厂商）：每个仓库一行一商品，列出仓库中当前库存大于 0、start_date..end_date 的销量不超过
+    /// max_sale_qty（缺省 0）的商品及其主供应商（厂商）、最后销售时间；supcust_no 条件只取该厂商的商品。
+    /// 其余条件同商品滞销分析。
     /// </summary>
-    public class RptBadSaleItemWhAppService : BaseReportAppService<RptBadsaleItemDTO>
+    public class RptBadSaleItemWhAppService : RptStockReportAppService<RptBadsaleItemDTO>
     {
-        /// <summary>
-        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 RptBadsaleItemDTO 的属性同名，条件值用参数）；
-        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
-        /// </summary>
         protected override ReportSql GetReportSql(ReportArgs args)
         {
-            return null; // 报表 SQL 待写
+            return RptBadsaleItemAppService.BadSaleSql(args, true);
         }
     }
 }

@@ -17,15 +17,26 @@ namespace EVMETOR.ESHOP5.Application.Rpt
     /// <summary>
     /// 门店客流分析
     /// </summary>
-    public class RptBranchSalePeopleAnalysisAppService : BaseReportAppService<RptBranchSalePeopleAnalysisDTO>
+    public class RptBranchSalePeopleAnalysisAppService : RptSalesReportAppService<RptBranchSalePeopleAnalysisDTO>
     {
         /// <summary>
-        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 RptBranchSalePeopleAnalysisDTO 的属性同名，条件值用参数）；
-        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
+        /// 门店客流分析：销售流水 t_rm_saleflow 在起止日期内每个门店的客流（销售小票数，不含纯退货小票）、销售金额与客单价
         /// </summary>
         protected override ReportSql GetReportSql(ReportArgs args)
         {
-            return null; // 报表 SQL 待写
+            SqlFilter f = DateFilter(args, "s.oper_date");
+            AddBranchFilters(f, args, "s.branch_no", "br.branch_clsno");
+            AddItemFilters(f, args, "s.item_no");
+            string count = "COUNT(DISTINCT CASE WHEN ISNULL(s.sell_way, 'A') <> 'B' THEN s.flow_no END)";
+            string sql = "SELECT s.branch_no, MAX(br.branch_name) AS branch_name,"
+                + " " + count + " AS sale_count, SUM(" + FlowAmt + ") AS sale_amt,"
+                + " CAST(SUM(" + FlowAmt + ") / NULLIF(" + count + ", 0) AS decimal(18, 2)) AS avg_amt"
+                + " FROM t_rm_saleflow s"
+                + " LEFT JOIN t_bd_item_info i ON i.item_no = s.item_no"
+                + " LEFT JOIN t_bd_branch_info br ON br.branch_no = s.branch_no"
+                + " WHERE " + f
+                + " GROUP BY s.branch_no";
+            return f.ToReport(sql, "t.[branch_no]");
         }
     }
 }

@@ -19,15 +19,25 @@ namespace EVMETOR.ESHOP5.Application.Rpt
     /// <summary>
     /// 门店日销售汇总分析(天)
     /// </summary>
-    public class RptBranchSaleReportAppService : BaseReportAppService<RptBranchSaleReportDTO>
+    public class RptBranchSaleReportAppService : RptSalesReportAppService<RptBranchSaleReportDTO>
     {
         /// <summary>
-        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 RptBranchSaleReportDTO 的属性同名，条件值用参数）；
-        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
+        /// 门店日销售汇总分析(天)：销售流水 t_rm_saleflow 在起止日期内按门店与销售日汇总数量、金额与毛利（金额减数量乘成本价）
         /// </summary>
         protected override ReportSql GetReportSql(ReportArgs args)
         {
-            return null; // 报表 SQL 待写
+            SqlFilter f = DateFilter(args, "s.oper_date");
+            AddBranchFilters(f, args, "s.branch_no", "br.branch_clsno");
+            AddItemFilters(f, args, "s.item_no");
+            string sql = "SELECT s.branch_no, MAX(br.branch_name) AS branch_name, CAST(s.oper_date AS date) AS oper_date,"
+                + " SUM(" + FlowQty + ") AS sale_qty, SUM(" + FlowAmt + ") AS sale_amt,"
+                + " CAST(SUM(" + FlowProfit + ") AS decimal(18, 2)) AS profit_amt"
+                + " FROM t_rm_saleflow s"
+                + " LEFT JOIN t_bd_item_info i ON i.item_no = s.item_no"
+                + " LEFT JOIN t_bd_branch_info br ON br.branch_no = s.branch_no"
+                + " WHERE " + f
+                + " GROUP BY s.branch_no, CAST(s.oper_date AS date)";
+            return f.ToReport(sql, "t.[oper_date], t.[branch_no]");
         }
     }
 }

@@ -22,15 +22,25 @@ namespace EVMETOR.ESHOP5.Application.Rpt
     /// <summary>
     /// 每天汇总分析（按商品）
     /// </summary>
-    public class RptDaysumAnalysisGroupByItemAppService : BaseReportAppService<RptDaysumAnalysisDTO>
+    public class RptDaysumAnalysisGroupByItemAppService : RptSalesReportAppService<RptDaysumAnalysisDTO>
     {
         /// <summary>
-        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 RptDaysumAnalysisDTO 的属性同名，条件值用参数）；
-        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
+        /// 每天汇总分析（按商品）：日汇总 t_da_jxc_daysum 在起止日期内每天每个商品的销售数量、金额（批发加零售）与毛利，只列有销售的行
         /// </summary>
         protected override ReportSql GetReportSql(ReportArgs args)
         {
-            return null; // 报表 SQL 待写
+            SqlFilter f = DateFilter(args, "d.oper_date");
+            AddBranchFilters(f, args, "d.branch_no", "br.branch_clsno");
+            AddItemFilters(f, args, "d.item_no");
+            string sql = "SELECT d.oper_date, d.item_no, i.item_name, i.item_subno, i.unit_no, i.item_size,"
+                + " SUM(" + DaysumQty + ") AS sale_qty, SUM(" + DaysumAmt + ") AS sale_amt, SUM(" + DaysumProfit + ") AS profit_amt"
+                + " FROM t_da_jxc_daysum d"
+                + " LEFT JOIN t_bd_item_info i ON i.item_no = d.item_no"
+                + " LEFT JOIN t_bd_branch_info br ON br.branch_no = d.branch_no"
+                + " WHERE " + f
+                + " GROUP BY d.oper_date, d.item_no, i.item_name, i.item_subno, i.unit_no, i.item_size"
+                + " HAVING SUM(" + DaysumQty + ") <> 0 OR SUM(" + DaysumAmt + ") <> 0";
+            return f.ToReport(sql, "t.[oper_date], t.[item_no]");
         }
     }
 }

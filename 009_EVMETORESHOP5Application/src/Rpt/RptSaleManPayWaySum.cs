@@ -8,7 +8,7 @@ namespace EVMETOR.ESHOP5.Application.Rpt
     public class RptSaleManPayWaySumDTO
     {
         public string sale_id { get; set; }
-        public string sale_name { get; set; }
+        public string saleman_name { get; set; }
         public string pay_way { get; set; }
         public string pay_name { get; set; }
         public decimal? pay_amount { get; set; }
@@ -17,15 +17,20 @@ namespace EVMETOR.ESHOP5.Application.Rpt
     /// <summary>
     /// 营业员付款方式汇总
     /// </summary>
-    public class RptSaleManPayWaySumAppService : BaseReportAppService<RptSaleManPayWaySumDTO>
+    public class RptSaleManPayWaySumAppService : RptSaleManPayAppService<RptSaleManPayWaySumDTO>
     {
         /// <summary>
-        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 RptSaleManPayWaySumDTO 的属性同名，条件值用参数）；
-        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
+        /// 营业员付款方式汇总：付款流水 t_rm_payflow 在起止日期内按营业员与付款方式汇总付款金额（退货为负）；另可按 sale_id、pay_way 过滤
         /// </summary>
         protected override ReportSql GetReportSql(ReportArgs args)
         {
-            return null; // 报表 SQL 待写
+            SqlFilter f = PayFilter(args);
+            string sql = "SELECT p.sale_man AS sale_id, MAX(sm.saleman_name) AS saleman_name, p.pay_way, MAX(pw.pay_name) AS pay_name,"
+                + " SUM(" + PayAmt + ") AS pay_amount"
+                + PayFrom
+                + " WHERE " + f
+                + " GROUP BY p.sale_man, p.pay_way";
+            return f.ToReport(sql, "t.[sale_id], t.[pay_way]");
         }
     }
 }

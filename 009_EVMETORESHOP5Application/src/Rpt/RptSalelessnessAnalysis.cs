@@ -3,31 +3,46 @@ using EVMETOR.ESHOP5.Application.Core;
 namespace EVMETOR.ESHOP5.Application.Rpt
 {
     /// <summary>
-    /// 滞销分析[消费单位]的一行
+    /// 滞销分析[消费单位]（每个机构一行一商品）与滞销分析[货号]（每个商品一行，机构列为空）的一行
     /// </summary>
     public class RptSalelessnessAnalysisDTO
     {
+        public string branch_no { get; set; }
+        public string branch_name { get; set; }
         public string item_no { get; set; }
         public string item_name { get; set; }
         public string item_subno { get; set; }
         public string unit_no { get; set; }
         public string item_size { get; set; }
+        public string item_clsno { get; set; }
+        public string item_clsname { get; set; }
+        public string item_brand { get; set; }
+        public string item_brandname { get; set; }
+        /// <summary>当前库存</summary>
         public decimal? stock_qty { get; set; }
+        /// <summary>当前库存金额（库存 × 成本价）</summary>
+        public decimal? stock_amt { get; set; }
+        /// <summary>期间销量（退货记负）</summary>
         public decimal? sale_qty { get; set; }
+        /// <summary>期间销售金额</summary>
+        public decimal? sale_amt { get; set; }
     }
 
     /// <summary>
-    /// 滞销分析[消费单位]
+    /// 滞销分析[消费单位]：每个机构（消费单位）的滞销商品——当前库存大于 0、start_date..end_date 的销量不超过
+    /// max_sale_qty（缺省 0）。条件：start_date、end_date（必填）、branch_no、item_clsno、item_brand、supcust_no、item_no。
     /// </summary>
-    public class RptSalelessnessAnalysisAppService : BaseReportAppService<RptSalelessnessAnalysisDTO>
+    public class RptSalelessnessAnalysisAppService : RptStockReportAppService<RptSalelessnessAnalysisDTO>
     {
-        /// <summary>
-        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 RptSalelessnessAnalysisDTO 的属性同名，条件值用参数）；
-        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
-        /// </summary>
         protected override ReportSql GetReportSql(ReportArgs args)
         {
-            return null; // 报表 SQL 待写
+            return StockSaleReport(args, false, true,
+                "x.branch_no, br.branch_name, i.item_no, i.item_name, i.item_subno, i.unit_no, i.item_size,"
+                + " i.item_clsno, c.item_clsname, i.item_brand, b.item_brandname,"
+                + " SUM(x.stock_qty) AS stock_qty, SUM(x.stock_amt) AS stock_amt, SUM(x.sale_qty) AS sale_qty, SUM(x.sale_amt) AS sale_amt",
+                "x.branch_no, br.branch_name, i.item_no, i.item_name, i.item_subno, i.unit_no, i.item_size,"
+                + " i.item_clsno, c.item_clsname, i.item_brand, b.item_brandname",
+                "t.[branch_no], t.[stock_amt] DESC, t.[item_no]");
         }
     }
 }

@@ -12,20 +12,21 @@ namespace EVMETOR.ESHOP5.Application.Rpt
         public decimal? sale_qty { get; set; }
         public decimal? sale_amt { get; set; }
         public decimal? stock_qty { get; set; }
+        public decimal? stock_amt { get; set; }
     }
 
     /// <summary>
-    /// 销售与库存统计[品牌]
+    /// 销售与库存统计[品牌]：每个品牌一行，start_date..end_date 的销售与当前库存。条件同销售与库存统计[货号]。
     /// </summary>
-    public class RptSalesAndStockAnalysisBrandAppService : BaseReportAppService<RptSalesAndStockAnalysisBrandDTO>
+    public class RptSalesAndStockAnalysisBrandAppService : RptStockReportAppService<RptSalesAndStockAnalysisBrandDTO>
     {
-        /// <summary>
-        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 RptSalesAndStockAnalysisBrandDTO 的属性同名，条件值用参数）；
-        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
-        /// </summary>
         protected override ReportSql GetReportSql(ReportArgs args)
         {
-            return null; // 报表 SQL 待写
+            return StockSaleReport(args, false, false,
+                "i.item_brand, b.item_brandname,"
+                + " SUM(x.sale_qty) AS sale_qty, SUM(x.sale_amt) AS sale_amt, SUM(x.stock_qty) AS stock_qty, SUM(x.stock_amt) AS stock_amt",
+                "i.item_brand, b.item_brandname",
+                "t.[sale_amt] DESC, t.[item_brand]");
         }
     }
 }

@@ -12,20 +12,22 @@ namespace EVMETOR.ESHOP5.Application.Rpt
         public decimal? sale_qty { get; set; }
         public decimal? sale_amt { get; set; }
         public decimal? stock_qty { get; set; }
+        public decimal? stock_amt { get; set; }
     }
 
     /// <summary>
-    /// 销售与库存统计[小类]
+    /// 销售与库存统计[小类]：每个商品类别（商品所在的小类）一行，start_date..end_date 的销售与当前库存。
+    /// 条件同销售与库存统计[货号]。
     /// </summary>
-    public class RptSalesAndStockAnalysisClassAppService : BaseReportAppService<RptSalesAndStockAnalysisClassDTO>
+    public class RptSalesAndStockAnalysisClassAppService : RptStockReportAppService<RptSalesAndStockAnalysisClassDTO>
     {
-        /// <summary>
-        /// 报表 SQL：尚未编写。后续的报表查询任务在此返回 ReportSql（列名与 RptSalesAndStockAnalysisClassDTO 的属性同名，条件值用参数）；
-        /// 返回 null 时查询与导出都回答“该报表尚未提供查询”。
-        /// </summary>
         protected override ReportSql GetReportSql(ReportArgs args)
         {
-            return null; // 报表 SQL 待写
+            return StockSaleReport(args, false, false,
+                "i.item_clsno, c.item_clsname,"
+                + " SUM(x.sale_qty) AS sale_qty, SUM(x.sale_amt) AS sale_amt, SUM(x.stock_qty) AS stock_qty, SUM(x.stock_amt) AS stock_amt",
+                "i.item_clsno, c.item_clsname",
+                "t.[sale_amt] DESC, t.[item_clsno]");
         }
     }
 }

@@ -1,0 +1,106 @@
+// Stand-in for the remote WeChat-side services that the WeiXin code of the program calls (the .example hosts):
+//   - the shop registration service (system value ydgj_app_active_domain, default http://www.shopreg.example):
+//     POST /WebApi/ShopReg/ {ShopCode, RedirectUri, ReportUri} -> {success, message, data: the shop code}
+//     (WeiXinService.PostWeiXinConfiguration, api/WeiXin/PostConfig);
+//   - the micro-shop platform (system value wxd_api_domain, default https://wxd.example/mall), as
+//     OperGrantService.GetWxdToken uses it (api/WOrderPage/GetToken):
+//     GET  .../OperAtion/C?operation=GetEecryptStr&str=X -> the "encrypted" X (here Base64url of X)
+//     POST .../api/tokenauth/GetShopToken?ShopId=..&UserName=.. -> {success, result: {accessToken, expireInSeconds, ...}}
+//   - the WeChat service (system value wx_service_domain, default http://www.shop-service.example):
+//     POST /wx/api/ShopReg/bind {ShopCode, OperId, OperName} -> {State, Message, Data: the binding QR code content}
+//     (WeiXinService.BindOperWeiXinUser, api/WeiXin/BindWeiXinUser).
+// Every answer is computed from the request alone; nothing is stored. Listens on 127.0.0.1 only; the port is
+// `--port N`, else the environment variable WEIXIN_PORT, else 8092.
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+
+var at = Array.IndexOf(args, "--port");
+var portText = at >= 0 && at + 1 < args.Length ? args[at + 1] : Environment.GetEnvironmentVariable("WEIXIN_PORT");
+var port = string.IsNullOrEmpty(portText) ? 8092 : int.Parse(portText);
+
+var listener = new HttpListener();
+listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+listener.Start();
+Console.WriteLine($"WeiXin stand-in listening on http://127.0.0.1:{port}/");
+
+while (true)
+{
+    var context = await listener.GetContextAsync();
+    var request = context.Request;
+    string body;
+    using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+        body = await reader.ReadToEndAsync();
+    string path = request.Url?.AbsolutePath.TrimEnd('/') ?? "";
+    int status = 200;
+    string answer;
+    try
+    {
+        answer = Answer(request.HttpMethod, path, request.QueryString, body, $"http://{request.UserHostName}");
+        if (answer == null) { status = 404; answer = "{\"success\":false,\"message\":\"no such service\"}"; }
+    }
+    catch (Exception ex) when (ex is JsonException or InvalidOperationException)
+    {
+        status = 400;
+        answer = JsonSerializer.Serialize(new { success = false, message = "bad request: " + ex.Message });
+    }
+    Console.WriteLine($"{DateTime.Now:HH:mm:ss} {request.HttpMethod} {request.Url?.PathAndQuery} -> {status}");
+    var bytes = Encoding.UTF8.GetBytes(answer);
+    context.Response.StatusCode = status;
+    context.Response.ContentType = answer.StartsWith('{') ? "application/json; charset=utf-8" : "text/plain; charset=utf-8";
+    context.Response.ContentLength64 = bytes.Length;
+    await context.Response.OutputStream.WriteAsync(bytes);
+    context.Response.Close();
+}
+
+static string Answer(string method, string path, System.Collections.Specialized.NameValueCollection query, string body, string self)
+{
+    bool post = method == "POST";
+    if (post && path.EndsWith("/WebApi/ShopReg", StringComparison.OrdinalIgnoreCase))
+    {
+        var o = Parse(body);
+        string shopCode = Str(o, "ShopCode"), reportUri = Str(o, "ReportUri");
+        if (string.IsNullOrEmpty(reportUri))
+            return JsonSerializer.Serialize(new { success = false, message = "ReportUri 不能为空", data = (string)null });
+        // a known shop keeps its code; a new one gets a code derived from its callback address
+        if (string.IsNullOrEmpty(shopCode)) shopCode = "WX" + Hash(reportUri)[..8];
+        return JsonSerializer.Serialize(new { success = true, message = "", data = shopCode });
+    }
+    if (method == "GET" && path.EndsWith("/OperAtion/C", StringComparison.OrdinalIgnoreCase))
+    {
+        if (query["operation"] != "GetEecryptStr") return null;
+        return B64(query["str"] ?? "");
+    }
+    if (post && path.EndsWith("/api/tokenauth/GetShopToken", StringComparison.OrdinalIgnoreCase))
+    {
+        string shopId = query["ShopId"], user = query["UserName"] ?? "";
+        if (string.IsNullOrEmpty(shopId))
+            return JsonSerializer.Serialize(new { success = false, error = "ShopId 不能为空", result = (object)null });
+        string token = "wxd-" + Hash(shopId + "|" + user)[..32];
+        return JsonSerializer.Serialize(new
+        {
+            success = true, error = (string)null, unAuthorizedRequest = false,
+            result = new { accessToken = token, encryptedAccessToken = B64(token), simpleEncryptedAccessToken = B64(token), expireInSeconds = 7200 }
+        });
+    }
+    if (post && path.EndsWith("/wx/api/ShopReg/bind", StringComparison.OrdinalIgnoreCase))
+    {
+        var o = Parse(body);
+        string shopCode = Str(o, "ShopCode"), operId = Str(o, "OperId");
+        if (string.IsNullOrEmpty(shopCode) || string.IsNullOrEmpty(operId))
+            return JsonSerializer.Serialize(new { State = false, Message = "ShopCode 与 OperId 不能为空", Data = (string)null });
+        return JsonSerializer.Serialize(new { State = true, Message = "", Data = $"{self}/wx/bind?code={B64(shopCode + "|" + operId)}" });
+    }
+    return null;
+}
+
+static JsonObject Parse(string body) => JsonNode.Parse(string.IsNullOrWhiteSpace(body) ? "{}" : body) as JsonObject ?? new JsonObject();
+
+static string Str(JsonObject o, string name) =>
+    o.FirstOrDefault(p => string.Equals(p.Key, name, StringComparison.OrdinalIgnoreCase)).Value?.ToString()?.Trim();
+
+static string Hash(string s) => Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(s)));
+
+static string B64(string s) => Convert.ToBase64String(Encoding.UTF8.GetBytes(s)).TrimEnd('=').Replace('+', '-').Replace('/', '_');
