@@ -1,10 +1,6 @@
 using EVMETOR.ESHOP5.Application.Core;
-using EVMETOR.ESHOP5.Common;
-using Newtonsoft.Json.Linq;
 using System;
-using System.Collections.Generic;
 using System.Data.SqlClient;
-using System.Globalization;
 using System.Text;
 
 namespace EVMETOR.ESHOP5.Application.Rpt
@@ -20,141 +16,24 @@ namespace EVMETOR.ESHOP5.Application.Rpt
     /// 区域操作员只看本区域（branch_clsno 以区域号开头）的机构，登录机构不是总部（前四位不为 0000）时只看
     /// 本机构（前四位相同）的数据。销售取 t_rm_saleflow（退货 sell_way = 'B' 记负），库存取 t_im_branch_stock。
     /// </summary>
-    public abstract class RptStockReportAppService<TDTO> : BaseReportAppService<TDTO> where TDTO : new()
+    public abstract class RptStockReportAppService<TDTO> : DateRangeReportAppService<TDTO> where TDTO : new()
     {
-        public const string DateRangeMissing = "请选择查询的开始日期和结束日期！";
-        public const string DateRangeInvalid = "开始日期不能晚于结束日期！";
-
-        private const string HeadOffice = "0000";
-
-        /// <summary>
-        /// 条件检查：通过时返回 null，否则返回提示（查询与导出都以此提示失败）。默认要求日期范围。
-        /// </summary>
-        public virtual string CheckFilter(Dictionary<string, JToken> searchParas)
-        {
-            return CheckDateRange(searchParas);
-        }
-
-        public override ResultResponse<TDTO> Query(GridPager pager, Dictionary<string, JToken> searchParas, string operId,
-            string branchNo, string tradeType, bool isAreaLogin, string areaNo)
-        {
-            string err = CheckFilter(searchParas);
-            return err != null ? ResultResponse<TDTO>.Fail(err)
-                : base.Query(pager, searchParas, operId, branchNo, tradeType, isAreaLogin, areaNo);
-        }
-
-        public override ResultResponse<TDTO> QueryAll(string sort, bool isAsc, Dictionary<string, JToken> searchParas,
-            string operId, string branchNo, string tradeType, bool isAreaLogin, string areaNo)
-        {
-            string err = CheckFilter(searchParas);
-            return err != null ? ResultResponse<TDTO>.Fail(err)
-                : base.QueryAll(sort, isAsc, searchParas, operId, branchNo, tradeType, isAreaLogin, areaNo);
-        }
-
-        public override bool Export(string sort, bool isAsc, ReportSumDTO<TDTO> reportSum, List<ExcelColumn> columns,
-            Dictionary<string, JToken> searchParas, string operId, string branchNo, string tradeType, bool isAreaLogin,
-            string areaNo, out string filePath, out string remoteFilePath)
-        {
-            string err = CheckFilter(searchParas);
-            if (err != null)
-            {
-                filePath = string.Empty;
-                remoteFilePath = err;
-                return false;
-            }
-            return base.Export(sort, isAsc, reportSum, columns, searchParas, operId, branchNo, tradeType, isAreaLogin,
-                areaNo, out filePath, out remoteFilePath);
-        }
-
-        /// <summary>起止日期必填且开始不晚于结束</summary>
-        public static string CheckDateRange(Dictionary<string, JToken> searchParas)
-        {
-            DateTime? start = ReadDate(searchParas, "start_date");
-            DateTime? end = ReadDate(searchParas, "end_date");
-            if (start == null || end == null)
-            {
-                return DateRangeMissing;
-            }
-            return start > end ? DateRangeInvalid : null;
-        }
-
-        /// <summary>
-        /// 日期范围：start 为开始日 0 点，endExclusive 为结束日的次日 0 点；条件不对时抛出带提示的 ArgumentException
-        /// （Query、QueryAll、Export 已先检查）
-        /// </summary>
-        protected static void DateRange(ReportArgs args, out DateTime start, out DateTime endExclusive)
-        {
-            string err = CheckDateRange(args.SearchParas);
-            if (err != null)
-            {
-                throw new ArgumentException(err);
-            }
-            start = ReadDate(args.SearchParas, "start_date").Value;
-            endExclusive = ReadDate(args.SearchParas, "end_date").Value.AddDays(1);
-        }
-
-        /// <summary>日期条件（只取日期部分）；缺少或不是日期时为 null</summary>
-        public static DateTime? ReadDate(Dictionary<string, JToken> searchParas, string name)
-        {
-            JToken token;
-            if (searchParas == null || !searchParas.TryGetValue(name, out token) || token == null)
-            {
-                return null;
-            }
-            if (token.Type == JTokenType.Date)
-            {
-                return token.Value<DateTime>().Date;
-            }
-            string text = token.Type == JTokenType.String ? token.Value<string>() : null;
-            DateTime value;
-            if (string.IsNullOrWhiteSpace(text)
-                || !DateTime.TryParse(text.Trim(), CultureInfo.InvariantCulture, DateTimeStyles.None, out value))
-            {
-                return null;
-            }
-            return value.Date;
-        }
-
-        /// <summary>文本条件（去掉首尾空白）；缺少或为空时为 null</summary>
-        public static string Text(Dictionary<string, JToken> searchParas, string name)
-        {
-            JToken token;
-            if (searchParas == null || !searchParas.TryGetValue(name, out token) || token == null
-                || token.Type == JTokenType.Null || token.Type == JTokenType.Object || token.Type == JTokenType.Array)
-            {
-                return null;
-            }
-            string text = token.ToString().Trim();
-            return text.Length == 0 ? null : text;
-        }
-
-        /// <summary>数值条件；缺少或不是数值时为 null</summary>
-        public static decimal? Number(Dictionary<string, JToken> searchParas, string name)
-        {
-            string text = Text(searchParas, name);
-            decimal value;
-            return text != null && decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out value)
-                ? value : (decimal?)null;
-        }
-
         /// <summary>
         /// 机构范围：区域操作员限本区域的机构，非总部登录限本机构（前四位相同）；branch_no 条件给出时再限该机构
         /// </summary>
         protected static void AddBranchFilter(StringBuilder where, ReportSql report, ReportArgs args, string column)
         {
-            string area = (args.AreaNo ?? "").Trim();
-            string loginBranch = (args.BranchNo ?? "").Trim();
-            if (args.IsAreaLogin && area.Length > 0)
+            var f = new SqlFilter(where, report.Parameters);
+            string area = LoginArea(args);
+            if (area != null)
             {
-                where.Append(" AND " + column + " IN (SELECT ba.branch_no FROM t_bd_branch_info ba WHERE ba.branch_clsno LIKE @area_no)");
-                report.Parameters.Add(new SqlParameter("@area_no", area + "%"));
+                f.Add(column + " IN (SELECT ba.branch_no FROM t_bd_branch_info ba WHERE ba.branch_clsno LIKE @area_no)", "@area_no", area + "%");
             }
-            else if (loginBranch.Length >= 4 && loginBranch.Substring(0, 4) != HeadOffice)
+            else
             {
-                where.Append(" AND " + column + " LIKE @login_branch");
-                report.Parameters.Add(new SqlParameter("@login_branch", loginBranch.Substring(0, 4) + "%"));
+                AddLoginBranchScope(f, args, column);
             }
-            AddEqual(where, report, args, "branch_no", column);
+            AddEqual(f, args, "branch_no", column);
         }
 
         /// <summary>
@@ -162,30 +41,13 @@ namespace EVMETOR.ESHOP5.Application.Rpt
         /// </summary>
         protected static void AddItemFilter(StringBuilder where, ReportSql report, ReportArgs args)
         {
-            string cls = Text(args.SearchParas, "item_clsno");
-            if (cls != null)
-            {
-                where.Append(" AND i.item_clsno LIKE @item_clsno");
-                report.Parameters.Add(new SqlParameter("@item_clsno", cls + "%"));
-            }
-            AddEqual(where, report, args, "item_brand", "i.item_brand");
-            AddEqual(where, report, args, "supcust_no", "i.main_supcust");
-            string item = Text(args.SearchParas, "item_no");
-            if (item != null)
-            {
-                where.Append(" AND (i.item_no = @item_no OR i.item_subno = @item_no)");
-                report.Parameters.Add(new SqlParameter("@item_no", item));
-            }
+            AddItemFilters(new SqlFilter(where, report.Parameters), args, "i.item_no", null);
         }
 
+        /// <summary>等值条件：name 给出时 column = @name</summary>
         protected static void AddEqual(StringBuilder where, ReportSql report, ReportArgs args, string name, string column)
         {
-            string value = Text(args.SearchParas, name);
-            if (value != null)
-            {
-                where.Append(" AND " + column + " = @" + name);
-                report.Parameters.Add(new SqlParameter("@" + name, value));
-            }
+            AddEqual(new SqlFilter(where, report.Parameters), args, name, column);
         }
 
         /// <summary>带符号的销售数量与金额（退货记负），t_rm_saleflow 别名 f</summary>
