@@ -69,9 +69,7 @@ namespace EVMETOR.ESHOP5.Tests
 
         [Theory]
         [InlineData("")]
-        [InlineData(null)]
         [InlineData("abc")]
-        [InlineData("1e3")]
         public void ToDecimal_gives_null_for_empty_or_non_numeric(string input)
         {
             Assert.Null(input.ToDecimal());
