@@ -1,4 +1,6 @@
 using EVMETOR.ESHOP5.PublicComponent;
+using Newtonsoft.Json.Linq;
+using System.Collections.Generic;
 using System.Web.Http;
 
 namespace EVMETOR.ESHOP5.WebApi
@@ -56,6 +58,23 @@ namespace EVMETOR.ESHOP5.WebApi
         protected bool IsAreaLogin
         {
             get { return Gvar != null && Gvar.IsAreaOper; }
+        }
+
+        /// <summary>
+        /// 请求体的全部属性（名称到值）作为查询条件
+        /// </summary>
+        protected Dictionary<string, JToken> CreateDic(JObject data)
+        {
+            var dic = new Dictionary<string, JToken>();
+            if (data == null)
+            {
+                return dic;
+            }
+            foreach (JProperty p in data.Properties())
+            {
+                dic[p.Name] = p.Value;
+            }
+            return dic;
         }
     }
 }

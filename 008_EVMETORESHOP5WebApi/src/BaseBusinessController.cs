@@ -96,16 +96,7 @@ namespace EVMETOR.ESHOP5.WebApi
         /// </summary>
         protected Dictionary<string, object> CreateQueryParamDic(JObject data)
         {
-            var dic = new Dictionary<string, object>();
-            if (data == null)
-            {
-                return dic;
-            }
-            foreach (JProperty p in data.Properties())
-            {
-                dic[p.Name] = p.Value;
-            }
-            return dic;
+            return CreateDic(data).ToDictionary(p => p.Key, p => (object)p.Value);
         }
 
         /// <summary>

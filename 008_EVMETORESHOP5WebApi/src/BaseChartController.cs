@@ -33,11 +33,7 @@ namespace EVMETOR.ESHOP5.WebApi
                     return response;
                 }
 
-                var searchParas = new Dictionary<string, JToken>();
-                foreach (JProperty p in data.Properties())
-                {
-                    searchParas[p.Name] = p.Value;
-                }
+                var searchParas = CreateDic(data);
                 string sort = data["sort"] == null ? null : data["sort"].ToObject<string>();
                 string order = data["order"] == null ? null : data["order"].ToObject<string>();
                 ResultResponse<TDTO> result = ChartAS.QueryAll(sort, order != "desc", searchParas, CurrentOperId,

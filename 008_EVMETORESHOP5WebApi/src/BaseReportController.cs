@@ -156,22 +156,5 @@ namespace EVMETOR.ESHOP5.WebApi
         protected virtual void BuildSystemSetting(JObject setting)
         {
         }
-
-        /// <summary>
-        /// 请求体的全部属性（名称到值）作为查询条件
-        /// </summary>
-        protected Dictionary<string, JToken> CreateDic(JObject data)
-        {
-            var dic = new Dictionary<string, JToken>();
-            if (data == null)
-            {
-                return dic;
-            }
-            foreach (JProperty p in data.Properties())
-            {
-                dic[p.Name] = p.Value;
-            }
-            return dic;
-        }
     }
 }
