@@ -52,5 +52,13 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return CommonDAL.GetRightButtons(menuId);
         }
+
+        /// <summary>
+        /// 菜单名称（打印标题等），菜单不存在时为空串
+        /// </summary>
+        public static string GetMenuName(string menuId)
+        {
+            return CommonDAL.GetMenuName(menuId);
+        }
     }
 }

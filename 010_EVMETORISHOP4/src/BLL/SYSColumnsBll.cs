@@ -1,3 +1,4 @@
+using System.Data;
 using EVMETOR.ISHOP4.DAL;
 
 namespace EVMETOR.ISHOP4.BLL
@@ -23,6 +24,22 @@ namespace EVMETOR.ISHOP4.BLL
         public void AddColumn(string frmId, int tableId, string operId, string colName, string colTitle, int colWidth, bool colVisible, int colOrder)
         {
             _dal.Add(frmId, tableId, operId, colName, colTitle, colWidth, colVisible, colOrder);
+        }
+
+        /// <summary>
+        /// 操作员在该界面表格上的列设置：col_name、col_title、col_width、col_visible、col_order，按 col_order
+        /// </summary>
+        public DataTable GetSettings(string frmId, int tableId, string operId)
+        {
+            return _dal.GetList(frmId, tableId, operId);
+        }
+
+        /// <summary>
+        /// 删除操作员在该界面表格上的列设置
+        /// </summary>
+        public void DeleteSettings(string frmId, int tableId, string operId)
+        {
+            _dal.Delete(frmId, tableId, operId);
         }
     }
 }

@@ -70,5 +70,14 @@ namespace EVMETOR.ISHOP4.DAL
                 new SqlParameter("@oper_id", operId));
             return obj == null ? "" : obj.ToString();
         }
+
+        /// <summary>
+        /// 菜单名称（t_sys_menu.menu_name），菜单不存在时为空串
+        /// </summary>
+        public static string GetMenuName(string menuId)
+        {
+            object obj = DbHelperSQL.GetSingle("select menu_name from t_sys_menu where menu_id = @menu_id", new SqlParameter("@menu_id", menuId ?? ""));
+            return obj == null ? "" : obj.ToString();
+        }
     }
 }

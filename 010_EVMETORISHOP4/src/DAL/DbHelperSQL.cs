@@ -3,6 +3,7 @@ using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
 using System.Text;
+using EVMETOR.ISHOP4.MODEL;
 
 namespace EVMETOR.ISHOP4.DAL
 {
@@ -46,6 +47,39 @@ namespace EVMETOR.ISHOP4.DAL
                 conn.Open();
                 return cmd.ExecuteNonQuery();
             }
+        }
+
+        /// <summary>
+        /// 分页查询：sql 为不带 order by 的查询；按 page.OrderStr（空则 defaultOrder）排序，page.FiltrateWhere 为结果上的附加条件；
+        /// page.GeAllData 时取全部行，否则取第 PageIndex 页。结果行放 page.ResultDt，总行数放 page.RowCount
+        /// </summary>
+        public static PagingBase QueryPaging(string sql, string defaultOrder, PagingBase page, params SqlParameter[] parameters)
+        {
+            string where = string.IsNullOrWhiteSpace(page.FiltrateWhere) ? "" : " where " + page.FiltrateWhere;
+            string order = string.IsNullOrWhiteSpace(page.OrderStr) ? defaultOrder : page.OrderStr;
+            object count = GetSingle("select count(1) from (" + sql + ") pg" + where, Clone(parameters));
+            page.RowCount = count == null ? 0 : Convert.ToInt32(count);
+            string query = "select * from (" + sql + ") pg" + where + " order by " + order;
+            if (!page.GeAllData && page.PageSize > 0)
+            {
+                if (page.PageIndex * page.PageSize >= page.RowCount)
+                {
+                    page.PageIndex = page.RowCount == 0 ? 0 : (page.RowCount - 1) / page.PageSize;
+                }
+                query += " offset " + page.PageIndex * page.PageSize + " rows fetch next " + page.PageSize + " rows only";
+            }
+            page.ResultDt = Query(query, Clone(parameters));
+            return page;
+        }
+
+        private static SqlParameter[] Clone(SqlParameter[] parameters)
+        {
+            SqlParameter[] copy = new SqlParameter[parameters.Length];
+            for (int i = 0; i < parameters.Length; i++)
+            {
+                copy[i] = (SqlParameter)((ICloneable)parameters[i]).Clone();
+            }
+            return copy;
         }
     }
 }

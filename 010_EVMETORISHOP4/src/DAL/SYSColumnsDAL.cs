@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Data.SqlClient;
 
 namespace EVMETOR.ISHOP4.DAL
@@ -22,6 +23,19 @@ namespace EVMETOR.ISHOP4.DAL
                 new SqlParameter("@frm_id", frmId), new SqlParameter("@table_id", tableId), new SqlParameter("@oper_id", operId),
                 new SqlParameter("@col_name", colName), new SqlParameter("@col_title", colTitle ?? ""), new SqlParameter("@col_width", colWidth),
                 new SqlParameter("@col_visible", colVisible ? "1" : "0"), new SqlParameter("@col_order", colOrder));
+        }
+
+        public DataTable GetList(string frmId, int tableId, string operId)
+        {
+            return DbHelperSQL.Query("select col_name, col_title, col_width, col_visible, col_order from t_sys_columns " +
+                "where frm_id = @frm_id and table_id = @table_id and oper_id = @oper_id order by col_order",
+                new SqlParameter("@frm_id", frmId), new SqlParameter("@table_id", tableId), new SqlParameter("@oper_id", operId));
+        }
+
+        public int Delete(string frmId, int tableId, string operId)
+        {
+            return DbHelperSQL.ExecuteSql("delete from t_sys_columns where frm_id = @frm_id and table_id = @table_id and oper_id = @oper_id",
+                new SqlParameter("@frm_id", frmId), new SqlParameter("@table_id", tableId), new SqlParameter("@oper_id", operId));
         }
     }
 }

@@ -1,0 +1,23 @@
+using System;
+using System.Data;
+
+namespace EVMETOR.WebControl
+{
+    /// <summary>
+    /// 单元格修改事件参数：修改的行（DtSource 中的行与序号）、列、原值；置 Cancel 则恢复原值
+    /// </summary>
+    public class GridViewCellEventArgs : EventArgs
+    {
+        public int RowIndex { get; set; }
+
+        public int ColumnIndex { get; set; }
+
+        public string ColumnName { get; set; }
+
+        public DataRow CurrentRow { get; set; }
+
+        public object OldValue { get; set; }
+
+        public bool Cancel { get; set; }
+    }
+}

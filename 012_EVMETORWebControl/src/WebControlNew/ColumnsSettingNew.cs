@@ -1,0 +1,18 @@
+namespace EVMETOR.WebControlNew
+{
+    /// <summary>
+    /// 新版列表控件的列设置：同 EVMETOR.WebControl.ColumnsSetting
+    /// </summary>
+    public class ColumnsSettingNew
+    {
+        public static void GetSettings(string frmId, int tableId, string operId, GridViewEx gv)
+        {
+            EVMETOR.WebControl.ColumnsSetting.GetSettings(frmId, tableId, operId, gv);
+        }
+
+        public static void SetGeneralColunms(GridViewEx gv)
+        {
+            EVMETOR.WebControl.ColumnsSetting.SetGeneralColunms(gv);
+        }
+    }
+}
