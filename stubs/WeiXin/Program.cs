@@ -8,7 +8,10 @@
 //     POST .../api/tokenauth/GetShopToken?ShopId=..&UserName=.. -> {success, result: {accessToken, expireInSeconds, ...}}
 //   - the WeChat service (system value wx_service_domain, default http://www.shop-service.example):
 //     POST /wx/api/ShopReg/bind {ShopCode, OperId, OperName} -> {State, Message, Data: the binding QR code content}
-//     (WeiXinService.BindOperWeiXinUser, api/WeiXin/BindWeiXinUser).
+//     (WeiXinService.BindOperWeiXinUser, api/WeiXin/BindWeiXinUser);
+//     GET  /wx/api/ShopReg/check?code=C -> {State, Message, Data: the operator id} for the WeChat scan-login code C
+//     (Do.aspx, the page the WeChat side sends a scanning user back to): here C is the code that a binding QR content
+//     of bind carries, which turns back into its operator; any other code is unknown (State false).
 // Every answer is computed from the request alone; nothing is stored. Listens on 127.0.0.1 only; the port is
 // `--port N`, else the environment variable WEIXIN_PORT, else 8092.
 using System.Net;
@@ -93,6 +96,14 @@ static string Answer(string method, string path, System.Collections.Specialized.
             return JsonSerializer.Serialize(new { State = false, Message = "ShopCode 与 OperId 不能为空", Data = (string)null });
         return JsonSerializer.Serialize(new { State = true, Message = "", Data = $"{self}/wx/bind?code={B64(shopCode + "|" + operId)}" });
     }
+    if (method == "GET" && path.EndsWith("/wx/api/ShopReg/check", StringComparison.OrdinalIgnoreCase))
+    {
+        string code = query["code"] ?? "";
+        string[] bound = UnB64(code)?.Split('|');
+        if (bound == null || bound.Length != 2 || bound[0].Length == 0 || bound[1].Length == 0)
+            return JsonSerializer.Serialize(new { State = false, Message = "code 无效或已过期", Data = (string)null });
+        return JsonSerializer.Serialize(new { State = true, Message = "", Data = bound[1] });
+    }
     return null;
 }
 
@@ -104,3 +115,14 @@ static string Str(JsonObject o, string name) =>
 static string Hash(string s) => Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(s)));
 
 static string B64(string s) => Convert.ToBase64String(Encoding.UTF8.GetBytes(s)).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+
+// the text that B64 encoded, or null where s is not Base64url of UTF-8 text
+static string UnB64(string s)
+{
+    try
+    {
+        string b = s.Replace('-', '+').Replace('_', '/');
+        return new UTF8Encoding(false, true).GetString(Convert.FromBase64String(b.PadRight(b.Length + (4 - b.Length % 4) % 4, '=')));
+    }
+    catch (Exception ex) when (ex is FormatException or ArgumentException) { return null; }
+}

@@ -1,5 +1,6 @@
 using EVMETOR.ESHOP5.Application.WeiXin;
 using EVMETOR.ESHOP5.Common;
+using EVMETOR.ESHOP5.Domain.Core;
 using EVMETOR.ESHOP5.Dto.Base;
 using EVMETOR.ESHOP5.WebApi;
 using System;
@@ -38,7 +39,7 @@ namespace EVMETOR.ESHOP5.Web.WebPages
                     {
                         if (myClient != null)
                         {
-                            var url = $"http://www.shop-service.example/wx/api/ShopReg/check?code={code}";
+                            var url = ConfigManager.GetDBConfig<string>("wx_service_domain", "http://www.shop-service.example").TrimEnd('/') + $"/wx/api/ShopReg/check?code={code}";
                             var response = myClient.GetAsync(url).Result;
                             if (response.StatusCode == HttpStatusCode.OK)
                             {
