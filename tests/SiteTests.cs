@@ -69,12 +69,12 @@ namespace EVMETOR.ESHOP5.Tests
         [Fact]
         public void An_operator_without_a_grant_for_the_menu_is_sent_to_the_no_right_page()
         {
-            var noGrant = Site.Send(HttpMethod.Get, "WebPages/Do.aspx?menuId=E201", Site.OperatorCookie("1003"));
+            var noGrant = Site.Send(HttpMethod.Get, "Do.aspx?menuId=E201", Site.OperatorCookie("1003"));
             Assert.Equal(HttpStatusCode.Found, noGrant.StatusCode);
             Assert.Equal("/NoRightPage.htm", noGrant.Headers.Location.OriginalString);
 
             // without a menuId RightModule uses the other casing, which nginx serves from the same file
-            var noMenu = Site.Send(HttpMethod.Get, "WebPages/Do.aspx", Site.OperatorCookie("1003"));
+            var noMenu = Site.Send(HttpMethod.Get, "Do.aspx", Site.OperatorCookie("1003"));
             Assert.Equal("/NORIGHTPAGE.HTM", noMenu.Headers.Location.OriginalString);
 
             foreach (string page in new[] { "NoRightPage.htm", "NORIGHTPAGE.HTM" })
@@ -86,7 +86,7 @@ namespace EVMETOR.ESHOP5.Tests
 
             // operator 1002 holds the seeded full-grant role: RightModule lets it through (Do.aspx, without a WeChat
             // code, then sends it to the login itself)
-            var granted = Site.Send(HttpMethod.Get, "WebPages/Do.aspx?menuId=E201", Site.OperatorCookie("1002"));
+            var granted = Site.Send(HttpMethod.Get, "Do.aspx?menuId=E201", Site.OperatorCookie("1002"));
             Assert.Equal("/Login.aspx", granted.Headers.Location.OriginalString);
         }
     }
