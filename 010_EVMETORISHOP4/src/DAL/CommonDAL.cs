@@ -70,5 +70,59 @@ namespace EVMETOR.ISHOP4.DAL
                 new SqlParameter("@oper_id", operId));
             return obj == null ? "" : obj.ToString();
         }
+
+        /// <summary>
+        /// 删除系统参数，删到行返回 true
+        /// </summary>
+        public static bool DeleteSystemValue(string varId)
+        {
+            return DbHelperSQL.ExecuteSql("delete from t_sys_system where sys_var_id = @sys_var_id",
+                new SqlParameter("@sys_var_id", varId)) > 0;
+        }
+
+        /// <summary>
+        /// 表中是否有满足条件的行：select count(1) from 表 where 1=1 + strWhere（strWhere 由调用方给出，以 and 开头）；
+        /// trans 不为 null 时在该事务中执行
+        /// </summary>
+        public static bool ExistsRows(SqlTransaction trans, string tableName, string strWhere)
+        {
+            string sql = "select count(1) from " + tableName + " where 1=1 " + strWhere;
+            object obj;
+            if (trans == null)
+            {
+                obj = DbHelperSQL.GetSingle(sql);
+            }
+            else
+            {
+                using (SqlCommand cmd = new SqlCommand(sql, trans.Connection, trans))
+                {
+                    obj = cmd.ExecuteScalar();
+                }
+            }
+            return obj != null && obj != System.DBNull.Value && System.Convert.ToInt32(obj) > 0;
+        }
+
+        /// <summary>
+        /// 基础资料的名称：select 名称列 from 表 where 编码列 = @code（表、列与附加条件由调用方的常量给出）；
+        /// 没有时返回空串
+        /// </summary>
+        public static string GetCodeName(string tableName, string codeColumn, string nameColumn, string extraWhere, string code)
+        {
+            object obj = DbHelperSQL.GetSingle("select " + nameColumn + " from " + tableName + " where " + codeColumn + " = @code " + extraWhere,
+                new SqlParameter("@code", code));
+            return obj == null ? "" : obj.ToString().Trim();
+        }
+
+        /// <summary>
+        /// 商品在分店的某一价格列（price 进价、sale_price 售价、vip_price 会员价等，列名由调用方核对）：
+        /// 分店价格表 t_pc_branch_price 有该分店的值时取之，否则取商品档案 t_bd_item_info 的值；商品不存在为 null
+        /// </summary>
+        public static object GetItemPrice(string itemNo, string priceColumn, string branchNo)
+        {
+            return DbHelperSQL.GetSingle("select coalesce((select b." + priceColumn + " from t_pc_branch_price b " +
+                "where b.item_no = i.item_no and b.branch_no = @branch_no), i." + priceColumn + ") " +
+                "from t_bd_item_info i where i.item_no = @item_no",
+                new SqlParameter("@branch_no", branchNo ?? ""), new SqlParameter("@item_no", itemNo));
+        }
     }
 }
