@@ -78,6 +78,9 @@ namespace EVMETOR.ISHOP4.DAL
         {
             object obj = DbHelperSQL.GetSingle("select menu_name from t_sys_menu where menu_id = @menu_id", new SqlParameter("@menu_id", menuId ?? ""));
             return obj == null ? "" : obj.ToString();
+        }
+
+        /// <summary>
         /// 删除系统参数，删到行返回 true
         /// </summary>
         public static bool DeleteSystemValue(string varId)
