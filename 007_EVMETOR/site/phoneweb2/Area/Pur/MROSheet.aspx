@@ -1,0 +1,7 @@
+<%@ Page Title="MROSheet" Language="C#" MasterPageFile="~/phoneweb2/Area/MSheetPage.master" AutoEventWireup="true" Inherits="EVMETOR.ESHOP5.Web.PhoneWeb2.Area.Pur.MROSheet" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="search" runat="server">
+</asp:Content>
+<asp:Content ID="Content2" ContentPlaceHolderID="detail" runat="server">
+</asp:Content>
+<asp:Content ID="Content3" ContentPlaceHolderID="scripts" runat="server">
+</asp:Content>
