@@ -33,5 +33,15 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.SelectBranch(query, tradeTypes);
         }
+
+        /// <summary>
+        /// 机构选择：编码/名称含 query、区域 areaNo（空为全部区域）、业务类型 tradeTypes（写法如 "'1','3','8'" 或单个类型）的机构，
+        /// 限于登录机构可见的范围：系统操作员 1001 与总部（登录业务类型 0）不限；区域管理员（loginTradeType 为 99，loginBranchNo
+        /// 为区域编码）限区域内；加盟总部（1）限本店及其连锁机构；其余限本店
+        /// </summary>
+        public DataTable SelectBranch21(string query, string areaNo, string tradeTypes, string loginBranchNo, string loginTradeType, string operId)
+        {
+            return _dal.SelectBranch21(query, areaNo, tradeTypes, loginBranchNo, loginTradeType, operId);
+        }
     }
 }

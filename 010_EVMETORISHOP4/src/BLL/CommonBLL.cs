@@ -60,5 +60,14 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return CommonDAL.GetMenuName(menuId);
         }
+
+        /// <summary>
+        /// 面料/里料代码分页查询：dataType 1 面料、2 里料（其余为两者），编码或名称含 query；
+        /// 结果列 data_type、feature_no、feature_name、memo，放入 page.ResultDt 与 page.RowCount
+        /// </summary>
+        public static PagingBase SelectClothFeature(string dataType, PagingBase page, string query)
+        {
+            return CommonDAL.SelectClothFeature(dataType, page, query);
+        }
     }
 }

@@ -52,5 +52,52 @@ namespace EVMETOR.ISHOP4.DAL
             }
             return DbHelperSQL.Query(sql + " order by branch_no", parameters.ToArray());
         }
+
+        /// <summary>
+        /// 机构选择：按编码或名称、区域（branch_clsno 前缀）、业务类型查询，并限于登录机构可见的范围（见 BDBranchInfoBll.SelectBranch21）；
+        /// 列 branch_no、branch_name、branch_clsno、branch_clsname（区域名称）、trade_type
+        /// </summary>
+        public DataTable SelectBranch21(string query, string areaNo, string tradeTypes, string loginBranchNo, string loginTradeType, string operId)
+        {
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            string sql = "select b.branch_no, b.branch_name, b.branch_clsno, a.branch_clsname, b.trade_type from t_bd_branch_info b " +
+                "left join t_bd_branch_area a on a.branch_clsno = b.branch_clsno where (b.branch_no like @query or b.branch_name like @query)";
+            parameters.Add(new SqlParameter("@query", "%" + (query ?? "").Trim() + "%"));
+            if (!string.IsNullOrEmpty(areaNo))
+            {
+                sql += " and b.branch_clsno like @area_no";
+                parameters.Add(new SqlParameter("@area_no", areaNo.Trim() + "%"));
+            }
+            if (!string.IsNullOrEmpty(tradeTypes))
+            {
+                List<string> names = new List<string>();
+                foreach (string type in tradeTypes.Split(','))
+                {
+                    string name = "@trade_type" + names.Count;
+                    names.Add(name);
+                    parameters.Add(new SqlParameter(name, type.Trim().Trim('\'')));
+                }
+                sql += " and b.trade_type in (" + string.Join(",", names) + ")";
+            }
+            if ((operId ?? "").Trim() != "1001" && loginTradeType != "0")
+            {
+                if (loginTradeType == "99")
+                {
+                    sql += " and b.branch_clsno like @login_area";
+                    parameters.Add(new SqlParameter("@login_area", (loginBranchNo ?? "").Trim() + "%"));
+                }
+                else if (loginTradeType == "1")
+                {
+                    sql += " and (b.branch_no = @login_branch or b.branch_header = @login_branch)";
+                    parameters.Add(new SqlParameter("@login_branch", (loginBranchNo ?? "").Trim()));
+                }
+                else
+                {
+                    sql += " and b.branch_no = @login_branch";
+                    parameters.Add(new SqlParameter("@login_branch", (loginBranchNo ?? "").Trim()));
+                }
+            }
+            return DbHelperSQL.Query(sql + " order by b.branch_no", parameters.ToArray());
+        }
     }
 }

@@ -79,5 +79,22 @@ namespace EVMETOR.ISHOP4.DAL
             object obj = DbHelperSQL.GetSingle("select menu_name from t_sys_menu where menu_id = @menu_id", new SqlParameter("@menu_id", menuId ?? ""));
             return obj == null ? "" : obj.ToString();
         }
+
+        /// <summary>
+        /// 面料（t_bd_fabric_code）与里料（t_bd_lining_code）代码合为 data_type（1 面料、2 里料）、feature_no、feature_name、memo，
+        /// 按类别（1、2 之外不限）与编码/名称分页查询，缺省按编码排序
+        /// </summary>
+        public static MODEL.PagingBase SelectClothFeature(string dataType, MODEL.PagingBase page, string query)
+        {
+            string sql = "select * from (select '1' as data_type, fabric_id as feature_no, fabric_name as feature_name, memo from t_bd_fabric_code " +
+                "union all select '2' as data_type, lining_id as feature_no, lining_name as feature_name, memo from t_bd_lining_code) f " +
+                "where (feature_no like @query or feature_name like @query)";
+            if (dataType == "1" || dataType == "2")
+            {
+                sql += " and data_type = @data_type";
+            }
+            return DbHelperSQL.QueryPaging(sql, "feature_no", page,
+                new SqlParameter("@query", "%" + (query ?? "").Trim() + "%"), new SqlParameter("@data_type", dataType ?? ""));
+        }
     }
 }

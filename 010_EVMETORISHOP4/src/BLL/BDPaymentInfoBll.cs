@@ -1,0 +1,29 @@
+using System.Data;
+using EVMETOR.ISHOP4.DAL;
+
+namespace EVMETOR.ISHOP4.BLL
+{
+    /// <summary>
+    /// 账务代码（付款方式、非交易收入、往来费用等）
+    /// </summary>
+    public class BDPaymentInfoBll
+    {
+        private readonly BDPaymentInfoDAL _dal = new BDPaymentInfoDAL();
+
+        /// <summary>
+        /// 全部账务代码：pay_way、pay_name、pay_flag
+        /// </summary>
+        public DataTable GetAccCode()
+        {
+            return _dal.GetAccCode("");
+        }
+
+        /// <summary>
+        /// 编码或名称含 code 的账务代码：pay_way、pay_name、pay_flag
+        /// </summary>
+        public DataTable GetAccCode(string code)
+        {
+            return _dal.GetAccCode(code);
+        }
+    }
+}
