@@ -3,6 +3,7 @@ using EVMETOR.Common;
 using System.Data.SqlClient;
 using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.ISHOP4.BLL;
+using EVMETOR.WebControl;
 using System.Web;
 using System.Web.UI;
 public partial class ProCode_Adm_OperatorLog : BasePage

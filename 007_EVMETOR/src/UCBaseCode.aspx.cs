@@ -7,6 +7,7 @@ using System.Web.UI.WebControls;
 using EVMETOR.Common;
 using EVMETOR.ISHOP4.BLL;
 using EVMETOR.ISHOP4.MODEL;
+using EVMETOR.WebControl;
 
 public partial class CommonPage_UCBaseCode:BasePage
 {

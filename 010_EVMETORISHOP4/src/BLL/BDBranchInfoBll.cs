@@ -33,5 +33,13 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.SelectBranch(query, tradeTypes);
         }
+
+        /// <summary>
+        /// 按编码取机构（branch_no、branch_name 等），不存在时为空表
+        /// </summary>
+        public DataTable GetBranchByNo(string branchNo)
+        {
+            return _dal.GetBranchByNo(branchNo);
+        }
     }
 }

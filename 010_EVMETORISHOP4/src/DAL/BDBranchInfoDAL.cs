@@ -52,5 +52,13 @@ namespace EVMETOR.ISHOP4.DAL
             }
             return DbHelperSQL.Query(sql + " order by branch_no", parameters.ToArray());
         }
+
+        /// <summary>
+        /// 按编码取机构
+        /// </summary>
+        public DataTable GetBranchByNo(string branchNo)
+        {
+            return DbHelperSQL.Query(Columns + "where branch_no = @branch_no", new SqlParameter("@branch_no", (branchNo ?? "").Trim()));
+        }
     }
 }

@@ -79,5 +79,15 @@ namespace EVMETOR.ISHOP4.DAL
             object obj = DbHelperSQL.GetSingle("select menu_name from t_sys_menu where menu_id = @menu_id", new SqlParameter("@menu_id", menuId ?? ""));
             return obj == null ? "" : obj.ToString();
         }
+
+        /// <summary>
+        /// 机构能否看到供应商（t_bd_branch_info.is_sup_visible）：1 能，0 不能；机构不存在时为空串
+        /// </summary>
+        public static string GetIsSupVisible(string branchNo)
+        {
+            object obj = DbHelperSQL.GetSingle("select is_sup_visible from t_bd_branch_info where branch_no = @branch_no",
+                new SqlParameter("@branch_no", branchNo ?? ""));
+            return obj == null ? "" : obj.ToString().Trim();
+        }
     }
 }
