@@ -21,7 +21,7 @@ namespace EVMETOR.ISHOP4.DAL
             public string Name;        // 名称列
             public string CodeTitle;   // 编码列标题
             public string NameTitle;   // 名称列标题
-            public string Extras;      // 其余列（含标题）
+            public string Extras;      // 其余列（含标题）；含 t.branch_no、t.oper_date 列的可按机构、日期过滤
             public string Where;       // 固定条件
             public string[] Alt;       // 按编码查找时也匹配的列（助记码、手机号等）
 
@@ -192,12 +192,12 @@ namespace EVMETOR.ISHOP4.DAL
                 }
             }
             string conditionBranch = Value(condition, "branch_no");
-            if (conditionBranch != "" && src.Extras.Contains("t.branch_no"))
+            if (conditionBranch != "" && src.Extras.Contains("t.branch_no as"))
             {
                 where += " and t.branch_no = @branch_no";
                 parameters.Add(new SqlParameter("@branch_no", conditionBranch));
             }
-            if (src.Extras.Contains("t.oper_date"))
+            if (src.Extras.Contains("t.oper_date as"))
             {
                 string begin = Value(condition, "begionDate"), end = Value(condition, "endDate");
                 if (begin != "")
