@@ -41,3 +41,12 @@ namespace EVMETOR.Common
         }
     }
 }
+namespace EVMETOR.Common
+{
+    /// <summary>
+    /// 公用函数（旧 EVMETOR.Common 程序集）
+    /// </summary>
+    public class SIFunctions
+    {
+    }
+}
