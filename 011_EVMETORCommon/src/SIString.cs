@@ -134,13 +134,5 @@ namespace EVMETOR.Common
         {
             return (sheetNo ?? string.Empty).Trim();
         }
-
-        /// <summary>
-        /// 转为 decimal，null、空串或不是数字时返回 defaultValue
-        /// </summary>
-        public static decimal TryDec(this object value, decimal defaultValue = 0)
-        {
-            return SIConverter.TryDec(value, defaultValue);
-        }
     }
 }

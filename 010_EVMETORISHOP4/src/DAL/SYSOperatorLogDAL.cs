@@ -26,17 +26,7 @@ namespace EVMETOR.ISHOP4.DAL
                 new SqlParameter("@oper_value", operValue ?? ""),
                 new SqlParameter("@table_name", tableName ?? ""));
         }
-    }
-}
-using System.Data.SqlClient;
 
-namespace EVMETOR.ISHOP4.DAL
-{
-    /// <summary>
-    /// 操作日志（t_sys_operator_log）
-    /// </summary>
-    public class SYSOperatorLogDAL
-    {
         /// <summary>
         /// 按流水号删除一行操作日志，返回删除的行数
         /// </summary>
@@ -44,5 +34,5 @@ namespace EVMETOR.ISHOP4.DAL
         {
             return DbHelperSQL.ExecuteSql("delete from t_sys_operator_log where flow_id = @flow_id", new SqlParameter("@flow_id", flowId));
         }
-    }
+}
 }
