@@ -6,7 +6,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using EVMETOR.ISHOP4.BLL;
 using System.Data;
-using EVMETOR.Entity;
 using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.WebControl;
 using EVMETOR.Common;

@@ -14,5 +14,13 @@ namespace EVMETOR.Common
         {
             return SIConverter.TryStr(value);
         }
+
+        /// <summary>
+        /// 转为整数，不能转换时为 defaultValue
+        /// </summary>
+        public static int TryInt(object value, int defaultValue = 0)
+        {
+            return SIConverter.TryInt(value, defaultValue);
+        }
     }
 }

@@ -1,0 +1,29 @@
+using System.Data;
+using EVMETOR.ISHOP4.DAL;
+
+namespace EVMETOR.ISHOP4.BLL
+{
+    /// <summary>
+    /// 基础代码（颜色、尺码等）
+    /// </summary>
+    public class BDBaseCodeBll
+    {
+        private readonly BDBaseCodeDAL _dal = new BDBaseCodeDAL();
+
+        /// <summary>
+        /// 商品的尺码：code_id、code_name
+        /// </summary>
+        public DataTable SizeList(string itemNo)
+        {
+            return _dal.GetItemSizes(itemNo);
+        }
+
+        /// <summary>
+        /// 商品的颜色：code_id、code_name
+        /// </summary>
+        public DataTable ColorList(string itemNo)
+        {
+            return _dal.GetItemColors(itemNo);
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System.Data;
+using EVMETOR.ISHOP4.DAL;
+
+namespace EVMETOR.ISHOP4.BLL
+{
+    /// <summary>
+    /// 品牌
+    /// </summary>
+    public class BDItemBrandBll
+    {
+        private readonly BDItemBrandDAL _dal = new BDItemBrandDAL();
+
+        /// <summary>
+        /// 上级品牌下的品牌（品牌树的一层）：item_brand、item_brandname
+        /// </summary>
+        /// <param name="brandDataGrant">操作员允许的品牌，逗号分隔；"ALL" 或空为不限</param>
+        /// <param name="parentNo">上级品牌，空为顶级</param>
+        /// <param name="srchKey">编码或名称中的文字，空为不限</param>
+        public DataTable SelectBrandList(string brandDataGrant, string parentNo, string srchKey)
+        {
+            return _dal.SelectBrandList(brandDataGrant, parentNo, srchKey);
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System.Data;
+using EVMETOR.ISHOP4.DAL;
+
+namespace EVMETOR.ISHOP4.BLL
+{
+    /// <summary>
+    /// 商品类别
+    /// </summary>
+    public class BDItemClsBll
+    {
+        private readonly BDItemClsDAL _dal = new BDItemClsDAL();
+
+        /// <summary>
+        /// 上级类别下的类别（类别树的一层）：Item_clsno、Item_clsname、SubClsCount（下级类别数）
+        /// </summary>
+        /// <param name="parentNo">上级类别，空为顶级</param>
+        /// <param name="clsDataGrant">操作员允许的类别，逗号分隔；"ALL" 或空为不限</param>
+        /// <param name="srchKey">编码或名称中的文字，空为不限</param>
+        public DataTable SelectByParentNo(string parentNo, string clsDataGrant, string srchKey)
+        {
+            return _dal.SelectByParentNo(parentNo, clsDataGrant, srchKey);
+        }
+    }
+}

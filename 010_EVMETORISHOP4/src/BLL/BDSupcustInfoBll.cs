@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using System.Data;
+using EVMETOR.ISHOP4.DAL;
+
+namespace EVMETOR.ISHOP4.BLL
+{
+    /// <summary>
+    /// 供应商、客户
+    /// </summary>
+    public class BDSupcustInfoBll
+    {
+        private readonly BDSupcustInfoDAL _dal = new BDSupcustInfoDAL();
+
+        /// <summary>
+        /// 登录机构可用的供应商（供应商树）：supcust_no、sup_name
+        /// </summary>
+        /// <param name="supNo">只取此供应商（系统参数 supitem_ctrl 控制时的单据供应商），空为不限</param>
+        /// <param name="conditions">界面的数据权限条件（BasePage.GetDataGrantConditions）与登录信息；
+        /// 其中 DataGrantBranch（如 "'0001','0002'"）限定可用机构，没有为不限</param>
+        /// <param name="srchKey">编码或名称中的文字，空为不限</param>
+        public DataTable SelectSupByBranch(string supNo, Dictionary<string, string> conditions, string srchKey)
+        {
+            string branches;
+            List<string> branchNos = null;
+            if (conditions != null && conditions.TryGetValue("DataGrantBranch", out branches))
+            {
+                branchNos = DALCodeList.Parse(branches) ?? new List<string>();
+            }
+            return _dal.SelectSupByBranch(supNo, branchNos, srchKey);
+        }
+    }
+}

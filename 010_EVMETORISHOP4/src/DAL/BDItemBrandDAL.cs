@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+
+namespace EVMETOR.ISHOP4.DAL
+{
+    /// <summary>
+    /// 品牌（t_bd_item_brand）：上级品牌 brand_parent，顶级品牌的 brand_parent 为空
+    /// </summary>
+    public class BDItemBrandDAL
+    {
+        /// <summary>
+        /// 上级品牌下的品牌：item_brand、item_brandname
+        /// </summary>
+        /// <param name="brandDataGrant">允许的品牌，逗号分隔；"ALL" 或空为不限</param>
+        /// <param name="parentNo">上级品牌，空为顶级</param>
+        /// <param name="srchKey">编码或名称中的文字，空为不限</param>
+        public DataTable SelectBrandList(string brandDataGrant, string parentNo, string srchKey)
+        {
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            string sql = "select item_brand, item_brandname from t_bd_item_brand where isnull(brand_parent, '') = @parent_no";
+            parameters.Add(new SqlParameter("@parent_no", (parentNo ?? "").Trim()));
+            List<string> grants = DALCodeList.Parse(brandDataGrant);
+            if (grants != null)
+            {
+                sql += " and item_brand in (" + DALCodeList.InList(grants, "grant", parameters) + ")";
+            }
+            if (!string.IsNullOrEmpty(srchKey))
+            {
+                sql += " and (item_brand like @key or item_brandname like @key)";
+                parameters.Add(new SqlParameter("@key", "%" + srchKey.Trim() + "%"));
+            }
+            return DbHelperSQL.Query(sql + " order by item_brand", parameters.ToArray());
+        }
+    }
+}

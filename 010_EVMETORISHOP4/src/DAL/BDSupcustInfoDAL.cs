@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+
+namespace EVMETOR.ISHOP4.DAL
+{
+    /// <summary>
+    /// 供应商、客户（t_bd_supcust_info）：supcust_flag 'S' 为供应商
+    /// </summary>
+    public class BDSupcustInfoDAL
+    {
+        /// <summary>
+        /// 机构可用的供应商：supcust_no、sup_name
+        /// </summary>
+        /// <param name="supNo">只取此供应商，空为不限</param>
+        /// <param name="branchNos">可用机构，空为不限；限定时取未指定机构（branch_grant 为空）或 branch_grant 中有其一的供应商</param>
+        /// <param name="srchKey">编码或名称中的文字，空为不限</param>
+        public DataTable SelectSupByBranch(string supNo, List<string> branchNos, string srchKey)
+        {
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            string sql = "select supcust_no, sup_name from t_bd_supcust_info where supcust_flag = 'S'";
+            if (!string.IsNullOrEmpty(supNo))
+            {
+                sql += " and supcust_no = @sup_no";
+                parameters.Add(new SqlParameter("@sup_no", supNo.Trim()));
+            }
+            if (branchNos != null)
+            {
+                List<string> terms = new List<string>();
+                terms.Add("isnull(branch_grant, '') = ''");
+                for (int i = 0; i < branchNos.Count; i++)
+                {
+                    terms.Add("charindex(@branch" + i + ", branch_grant) > 0");
+                    parameters.Add(new SqlParameter("@branch" + i, branchNos[i]));
+                }
+                sql += " and (" + string.Join(" or ", terms) + ")";
+            }
+            if (!string.IsNullOrEmpty(srchKey))
+            {
+                sql += " and (supcust_no like @key or sup_name like @key)";
+                parameters.Add(new SqlParameter("@key", "%" + srchKey.Trim() + "%"));
+            }
+            return DbHelperSQL.Query(sql + " order by supcust_no", parameters.ToArray());
+        }
+    }
+}
