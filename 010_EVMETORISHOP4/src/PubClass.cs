@@ -332,25 +332,4 @@ public class PubClass
     };
 
     private const string PinyinLetters = "ABCDEFGHJKLMNOPQRSTWXYZ";
-
-    /// <summary>
-    /// 数量按系统参数 NumberMask 的格式显示；不是数字时原样返回
-    /// </summary>
-    public static string FormatNum(string value)
-    {
-        decimal number;
-        if (!decimal.TryParse(value, out number))
-        {
-            return value;
-        }
-        return FormatNum(number);
-    }
-
-    /// <summary>
-    /// 数量按系统参数 NumberMask 的格式显示
-    /// </summary>
-    public static string FormatNum(decimal value)
-    {
-        return value.ToString(GetSystemValue("NumberMask", "0"));
-    }
 }

@@ -134,13 +134,5 @@ namespace EVMETOR.Common
         {
             return (sheetNo ?? string.Empty).Trim();
         }
-
-        /// <summary>
-        /// 转为整数，不能转换时为 defaultValue
-        /// </summary>
-        public static int TryInt(object value, int defaultValue = 0)
-        {
-            return SIConverter.TryInt(value, defaultValue);
-        }
     }
 }

@@ -1,3 +1,5 @@
+using System.Data;
+using EVMETOR.ISHOP4.DAL;
 namespace EVMETOR.ISHOP4.BLL
 {
     /// <summary>
@@ -5,18 +7,7 @@ namespace EVMETOR.ISHOP4.BLL
     /// </summary>
     public class BDBaseCodeBll
     {
-    }
-}
-using System.Data;
-using EVMETOR.ISHOP4.DAL;
 
-namespace EVMETOR.ISHOP4.BLL
-{
-    /// <summary>
-    /// 基础代码（颜色、尺码等）
-    /// </summary>
-    public class BDBaseCodeBll
-    {
         private readonly BDBaseCodeDAL _dal = new BDBaseCodeDAL();
 
         /// <summary>

@@ -17,19 +17,6 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.SelectMoreBrand(brand);
         }
-    }
-}
-using System.Data;
-using EVMETOR.ISHOP4.DAL;
-
-namespace EVMETOR.ISHOP4.BLL
-{
-    /// <summary>
-    /// 品牌
-    /// </summary>
-    public class BDItemBrandBll
-    {
-        private readonly BDItemBrandDAL _dal = new BDItemBrandDAL();
 
         /// <summary>
         /// 上级品牌下的品牌（品牌树的一层）：item_brand、item_brandname

@@ -25,19 +25,6 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.SelectCls(clsNo, query);
         }
-    }
-}
-using System.Data;
-using EVMETOR.ISHOP4.DAL;
-
-namespace EVMETOR.ISHOP4.BLL
-{
-    /// <summary>
-    /// 商品类别
-    /// </summary>
-    public class BDItemClsBll
-    {
-        private readonly BDItemClsDAL _dal = new BDItemClsDAL();
 
         /// <summary>
         /// 上级类别下的类别（类别树的一层）：Item_clsno、Item_clsname、SubClsCount（下级类别数）

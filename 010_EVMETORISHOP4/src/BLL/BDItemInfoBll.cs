@@ -1,4 +1,7 @@
 using EVMETOR.ISHOP4.DAL;
+using System.Collections.Generic;
+using System.Data;
+using EVMETOR.ISHOP4.MODEL;
 
 namespace EVMETOR.ISHOP4.BLL
 {
@@ -24,22 +27,6 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.UpdatePhotoInfoApp(itemNo, pictureUrl) > 0;
         }
-    }
-}
-using System.Collections.Generic;
-using System.Data;
-using EVMETOR.ISHOP4.DAL;
-using EVMETOR.ISHOP4.MODEL;
-
-namespace EVMETOR.ISHOP4.BLL
-{
-    /// <summary>
-    /// 商品档案：选择商品（按类别、供应商、品牌树与关键字）、商品条码
-    /// 选择商品的结果列见 BDItemInfoDAL.SelectItemList；分页查询的结果在 paging.ResultDt、paging.RowCount
-    /// </summary>
-    public class BDItemInfoBll
-    {
-        private readonly BDItemInfoDAL _dal = new BDItemInfoDAL();
 
         /// <summary>
         /// 选择商品的条件

@@ -1,5 +1,6 @@
 using System.Data;
 using System.Data.SqlClient;
+using System.Collections.Generic;
 
 namespace EVMETOR.ISHOP4.DAL
 {
@@ -17,19 +18,7 @@ namespace EVMETOR.ISHOP4.DAL
                 "from t_bd_item_brand where item_brand like @brand or item_brandname like @brand order by item_brand",
                 new SqlParameter("@brand", brand ?? ""));
         }
-    }
-}
-using System.Collections.Generic;
-using System.Data;
-using System.Data.SqlClient;
 
-namespace EVMETOR.ISHOP4.DAL
-{
-    /// <summary>
-    /// 品牌（t_bd_item_brand）：上级品牌 brand_parent，顶级品牌的 brand_parent 为空
-    /// </summary>
-    public class BDItemBrandDAL
-    {
         /// <summary>
         /// 上级品牌下的品牌：item_brand、item_brandname
         /// </summary>

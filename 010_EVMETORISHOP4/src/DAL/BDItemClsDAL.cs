@@ -1,5 +1,6 @@
 using System.Data;
 using System.Data.SqlClient;
+using System.Collections.Generic;
 
 namespace EVMETOR.ISHOP4.DAL
 {
@@ -28,19 +29,7 @@ namespace EVMETOR.ISHOP4.DAL
                 new SqlParameter("@cls_no", (clsNo ?? "").Trim() + "%"),
                 new SqlParameter("@query", "%" + (query ?? "").Trim() + "%"));
         }
-    }
-}
-using System.Collections.Generic;
-using System.Data;
-using System.Data.SqlClient;
 
-namespace EVMETOR.ISHOP4.DAL
-{
-    /// <summary>
-    /// 商品类别（t_bd_item_cls）：上级类别 cls_parent，顶级类别的 cls_parent 为空
-    /// </summary>
-    public class BDItemClsDAL
-    {
         /// <summary>
         /// 上级类别下的类别：item_clsno、item_clsname、SubClsCount（下级类别数）
         /// </summary>

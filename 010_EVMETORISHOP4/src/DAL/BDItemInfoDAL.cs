@@ -1,4 +1,7 @@
 using System.Data.SqlClient;
+using System.Collections.Generic;
+using System.Data;
+using EVMETOR.ISHOP4.MODEL;
 
 namespace EVMETOR.ISHOP4.DAL
 {
@@ -24,20 +27,7 @@ namespace EVMETOR.ISHOP4.DAL
             return DbHelperSQL.ExecuteSql("update t_bd_appitem_info set item_picture = @item_picture where item_no = @item_no",
                 new SqlParameter("@item_picture", pictureUrl ?? ""), new SqlParameter("@item_no", itemNo));
         }
-    }
-}
-using System.Collections.Generic;
-using System.Data;
-using System.Data.SqlClient;
-using EVMETOR.ISHOP4.MODEL;
 
-namespace EVMETOR.ISHOP4.DAL
-{
-    /// <summary>
-    /// 商品档案（t_bd_item_info）与商品条码（t_bd_item_barcode）：选择商品、条码的查询
-    /// </summary>
-    public class BDItemInfoDAL
-    {
         /// <summary>
         /// 选择商品的列表：item_no、item_subno、item_name、item_size、unit_no、item_clsno、item_brand、main_supcust、
         /// price（进价）、sale_price（售价）、base_price（批发价）、vip_price、item_barcode、color_name、size_name、
