@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using EVMETOR.ISHOP4.DAL;
 using EVMETOR.ISHOP4.MODEL;
 
@@ -16,6 +17,16 @@ namespace EVMETOR.ISHOP4.BLL
         public PagingBase GetOperLog(RptQuery query, PagingBase pageModel)
         {
             return _dal.GetOperLog(query, pageModel);
+        }
+    
+
+        /// <summary>
+        /// 礼券查询：按发券时间（oper_date_start、oper_date_end，含结束日整天）、状态 status、发券人 oper_id、券号 giftcert_no（含有）
+        /// 与数据权限的机构 DataGrantBranch（发券门店）查询礼券
+        /// </summary>
+        public PagingBase GetGiftSum(PagingBase pageModel, Dictionary<string, string> conditions)
+        {
+            return _dal.GetGiftSum(pageModel, conditions);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using EVMETOR.ISHOP4.MODEL;
@@ -44,6 +45,56 @@ namespace EVMETOR.ISHOP4.DAL
                 parameters.Add(new SqlParameter("@login_branch", query.SheetNo.Trim()));
             }
             return DbHelperSQL.QueryPaging(sql, "oper_date desc, flow_id desc", pageModel, parameters.ToArray());
+        }
+    
+
+        /// <summary>
+        /// 礼券（t_rm_gift_certificate，带券套说明、会员、发券人与门店名称）：发券时间 oper_date_start 起、oper_date_end 当天止，
+        /// 状态 status（0 未使用、1 已使用、2 作废），发券人 oper_id，券号含 giftcert_no，发券门店限于 DataGrantBranch；按发券时间倒序
+        /// </summary>
+        public PagingBase GetGiftSum(PagingBase pageModel, Dictionary<string, string> conditions)
+        {
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            string sql = "select g.giftcert_no, g.cert_code, c.memo as cert_memo, g.gift_money, g.card_id, v.vip_name, g.status, "
+                + "case g.status when '0' then '未使用' when '1' then '已使用' when '2' then '作废' else g.status end as status_name, "
+                + "g.begin_date, g.end_date, g.send_branch, b.branch_name as send_branch_name, g.oper_id, o.oper_name, g.oper_date, "
+                + "g.use_branch, g.pay_date, g.flow_no "
+                + "from t_rm_gift_certificate g left join t_rm_giftcert_baseinfo c on c.cert_code = g.cert_code "
+                + "left join t_rm_vip_info v on v.card_id = g.card_id left join t_bd_branch_info b on b.branch_no = g.send_branch "
+                + "left join t_sys_operator o on o.oper_id = g.oper_id where 1 = 1";
+            DateTime date;
+            string value;
+            if (conditions.TryGetValue("oper_date_start", out value) && DateTime.TryParse(value, out date))
+            {
+                sql += " and g.oper_date >= @oper_date_start";
+                parameters.Add(new SqlParameter("@oper_date_start", date.Date));
+            }
+            if (conditions.TryGetValue("oper_date_end", out value) && DateTime.TryParse(value, out date))
+            {
+                sql += " and g.oper_date < @oper_date_end";
+                parameters.Add(new SqlParameter("@oper_date_end", date.Date.AddDays(1)));
+            }
+            if (conditions.TryGetValue("status", out value) && !string.IsNullOrEmpty(value))
+            {
+                sql += " and g.status = @status";
+                parameters.Add(new SqlParameter("@status", value.Trim()));
+            }
+            if (conditions.TryGetValue("oper_id", out value) && !string.IsNullOrEmpty(value))
+            {
+                sql += " and g.oper_id = @oper_id";
+                parameters.Add(new SqlParameter("@oper_id", value.Trim()));
+            }
+            if (conditions.TryGetValue("giftcert_no", out value) && !string.IsNullOrEmpty(value))
+            {
+                sql += " and g.giftcert_no like @giftcert_no";
+                parameters.Add(new SqlParameter("@giftcert_no", "%" + value.Trim() + "%"));
+            }
+            if (conditions.TryGetValue("DataGrantBranch", out value))
+            {
+                List<string> branches = DALCodeList.Parse(value) ?? new List<string> { "" };
+                sql += " and g.send_branch in (" + DALCodeList.InList(branches, "grant_branch", parameters) + ")";
+            }
+            return DbHelperSQL.QueryPaging(sql, "oper_date desc, giftcert_no", pageModel, parameters.ToArray());
         }
     }
 }
