@@ -6,6 +6,7 @@ using EVMETOR.ISHOP4.MODEL;
 using AjaxPro;
 using System.Text;
 using EVMETOR.Common;
+using EVMETOR.WebControl;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
