@@ -25,10 +25,11 @@
             var custom = document.getElementById('<%= R2.ClientID %>');
             document.getElementById('<%= txtPrefix.ClientID %>').disabled = !(custom && custom.checked);
         }
-        // Clicking a row of a list chooses it for the delete button.
+        // Clicking a row of a list chooses it for the delete button: the row's client id ("..._ctl02"), from its code box.
         function ChooseRow(hidId, e) {
             var row = e.target.closest ? e.target.closest('tr') : null;
-            if (row && row.getElementsByTagName('td').length > 0) document.getElementById(hidId).value = row.id;
+            var box = row ? row.getElementsByTagName('input')[0] : null;
+            if (box) document.getElementById(hidId).value = box.id.replace(/_txt.*$/, '');
         }
         // A picker hands its choice back here: codes and names separated by "|", then the list's hidden button.
         function SetSelected(codeId, nameId, codes, names, btnId) {
