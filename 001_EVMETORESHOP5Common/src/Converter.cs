@@ -7,7 +7,7 @@ namespace EVMETOR.ESHOP5.Common
     /// </summary>
     public static class Converter
     {
-        public static T Get<T>(object value, T defaultValue = default(T))
+        public static T Get<T>(this object value, T defaultValue = default(T))
         {
             if (value == null || value is DBNull)
                 return defaultValue;

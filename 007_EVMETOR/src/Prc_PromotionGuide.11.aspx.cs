@@ -21,6 +21,9 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
     #endregion
 
     #region 公用属性
+    // MasterModel, IsRightToUpdate and IsNew stand in Prc_PromotionGuide.aspx.cs (kept in the view state and in
+    // hidRightToUpdate across post-backs); this repeat stays out of the build.
+#if false
     /// <summary>
     /// 获取或设置单据主档信息
     /// </summary>
@@ -50,6 +53,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
             return IsAdd(hidDJBHSta.ClientID);
         }
     }
+#endif
     #endregion
 
     #region 添加行

@@ -14,7 +14,6 @@ using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.ISHOP4.BLL;
 using EVMETOR.ISHOP4.DAL;
 using EVMETOR.Common;
-using EVMETOR.ISHOP4.Common;
 
 public partial class ProCode_Prc_PromotionGuide : BasePage
 {

@@ -15,10 +15,9 @@ using EVMETOR.ISHOP4.BLL;
 using EVMETOR.ISHOP4.DAL;
 using EVMETOR.ISHOP4.MODEL;
 using System.Collections.Generic;
-using EVMETOR.ISHOP4.MODEL.Extend;
 public partial class ProCode_Prc_PromotionGuide : BasePage
 {
-    private const string disBetweenZeroAndOneAlert = "折扣值必须大于0且小于1！";
+    private readonly string disBetweenZeroAndOneAlert = "折扣值必须大于0且小于1！";
     public static bool isJump = false;
 
     protected System.Web.UI.UpdatePanel UpdatePanel1;
@@ -529,7 +528,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
         DataTable dtItemInfo = bll.GetItemBarcodeForPromote(itembarcode, branchNo);
         if (dtItemInfo == null || dtItemInfo.Rows.Count == 0)
         {
-            this.RegisterJs2("focubk2", "setTimeout(function(){alert('该子码[" + HttpUtility.JavaScriptStringEncode(itembarcode) + "]不存在！');focusBack(4);},200);", this.Page);
+            RegisterJs2("focubk2", "setTimeout(function(){alert('该子码[" + HttpUtility.JavaScriptStringEncode(itembarcode) + "]不存在！');focusBack(4);},200);", this.Page);
             e.CurrentRow["item_no"] = string.Empty;
             e.CurrentRow["item_name"] = string.Empty;
             e.CurrentRow["sale_price"] = Convert.ToDecimal(0).ToString(GVar.PriceFormat);

@@ -49,6 +49,12 @@ namespace EVMETOR.WebControl
         DatetimeFormat,
         DateStampFormat,
         DateTime_yyyyMMdd,
-        DateTime_yyyyMMdd_HHmmss
+        DateTime_yyyyMMdd_HHmmss,
+        // 中文名称：同上面的格式
+        价格格式 = Price,
+        金额格式 = Amount,
+        折扣格式 = Discount,
+        整数格式 = Int,
+        通用 = None
     }
 }

@@ -19,5 +19,10 @@ namespace EVMETOR.WebControl
         public object OldValue { get; set; }
 
         public bool Cancel { get; set; }
+
+        /// <summary>
+        /// 处理方法已自行重新绑定表格（如在末行后加了空行）时置上
+        /// </summary>
+        public bool BreakNow { get; set; }
     }
 }

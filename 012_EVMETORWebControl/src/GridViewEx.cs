@@ -511,5 +511,47 @@ namespace EVMETOR.WebControl
         {
             return Page.ClientScript.GetPostBackEventReference(this, "CellEdit$" + rowIndex + "$" + colIndex + "$").Replace("CellEdit$" + rowIndex + "$" + colIndex + "$'", "CellEdit$" + rowIndex + "$" + colIndex + "$'+encodeURIComponent(this.value)");
         }
-    }
+
+        /// <summary>
+        /// 回发时把不自动回发的可编辑列（EditCellField.AutoPostBack 为 false，修改后不触发 CellEdit）的文本框中录入的值写回 DtSource 的行，
+        /// 界面的按钮事件读 DtSource 即得录入的值；值不能转换为列的类型时保留原值
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (Page == null || !Page.IsPostBack || !IsEidt)
+            {
+                return;
+            }
+            DataTable dt = DtSource;
+            foreach (GridViewRow row in Rows)
+            {
+                int dataIndex = DataRowIndex(row.RowIndex);
+                if (row.RowType != DataControlRowType.DataRow || dataIndex < 0 || dataIndex >= dt.Rows.Count)
+                {
+                    continue;
+                }
+                for (int i = 0; i < Columns.Count && i < row.Cells.Count; i++)
+                {
+                    EditCellField field = Columns[i] as EditCellField;
+                    if (field == null || field.AutoPostBack || field.ReadOnly || !dt.Columns.Contains(field.DataField ?? ""))
+                    {
+                        continue;
+                    }
+                    TextBox box = row.Cells[i].FindControl("txt" + field.DataField.Replace(".", "_")) as TextBox;
+                    if (box == null)
+                    {
+                        continue;
+                    }
+                    try
+                    {
+                        dt.Rows[dataIndex][field.DataField] = box.Text.Trim() == "" && dt.Columns[field.DataField].DataType != typeof(string) ? (object)DBNull.Value : box.Text;
+                    }
+                    catch (Exception ex) when (ex is FormatException || ex is ArgumentException || ex is InvalidCastException || ex is OverflowException)
+                    {
+                    }
+                }
+            }
+        }
+}
 }

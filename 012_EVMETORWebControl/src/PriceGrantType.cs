@@ -27,6 +27,9 @@ namespace EVMETOR.WebControl
         TradePrice,
         Wholesale,
         WholesalePrice,
-        DispatchPrice
+        DispatchPrice,
+        // 中文名称：零售价为第 3 位（结算价），进价为第 2 位
+        零售 = SalePrice,
+        进价 = inPrice
     }
 }

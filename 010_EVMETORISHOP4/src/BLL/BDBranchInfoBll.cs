@@ -51,5 +51,42 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.GetBranchByNo(branchNo);
         }
-    }
+
+        /// <summary>
+        /// 促销复制的复制门店（机构选择树）：登录机构可见范围内（同 SelectBranch21）、业务类型为 tradeTypes、
+        /// 有有效促销方案（已审核且尚未结束）的门店：branch_no、branch_name 等
+        /// </summary>
+        /// <param name="query">编码或名称中的文字，空为不限</param>
+        /// <param name="selectedBranch">树上已选的门店（不影响结果）</param>
+        public DataTable SelectPromotionBranch(string query, string selectedBranch, string tradeTypes, string loginBranchNo, string loginTradeType, string operId)
+        {
+            DataTable dt = _dal.SelectBranch21(query, "", tradeTypes, loginBranchNo, loginTradeType, operId);
+            System.Collections.Generic.List<string> planBranches = new RMPlanMasterDAL().GetValidPlanBranches();
+            for (int i = dt.Rows.Count - 1; i >= 0; i--)
+            {
+                if (!planBranches.Contains(dt.Rows[i]["branch_no"].ToString().Trim()))
+                {
+                    dt.Rows.RemoveAt(i);
+                }
+            }
+            return dt;
+        }
+
+        /// <summary>
+        /// 促销复制的目标门店：登录机构可见范围内（同 SelectBranch21）、业务类型为 tradeTypes 的门店，不含复制门店 oldBranch：
+        /// branch_no、branch_name、branch_clsno、branch_clsname、trade_type
+        /// </summary>
+        public DataTable SelectPromotionBranch21(string query, string oldBranch, string tradeTypes, string loginBranchNo, string loginTradeType, string operId)
+        {
+            DataTable dt = _dal.SelectBranch21(query, "", tradeTypes, loginBranchNo, loginTradeType, operId);
+            for (int i = dt.Rows.Count - 1; i >= 0; i--)
+            {
+                if (!string.IsNullOrEmpty(oldBranch) && dt.Rows[i]["branch_no"].ToString().Trim() == oldBranch.Trim())
+                {
+                    dt.Rows.RemoveAt(i);
+                }
+            }
+            return dt;
+        }
+}
 }

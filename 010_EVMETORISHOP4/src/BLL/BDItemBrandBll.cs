@@ -28,5 +28,30 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.SelectBrandList(brandDataGrant, parentNo, srchKey);
         }
-    }
+
+        /// <summary>
+        /// 品牌是否存在
+        /// </summary>
+        public bool Exists(string brandNo)
+        {
+            return _dal.GetBrand(brandNo).Rows.Count > 0;
+        }
+
+        /// <summary>
+        /// 按编码取品牌：item_brand、item_brandname
+        /// </summary>
+        public DataTable getBrandInfo(string brandNo)
+        {
+            return _dal.GetBrand(brandNo);
+        }
+
+        /// <summary>
+        /// 品牌名称，品牌不存在为空串
+        /// </summary>
+        public string getBrandName(string brandNo)
+        {
+            DataTable dt = _dal.GetBrand(brandNo);
+            return dt.Rows.Count == 0 ? "" : dt.Rows[0]["item_brandname"].ToString().Trim();
+        }
+}
 }

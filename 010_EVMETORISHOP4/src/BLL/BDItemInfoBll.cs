@@ -327,5 +327,95 @@ namespace EVMETOR.ISHOP4.BLL
             }
             return "('" + string.Join("','", result.ConvertAll(c => c.Replace("'", "''"))) + "')";
         }
-    }
+
+        /// <summary>
+        /// 促销用的商品信息（分店价优先）：item_no、item_name、item_subno、unit_no、item_clsno、price（进价）、sale_price；
+        /// 商品不存在为 null
+        /// </summary>
+        public DataRow GetItemInfoForPromote(string itemNo, string branchNo)
+        {
+            DataTable dt = _dal.GetItemInfoForPromote(itemNo, branchNo);
+            return dt.Rows.Count == 0 ? null : dt.Rows[0];
+        }
+
+        /// <summary>
+        /// 条码对应的商品（分店价优先）：item_barcode、item_no、item_name、item_subno、color_name、size_name、price、sale_price
+        /// </summary>
+        public DataTable GetItemBarcodeForPromote(string barcode, string branchNo)
+        {
+            return _dal.GetItemBarcodeForPromote(barcode, branchNo);
+        }
+
+        /// <summary>
+        /// 商品是否已停售或淘汰（商品档案的 sale_flag 为 '1' 或 '2'）
+        /// </summary>
+        public bool GetItemStatusN(string itemNo)
+        {
+            DataTable dt = _dal.GetItemStatus(itemNo, "");
+            return dt.Rows.Count > 0 && IsStopped(dt.Rows[0]["sale_flag"]);
+        }
+
+        /// <summary>
+        /// 条码所属的商品是否已停售或淘汰
+        /// </summary>
+        public bool GetItemBarcodeStatusN(string barcode)
+        {
+            DataTable dt = _dal.GetItemBarcodeStatus(barcode);
+            return dt.Rows.Count > 0 && IsStopped(dt.Rows[0]["sale_flag"]);
+        }
+
+        /// <summary>
+        /// 商品在分店是否已停售或淘汰（分店的 sale_flag 优先，否则商品档案的）
+        /// </summary>
+        public bool GetItemStatusByBranch(string itemNo, string branchNo)
+        {
+            DataTable dt = _dal.GetItemStatus(itemNo, branchNo);
+            return dt.Rows.Count > 0 && IsStopped(dt.Rows[0]["sale_flag"]);
+        }
+
+        /// <summary>
+        /// 商品在分店的经营状态：一行 item_no、sale_flag；商品不存在时没有行
+        /// </summary>
+        public DataTable GetItemStatus(string itemNo, string branchNo)
+        {
+            return _dal.GetItemStatus(itemNo, branchNo);
+        }
+
+        /// <summary>
+        /// 款号是否存在
+        /// </summary>
+        public bool Exists(string itemNo)
+        {
+            return _dal.GetItemInfoForPromote(itemNo, "").Rows.Count > 0;
+        }
+
+        /// <summary>
+        /// 称重标志 measure_flag（'1' 为称重商品）；code 为款号或条码，找不到为空串
+        /// </summary>
+        public string getMeasureFlag(string code)
+        {
+            List<string> itemNos = _dal.FindItemNos(code);
+            if (itemNos.Count == 0)
+            {
+                return "";
+            }
+            DataTable dt = _dal.GetItemInfoForPromote(itemNos[0], "");
+            return dt.Rows.Count == 0 ? "" : dt.Rows[0]["measure_flag"].ToString().Trim();
+        }
+
+        /// <summary>
+        /// 款号、自编码或条码对应的款号（多个时取第一个），找不到为空串
+        /// </summary>
+        public string GetItemNoByKey(string key)
+        {
+            List<string> itemNos = _dal.FindItemNos(key);
+            return itemNos.Count == 0 ? "" : itemNos[0];
+        }
+
+        private static bool IsStopped(object saleFlag)
+        {
+            string flag = saleFlag == null ? "" : saleFlag.ToString().Trim();
+            return flag == "1" || flag == "2";
+        }
+}
 }

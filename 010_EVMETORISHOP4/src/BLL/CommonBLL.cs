@@ -69,5 +69,17 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return CommonDAL.SelectClothFeature(dataType, page, query);
         }
-    }
+
+        /// <summary>
+        /// 操作员名称，操作员不存在或为空时为空串
+        /// </summary>
+        public static string GetOperName(string operId)
+        {
+            if (string.IsNullOrEmpty(operId))
+            {
+                return "";
+            }
+            return CommonDAL.GetCodeName("t_sys_operator", "oper_id", "oper_name", "", operId.Trim());
+        }
+}
 }

@@ -42,5 +42,14 @@ namespace EVMETOR.ISHOP4.DAL
             }
             return DbHelperSQL.Query(sql + " order by item_brand", parameters.ToArray());
         }
-    }
+
+        /// <summary>
+        /// 按编码取品牌：item_brand、item_brandname
+        /// </summary>
+        public DataTable GetBrand(string brandNo)
+        {
+            return DbHelperSQL.Query("select item_brand, item_brandname from t_bd_item_brand where item_brand = @brand_no",
+                new SqlParameter("@brand_no", (brandNo ?? "").Trim()));
+        }
+}
 }

@@ -198,5 +198,74 @@ namespace EVMETOR.ISHOP4.DAL
             parameters.Add(new SqlParameter(name, supNo.Trim()));
             return " and (i.main_supcust = " + name + " or exists (select 1 from t_bd_supcust_item u where u.item_no = i.item_no and u.supcust_no = " + name + " and u.supcust_flag = 'S'))";
         }
-    }
+
+        /// <summary>
+        /// 促销用的商品信息：item_no、item_name、item_subno、unit_no、item_clsno、item_brand、measure_flag、
+        /// price（进价）、sale_price（零售价），分店价格表有该分店的价格时取分店价；商品不存在时没有行
+        /// </summary>
+        public DataTable GetItemInfoForPromote(string itemNo, string branchNo)
+        {
+            return DbHelperSQL.Query("select i.item_no, i.item_name, i.item_subno, i.unit_no, i.item_clsno, i.item_brand, i.measure_flag, " +
+                "coalesce(p.price, i.price) as price, coalesce(p.sale_price, i.sale_price, 0) as sale_price " +
+                "from t_bd_item_info i left join t_pc_branch_price p on p.item_no = i.item_no and p.branch_no = @branch_no where i.item_no = @item_no",
+                new SqlParameter("@branch_no", (branchNo ?? "").Trim()), new SqlParameter("@item_no", (itemNo ?? "").Trim()));
+        }
+
+        /// <summary>
+        /// 条码（子码）对应的商品：item_barcode、item_no、item_name、item_subno、unit_no、color_name、size_name、price、sale_price
+        /// （分店价优先），一个条码可对应多个商品
+        /// </summary>
+        public DataTable GetItemBarcodeForPromote(string barcode, string branchNo)
+        {
+            return DbHelperSQL.Query("select b.item_barcode, i.item_no, i.item_name, i.item_subno, i.unit_no, c.color_name, s.size_name, " +
+                "coalesce(p.price, i.price) as price, coalesce(p.sale_price, i.sale_price, 0) as sale_price " +
+                "from t_bd_item_barcode b join t_bd_item_info i on i.item_no = b.item_no " +
+                "left join t_bd_color_code c on c.color_id = b.color_id left join t_bd_size_code s on s.size_id = b.size_id " +
+                "left join t_pc_branch_price p on p.item_no = i.item_no and p.branch_no = @branch_no where b.item_barcode = @barcode order by i.item_no",
+                new SqlParameter("@branch_no", (branchNo ?? "").Trim()), new SqlParameter("@barcode", (barcode ?? "").Trim()));
+        }
+
+        /// <summary>
+        /// 商品的经营状态 sale_flag（'1'、'2' 为停售、淘汰）：分店价格表有该分店的行时取分店的，否则取商品档案的；商品不存在时没有行
+        /// </summary>
+        public DataTable GetItemStatus(string itemNo, string branchNo)
+        {
+            return DbHelperSQL.Query("select i.item_no, coalesce(p.sale_flag, i.sale_flag, '0') as sale_flag " +
+                "from t_bd_item_info i left join t_pc_branch_price p on p.item_no = i.item_no and p.branch_no = @branch_no where i.item_no = @item_no",
+                new SqlParameter("@branch_no", (branchNo ?? "").Trim()), new SqlParameter("@item_no", (itemNo ?? "").Trim()));
+        }
+
+        /// <summary>
+        /// 条码所属商品的经营状态 sale_flag（商品档案），条码不存在时没有行
+        /// </summary>
+        public DataTable GetItemBarcodeStatus(string barcode)
+        {
+            return DbHelperSQL.Query("select i.item_no, isnull(i.sale_flag, '0') as sale_flag from t_bd_item_barcode b join t_bd_item_info i on i.item_no = b.item_no " +
+                "where b.item_barcode = @barcode", new SqlParameter("@barcode", (barcode ?? "").Trim()));
+        }
+
+        /// <summary>
+        /// 按款号、自编码或条码找商品：款号、自编码、条码依次精确匹配，返回找到的款号（可能多个）
+        /// </summary>
+        public List<string> FindItemNos(string key)
+        {
+            string code = (key ?? "").Trim();
+            List<string> list = new List<string>();
+            foreach (string sql in new[] {
+                "select item_no from t_bd_item_info where item_no = @key",
+                "select item_no from t_bd_item_info where item_subno = @key order by item_no",
+                "select distinct item_no from t_bd_item_barcode where item_barcode = @key order by item_no" })
+            {
+                foreach (DataRow row in DbHelperSQL.Query(sql, new SqlParameter("@key", code)).Rows)
+                {
+                    list.Add(row["item_no"].ToString().Trim());
+                }
+                if (list.Count > 0)
+                {
+                    break;
+                }
+            }
+            return list;
+        }
+}
 }

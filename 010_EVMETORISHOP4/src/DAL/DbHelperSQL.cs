@@ -81,5 +81,38 @@ namespace EVMETOR.ISHOP4.DAL
             }
             return copy;
         }
-    }
+
+        /// <summary>
+        /// 在一个事务中依次执行多条 SQL（每条带自己的参数），全部成功则提交并返回影响的总行数，任一条出错则回滚并抛出
+        /// </summary>
+        public static int ExecuteSqlTran(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, SqlParameter[]>> commands)
+        {
+            using (SqlConnection conn = new SqlConnection(_connectString))
+            {
+                conn.Open();
+                using (SqlTransaction trans = conn.BeginTransaction())
+                {
+                    try
+                    {
+                        int rows = 0;
+                        foreach (var command in commands)
+                        {
+                            using (SqlCommand cmd = new SqlCommand(command.Key, conn, trans))
+                            {
+                                cmd.Parameters.AddRange(command.Value);
+                                rows += cmd.ExecuteNonQuery();
+                            }
+                        }
+                        trans.Commit();
+                        return rows;
+                    }
+                    catch
+                    {
+                        trans.Rollback();
+                        throw;
+                    }
+                }
+            }
+        }
+}
 }
