@@ -203,5 +203,25 @@ namespace EVMETOR.ESHOP5.Tests
                 return m.Groups[2].Success ? m.Groups[2].Value : m.Groups[3].Value;
             return Regex.IsMatch(tag, @"\s" + attribute + @"(\s|/?>)", RegexOptions.IgnoreCase) ? "" : null;
         }
-    }
+
+        /// <summary>Posts the form back as a click on the button with this ID, sending a file in the file input fileId
+        /// (multipart/form-data, as a browser posts a form with a file).</summary>
+        public PageClient Upload(string buttonId, string fileId, string fileName, byte[] content)
+        {
+            string name = NameOf(buttonId) ?? throw new Exception("no field " + buttonId + " on " + Url + "\n" + Text);
+            string fileField = NameOf(fileId) ?? throw new Exception("no file field " + fileId + " on " + Url);
+            var fields = Form();
+            fields[name] = Value(name) ?? "";
+            var form = new MultipartFormDataContent();
+            foreach (var field in fields)
+                form.Add(new StringContent(field.Value), field.Key);
+            form.Add(new ByteArrayContent(content), fileField, fileName);
+            var action = Regex.Match(Html, @"<form\b[^>]*>", RegexOptions.IgnoreCase);
+            string target = action.Success ? WebUtility.HtmlDecode(Attr(action.Value, "action") ?? "") : "";
+            var request = new HttpRequestMessage(HttpMethod.Post, new Uri(new Uri(Url), target == "" ? Url : target)) { Content = form };
+            request.Headers.Referrer = new Uri(Url);
+            _changes.Clear();
+            return Send(request);
+        }
+}
 }
