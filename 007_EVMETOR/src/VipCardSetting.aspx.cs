@@ -2,7 +2,7 @@ using System;
 using System.Web;
 using System.Web.UI;
 using EVMETOR.ISHOP4.BLL;
-using EVMETOR.Web.PublicComponent;
+using EVMETOR.ESHOP5.PublicComponent;
 
 /// <summary>
 /// 全局公用模块设置

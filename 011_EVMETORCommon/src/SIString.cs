@@ -14,5 +14,21 @@ namespace EVMETOR.Common
         {
             return SIConverter.TryStr(value);
         }
+
+        /// <summary>
+        /// 转为 decimal，null、空串或不是数字时返回 defaultValue
+        /// </summary>
+        public static decimal TryDec(object value, decimal defaultValue = 0)
+        {
+            return SIConverter.TryDec(value, defaultValue);
+        }
+
+        /// <summary>
+        /// 转为 int，null、空串或不是整数时返回 defaultValue
+        /// </summary>
+        public static int TryInt(object value, int defaultValue = 0)
+        {
+            return SIConverter.TryInt(value, defaultValue);
+        }
     }
 }

@@ -60,5 +60,37 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return CommonDAL.GetMenuName(menuId);
         }
+
+        /// <summary>
+        /// 系统参数值，不存在时为 defaultValue
+        /// </summary>
+        public static string GetSystemValue(string varId, string defaultValue)
+        {
+            return CommonDAL.GetSystemValue(varId, defaultValue);
+        }
+
+        /// <summary>
+        /// 保存系统参数，成功返回 true
+        /// </summary>
+        public static bool SetSystemValue(string varId, string value)
+        {
+            return CommonDAL.SetSystemValue(varId, value);
+        }
+
+        /// <summary>
+        /// 会员返利参数值（t_vip_rebate_system_set），不存在时为 defaultValue
+        /// </summary>
+        public static string GetRebateSystemValue(string varId, string defaultValue)
+        {
+            return CommonDAL.GetRebateSystemValue(varId, defaultValue);
+        }
+
+        /// <summary>
+        /// 保存会员返利参数（t_vip_rebate_system_set），成功返回 true
+        /// </summary>
+        public static bool SetRebateSystemValue(string varId, string value)
+        {
+            return CommonDAL.SetRebateSystemValue(varId, value);
+        }
     }
 }

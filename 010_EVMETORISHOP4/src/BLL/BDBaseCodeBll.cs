@@ -1,0 +1,23 @@
+using EVMETOR.ISHOP4.DAL;
+
+namespace EVMETOR.ISHOP4.BLL
+{
+    /// <summary>
+    /// 基础代码与代码类型
+    /// </summary>
+    public class BDBaseCodeBll
+    {
+        private readonly BDBaseCodeDAL _dal = new BDBaseCodeDAL();
+
+        /// <summary>
+        /// 修改代码类型（t_bd_base_code_type）的使用标志与名称，如会员附加属性 V1…V9、V0 与特殊日期 d1…d3；返回修改的行数
+        /// </summary>
+        /// <param name="typeNo">代码类型，不分大小写</param>
+        /// <param name="useFlag">使用标志：1 启用 0 不启用</param>
+        /// <param name="typeName">类型名称</param>
+        public int UpdateCodeType(string typeNo, string useFlag, string typeName)
+        {
+            return _dal.UpdateCodeType(typeNo, useFlag, typeName);
+        }
+    }
+}
