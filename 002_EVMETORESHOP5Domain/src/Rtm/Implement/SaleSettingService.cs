@@ -67,12 +67,12 @@ namespace EVMETOR.ESHOP5.Domain.Rtm.Implement
         public int JKDownAmt()
         {
             // The amount thresholds fall back to 1, not 0, both when the variable is missing and
-            // when its value is not an integer.
+            // when its value is not a number; the sale settings page stores them as amounts ("50.00").
             int jk_down_amt = 1;
             var sysModel = QueryByVarId("jk_down_amt");
             if (sysModel != null)
             {
-                jk_down_amt = SIConverter.TryInt(sysModel.sys_var_value, 1);
+                jk_down_amt = (int)SIConverter.TryDec(sysModel.sys_var_value, 1);
             }
             return jk_down_amt;
         }
@@ -87,7 +87,7 @@ namespace EVMETOR.ESHOP5.Domain.Rtm.Implement
             var sysModel = QueryByVarId("jk_up_amt");
             if (sysModel != null)
             {
-                jk_up_amt = SIConverter.TryInt(sysModel.sys_var_value, 1);
+                jk_up_amt = (int)SIConverter.TryDec(sysModel.sys_var_value, 1);
             }
             return jk_up_amt;
         }
