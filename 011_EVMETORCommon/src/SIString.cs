@@ -18,22 +18,6 @@ namespace EVMETOR.Common
         }
 
         /// <summary>
-        /// 转为 decimal，null、空串或不是数字时返回 defaultValue
-        /// </summary>
-        public static decimal TryDec(object value, decimal defaultValue = 0)
-        {
-            return SIConverter.TryDec(value, defaultValue);
-        }
-
-        /// <summary>
-        /// 转为 int，null、空串或不是整数时返回 defaultValue
-        /// </summary>
-        public static int TryInt(object value, int defaultValue = 0)
-        {
-            return SIConverter.TryInt(value, defaultValue);
-        }
-
-        /// <summary>
         /// null、DBNull 或空白时返回 defaultValue，其余返回 ToString()
         /// </summary>
         public static string TryStr(object value, string defaultValue)

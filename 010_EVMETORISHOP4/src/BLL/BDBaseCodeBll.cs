@@ -1,13 +1,11 @@
-using EVMETOR.ISHOP4.DAL;
-
 namespace EVMETOR.ISHOP4.BLL
 {
     /// <summary>
-    /// 基础代码与代码类型
+    /// 基础代码（t_bd_base_code）
     /// </summary>
     public class BDBaseCodeBll
     {
-        private readonly BDBaseCodeDAL _dal = new BDBaseCodeDAL();
+        private readonly DAL.BDBaseCodeDAL _dal = new DAL.BDBaseCodeDAL();
 
         /// <summary>
         /// 修改代码类型（t_bd_base_code_type）的使用标志与名称，如会员附加属性 V1…V9、V0 与特殊日期 d1…d3；返回修改的行数
@@ -19,14 +17,5 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.UpdateCodeType(typeNo, useFlag, typeName);
         }
-    }
-}
-namespace EVMETOR.ISHOP4.BLL
-{
-    /// <summary>
-    /// 基础代码（t_bd_base_code）
-    /// </summary>
-    public class BDBaseCodeBll
-    {
     }
 }

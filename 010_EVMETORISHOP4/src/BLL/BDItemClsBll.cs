@@ -1,12 +1,3 @@
-namespace EVMETOR.ISHOP4.BLL
-{
-    /// <summary>
-    /// 商品类别
-    /// </summary>
-    public class BDItemClsBll
-    {
-    }
-}
 using System.Data;
 using EVMETOR.ISHOP4.DAL;
 

@@ -1,12 +1,3 @@
-namespace EVMETOR.ISHOP4.BLL
-{
-    /// <summary>
-    /// 商品档案
-    /// </summary>
-    public class BDItemInfoBll
-    {
-    }
-}
 using EVMETOR.ISHOP4.DAL;
 
 namespace EVMETOR.ISHOP4.BLL

@@ -62,6 +62,15 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
+        /// 面料/里料代码分页查询：dataType 1 面料、2 里料（其余为两者），编码或名称含 query；
+        /// 结果列 data_type、feature_no、feature_name、memo，放入 page.ResultDt 与 page.RowCount
+        /// </summary>
+        public static PagingBase SelectClothFeature(string dataType, PagingBase page, string query)
+        {
+            return CommonDAL.SelectClothFeature(dataType, page, query);
+        }
+
+        /// <summary>
         /// 系统参数值，不存在时为 defaultValue
         /// </summary>
         public static string GetSystemValue(string varId, string defaultValue)
@@ -91,15 +100,6 @@ namespace EVMETOR.ISHOP4.BLL
         public static bool SetRebateSystemValue(string varId, string value)
         {
             return CommonDAL.SetRebateSystemValue(varId, value);
-        }
-
-        /// <summary>
-        /// 面料/里料代码分页查询：dataType 1 面料、2 里料（其余为两者），编码或名称含 query；
-        /// 结果列 data_type、feature_no、feature_name、memo，放入 page.ResultDt 与 page.RowCount
-        /// </summary>
-        public static PagingBase SelectClothFeature(string dataType, PagingBase page, string query)
-        {
-            return CommonDAL.SelectClothFeature(dataType, page, query);
         }
     }
 }

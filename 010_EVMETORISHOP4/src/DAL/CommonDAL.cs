@@ -81,31 +81,6 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 会员返利参数值（t_vip_rebate_system_set）；参数不存在或值为 NULL 时返回 defaultValue
-        /// </summary>
-        public static string GetRebateSystemValue(string varId, string defaultValue)
-        {
-            object obj = DbHelperSQL.GetSingle("select sys_var_value from t_vip_rebate_system_set where sys_var_id = @sys_var_id",
-                new SqlParameter("@sys_var_id", varId));
-            return obj == null || obj == System.DBNull.Value ? defaultValue : obj.ToString();
-        }
-
-        /// <summary>
-        /// 保存会员返利参数：有则修改，无则新增（记录时间为当前时间）
-        /// </summary>
-        public static bool SetRebateSystemValue(string varId, string value)
-        {
-            int rows = DbHelperSQL.ExecuteSql("update t_vip_rebate_system_set set sys_var_value = @sys_var_value, oper_date = getdate() where sys_var_id = @sys_var_id",
-                new SqlParameter("@sys_var_value", value), new SqlParameter("@sys_var_id", varId));
-            if (rows == 0)
-            {
-                rows = DbHelperSQL.ExecuteSql("insert into t_vip_rebate_system_set (sys_var_id, sys_var_value, oper_date) values (@sys_var_id, @sys_var_value, getdate())",
-                    new SqlParameter("@sys_var_id", varId), new SqlParameter("@sys_var_value", value));
-            }
-            return rows > 0;
-        }
-
-        /// <summary>
         /// 删除系统参数，删到行返回 true
         /// </summary>
         public static bool DeleteSystemValue(string varId)
@@ -184,6 +159,31 @@ namespace EVMETOR.ISHOP4.DAL
             object obj = DbHelperSQL.GetSingle("select is_sup_visible from t_bd_branch_info where branch_no = @branch_no",
                 new SqlParameter("@branch_no", branchNo ?? ""));
             return obj == null ? "" : obj.ToString().Trim();
+        }
+
+        /// <summary>
+        /// 会员返利参数值（t_vip_rebate_system_set）；参数不存在或值为 NULL 时返回 defaultValue
+        /// </summary>
+        public static string GetRebateSystemValue(string varId, string defaultValue)
+        {
+            object obj = DbHelperSQL.GetSingle("select sys_var_value from t_vip_rebate_system_set where sys_var_id = @sys_var_id",
+                new SqlParameter("@sys_var_id", varId));
+            return obj == null ? defaultValue : obj.ToString();
+        }
+
+        /// <summary>
+        /// 保存会员返利参数：有则修改，无则新增（记录时间为当前时间）
+        /// </summary>
+        public static bool SetRebateSystemValue(string varId, string value)
+        {
+            int rows = DbHelperSQL.ExecuteSql("update t_vip_rebate_system_set set sys_var_value = @sys_var_value, oper_date = getdate() where sys_var_id = @sys_var_id",
+                new SqlParameter("@sys_var_value", value), new SqlParameter("@sys_var_id", varId));
+            if (rows == 0)
+            {
+                rows = DbHelperSQL.ExecuteSql("insert into t_vip_rebate_system_set (sys_var_id, sys_var_value, oper_date) values (@sys_var_id, @sys_var_value, getdate())",
+                    new SqlParameter("@sys_var_id", varId), new SqlParameter("@sys_var_value", value));
+            }
+            return rows > 0;
         }
     }
 }
