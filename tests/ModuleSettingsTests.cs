@@ -63,6 +63,44 @@ namespace EVMETOR.ESHOP5.Tests
         }
 
         [Fact]
+        public void New_item_defaults_tab_saves_the_default_row_and_refuses_an_unknown_class()
+        {
+            string u = Db.Unique(6), cls = "C" + u, brand = "R" + u, unit = "U" + u;
+            bool hadDefault = Scalar("select item_no from t_bd_item_setup where item_no = 'default'") != null;
+            Db.Exec("insert into t_bd_item_cls (item_clsno, item_clsname, comp_rate) values ({0}, '默认类', 0)", cls);
+            Db.Exec("insert into t_bd_item_brand (item_brand, item_brandname) values ({0}, '默认品牌')", brand);
+            Db.Exec("insert into t_bd_base_code (type_no, code_id, code_name) values ('DW', {0}, '箱')", unit);
+            try
+            {
+                var c = new PageClient().Open("ProCode/Bas/ItemSetting.aspx", "1110").Click("btnNewItemDefault");
+                Assert.Equal("/ProCode/Bas/NewItemDefault.aspx?menuId=1110&pageType=NewItemDefault&FromFlg=S", c.Location);
+                c.Open(c.Location);
+                c.Set("txtItemCls$txtNO", cls.ToLower()).Set("txtBranch$txtNO", brand).Set("ddlUnitNo", unit).Set("txtSalePrice", "99")
+                 .Click("btnSave");
+                Assert.Contains("保存成功!", c.Alerts);
+                Assert.Equal(cls + "|" + brand + "|箱|99", Scalar("select item_clsno || '|' || item_brand || '|' || unit_no || '|' || cast(cast(sale_price as int) as text) " +
+                                                               "from t_bd_item_setup where item_no = 'default'"));
+
+                c.Open("ProCode/Bas/NewItemDefault.aspx?pageType=NewItemDefault", "1110");
+                Assert.Equal(cls, c.Value("txtItemCls$txtNO"));
+                Assert.Equal("99.00", c.Value("txtSalePrice"));
+                Assert.Equal(unit, Chosen(c, "ddlUnitNo"));
+
+                c.Set("txtItemCls$txtNO", "X" + u).Click("btnSave");
+                Assert.Contains("类别不存在，请重新选择!", c.Alerts);
+                Assert.Equal(cls, Scalar("select item_clsno from t_bd_item_setup where item_no = 'default'"));
+            }
+            finally
+            {
+                if (!hadDefault)
+                    Db.Exec("delete from t_bd_item_setup where item_no = 'default'");
+                Db.Exec("delete from t_bd_base_code where type_no = 'DW' and code_id = {0}", unit);
+                Db.Exec("delete from t_bd_item_brand where item_brand = {0}", brand);
+                Db.Exec("delete from t_bd_item_cls where item_clsno = {0}", cls);
+            }
+        }
+
+        [Fact]
         public void Purchase_settings_save_the_order_days_that_002_reads_and_refuse_empty_days()
         {
             using (new SavedSettings())

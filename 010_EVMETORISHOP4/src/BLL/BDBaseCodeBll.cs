@@ -17,5 +17,13 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.UpdateCodeType(typeNo, useFlag, typeName);
         }
+
+        /// <summary>
+        /// 某类型的基础代码（code_id、code_name 等）；codeId 为空时取该类型全部代码，按编码排序
+        /// </summary>
+        public System.Data.DataTable SelectByTypeNoAndCodeId(string typeNo, string codeId)
+        {
+            return _dal.SelectByTypeNoAndCodeId(typeNo, codeId);
+        }
     }
 }

@@ -17,5 +17,13 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.SelectMoreBrand(brand);
         }
+
+        /// <summary>
+        /// 品牌编码是否存在
+        /// </summary>
+        public bool Exists(string brand)
+        {
+            return _dal.Exists(brand);
+        }
     }
 }

@@ -25,5 +25,21 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.SelectCls(clsNo, query);
         }
+
+        /// <summary>
+        /// 季节（t_bd_season_code）：列 id、name；addAll 为 true 时第一行是 id 为空、名称为 allText 的“全部”行
+        /// </summary>
+        public DataTable GetSeasonData(bool addAll, string allText)
+        {
+            return _dal.GetSeasonData(addAll, allText);
+        }
+
+        /// <summary>
+        /// 类别是否存在：编码为 clsNo 且使用标志 item_flag 为 itemFlag（空按 "0"）
+        /// </summary>
+        public bool Exists(string clsNo, string itemFlag)
+        {
+            return _dal.Exists(clsNo, itemFlag);
+        }
     }
 }

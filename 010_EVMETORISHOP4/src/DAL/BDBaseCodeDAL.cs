@@ -16,5 +16,14 @@ namespace EVMETOR.ISHOP4.DAL
                 new SqlParameter("@use_flag", useFlag ?? ""), new SqlParameter("@type_name", typeName ?? ""),
                 new SqlParameter("@type_no", (typeNo ?? "").Trim()));
         }
+
+        /// <summary>
+        /// 类型 typeNo 的基础代码，codeId 不为空时只取该代码
+        /// </summary>
+        public System.Data.DataTable SelectByTypeNoAndCodeId(string typeNo, string codeId)
+        {
+            return DbHelperSQL.Query("select type_no, code_id, code_name from t_bd_base_code where type_no = @type_no and (@code_id = '' or code_id = @code_id) order by code_id",
+                new SqlParameter("@type_no", (typeNo ?? "").Trim()), new SqlParameter("@code_id", (codeId ?? "").Trim()));
+        }
     }
 }

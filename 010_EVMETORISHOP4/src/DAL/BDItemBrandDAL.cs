@@ -17,5 +17,15 @@ namespace EVMETOR.ISHOP4.DAL
                 "from t_bd_item_brand where item_brand like @brand or item_brandname like @brand order by item_brand",
                 new SqlParameter("@brand", brand ?? ""));
         }
+
+        /// <summary>
+        /// 编码为 brand 的品牌是否存在
+        /// </summary>
+        public bool Exists(string brand)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_item_brand where item_brand = @item_brand",
+                new SqlParameter("@item_brand", (brand ?? "").Trim()));
+            return System.Convert.ToInt32(count) > 0;
+        }
     }
 }
