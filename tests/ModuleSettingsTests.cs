@@ -144,6 +144,15 @@ namespace EVMETOR.ESHOP5.Tests
                 ConfigManager.ClearDBConfigCache();
                 Assert.False(new DOSetting().TransApprHQ());
                 Assert.True(new DYSetting().DYqty());
+
+                // restoring the defaults turns "only this area's branches" off again
+                c.Set("rdoDeliveryOnlyAreaBranch", "rdoDeliveryOnlyAreaBranchY").Click("btnSave");
+                Assert.Equal("1", SystemValue("only_show_areabranch"));
+                c.Click("btnDefault");
+                Assert.Contains("还原默认成功！", c.Alerts);
+                Assert.Equal("rdoDeliveryOnlyAreaBranchN", Chosen(c, "rdoDeliveryOnlyAreaBranch"));
+                ConfigManager.ClearDBConfigCache();
+                Assert.False(new DYSetting().OnlyShowAreaBranch());
             }
         }
 

@@ -798,8 +798,8 @@ public partial class ProCode_DCM_DeliverySetting : BasePage
             //直调收货产生调拨差异单
             PubClass.SetSystemValue("di_difference", "0");
 
-            //仅允许调拨区域分店
-            PubClass.SetSystemValue("only_area_branch", "0");
+            //调拨时只显示当前区域门店
+            PubClass.SetSystemValue("only_show_areabranch", "0");
             // Show is called again so the page reflects the reset values. Other fields keep their
             // stored values, since Show reads every field from storage.
             Show();
