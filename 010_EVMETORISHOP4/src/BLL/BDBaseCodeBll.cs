@@ -1,3 +1,5 @@
+using System.Data;
+using EVMETOR.ISHOP4.DAL;
 namespace EVMETOR.ISHOP4.BLL
 {
     /// <summary>
@@ -24,6 +26,24 @@ namespace EVMETOR.ISHOP4.BLL
         public System.Data.DataTable SelectByTypeNoAndCodeId(string typeNo, string codeId)
         {
             return _dal.SelectByTypeNoAndCodeId(typeNo, codeId);
+        }
+
+        private readonly BDBaseCodeDAL _dal = new BDBaseCodeDAL();
+
+        /// <summary>
+        /// 商品的尺码：code_id、code_name
+        /// </summary>
+        public DataTable SizeList(string itemNo)
+        {
+            return _dal.GetItemSizes(itemNo);
+        }
+
+        /// <summary>
+        /// 商品的颜色：code_id、code_name
+        /// </summary>
+        public DataTable ColorList(string itemNo)
+        {
+            return _dal.GetItemColors(itemNo);
         }
     }
 }
