@@ -7,26 +7,6 @@ namespace EVMETOR.ISHOP4.BLL
     /// </summary>
     public class BDBaseCodeBll
     {
-        private readonly DAL.BDBaseCodeDAL _dal = new DAL.BDBaseCodeDAL();
-
-        /// <summary>
-        /// 修改代码类型（t_bd_base_code_type）的使用标志与名称，如会员附加属性 V1…V9、V0 与特殊日期 d1…d3；返回修改的行数
-        /// </summary>
-        /// <param name="typeNo">代码类型，不分大小写</param>
-        /// <param name="useFlag">使用标志：1 启用 0 不启用</param>
-        /// <param name="typeName">类型名称</param>
-        public int UpdateCodeType(string typeNo, string useFlag, string typeName)
-        {
-            return _dal.UpdateCodeType(typeNo, useFlag, typeName);
-        }
-
-        /// <summary>
-        /// 某类型的基础代码（code_id、code_name 等）；codeId 为空时取该类型全部代码，按编码排序
-        /// </summary>
-        public System.Data.DataTable SelectByTypeNoAndCodeId(string typeNo, string codeId)
-        {
-            return _dal.SelectByTypeNoAndCodeId(typeNo, codeId);
-        }
 
         private readonly BDBaseCodeDAL _dal = new BDBaseCodeDAL();
 
@@ -44,6 +24,25 @@ namespace EVMETOR.ISHOP4.BLL
         public DataTable ColorList(string itemNo)
         {
             return _dal.GetItemColors(itemNo);
+        }
+
+        /// <summary>
+        /// 修改代码类型（t_bd_base_code_type）的使用标志与名称，如会员附加属性 V1…V9、V0 与特殊日期 d1…d3；返回修改的行数
+        /// </summary>
+        /// <param name="typeNo">代码类型，不分大小写</param>
+        /// <param name="useFlag">使用标志：1 启用 0 不启用</param>
+        /// <param name="typeName">类型名称</param>
+        public int UpdateCodeType(string typeNo, string useFlag, string typeName)
+        {
+            return _dal.UpdateCodeType(typeNo, useFlag, typeName);
+        }
+
+        /// <summary>
+        /// 某类型的基础代码（code_id、code_name 等）；codeId 为空时取该类型全部代码，按编码排序
+        /// </summary>
+        public DataTable SelectByTypeNoAndCodeId(string typeNo, string codeId)
+        {
+            return _dal.SelectByTypeNoAndCodeId(typeNo, codeId);
         }
     }
 }

@@ -19,14 +19,6 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 品牌编码是否存在
-        /// </summary>
-        public bool Exists(string brand)
-        {
-            return _dal.Exists(brand);
-        }
-
-        /// <summary>
         /// 上级品牌下的品牌（品牌树的一层）：item_brand、item_brandname
         /// </summary>
         /// <param name="brandDataGrant">操作员允许的品牌，逗号分隔；"ALL" 或空为不限</param>
@@ -35,6 +27,14 @@ namespace EVMETOR.ISHOP4.BLL
         public DataTable SelectBrandList(string brandDataGrant, string parentNo, string srchKey)
         {
             return _dal.SelectBrandList(brandDataGrant, parentNo, srchKey);
+        }
+
+        /// <summary>
+        /// 品牌编码是否存在
+        /// </summary>
+        public bool Exists(string brand)
+        {
+            return _dal.Exists(brand);
         }
     }
 }

@@ -27,6 +27,17 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
+        /// 上级类别下的类别（类别树的一层）：Item_clsno、Item_clsname、SubClsCount（下级类别数）
+        /// </summary>
+        /// <param name="parentNo">上级类别，空为顶级</param>
+        /// <param name="clsDataGrant">操作员允许的类别，逗号分隔；"ALL" 或空为不限</param>
+        /// <param name="srchKey">编码或名称中的文字，空为不限</param>
+        public DataTable SelectByParentNo(string parentNo, string clsDataGrant, string srchKey)
+        {
+            return _dal.SelectByParentNo(parentNo, clsDataGrant, srchKey);
+        }
+
+        /// <summary>
         /// 季节（t_bd_season_code）：列 id、name；addAll 为 true 时第一行是 id 为空、名称为 allText 的“全部”行
         /// </summary>
         public DataTable GetSeasonData(bool addAll, string allText)
@@ -40,17 +51,6 @@ namespace EVMETOR.ISHOP4.BLL
         public bool Exists(string clsNo, string itemFlag)
         {
             return _dal.Exists(clsNo, itemFlag);
-        }
-
-        /// <summary>
-        /// 上级类别下的类别（类别树的一层）：Item_clsno、Item_clsname、SubClsCount（下级类别数）
-        /// </summary>
-        /// <param name="parentNo">上级类别，空为顶级</param>
-        /// <param name="clsDataGrant">操作员允许的类别，逗号分隔；"ALL" 或空为不限</param>
-        /// <param name="srchKey">编码或名称中的文字，空为不限</param>
-        public DataTable SelectByParentNo(string parentNo, string clsDataGrant, string srchKey)
-        {
-            return _dal.SelectByParentNo(parentNo, clsDataGrant, srchKey);
         }
     }
 }

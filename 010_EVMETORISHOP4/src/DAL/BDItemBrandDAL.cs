@@ -20,16 +20,6 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 编码为 brand 的品牌是否存在
-        /// </summary>
-        public bool Exists(string brand)
-        {
-            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_item_brand where item_brand = @item_brand",
-                new SqlParameter("@item_brand", (brand ?? "").Trim()));
-            return System.Convert.ToInt32(count) > 0;
-        }
-
-        /// <summary>
         /// 上级品牌下的品牌：item_brand、item_brandname
         /// </summary>
         /// <param name="brandDataGrant">允许的品牌，逗号分隔；"ALL" 或空为不限</param>
@@ -51,6 +41,16 @@ namespace EVMETOR.ISHOP4.DAL
                 parameters.Add(new SqlParameter("@key", "%" + srchKey.Trim() + "%"));
             }
             return DbHelperSQL.Query(sql + " order by item_brand", parameters.ToArray());
+        }
+
+        /// <summary>
+        /// 编码为 brand 的品牌是否存在
+        /// </summary>
+        public bool Exists(string brand)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_item_brand where item_brand = @item_brand",
+                new SqlParameter("@item_brand", (brand ?? "").Trim()));
+            return System.Convert.ToInt32(count) > 0;
         }
     }
 }

@@ -31,32 +31,6 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 季节 id、name，按编码排序；addAll 时前加一行（空编码，名称 allText）
-        /// </summary>
-        public DataTable GetSeasonData(bool addAll, string allText)
-        {
-            DataTable dt = DbHelperSQL.Query("select season_id as id, season_name as name from t_bd_season_code order by season_id");
-            if (addAll)
-            {
-                DataRow row = dt.NewRow();
-                row["id"] = "";
-                row["name"] = allText ?? "";
-                dt.Rows.InsertAt(row, 0);
-            }
-            return dt;
-        }
-
-        /// <summary>
-        /// 编码为 clsNo、使用标志 item_flag（空按 "0"）为 itemFlag 的类别是否存在
-        /// </summary>
-        public bool Exists(string clsNo, string itemFlag)
-        {
-            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_item_cls where item_clsno = @item_clsno and isnull(item_flag, '0') = @item_flag",
-                new SqlParameter("@item_clsno", (clsNo ?? "").Trim()), new SqlParameter("@item_flag", itemFlag ?? "0"));
-            return System.Convert.ToInt32(count) > 0;
-        }
-
-        /// <summary>
         /// 上级类别下的类别：item_clsno、item_clsname、SubClsCount（下级类别数）
         /// </summary>
         /// <param name="parentNo">上级类别，空为顶级</param>
@@ -86,6 +60,32 @@ namespace EVMETOR.ISHOP4.DAL
                 parameters.Add(new SqlParameter("@key", "%" + srchKey.Trim() + "%"));
             }
             return DbHelperSQL.Query(sql + " order by c.item_clsno", parameters.ToArray());
+        }
+
+        /// <summary>
+        /// 季节 id、name，按编码排序；addAll 时前加一行（空编码，名称 allText）
+        /// </summary>
+        public DataTable GetSeasonData(bool addAll, string allText)
+        {
+            DataTable dt = DbHelperSQL.Query("select season_id as id, season_name as name from t_bd_season_code order by season_id");
+            if (addAll)
+            {
+                DataRow row = dt.NewRow();
+                row["id"] = "";
+                row["name"] = allText ?? "";
+                dt.Rows.InsertAt(row, 0);
+            }
+            return dt;
+        }
+
+        /// <summary>
+        /// 编码为 clsNo、使用标志 item_flag（空按 "0"）为 itemFlag 的类别是否存在
+        /// </summary>
+        public bool Exists(string clsNo, string itemFlag)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_item_cls where item_clsno = @item_clsno and isnull(item_flag, '0') = @item_flag",
+                new SqlParameter("@item_clsno", (clsNo ?? "").Trim()), new SqlParameter("@item_flag", itemFlag ?? "0"));
+            return System.Convert.ToInt32(count) > 0;
         }
     }
 }
