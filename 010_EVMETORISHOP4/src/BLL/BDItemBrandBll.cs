@@ -30,6 +30,14 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
+        /// 品牌编码是否存在
+        /// </summary>
+        public bool Exists(string brand)
+        {
+            return _dal.Exists(brand);
+        }
+
+        /// <summary>
         /// 品牌是否存在
         /// </summary>
         public bool Exists(string brandNo)

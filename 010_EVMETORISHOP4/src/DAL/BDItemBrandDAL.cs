@@ -44,6 +44,16 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
+        /// 编码为 brand 的品牌是否存在
+        /// </summary>
+        public bool Exists(string brand)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_item_brand where item_brand = @item_brand",
+                new SqlParameter("@item_brand", (brand ?? "").Trim()));
+            return System.Convert.ToInt32(count) > 0;
+        }
+
+        /// <summary>
         /// 按编码取品牌：item_brand、item_brandname
         /// </summary>
         public DataTable GetBrand(string brandNo)
