@@ -223,5 +223,5 @@ namespace EVMETOR.ESHOP5.Tests
             _changes.Clear();
             return Send(request);
         }
-}
+    }
 }

@@ -553,5 +553,5 @@ namespace EVMETOR.WebControl
                 }
             }
         }
-}
+    }
 }

@@ -88,5 +88,5 @@ namespace EVMETOR.ISHOP4.BLL
             }
             return dt;
         }
-}
+    }
 }

@@ -38,14 +38,6 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 品牌是否存在
-        /// </summary>
-        public bool Exists(string brandNo)
-        {
-            return _dal.GetBrand(brandNo).Rows.Count > 0;
-        }
-
-        /// <summary>
         /// 按编码取品牌：item_brand、item_brandname
         /// </summary>
         public DataTable getBrandInfo(string brandNo)
@@ -61,5 +53,5 @@ namespace EVMETOR.ISHOP4.BLL
             DataTable dt = _dal.GetBrand(brandNo);
             return dt.Rows.Count == 0 ? "" : dt.Rows[0]["item_brandname"].ToString().Trim();
         }
-}
+    }
 }

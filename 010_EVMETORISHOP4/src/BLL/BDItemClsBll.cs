@@ -54,15 +54,6 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 类别是否存在；itemFlag 为类别的 item_flag（未设的类别按 '0'）
-        /// </summary>
-        public bool Exists(string clsNo, string itemFlag)
-        {
-            DataTable dt = _dal.GetCls(clsNo);
-            return dt.Rows.Count > 0 && dt.Rows[0]["item_flag"].ToString().Trim() == (itemFlag ?? "").Trim();
-        }
-
-        /// <summary>
         /// 按编码取类别：item_clsno、item_clsname
         /// </summary>
         public DataTable GetClsInfo(string clsNo)
@@ -78,21 +69,5 @@ namespace EVMETOR.ISHOP4.BLL
             DataTable dt = _dal.GetCls(clsNo);
             return dt.Rows.Count == 0 ? "" : dt.Rows[0]["item_clsname"].ToString().Trim();
         }
-
-        /// <summary>
-        /// 季节列表：id、name；withEmpty 时第一行为空（不选季节），query 为编码或名称中的文字
-        /// </summary>
-        public DataTable GetSeasonData(bool withEmpty, string query)
-        {
-            DataTable dt = _dal.GetSeason(query);
-            if (withEmpty)
-            {
-                DataRow row = dt.NewRow();
-                row["id"] = "";
-                row["name"] = "";
-                dt.Rows.InsertAt(row, 0);
-            }
-            return dt;
-        }
-}
+    }
 }

@@ -417,5 +417,5 @@ namespace EVMETOR.ISHOP4.BLL
             string flag = saleFlag == null ? "" : saleFlag.ToString().Trim();
             return flag == "1" || flag == "2";
         }
-}
+    }
 }

@@ -113,5 +113,5 @@ namespace EVMETOR.ISHOP4.BLL
             }
             return CommonDAL.GetCodeName("t_sys_operator", "oper_id", "oper_name", "", operId.Trim());
         }
-}
+    }
 }

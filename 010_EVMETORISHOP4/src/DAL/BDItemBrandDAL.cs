@@ -61,5 +61,5 @@ namespace EVMETOR.ISHOP4.DAL
             return DbHelperSQL.Query("select item_brand, item_brandname from t_bd_item_brand where item_brand = @brand_no",
                 new SqlParameter("@brand_no", (brandNo ?? "").Trim()));
         }
-}
+    }
 }

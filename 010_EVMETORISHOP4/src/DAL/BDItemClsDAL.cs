@@ -96,15 +96,5 @@ namespace EVMETOR.ISHOP4.DAL
             return DbHelperSQL.Query("select item_clsno, item_clsname, isnull(item_flag, '0') as item_flag from t_bd_item_cls where item_clsno = @cls_no",
                 new SqlParameter("@cls_no", (clsNo ?? "").Trim()));
         }
-
-        /// <summary>
-        /// 季节（t_bd_season_code）：id、name，按编码；query 为编码或名称中的文字，空为不限
-        /// </summary>
-        public DataTable GetSeason(string query)
-        {
-            return DbHelperSQL.Query("select season_id as id, season_name as name from t_bd_season_code " +
-                "where season_id like @query or season_name like @query order by season_id",
-                new SqlParameter("@query", "%" + (query ?? "").Trim() + "%"));
-        }
-}
+    }
 }

@@ -267,5 +267,5 @@ namespace EVMETOR.ISHOP4.DAL
             }
             return list;
         }
-}
+    }
 }

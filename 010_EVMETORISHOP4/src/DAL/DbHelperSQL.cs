@@ -114,5 +114,5 @@ namespace EVMETOR.ISHOP4.DAL
                 }
             }
         }
-}
+    }
 }
