@@ -211,9 +211,29 @@
             <asp:Button ID="btnUploadSendItemNo" runat="server" Text="导入赠品" OnClick="btnUploadSendItemNo_Click" />
         </div>
         <evm:GridViewEx ID="gvSend" runat="server" OnBindData="gvSend_Bind" OnCellEdit="gvSend_CellEdit" OnRowDataBound="gvSend_RowDataBound"
-            AllowPaging="true" PageSize="8" />
+            AllowPaging="true" PageSize="8">
+            <Columns>
+                <evm:TemplateFieldEx ColName="row_number" ColFlag="1" HeaderText="行号" />
+                <evm:EditCellField DataField="item_no" ColName="item_no" HeaderText="赠品款号" />
+                <evm:BoundFieldEx DataField="item_name" ColName="item_name" HeaderText="品名" />
+                <evm:BoundFieldEx DataField="unit_no" ColName="unit_no" HeaderText="单位" />
+                <evm:BoundFieldEx DataField="sale_price" ColName="sale_price" HeaderText="零售价" GlobalFormat="Price" PriceGrant="SalePrice" />
+                <evm:BoundFieldEx DataField="in_price" ColName="in_price" HeaderText="进价" GlobalFormat="Price" PriceGrant="inPrice" />
+                <evm:EditCellField DataField="qty" ColName="qty" HeaderText="赠送数量" GlobalFormat="Quantity" />
+                <evm:BoundFieldEx DataField="row_id" ColName="row_id" HeaderText="row_id" />
+            </Columns>
+        </evm:GridViewEx>
         <evm:GridViewEx ID="gvSendOther" runat="server" Visible="false" />
-        <evm:GridViewEx ID="gvGiftCert" runat="server" OnBindData="gvGiftCert_Bind" OnCellEdit="gvGiftCert_CellEdit" AllowPaging="true" PageSize="8" />
+        <evm:GridViewEx ID="gvGiftCert" runat="server" OnBindData="gvGiftCert_Bind" OnCellEdit="gvGiftCert_CellEdit" AllowPaging="true" PageSize="8">
+            <Columns>
+                <evm:TemplateFieldEx ColName="row_number" ColFlag="1" HeaderText="行号" />
+                <evm:EditCellField DataField="cert_code" ColName="cert_code" HeaderText="券类型" />
+                <evm:BoundFieldEx DataField="memo" ColName="memo" HeaderText="说明" />
+                <evm:BoundFieldEx DataField="cert_amt" ColName="cert_amt" HeaderText="面额" GlobalFormat="Amount" />
+                <evm:EditCellField DataField="qty" ColName="qty" HeaderText="赠送数量" GlobalFormat="Quantity" />
+                <evm:BoundFieldEx DataField="row_id" ColName="row_id" HeaderText="row_id" />
+            </Columns>
+        </evm:GridViewEx>
         <evm:GridViewEx ID="gvGiftCertOther" runat="server" Visible="false" />
         <div>
             <asp:RadioButton ID="rboCheckSale" runat="server" Checked="true" GroupName="BATCH" Text="零售价" /> <input type="text" id="proSale" runat="server" />
