@@ -6,7 +6,6 @@ using EVMETOR.ISHOP4.WEBSERVICE;
 using System.Data.SqlClient;
 using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.ISHOP4.BLL;
-using BLL;
 using EVMETOR.Common;
 using NPOI.SS.UserModel;
 

@@ -7,7 +7,7 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Web.Http;
 
-namespace EVMETOR.ESHOP5.WebApi
+namespace EVMETOR.ESHOP5.WebApi.Adm
 {
     /// <summary>
     /// 操作员登录：认证、许可证服务登录，成功后把操作员信息放进 Session 和 SessionVar cookie。
@@ -77,6 +77,16 @@ namespace EVMETOR.ESHOP5.WebApi
         {
             responseDto.data = new ValidRetDTO { statu = 0, message = message };
             return responseDto;
+        }
+
+        /// <summary>
+        /// 隐私政策链接：{link: 系统参数 privacy_link}
+        /// </summary>
+        [HttpGet]
+        public JObject GetLink()
+        {
+            ISysSettingService sysSetting = new SysSettingService();
+            return new JObject { ["link"] = sysSetting.GetSystemValByVarId("privacy_link", "", false) };
         }
     }
 }

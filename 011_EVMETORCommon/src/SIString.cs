@@ -14,5 +14,14 @@ namespace EVMETOR.Common
         {
             return SIConverter.TryStr(value);
         }
+
+        /// <summary>
+        /// null、DBNull 或空串时返回 defaultValue，其余返回 ToString()
+        /// </summary>
+        public static string TryStr(object value, string defaultValue)
+        {
+            string s = SIConverter.TryStr(value);
+            return string.IsNullOrEmpty(s) ? defaultValue : s;
+        }
     }
 }

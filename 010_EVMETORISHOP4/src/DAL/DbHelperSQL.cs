@@ -81,5 +81,34 @@ namespace EVMETOR.ISHOP4.DAL
             }
             return copy;
         }
+
+        /// <summary>
+        /// 在一个事务里依次执行多条 SQL；某条标为必须影响行的语句未影响任何行时回滚并返回 false
+        /// </summary>
+        /// <param name="commands">SQL、参数及是否必须影响行</param>
+        public static bool ExecuteSqlTran(params SqlCommandInfo[] commands)
+        {
+            using (SqlConnection conn = new SqlConnection(_connectString))
+            {
+                conn.Open();
+                using (SqlTransaction tran = conn.BeginTransaction())
+                {
+                    foreach (SqlCommandInfo info in commands)
+                    {
+                        using (SqlCommand cmd = new SqlCommand(info.Sql, conn, tran))
+                        {
+                            cmd.Parameters.AddRange(info.Parameters);
+                            if (cmd.ExecuteNonQuery() == 0 && info.MustAffect)
+                            {
+                                tran.Rollback();
+                                return false;
+                            }
+                        }
+                    }
+                    tran.Commit();
+                    return true;
+                }
+            }
+        }
     }
 }

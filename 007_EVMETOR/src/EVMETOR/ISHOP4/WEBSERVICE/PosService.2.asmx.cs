@@ -19,7 +19,6 @@ using Newtonsoft.Json;
 using System.Net.Security;
 using EVMETOR.ISHOP4.WEBSERVICE;
 using System.Security.Cryptography;
-using open_sdk_csharp.Api;
 
 namespace EVMETOR.ISHOP4.WEBSERVICE
 {
