@@ -1,0 +1,231 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Security;
+using System.Text;
+using System.Xml;
+using System.Xml.Linq;
+using System.Xml.Serialization;
+using EVMETOR.ESHOP5.Infrastructure.Repositories;
+using Xunit;
+
+namespace EVMETOR.ESHOP5.Tests
+{
+    /// <summary>
+    /// The POS clients' calls: a SOAP envelope POSTed to PosService.asmx (the root class) or
+    /// EVMETOR/ISHOP4/WEBSERVICE/PosService.asmx (the namespaced one) of the started site, the answer read as XML.
+    /// </summary>
+    internal static class Soap
+    {
+        public const string Root = "PosService.asmx";
+        public const string Ishop4 = "EVMETOR/ISHOP4/WEBSERVICE/PosService.asmx";
+        private static readonly XNamespace Tempuri = "http://tempuri.org/";
+
+        /// <summary>Calls a web method; returns its Response element (Result, ref and out values as children).</summary>
+        public static XElement Call(string path, string method, params object[] nameValues)
+        {
+            var body = new StringBuilder();
+            for (int i = 0; i < nameValues.Length; i += 2)
+                body.Append("<").Append(nameValues[i]).Append(">").Append(Value(nameValues[i + 1])).Append("</").Append(nameValues[i]).Append(">");
+            string envelope = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><"
+                + method + " xmlns=\"http://tempuri.org/\">" + body + "</" + method + "></soap:Body></soap:Envelope>";
+            using (var client = new HttpClient { Timeout = TimeSpan.FromMinutes(3) })
+            {
+                var request = new HttpRequestMessage(HttpMethod.Post, Site.Url + "/" + path)
+                {
+                    Content = new StringContent(envelope, Encoding.UTF8, "text/xml")
+                };
+                request.Headers.Add("SOAPAction", "\"http://tempuri.org/" + method + "\"");
+                var response = client.SendAsync(request).Result;
+                string text = response.Content.ReadAsStringAsync().Result;
+                if (response.StatusCode != HttpStatusCode.OK)
+                    throw new Exception(method + " answered " + (int)response.StatusCode + ": " + text);
+                return XDocument.Parse(text).Descendants(Tempuri + method + "Response").Single();
+            }
+        }
+
+        private static string Value(object value)
+        {
+            if (value is DataTable)
+            {
+                var sb = new StringBuilder();
+                using (var writer = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
+                    new XmlSerializer(typeof(DataTable)).Serialize(writer, value);
+                var root = XElement.Parse(sb.ToString());
+                // the rows sit in no namespace: keep them out of the envelope's default one
+                foreach (var rows in root.Descendants().Where(e => e.Name.LocalName == "diffgram").Elements())
+                    rows.SetAttributeValue("xmlns", "");
+                return string.Concat(root.Nodes().Select(n => n.ToString()));
+            }
+            if (value is bool) return (bool)value ? "true" : "false";
+            if (value is DateTime) return ((DateTime)value).ToString("s");
+            if (value is IFormattable) return ((IFormattable)value).ToString(null, CultureInfo.InvariantCulture);
+            return SecurityElement.Escape(value == null ? "" : value.ToString());
+        }
+
+        /// <summary>The text of a child (Result or a ref/out value): null when it is absent or nil.</summary>
+        public static string Text(this XElement response, string name)
+        {
+            var e = response.Element(Tempuri + name);
+            return e == null || (string)e.Attribute(XName.Get("nil", "http://www.w3.org/2001/XMLSchema-instance")) == "true" ? null : e.Value;
+        }
+
+        /// <summary>The rows of a DataTable answer: each row as column name → text.</summary>
+        public static List<Dictionary<string, string>> Rows(this XElement response, string name)
+        {
+            var diffgram = response.Element(Tempuri + name).Descendants().FirstOrDefault(e => e.Name.LocalName == "diffgram");
+            if (diffgram == null || diffgram.Elements().FirstOrDefault() == null)
+                return new List<Dictionary<string, string>>();
+            return diffgram.Elements().First().Elements()
+                .Select(row => row.Elements().ToDictionary(c => c.Name.LocalName, c => c.Value)).ToList();
+        }
+
+        public static T Scalar<T>(string sql, params object[] args)
+        {
+            using (var rep = new EvmetorRepository())
+                return rep.Database.SqlQuery<T>(sql, args).FirstOrDefault();
+        }
+    }
+
+    [Collection("Database")]
+    public class PosServiceTests
+    {
+        private static string NewItem(decimal stock)
+        {
+            string item = "P" + Db.Unique(9);
+            Db.Exec("insert into t_bd_item_info (item_no, item_name, price, base_price, sale_price, vip_price, status, package_ratio) values ({0}, {1}, 5, 8, 10, 9, '1', 1)",
+                item, "POS " + item);
+            Db.Exec("insert into t_bd_item_barcode (item_no, item_barcode, color_id, size_id) values ({0}, {1}, 'R', 'M')", item, item + "01");
+            Db.Exec("insert into t_im_branch_stock (branch_no, item_no, stock_qty) values ('0000', {0}, {1})", item, stock);
+            Db.Exec("insert into t_im_barcode_stock (branch_no, item_no, item_barcode, stock_qty) values ('0000', {0}, {1}, {2})", item, item + "01", stock);
+            return item;
+        }
+
+        /// <summary>A stored-value card with balance 100 and password 123; returns card_id (card_no is card_id + "N").</summary>
+        private static string NewCard(string mobile)
+        {
+            string card = "C" + Db.Unique(9);
+            Db.Exec("insert into t_rm_vip_type (type_id, type_name, sav_flag) select 'PS', 'POS stored value', '1' where not exists (select 1 from t_rm_vip_type where type_id = 'PS')");
+            Db.Exec("insert into t_rm_vip_info (card_id, card_no, card_type, vip_name, mobile, card_status, branch_no, residual_amt, card_pwd) values ({0}, {1}, 'PS', 'Member', {2}, '0', '0000', 100, '123')",
+                card, card + "N", mobile);
+            return card;
+        }
+
+        [Fact]
+        public void Stock_of_an_item_and_a_barcode_query_without_branch()
+        {
+            string item = NewItem(12.5m);
+
+            Assert.Equal(12.5m, decimal.Parse(Soap.Call(Soap.Ishop4, "GetItemStockQty", "branchNo", "0000", "itemNo", item).Text("GetItemStockQtyResult"), CultureInfo.InvariantCulture));
+            var rows = Soap.Call(Soap.Root, "GetBarcodeInventory", "branchNo", "0000", "itemNo", item).Rows("GetBarcodeInventoryResult");
+            Assert.Equal(item + "01", Assert.Single(rows)["item_barcode"]);
+            Assert.Equal(12.5m, decimal.Parse(rows[0]["stock_qty"], CultureInfo.InvariantCulture));
+
+            Assert.Null(Soap.Call(Soap.Root, "GetBarcodeInventory", "branchNo", "", "itemNo", item).Text("GetBarcodeInventoryResult"));
+        }
+
+        [Fact]
+        public void A_member_is_found_by_card_number_and_by_phone_and_a_wrong_old_password_is_refused()
+        {
+            string mobile = "139" + Db.Unique(8);
+            string card = NewCard(mobile);
+
+            Assert.Equal(card, Assert.Single(Soap.Call(Soap.Ishop4, "GetVipCardInfo", "cardNo", card + "N").Rows("GetVipCardInfoResult"))["card_id"]);
+            var byPhone = Assert.Single(Soap.Call(Soap.Root, "GetVipListByOther", "strInput", mobile, "isSav", true).Rows("GetVipListByOtherResult"));
+            Assert.Equal(card + "N", byPhone["card_no"]);
+            Assert.Equal("1", byPhone["sav_flag"]);
+
+            var wrong = Soap.Call(Soap.Ishop4, "SavCardUpdatePass", "cardNo", card + "N", "cardId", card, "oldPass", "999", "newPass", "456", "mess", "");
+            Assert.Equal("false", wrong.Text("SavCardUpdatePassResult"));
+            Assert.Equal("原密码错误！", wrong.Text("mess"));
+            Assert.Equal("123", Soap.Scalar<string>("select card_pwd from t_rm_vip_info where card_id = {0}", card));
+        }
+
+        private static XElement Pay(string card, decimal amount, string password, string flowNo)
+        {
+            return Soap.Call(Soap.Root, "SavCardPlusAmt", "branchNo", "0000", "isManageByArea", false, "cardId", card, "cardNo", card + "N", "password", password,
+                "payAmt", amount, "bPayNeedPass", true, "flowNO", flowNo, "cashierNo", "1001", "bIsStudy", false, "PayCardNum", "", "mess", "");
+        }
+
+        [Fact]
+        public void A_stored_value_payment_lowers_the_balance_and_writes_its_flow_and_more_than_the_balance_or_a_wrong_password_is_refused()
+        {
+            string card = NewCard("");
+            string flow = "F" + Db.Unique(9);
+
+            var paid = Pay(card, 30m, "123", flow);
+            Assert.Equal("1", paid.Text("SavCardPlusAmtResult"));
+            Assert.Equal(70m, Soap.Scalar<decimal>("select residual_amt from t_rm_vip_info where card_id = {0}", card));
+            Assert.Equal(-30m, Soap.Scalar<decimal>("select sav_amt from t_rm_vip_savelist where card_id = {0} and flow_no = {1} and oper_type = 'P'", card, flow));
+            Assert.Equal(70m, Soap.Scalar<decimal>("select remain_amt from t_rm_vip_savelist where card_id = {0} and flow_no = {1}", card, flow));
+
+            var over = Pay(card, 500m, "123", flow + "B");
+            Assert.Equal("0", over.Text("SavCardPlusAmtResult"));
+            Assert.StartsWith("卡余额不足", over.Text("mess"));
+            var badPass = Pay(card, 10m, "000", flow + "C");
+            Assert.Equal("0", badPass.Text("SavCardPlusAmtResult"));
+            Assert.Equal("卡密码错误！", badPass.Text("mess"));
+            Assert.Equal(70m, Soap.Scalar<decimal>("select residual_amt from t_rm_vip_info where card_id = {0}", card));
+            Assert.Equal(1, Soap.Scalar<int>("select count(1) from t_rm_vip_savelist where card_id = {0}", card));
+        }
+
+        [Fact]
+        public void A_gift_certificate_is_checked_and_spent_once()
+        {
+            string gift = "G" + Db.Unique(9), flow = "F" + Db.Unique(9);
+            Db.Exec("insert into t_rm_gift_certificate (giftcert_no, gift_money, status, end_date) values ({0}, 50, '0', {1})", gift, DateTime.Today.AddDays(30));
+
+            var info = Soap.Call(Soap.Ishop4, "GetGiftInfo", "giftNo", gift);
+            Assert.Equal(50m, decimal.Parse(info.Element(XName.Get("GetGiftInfoResult", "http://tempuri.org/")).Element(XName.Get("gift_money", "http://tempuri.org/")).Value, CultureInfo.InvariantCulture));
+            var spend = new object[] { "branchNo", "0000", "flowNo", flow, "payOper", "1001", "giftcertNo", gift, "isCertUse", true, "useCardID", "" };
+            Assert.Equal("true", Soap.Call(Soap.Ishop4, "UpdateGiftInfo", spend).Text("UpdateGiftInfoResult"));
+            Assert.Equal("1", Soap.Scalar<string>("select status from t_rm_gift_certificate where giftcert_no = {0}", gift));
+            Assert.Equal(flow, Soap.Scalar<string>("select flow_no from t_rm_gift_certificate where giftcert_no = {0}", gift));
+
+            Assert.Null(Soap.Call(Soap.Ishop4, "GetGiftInfo", "giftNo", gift).Text("GetGiftInfoResult"));
+            Assert.Equal("false", Soap.Call(Soap.Ishop4, "UpdateGiftInfo", spend).Text("UpdateGiftInfoResult"));
+        }
+
+        private static XElement SaveSO(string customer, DataTable details)
+        {
+            return Soap.Call(Soap.Root, "SaveSOSheet", "operId", "1001", "currentBranchNo", "0000", "supplierNo", customer, "supplierSaleWay", "", "wareHouse", "0000",
+                "buyer", "1001", "memo", "pos order", "expirationOfPay", DateTime.Today.AddDays(7), "details", details, "message", "");
+        }
+
+        [Fact]
+        public void A_wholesale_order_is_saved_and_approved_once_and_an_unknown_customer_is_refused()
+        {
+            string item = NewItem(100m), customer = "W" + Db.Unique(7);
+            Db.Exec("insert into t_bd_supcust_info (supcust_no, supcust_flag, sup_name, discount) values ({0}, 'C', 'POS customer', 1)", customer);
+            var details = new DataTable("details");
+            details.Columns.Add("item_no");
+            details.Columns.Add("real_qty", typeof(decimal));
+            details.Columns.Add("valid_price", typeof(decimal));
+            details.Rows.Add(item, 3m, 8.5m);
+
+            var saved = SaveSO(customer, details);
+            Assert.True(saved.Text("SaveSOSheetResult") == "true", saved.Text("message"));
+            string sheetNo = saved.Text("message");
+            Assert.StartsWith("SO0000", sheetNo);
+            Assert.Equal(25.5m, Soap.Scalar<decimal>("select sheet_amt from t_wm_sheet_master where sheet_no = {0} and supcust_no = {1}", sheetNo, customer));
+            Assert.Equal(3m, Soap.Scalar<decimal>("select real_qty from t_wm_sheet_detail where sheet_no = {0} and item_no = {1}", sheetNo, item));
+
+            var approve = new object[] { "sheetNo", sheetNo, "operId", "1001", "branchNo", "0000", "memo", "" };
+            Assert.Equal("true", Soap.Call(Soap.Root, "ApproveSOSheet", approve).Text("ApproveSOSheetResult"));
+            Assert.Equal("1", Soap.Scalar<string>("select approve_flag from t_wm_sheet_master where sheet_no = {0}", sheetNo));
+            Assert.Equal("1001", Soap.Scalar<string>("select confirm_man from t_wm_sheet_master where sheet_no = {0}", sheetNo));
+            var again = Soap.Call(Soap.Root, "ApproveSOSheet", approve);
+            Assert.Equal("false", again.Text("ApproveSOSheetResult"));
+            Assert.Equal("单据[" + sheetNo + "]已审核！", again.Text("message"));
+
+            var unknown = SaveSO("X" + Db.Unique(7), details);
+            Assert.Equal("false", unknown.Text("SaveSOSheetResult"));
+            Assert.EndsWith("]不存在或无效!", unknown.Text("message"));
+        }
+    }
+}
