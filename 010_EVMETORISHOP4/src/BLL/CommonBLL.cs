@@ -60,5 +60,46 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return CommonDAL.GetMenuName(menuId);
         }
+
+        /// <summary>
+        /// 面料/里料代码分页查询：dataType 1 面料、2 里料（其余为两者），编码或名称含 query；
+        /// 结果列 data_type、feature_no、feature_name、memo，放入 page.ResultDt 与 page.RowCount
+        /// </summary>
+        public static PagingBase SelectClothFeature(string dataType, PagingBase page, string query)
+        {
+            return CommonDAL.SelectClothFeature(dataType, page, query);
+        }
+
+        /// <summary>
+        /// 系统参数值，不存在时为 defaultValue
+        /// </summary>
+        public static string GetSystemValue(string varId, string defaultValue)
+        {
+            return CommonDAL.GetSystemValue(varId, defaultValue);
+        }
+
+        /// <summary>
+        /// 保存系统参数，成功返回 true
+        /// </summary>
+        public static bool SetSystemValue(string varId, string value)
+        {
+            return CommonDAL.SetSystemValue(varId, value);
+        }
+
+        /// <summary>
+        /// 会员返利参数值（t_vip_rebate_system_set），不存在时为 defaultValue
+        /// </summary>
+        public static string GetRebateSystemValue(string varId, string defaultValue)
+        {
+            return CommonDAL.GetRebateSystemValue(varId, defaultValue);
+        }
+
+        /// <summary>
+        /// 保存会员返利参数（t_vip_rebate_system_set），成功返回 true
+        /// </summary>
+        public static bool SetRebateSystemValue(string varId, string value)
+        {
+            return CommonDAL.SetRebateSystemValue(varId, value);
+        }
     }
 }

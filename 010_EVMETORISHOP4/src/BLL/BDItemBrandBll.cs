@@ -1,0 +1,40 @@
+using System.Data;
+using EVMETOR.ISHOP4.DAL;
+
+namespace EVMETOR.ISHOP4.BLL
+{
+    /// <summary>
+    /// 商品品牌
+    /// </summary>
+    public class BDItemBrandBll
+    {
+        private readonly BDItemBrandDAL _dal = new BDItemBrandDAL();
+
+        /// <summary>
+        /// 编码或名称匹配 brand（like 模式，可带 %）的品牌：item_brand、item_brandname、brand_parent、comp_rate 等
+        /// </summary>
+        public DataTable SelectMoreBrand(string brand)
+        {
+            return _dal.SelectMoreBrand(brand);
+        }
+
+        /// <summary>
+        /// 上级品牌下的品牌（品牌树的一层）：item_brand、item_brandname
+        /// </summary>
+        /// <param name="brandDataGrant">操作员允许的品牌，逗号分隔；"ALL" 或空为不限</param>
+        /// <param name="parentNo">上级品牌，空为顶级</param>
+        /// <param name="srchKey">编码或名称中的文字，空为不限</param>
+        public DataTable SelectBrandList(string brandDataGrant, string parentNo, string srchKey)
+        {
+            return _dal.SelectBrandList(brandDataGrant, parentNo, srchKey);
+        }
+
+        /// <summary>
+        /// 品牌编码是否存在
+        /// </summary>
+        public bool Exists(string brand)
+        {
+            return _dal.Exists(brand);
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using System.Data;
+using EVMETOR.ISHOP4.DAL;
+
+namespace EVMETOR.ISHOP4.BLL
+{
+    /// <summary>
+    /// 商品类别
+    /// </summary>
+    public class BDItemClsBll
+    {
+        private readonly BDItemClsDAL _dal = new BDItemClsDAL();
+
+        /// <summary>
+        /// 编码或名称含 query 的类别：item_clsno、item_clsname
+        /// </summary>
+        public DataTable SelectTable(string query)
+        {
+            return _dal.SelectTable(query);
+        }
+
+        /// <summary>
+        /// 类别 clsNo 及其下级（空为全部）中编码或名称含 query 的类别：item_clsno、item_clsname、cls_parent、isChecked（0）
+        /// </summary>
+        public DataTable SelectCls(string clsNo, string query)
+        {
+            return _dal.SelectCls(clsNo, query);
+        }
+
+        /// <summary>
+        /// 上级类别下的类别（类别树的一层）：Item_clsno、Item_clsname、SubClsCount（下级类别数）
+        /// </summary>
+        /// <param name="parentNo">上级类别，空为顶级</param>
+        /// <param name="clsDataGrant">操作员允许的类别，逗号分隔；"ALL" 或空为不限</param>
+        /// <param name="srchKey">编码或名称中的文字，空为不限</param>
+        public DataTable SelectByParentNo(string parentNo, string clsDataGrant, string srchKey)
+        {
+            return _dal.SelectByParentNo(parentNo, clsDataGrant, srchKey);
+        }
+
+        /// <summary>
+        /// 季节（t_bd_season_code）：列 id、name；addAll 为 true 时第一行是 id 为空、名称为 allText 的“全部”行
+        /// </summary>
+        public DataTable GetSeasonData(bool addAll, string allText)
+        {
+            return _dal.GetSeasonData(addAll, allText);
+        }
+
+        /// <summary>
+        /// 类别是否存在：编码为 clsNo 且使用标志 item_flag 为 itemFlag（空按 "0"）
+        /// </summary>
+        public bool Exists(string clsNo, string itemFlag)
+        {
+            return _dal.Exists(clsNo, itemFlag);
+        }
+    }
+}
