@@ -18,15 +18,6 @@ namespace EVMETOR.Common
         }
 
         /// <summary>
-        /// null、DBNull 或空串时返回 defaultValue，其余返回 ToString()
-        /// </summary>
-        public static string TryStr(object value, string defaultValue)
-        {
-            string s = SIConverter.TryStr(value);
-            return string.IsNullOrEmpty(s) ? defaultValue : s;
-        }
-
-        /// <summary>
         /// null、DBNull 或空白时返回 defaultValue，其余返回 ToString()
         /// </summary>
         public static string TryStr(object value, string defaultValue)
