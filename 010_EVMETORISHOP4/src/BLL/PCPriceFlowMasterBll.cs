@@ -15,5 +15,13 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return new BDBranchInfoDAL().GetBranchList(areaNo);
         }
+
+        /// <summary>
+        /// 自动转换的主商品：item_no、comb_item_no（主商品）、item_qty（数量比）
+        /// </summary>
+        public DataTable GetAutoConvertMainItemsDT(string[] itemNos)
+        {
+            return new PosServiceDAL().GetCombItems(itemNos);
+        }
     }
 }
