@@ -1,3 +1,6 @@
+using System.Data;
+using EVMETOR.ISHOP4.DAL;
+
 namespace EVMETOR.ISHOP4.BLL
 {
     /// <summary>
@@ -5,5 +8,38 @@ namespace EVMETOR.ISHOP4.BLL
     /// </summary>
     public class BDBaseCodeBll
     {
+        private readonly BDBaseCodeDAL _dal = new BDBaseCodeDAL();
+
+        /// <summary>
+        /// 类型 typeNo 的代码（type_no、code_id、code_name），codeId 为空时为该类型的全部代码
+        /// </summary>
+        public DataTable SelectByTypeNoAndCodeId(string typeNo, string codeId)
+        {
+            return _dal.SelectByTypeNoAndCodeId(typeNo, codeId);
+        }
+
+        /// <summary>
+        /// 类型 typeNo 下是否有代码 codeId
+        /// </summary>
+        public bool Exists(string typeNo, string codeId)
+        {
+            return !string.IsNullOrEmpty((codeId ?? "").Trim()) && _dal.SelectByTypeNoAndCodeId(typeNo, codeId).Rows.Count > 0;
+        }
+
+        /// <summary>
+        /// 代码类型（t_bd_base_code_type：type_no、type_name），编码或名称含 query
+        /// </summary>
+        public DataTable SelectAllCode(string query)
+        {
+            return _dal.SelectCodeType(query);
+        }
+
+        /// <summary>
+        /// 代码（type_no、code_id、code_name），typeNo 为空时为全部类型
+        /// </summary>
+        public DataTable GetAllProcode(string typeNo)
+        {
+            return _dal.SelectByTypeNoAndCodeId(typeNo, "");
+        }
     }
 }

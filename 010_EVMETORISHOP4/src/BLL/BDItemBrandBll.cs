@@ -17,5 +17,22 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.SelectMoreBrand(brand);
         }
+
+        /// <summary>
+        /// 品牌树的一层：上级为 parentNo（空为顶级）的品牌，列 item_brand、item_brandname、SubBrandCount；
+        /// grant 为操作员的品牌权限（逗号分隔，"ALL" 或空为不限），query 为编码或名称中的文字
+        /// </summary>
+        public DataTable SelectBrandList(string grant, string parentNo, string query)
+        {
+            return _dal.SelectBrandList(grant, parentNo, query);
+        }
+
+        /// <summary>
+        /// 品牌编码是否存在
+        /// </summary>
+        public bool Exists(string brand)
+        {
+            return _dal.Exists(brand);
+        }
     }
 }

@@ -25,5 +25,59 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.SelectCls(clsNo, query);
         }
+
+        /// <summary>
+        /// 季节列表（season_id、season_name），编码或名称含 query；withBlank 时第一行为空
+        /// </summary>
+        public DataTable GetSeasonData(bool withBlank, string query)
+        {
+            DataTable dt = new BDItemInfoDAL().SelectFeatureCode("t_bd_season_code", query);
+            if (withBlank)
+            {
+                dt.Rows.InsertAt(dt.NewRow(), 0);
+            }
+            return dt;
+        }
+
+        /// <summary>
+        /// 价格特性列表（price_feature_id、price_feature_name）
+        /// </summary>
+        public DataTable GetPriceFeatureData()
+        {
+            return new BDItemInfoDAL().SelectFeatureCode("t_bd_price_feature_code", "");
+        }
+
+        /// <summary>
+        /// 年龄段列表（age_id、age_name）
+        /// </summary>
+        public DataTable GetAgeGroup()
+        {
+            return new BDItemInfoDAL().SelectFeatureCode("t_bd_age_group", "");
+        }
+
+        /// <summary>
+        /// 编码是否存在：itemFlag "0" 商品类别，"1" 品牌
+        /// </summary>
+        public bool Exists(string code, string itemFlag)
+        {
+            return _dal.Exists(code, itemFlag);
+        }
+
+        /// <summary>
+        /// 类别树的一层：上级为 parentNo（空为顶级）的类别，列 Item_clsno、Item_clsname、SubClsCount；
+        /// grant 为操作员的类别权限（逗号分隔，"ALL" 或空为不限），query 为编码或名称中的文字
+        /// </summary>
+        public DataTable SelectByParentNo(string parentNo, string grant, string query)
+        {
+            return _dal.SelectByParentNo(parentNo, grant, query);
+        }
+
+        /// <summary>
+        /// 操作员的类别权限（列 data_no）
+        /// </summary>
+        public DataTable GetDataGrant(string operId)
+        {
+            return new SYSOperatorDAL().GetDataGrant(operId, "0");
+        }
     }
 }

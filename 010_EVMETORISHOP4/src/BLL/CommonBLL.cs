@@ -1,6 +1,7 @@
 using System.Data;
 using EVMETOR.ISHOP4.DAL;
 using EVMETOR.ISHOP4.MODEL;
+using System.Collections.Generic;
 
 namespace EVMETOR.ISHOP4.BLL
 {
@@ -68,6 +69,27 @@ namespace EVMETOR.ISHOP4.BLL
         public static PagingBase SelectClothFeature(string dataType, PagingBase page, string query)
         {
             return CommonDAL.SelectClothFeature(dataType, page, query);
+        }
+
+        /// <summary>
+        /// 面料（dataType "1"）或里料（"2"）代码：codes 为编码列表，写法如 "'F1','F2'"；列 feature_no、feature_name
+        /// </summary>
+        public DataTable GetClothFeature(string dataType, string codes)
+        {
+            List<string> list = new List<string>();
+            foreach (string code in (codes ?? "").Split(','))
+            {
+                string value = code.Trim();
+                if (value.Length >= 2 && value.StartsWith("'") && value.EndsWith("'"))
+                {
+                    value = value.Substring(1, value.Length - 2).Replace("''", "'");
+                }
+                if (value != "")
+                {
+                    list.Add(value);
+                }
+            }
+            return CommonDAL.GetClothFeature(dataType, list);
         }
     }
 }

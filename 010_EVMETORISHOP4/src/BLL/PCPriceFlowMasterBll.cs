@@ -15,5 +15,21 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return new BDBranchInfoDAL().GetBranchList(areaNo);
         }
+
+        /// <summary>
+        /// 商品在任一机构是否有不为零的库存
+        /// </summary>
+        public bool ExistStockQty(string itemNo)
+        {
+            return new BDItemInfoDAL().GetGoodsStock(itemNo).Rows.Count > 0;
+        }
+
+        /// <summary>
+        /// 商品在机构的库存数量
+        /// </summary>
+        public decimal GetStockQty(string itemNo, string branchNo)
+        {
+            return new BDItemInfoDAL().GetStockQty(itemNo, branchNo);
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System.Data;
 using System.Data.SqlClient;
+using System.Collections.Generic;
 
 namespace EVMETOR.ISHOP4.DAL
 {
@@ -149,6 +150,19 @@ namespace EVMETOR.ISHOP4.DAL
             }
             return DbHelperSQL.QueryPaging(sql, "feature_no", page,
                 new SqlParameter("@query", "%" + (query ?? "").Trim() + "%"), new SqlParameter("@data_type", dataType ?? ""));
+        }
+
+        /// <summary>
+        /// 编码在 codes 中的面料（dataType "1"）或里料（"2"）代码：feature_no、feature_name
+        /// </summary>
+        public static DataTable GetClothFeature(string dataType, IList<string> codes)
+        {
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            string list = BDItemInfoDAL.InList("@code", codes, parameters);
+            string sql = dataType == "2"
+                ? "select lining_id as feature_no, lining_name as feature_name from t_bd_lining_code where lining_id in (" + list + ") order by lining_id"
+                : "select fabric_id as feature_no, fabric_name as feature_name from t_bd_fabric_code where fabric_id in (" + list + ") order by fabric_id";
+            return DbHelperSQL.Query(sql, parameters.ToArray());
         }
     }
 }

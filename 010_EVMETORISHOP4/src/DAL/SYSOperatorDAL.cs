@@ -16,5 +16,15 @@ namespace EVMETOR.ISHOP4.DAL
             return DbHelperSQL.Query("select data_no from t_sys_oper_data_grant where oper_id = @oper_id and data_type = @data_type order by data_no",
                 new SqlParameter("@oper_id", operId), new SqlParameter("@data_type", dataType));
         }
+
+        /// <summary>
+        /// 操作员名称，操作员不存在时为空串
+        /// </summary>
+        public string GetOperatorName(string operId)
+        {
+            object name = DbHelperSQL.GetSingle("select oper_name from t_sys_operator where oper_id = @oper_id",
+                new SqlParameter("@oper_id", (operId ?? "").Trim()));
+            return name == null ? "" : name.ToString().Trim();
+        }
     }
 }

@@ -1,0 +1,46 @@
+using System.Data;
+using EVMETOR.ISHOP4.DAL;
+using EVMETOR.ISHOP4.MODEL;
+
+namespace EVMETOR.ISHOP4.BLL
+{
+    /// <summary>
+    /// 商品条码
+    /// </summary>
+    public class BDItemBarcodeBll
+    {
+        private readonly BDItemBarcodeDAL _dal = new BDItemBarcodeDAL();
+
+        /// <summary>
+        /// 商品的附加条码（不带花色尺码的条码）：item_no、item_barcode、modify_date
+        /// </summary>
+        public DataTable selBarcodeFlag(string itemNo)
+        {
+            return _dal.SelectExtraBarcodes(itemNo);
+        }
+
+        /// <summary>
+        /// 条码是否已有
+        /// </summary>
+        public bool Exists(string barcode)
+        {
+            return _dal.Exists(barcode);
+        }
+
+        /// <summary>
+        /// 加入一个条码，返回加入的行数
+        /// </summary>
+        public int Insert(t_bd_item_barcode model)
+        {
+            return _dal.Insert(model);
+        }
+
+        /// <summary>
+        /// 删除条码，返回删除的行数
+        /// </summary>
+        public int Delete(string barcode)
+        {
+            return _dal.Delete(barcode);
+        }
+    }
+}

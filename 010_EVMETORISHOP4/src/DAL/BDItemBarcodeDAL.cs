@@ -1,0 +1,53 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using EVMETOR.Common;
+using EVMETOR.ISHOP4.MODEL;
+
+namespace EVMETOR.ISHOP4.DAL
+{
+    /// <summary>
+    /// 商品条码（t_bd_item_barcode）：子码带花色尺码（color_id、size_id），附加条码不带
+    /// </summary>
+    public class BDItemBarcodeDAL
+    {
+        /// <summary>
+        /// 商品的附加条码（不带花色尺码）：item_no、item_barcode、modify_date
+        /// </summary>
+        public DataTable SelectExtraBarcodes(string itemNo)
+        {
+            return DbHelperSQL.Query("select item_no, item_barcode, modify_date from t_bd_item_barcode where item_no = @item_no " +
+                "and isnull(color_id, '') = '' order by item_barcode", new SqlParameter("@item_no", (itemNo ?? "").Trim()));
+        }
+
+        /// <summary>
+        /// 条码是否已有
+        /// </summary>
+        public bool Exists(string barcode)
+        {
+            return DbHelperSQL.GetSingle("select count(1) from t_bd_item_barcode where item_barcode = @item_barcode",
+                new SqlParameter("@item_barcode", (barcode ?? "").Trim())).TryInt() > 0;
+        }
+
+        /// <summary>
+        /// 加入一个条码，返回加入的行数
+        /// </summary>
+        public int Insert(t_bd_item_barcode model)
+        {
+            return DbHelperSQL.ExecuteSql("insert into t_bd_item_barcode (item_no, item_barcode, color_id, size_id, modify_date) " +
+                "values (@item_no, @item_barcode, @color_id, @size_id, @modify_date)",
+                new SqlParameter("@item_no", (model.item_no ?? "").Trim()), new SqlParameter("@item_barcode", (model.item_barcode ?? "").Trim()),
+                new SqlParameter("@color_id", (object)model.color_code ?? DBNull.Value), new SqlParameter("@size_id", (object)model.size_code ?? DBNull.Value),
+                new SqlParameter("@modify_date", (object)model.modify_date ?? DBNull.Value));
+        }
+
+        /// <summary>
+        /// 删除条码，返回删除的行数
+        /// </summary>
+        public int Delete(string barcode)
+        {
+            return DbHelperSQL.ExecuteSql("delete from t_bd_item_barcode where item_barcode = @item_barcode",
+                new SqlParameter("@item_barcode", (barcode ?? "").Trim()));
+        }
+    }
+}
