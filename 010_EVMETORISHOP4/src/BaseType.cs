@@ -109,5 +109,20 @@ public enum BaseType
     VipRank,
     VipRemindersPfm,
     VipSup,
-    VipTopic
+    VipTopic,
+    ProCode1,
+    ProCode2,
+    ProCode3,
+    ProCode4,
+    ProCode5,
+    ProCode6,
+    ProCode7,
+    ProCode8,
+    ProCode9,
+    ProCode10,
+    ProCode11,
+    ProCode12,
+    ProCode13,
+    ProCode14,
+    ProCode15
 }

@@ -1,6 +1,8 @@
 using System.Data;
 using EVMETOR.ISHOP4.DAL;
 
+using System.Data;
+using EVMETOR.ISHOP4.DAL;
 namespace EVMETOR.ISHOP4.BLL
 {
     /// <summary>
@@ -40,6 +42,24 @@ namespace EVMETOR.ISHOP4.BLL
         public DataTable GetAllProcode(string typeNo)
         {
             return _dal.SelectByTypeNoAndCodeId(typeNo, "");
+        }
+
+        private readonly BDBaseCodeDAL _dal = new BDBaseCodeDAL();
+
+        /// <summary>
+        /// 商品的尺码：code_id、code_name
+        /// </summary>
+        public DataTable SizeList(string itemNo)
+        {
+            return _dal.GetItemSizes(itemNo);
+        }
+
+        /// <summary>
+        /// 商品的颜色：code_id、code_name
+        /// </summary>
+        public DataTable ColorList(string itemNo)
+        {
+            return _dal.GetItemColors(itemNo);
         }
     }
 }

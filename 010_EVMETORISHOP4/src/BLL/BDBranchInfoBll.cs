@@ -43,5 +43,13 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.SelectBranch21(query, areaNo, tradeTypes, loginBranchNo, loginTradeType, operId);
         }
+
+        /// <summary>
+        /// 按编码取机构（branch_no、branch_name 等），不存在时为空表
+        /// </summary>
+        public DataTable GetBranchByNo(string branchNo)
+        {
+            return _dal.GetBranchByNo(branchNo);
+        }
     }
 }

@@ -79,5 +79,16 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return new SYSOperatorDAL().GetDataGrant(operId, "0");
         }
+
+        /// <summary>
+        /// 上级类别下的类别（类别树的一层）：Item_clsno、Item_clsname、SubClsCount（下级类别数）
+        /// </summary>
+        /// <param name="parentNo">上级类别，空为顶级</param>
+        /// <param name="clsDataGrant">操作员允许的类别，逗号分隔；"ALL" 或空为不限</param>
+        /// <param name="srchKey">编码或名称中的文字，空为不限</param>
+        public DataTable SelectByParentNo(string parentNo, string clsDataGrant, string srchKey)
+        {
+            return _dal.SelectByParentNo(parentNo, clsDataGrant, srchKey);
+        }
     }
 }
