@@ -1,8 +1,5 @@
 using System.Data;
 using EVMETOR.ISHOP4.DAL;
-
-using System.Data;
-using EVMETOR.ISHOP4.DAL;
 namespace EVMETOR.ISHOP4.BLL
 {
     /// <summary>
@@ -10,7 +7,24 @@ namespace EVMETOR.ISHOP4.BLL
     /// </summary>
     public class BDBaseCodeBll
     {
+
         private readonly BDBaseCodeDAL _dal = new BDBaseCodeDAL();
+
+        /// <summary>
+        /// 商品的尺码：code_id、code_name
+        /// </summary>
+        public DataTable SizeList(string itemNo)
+        {
+            return _dal.GetItemSizes(itemNo);
+        }
+
+        /// <summary>
+        /// 商品的颜色：code_id、code_name
+        /// </summary>
+        public DataTable ColorList(string itemNo)
+        {
+            return _dal.GetItemColors(itemNo);
+        }
 
         /// <summary>
         /// 类型 typeNo 的代码（type_no、code_id、code_name），codeId 为空时为该类型的全部代码
@@ -42,24 +56,6 @@ namespace EVMETOR.ISHOP4.BLL
         public DataTable GetAllProcode(string typeNo)
         {
             return _dal.SelectByTypeNoAndCodeId(typeNo, "");
-        }
-
-        private readonly BDBaseCodeDAL _dal = new BDBaseCodeDAL();
-
-        /// <summary>
-        /// 商品的尺码：code_id、code_name
-        /// </summary>
-        public DataTable SizeList(string itemNo)
-        {
-            return _dal.GetItemSizes(itemNo);
-        }
-
-        /// <summary>
-        /// 商品的颜色：code_id、code_name
-        /// </summary>
-        public DataTable ColorList(string itemNo)
-        {
-            return _dal.GetItemColors(itemNo);
         }
     }
 }

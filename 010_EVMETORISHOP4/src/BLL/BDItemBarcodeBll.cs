@@ -1,5 +1,5 @@
-using System.Data;
 using EVMETOR.ISHOP4.DAL;
+using System.Data;
 using EVMETOR.ISHOP4.MODEL;
 
 namespace EVMETOR.ISHOP4.BLL
@@ -10,6 +10,15 @@ namespace EVMETOR.ISHOP4.BLL
     public class BDItemBarcodeBll
     {
         private readonly BDItemBarcodeDAL _dal = new BDItemBarcodeDAL();
+
+        /// <summary>
+        /// 按款号、颜色、尺码取条码，没有为空串
+        /// </summary>
+        public string GetBarcodeByItemNoColorSize(string itemNo, string colorId, string sizeId)
+        {
+            object barcode = _dal.GetBarcode(itemNo, colorId, sizeId);
+            return barcode == null ? "" : barcode.ToString().Trim();
+        }
 
         /// <summary>
         /// 商品的附加条码（不带花色尺码的条码）：item_no、item_barcode、modify_date
@@ -41,27 +50,6 @@ namespace EVMETOR.ISHOP4.BLL
         public int Delete(string barcode)
         {
             return _dal.Delete(barcode);
-        }
-    }
-}
-using EVMETOR.ISHOP4.DAL;
-
-namespace EVMETOR.ISHOP4.BLL
-{
-    /// <summary>
-    /// 商品条码
-    /// </summary>
-    public class BDItemBarcodeBll
-    {
-        private readonly BDItemBarcodeDAL _dal = new BDItemBarcodeDAL();
-
-        /// <summary>
-        /// 按款号、颜色、尺码取条码，没有为空串
-        /// </summary>
-        public string GetBarcodeByItemNoColorSize(string itemNo, string colorId, string sizeId)
-        {
-            object barcode = _dal.GetBarcode(itemNo, colorId, sizeId);
-            return barcode == null ? "" : barcode.ToString().Trim();
         }
     }
 }

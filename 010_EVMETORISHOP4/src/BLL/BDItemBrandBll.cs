@@ -19,23 +19,6 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 品牌树的一层：上级为 parentNo（空为顶级）的品牌，列 item_brand、item_brandname、SubBrandCount；
-        /// grant 为操作员的品牌权限（逗号分隔，"ALL" 或空为不限），query 为编码或名称中的文字
-        /// </summary>
-        public DataTable SelectBrandList(string grant, string parentNo, string query)
-        {
-            return _dal.SelectBrandList(grant, parentNo, query);
-        }
-
-        /// <summary>
-        /// 品牌编码是否存在
-        /// </summary>
-        public bool Exists(string brand)
-        {
-            return _dal.Exists(brand);
-        }
-
-        /// <summary>
         /// 上级品牌下的品牌（品牌树的一层）：item_brand、item_brandname
         /// </summary>
         /// <param name="brandDataGrant">操作员允许的品牌，逗号分隔；"ALL" 或空为不限</param>
@@ -44,6 +27,14 @@ namespace EVMETOR.ISHOP4.BLL
         public DataTable SelectBrandList(string brandDataGrant, string parentNo, string srchKey)
         {
             return _dal.SelectBrandList(brandDataGrant, parentNo, srchKey);
+        }
+
+        /// <summary>
+        /// 品牌编码是否存在
+        /// </summary>
+        public bool Exists(string brand)
+        {
+            return _dal.Exists(brand);
         }
     }
 }

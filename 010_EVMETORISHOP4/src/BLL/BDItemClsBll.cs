@@ -27,6 +27,17 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
+        /// 上级类别下的类别（类别树的一层）：Item_clsno、Item_clsname、SubClsCount（下级类别数）
+        /// </summary>
+        /// <param name="parentNo">上级类别，空为顶级</param>
+        /// <param name="clsDataGrant">操作员允许的类别，逗号分隔；"ALL" 或空为不限</param>
+        /// <param name="srchKey">编码或名称中的文字，空为不限</param>
+        public DataTable SelectByParentNo(string parentNo, string clsDataGrant, string srchKey)
+        {
+            return _dal.SelectByParentNo(parentNo, clsDataGrant, srchKey);
+        }
+
+        /// <summary>
         /// 季节列表（season_id、season_name），编码或名称含 query；withBlank 时第一行为空
         /// </summary>
         public DataTable GetSeasonData(bool withBlank, string query)
@@ -64,31 +75,11 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 类别树的一层：上级为 parentNo（空为顶级）的类别，列 Item_clsno、Item_clsname、SubClsCount；
-        /// grant 为操作员的类别权限（逗号分隔，"ALL" 或空为不限），query 为编码或名称中的文字
-        /// </summary>
-        public DataTable SelectByParentNo(string parentNo, string grant, string query)
-        {
-            return _dal.SelectByParentNo(parentNo, grant, query);
-        }
-
-        /// <summary>
         /// 操作员的类别权限（列 data_no）
         /// </summary>
         public DataTable GetDataGrant(string operId)
         {
             return new SYSOperatorDAL().GetDataGrant(operId, "0");
-        }
-
-        /// <summary>
-        /// 上级类别下的类别（类别树的一层）：Item_clsno、Item_clsname、SubClsCount（下级类别数）
-        /// </summary>
-        /// <param name="parentNo">上级类别，空为顶级</param>
-        /// <param name="clsDataGrant">操作员允许的类别，逗号分隔；"ALL" 或空为不限</param>
-        /// <param name="srchKey">编码或名称中的文字，空为不限</param>
-        public DataTable SelectByParentNo(string parentNo, string clsDataGrant, string srchKey)
-        {
-            return _dal.SelectByParentNo(parentNo, clsDataGrant, srchKey);
         }
     }
 }

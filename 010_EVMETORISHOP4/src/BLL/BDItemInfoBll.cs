@@ -1,15 +1,12 @@
-using System;
+using EVMETOR.ISHOP4.DAL;
 using System.Collections.Generic;
 using System.Data;
+using EVMETOR.ISHOP4.MODEL;
+using System;
 using System.Data.SqlClient;
 using System.Linq;
 using EVMETOR.Common;
-using EVMETOR.ISHOP4.DAL;
-using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.ISHOP4.MODEL.Common;
-using System.Collections.Generic;
-using System.Data;
-using EVMETOR.ISHOP4.MODEL;
 
 namespace EVMETOR.ISHOP4.BLL
 {
@@ -34,463 +31,6 @@ namespace EVMETOR.ISHOP4.BLL
         public bool UpdatePhotoInfoApp(string itemNo, string pictureUrl)
         {
             return _dal.UpdatePhotoInfoApp(itemNo, pictureUrl) > 0;
-        }
-
-        /// <summary>
-        /// 最近一次删除（Del）的结果提示
-        /// </summary>
-        public string AlterMessage { get; set; }
-
-        /// <summary>
-        /// 商品资料界面显示的一个商品（商品档案各列及类别、面料、里料、品牌、主供应商、最后修改人的名称）
-        /// </summary>
-        public DataTable SelectOrderMessage(string itemNo)
-        {
-            return _dal.SelectOrderMessage(itemNo);
-        }
-
-        /// <summary>
-        /// 商品档案的一行（含主供应商名称 sup_name），不存在时为空表
-        /// </summary>
-        public DataTable GetItemInfoByItem(string itemNo)
-        {
-            return _dal.GetItemInfoByItem(itemNo);
-        }
-
-        /// <summary>
-        /// 全部商品（演示版按行数限制新增）
-        /// </summary>
-        public DataTable Select()
-        {
-            return _dal.Select();
-        }
-
-        /// <summary>
-        /// 商品在各机构不为零的库存行（branch_no、item_no、stock_qty）
-        /// </summary>
-        public List<DataRow> GetGoodsStockByItemNo(string itemNo)
-        {
-            return _dal.GetGoodsStock(itemNo).Rows.Cast<DataRow>().ToList();
-        }
-
-        /// <summary>
-        /// 商品在登录机构可见范围内的分店价格（branch_no、branch_name、sale_flag 状态文字及各价格）；
-        /// 区域操作员以区域编码与业务类型 "99" 查询
-        /// </summary>
-        public DataTable GetBranchPrice(string itemNo, string branchNo, string tradeType, string operId)
-        {
-            return _dal.GetBranchPrice(itemNo, branchNo, (operId ?? "").Trim() == "1001" ? "0" : tradeType);
-        }
-
-        /// <summary>
-        /// 按商品设置生成款号：参数表中的编码段（fixed_no 固定前缀、cls_no 类别、sup_no 供应商、year_no 年份、season_no 季节、
-        /// age_group 年龄段、price_fea 价格特性、brand_no 品牌、build_date 建档日期）按表中顺序拼成前缀，
-        /// 后接流水号补足总长度 total_len；流水号为同前缀同长度的款号中最大流水号加步长 step
-        /// </summary>
-        public FuncResult GetItemNo(FuncArgCollection args)
-        {
-            string[] segments = { "fixed_no", "cls_no", "sup_no", "year_no", "season_no", "age_group", "price_fea", "brand_no", "build_date" };
-            int total = args["total_len"].Value.TryInt();
-            int step = Math.Max(1, args["step"].Value.TryInt());
-            string prefix = string.Concat(args.Where(a => segments.Contains(a.Name)).Select(a => a.Value ?? ""));
-            string value = NextNo("item_no", prefix, step, total);
-            if (value == "")
-            {
-                return new FuncResult
-                {
-                    Success = false,
-                    Message = prefix.Length >= total ? "款号前缀长度不能大于或等于款号总长度，请修改商品设置！" : "款号流水号已用完，请修改商品设置！"
-                };
-            }
-            return new FuncResult { Success = true, Value = value };
-        }
-
-        /// <summary>
-        /// 编码是否为已有商品的编码
-        /// </summary>
-        public bool Exists(string itemNo)
-        {
-            return _dal.Exists(itemNo);
-        }
-
-        /// <summary>
-        /// 编码是否已用作商品编码或商品条码
-        /// </summary>
-        public bool ExistsBar(string code)
-        {
-            return _dal.ExistsBar(code);
-        }
-
-        /// <summary>
-        /// 商品是否有业务流水（库存流水、销售流水）
-        /// </summary>
-        public bool CheckBusiness(string itemNo)
-        {
-            return _dal.CheckBusiness(itemNo);
-        }
-
-        /// <summary>
-        /// 商品类型 combine_sta
-        /// </summary>
-        public string GetItemType(string itemNo)
-        {
-            return _dal.GetItemType(itemNo);
-        }
-
-        /// <summary>
-        /// 要移除的商品子码：type 为 "0" 或 codeList 为空时为商品的全部子码，否则为 codeList（逗号分隔）中属于该商品的子码
-        /// </summary>
-        public DataTable GetItemBarCode(string itemNo, string type, string codeList)
-        {
-            List<string> codes = type == "0" || string.IsNullOrWhiteSpace(codeList)
-                ? null : codeList.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
-            return _dal.GetSubCodes(itemNo, codes);
-        }
-
-        /// <summary>
-        /// 条码是否有业务（销售流水、单据条码数量）
-        /// </summary>
-        public bool CheckBusinessForBarCode(string barcode)
-        {
-            return _dal.CheckBusinessForBarCode(barcode);
-        }
-
-        /// <summary>
-        /// 商品的批次条码库存（批次商品转标准商品时删除）
-        /// </summary>
-        public List<t_im_barcode_stock> GetItemBarcodes(t_bd_item_info request)
-        {
-            return _dal.GetItemBarcodes(request.item_no);
-        }
-
-        /// <summary>
-        /// 删除批次条码库存，返回删除的行数
-        /// </summary>
-        public int DeleteItemBarcode(List<t_im_barcode_stock> items)
-        {
-            return _dal.DeleteItemBarcode(items);
-        }
-
-        /// <summary>
-        /// 试用品的库存是否为零（全部机构库存合计为零）
-        /// </summary>
-        public bool itemTryStockNum(string itemNo)
-        {
-            return _dal.GetStockQty(itemNo, "") == 0;
-        }
-
-        /// <summary>
-        /// 类别及其下级类别（编码以它开头）中最长的编码长度；类别是末级时即为它自己的长度
-        /// </summary>
-        public int GetClslong(string clsNo)
-        {
-            return new BDItemClsDAL().GetMaxClsLength(clsNo);
-        }
-
-        /// <summary>
-        /// 按规则生成自编码（type "subno"）或款号：规则 "cls/前缀位数/步长/步长/总长"（前缀取类别编码左边几位）、
-        /// "sup/前缀位数/步长/步长/总长"（前缀取供应商编码左边几位）、"gd/固定前缀/步长/总长"；
-        /// 流水号用完或前缀不短于总长时为空串
-        /// </summary>
-        public string AutoItemNo(string rule, string clsNo, string type, string supNo)
-        {
-            string[] parts = (rule ?? "").Split('/');
-            string prefix;
-            int step, total;
-            if ((parts[0] == "cls" || parts[0] == "sup") && parts.Length >= 5)
-            {
-                string source = (parts[0] == "cls" ? clsNo : supNo) ?? "";
-                int length = parts[1].TryInt();
-                prefix = source.Length > length ? source.Substring(0, length) : source;
-                step = parts[3].TryInt();
-                total = parts[4].TryInt();
-            }
-            else if (parts[0] == "gd" && parts.Length >= 4)
-            {
-                prefix = parts[1];
-                step = parts[2].TryInt();
-                total = parts[3].TryInt();
-            }
-            else
-            {
-                return "";
-            }
-            return NextNo(type == "subno" ? "item_subno" : "item_no", prefix, Math.Max(1, step), total);
-        }
-
-        /// <summary>
-        /// 名称或自编码是否已被商品使用：flag "1&amp;" 新商品的名称、"3&amp;款号" 别的商品的名称、
-        /// "2&amp;" 新商品的自编码、"4&amp;款号" 别的商品的自编码
-        /// </summary>
-        public bool ItemExist(string value, string flag)
-        {
-            string[] parts = (flag ?? "").Split('&');
-            string column = parts[0] == "2" || parts[0] == "4" ? "item_subno" : "item_name";
-            string except = parts[0] == "3" || parts[0] == "4" ? (parts.Length > 1 ? parts[1] : "") : "";
-            return _dal.CountByColumn(column, value, except) > 0;
-        }
-
-        /// <summary>
-        /// 款号是否与别的商品的自编码相同，或自编码与别的商品的款号相同；type "old"（修改）时不算商品自己
-        /// </summary>
-        public bool QueryItemInfo(string itemNo, string subNo, string type)
-        {
-            return _dal.ExistsCrossNo(itemNo, subNo, type == "old" ? itemNo : "");
-        }
-
-        /// <summary>
-        /// 商品档案中的主供应商
-        /// </summary>
-        public string GetItemNoMainSup(string itemNo)
-        {
-            return _dal.GetMainSup(itemNo);
-        }
-
-        /// <summary>
-        /// 子码是否都未被别的商品用作编码或条码；否则 result 为提示，返回 false
-        /// </summary>
-        public bool CheckBarcode(List<string> codes, string itemNo, ref string result)
-        {
-            if (codes == null || codes.Count == 0)
-            {
-                return true;
-            }
-            DataTable dt = _dal.GetUsedBarcodes(codes, itemNo);
-            if (dt.Rows.Count > 0)
-            {
-                result = string.Format("子码[{0}]已被商品[{1}]使用，请重新输入！", dt.Rows[0]["barcode"].ToString().Trim(), dt.Rows[0]["item_no"].ToString().Trim());
-                return false;
-            }
-            return true;
-        }
-
-        /// <summary>
-        /// 修改商品档案，并以 dtSup（supcust_no 及各价格）替换商品的供应商（主供应商总在其中）
-        /// </summary>
-        public bool UpdateAndSup(t_bd_item_info model, string itemNo, DataTable dtSup)
-        {
-            int rows = _dal.Update(model, itemNo);
-            new BDSupcustItemDAL().SaveItemSups(itemNo, model.main_supcust, dtSup);
-            return rows > 0;
-        }
-
-        /// <summary>
-        /// 商品的子码（带花色尺码的条码），第一列 item_barcode
-        /// </summary>
-        public DataTable GetOnlyItemBarcodeData(string itemNo)
-        {
-            return _dal.GetSubCodes(itemNo, null);
-        }
-
-        /// <summary>
-        /// 保存子码：删除商品原有的子码（keepInList 中的除外，写法如 "'A1','A2'"），再加入 addList
-        /// </summary>
-        public void HandleSubCode(string itemNo, string keepInList, List<t_bd_item_barcode> addList)
-        {
-            List<string> keep = (keepInList ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
-                .Select(c => c.Trim().Trim('\'')).ToList();
-            _dal.SaveSubCodes(itemNo, keep, addList);
-        }
-
-        /// <summary>
-        /// 删除商品的库存记录（branchNo 为空时为全部机构）
-        /// </summary>
-        public int ClearStock(string itemNo, string branchNo)
-        {
-            return _dal.ClearStock(itemNo, branchNo);
-        }
-
-        /// <summary>
-        /// 新增商品：商品档案、子码、主供应商、各机构的分店价格
-        /// </summary>
-        public bool InsertItem(t_bd_item_info model, string itemNo)
-        {
-            int rows = _dal.Insert(model);
-            _dal.SaveSubCodes(model.item_no, null, model.subcodes);
-            new BDSupcustItemDAL().SaveItemSups(model.item_no, model.main_supcust, null);
-            _dal.InsertBranchPrice(model);
-            return rows > 0;
-        }
-
-        /// <summary>
-        /// 修改自动转货商品及其成分商品的库存管理方式
-        /// </summary>
-        public int UpdateStockTypForComb4(string itemNo, string stockType)
-        {
-            return _dal.UpdateStockType(itemNo, stockType);
-        }
-
-        /// <summary>
-        /// 删除商品（有业务流水的不删）；结果提示放 AlterMessage，返回删除的行数
-        /// </summary>
-        public int Del(string itemNo)
-        {
-            if (_dal.CheckBusiness(itemNo))
-            {
-                AlterMessage = "商品[" + (itemNo ?? "").Trim() + "]已发生业务，不允许删除！";
-                return 0;
-            }
-            int rows = _dal.Delete(itemNo);
-            AlterMessage = rows > 0 ? "删除成功！" : "删除失败，商品不存在！";
-            return rows;
-        }
-
-        /// <summary>
-        /// 商品列表：dicParas 的查询项 QureyStr（款号、品名、自编码、助记码含此文字）、SupNo 主供应商、ClsNo 类别（含下级）、
-        /// Brand 品牌（preciseMatch 时精确，否则含下级）、Procode 自定义属性（"类型-" 为有该属性，"类型-编码"）、SeasonId、FabricId、
-        /// AgeId、PriceFeatureId；类别、品牌的数据权限（逗号分隔，"ALL" 或空为不限）；isSubItem 为 false 时不含淘汰商品
-        /// </summary>
-        public PagingBase GetItmeInfoList(Dictionary<string, string> dicParas, string dataGrantType, string clsGrant, string brandGrant,
-            PagingBase pageModel, bool isSubItem, bool preciseMatch)
-        {
-            List<SqlParameter> parameters = new List<SqlParameter>();
-            return _dal.SelectItemList(ListWhere(dicParas, clsGrant, brandGrant, isSubItem, preciseMatch, parameters), parameters, pageModel, false);
-        }
-
-        /// <summary>
-        /// 商品条码列表（多规格商品导出）：条件同 GetItmeInfoList，每个条码一行
-        /// </summary>
-        public PagingBase GetItemBarcodeInfoList(Dictionary<string, string> dicParas, string dataGrantType, string clsGrant, string brandGrant,
-            PagingBase pageModel, bool isSubItem, bool preciseMatch)
-        {
-            List<SqlParameter> parameters = new List<SqlParameter>();
-            return _dal.SelectItemList(ListWhere(dicParas, clsGrant, brandGrant, isSubItem, preciseMatch, parameters), parameters, pageModel, true);
-        }
-
-        /// <summary>
-        /// 季节（season_id、season_name），编码或名称含 query
-        /// </summary>
-        public DataTable GetSeason(string query)
-        {
-            return _dal.SelectFeatureCode("t_bd_season_code", query);
-        }
-
-        /// <summary>
-        /// 面料（fabric_id、fabric_name），编码或名称含 query
-        /// </summary>
-        public DataTable GetFabric(string query)
-        {
-            return _dal.SelectFeatureCode("t_bd_fabric_code", query);
-        }
-
-        /// <summary>
-        /// 年龄段（age_id、age_name），编码或名称含 query
-        /// </summary>
-        public DataTable GetAgeGroup(string query)
-        {
-            return _dal.SelectFeatureCode("t_bd_age_group", query);
-        }
-
-        /// <summary>
-        /// 价格特性（price_feature_id、price_feature_name），编码或名称含 query
-        /// </summary>
-        public DataTable GetPriceFeature(string query)
-        {
-            return _dal.SelectFeatureCode("t_bd_price_feature_code", query);
-        }
-
-        /// <summary>
-        /// 前缀 prefix 后接流水号、总长 total 的下一个编码（column 为 item_no 或 item_subno）；前缀不短于总长或流水号用完时为空串
-        /// </summary>
-        private string NextNo(string column, string prefix, int step, int total)
-        {
-            int serialLength = total - prefix.Length;
-            if (serialLength <= 0)
-            {
-                return "";
-            }
-            string serial = (_dal.GetMaxSerial(column, prefix, total) + step).ToString();
-            return serial.Length > serialLength ? "" : prefix + serial.PadLeft(serialLength, '0');
-        }
-
-        /// <summary>
-        /// 商品列表的查询条件（" and ..."），参数加入 parameters
-        /// </summary>
-        private static string ListWhere(Dictionary<string, string> dic, string clsGrant, string brandGrant, bool isSubItem, bool preciseMatch,
-            List<SqlParameter> parameters)
-        {
-            Func<string, string> val = key => dic != null && dic.ContainsKey(key) ? (dic[key] ?? "").Trim() : "";
-            string where = "";
-            if (val("QureyStr") != "")
-            {
-                where += " and (i.item_no like @query or i.item_name like @query or i.item_subno like @query or i.item_rem like @query)";
-                parameters.Add(new SqlParameter("@query", "%" + val("QureyStr") + "%"));
-            }
-            if (val("SupNo") != "")
-            {
-                where += " and i.main_supcust = @sup_no";
-                parameters.Add(new SqlParameter("@sup_no", val("SupNo")));
-            }
-            if (val("ClsNo") != "")
-            {
-                where += " and i.item_clsno like @cls_no";
-                parameters.Add(new SqlParameter("@cls_no", val("ClsNo") + "%"));
-            }
-            if (val("Brand") != "")
-            {
-                where += preciseMatch ? " and i.item_brand = @brand" : " and i.item_brand like @brand";
-                parameters.Add(new SqlParameter("@brand", val("Brand") + (preciseMatch ? "" : "%")));
-            }
-            if (val("Procode") != "")
-            {
-                string[] procode = val("Procode").Split(new[] { '-' }, 2);
-                string[] types = { "S1", "S2", "S3", "S4", "S5", "S6", "S7", "S8", "S9", "SM", "SF", "SG", "SH", "SN", "SJ" };
-                int index = Array.IndexOf(types, procode[0].ToUpper());
-                if (index >= 0)
-                {
-                    string column = "i.pro_code" + (index + 1);
-                    if (procode.Length > 1 && procode[1] != "")
-                    {
-                        where += " and " + column + " = @pro_code";
-                        parameters.Add(new SqlParameter("@pro_code", procode[1]));
-                    }
-                    else
-                    {
-                        where += " and isnull(" + column + ", '') <> ''";
-                    }
-                }
-            }
-            string[][] codes = { new[] { "SeasonId", "i.season_no" }, new[] { "FabricId", "i.fabric_no" }, new[] { "AgeId", "i.age_id" }, new[] { "PriceFeatureId", "i.price_property" } };
-            foreach (string[] code in codes)
-            {
-                if (val(code[0]) != "")
-                {
-                    where += " and " + code[1] + " = @" + code[0];
-                    parameters.Add(new SqlParameter("@" + code[0], val(code[0])));
-                }
-            }
-            if (!isSubItem)
-            {
-                where += " and isnull(i.sale_flag, '0') <> '2'";
-            }
-            where += GrantWhere("i.item_clsno", "@cls_grant", clsGrant, parameters);
-            where += GrantWhere("i.item_brand", "@brand_grant", brandGrant, parameters);
-            if (val("IsSupermarketMode") == "1" && val("IsProjectRole") == "1")
-            {
-                where += " and exists (select 1 from t_sys_oper_data_grant g where g.oper_id = @oper_id and g.data_type = '0' and i.item_clsno like g.data_no + '%')";
-                parameters.Add(new SqlParameter("@oper_id", val("operId")));
-            }
-            return where;
-        }
-
-        /// <summary>
-        /// 数据权限条件：列以权限中某个编码开头；权限为 "ALL" 或空时不限
-        /// </summary>
-        private static string GrantWhere(string column, string name, string grant, List<SqlParameter> parameters)
-        {
-            grant = (grant ?? "").Trim();
-            if (grant == "" || grant.ToUpper() == "ALL")
-            {
-                return "";
-            }
-            List<string> likes = new List<string>();
-            foreach (string code in grant.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
-            {
-                string p = name + likes.Count;
-                likes.Add(column + " like " + p);
-                parameters.Add(new SqlParameter(p, code.Trim().Trim('\'') + "%"));
-            }
-            return likes.Count == 0 ? "" : " and (" + string.Join(" or ", likes) + ")";
         }
 
         /// <summary>
@@ -791,6 +331,462 @@ namespace EVMETOR.ISHOP4.BLL
                 return "('')";
             }
             return "('" + string.Join("','", result.ConvertAll(c => c.Replace("'", "''"))) + "')";
+        }
+
+        /// <summary>
+        /// 最近一次删除（Del）的结果提示
+        /// </summary>
+        public string AlterMessage { get; set; }
+
+        /// <summary>
+        /// 商品资料界面显示的一个商品（商品档案各列及类别、面料、里料、品牌、主供应商、最后修改人的名称）
+        /// </summary>
+        public DataTable SelectOrderMessage(string itemNo)
+        {
+            return _dal.SelectOrderMessage(itemNo);
+        }
+
+        /// <summary>
+        /// 商品档案的一行（含主供应商名称 sup_name），不存在时为空表
+        /// </summary>
+        public DataTable GetItemInfoByItem(string itemNo)
+        {
+            return _dal.GetItemInfoByItem(itemNo);
+        }
+
+        /// <summary>
+        /// 全部商品（演示版按行数限制新增）
+        /// </summary>
+        public DataTable Select()
+        {
+            return _dal.Select();
+        }
+
+        /// <summary>
+        /// 商品在各机构不为零的库存行（branch_no、item_no、stock_qty）
+        /// </summary>
+        public List<DataRow> GetGoodsStockByItemNo(string itemNo)
+        {
+            return _dal.GetGoodsStock(itemNo).Rows.Cast<DataRow>().ToList();
+        }
+
+        /// <summary>
+        /// 商品在登录机构可见范围内的分店价格（branch_no、branch_name、sale_flag 状态文字及各价格）；
+        /// 区域操作员以区域编码与业务类型 "99" 查询
+        /// </summary>
+        public DataTable GetBranchPrice(string itemNo, string branchNo, string tradeType, string operId)
+        {
+            return _dal.GetBranchPrice(itemNo, branchNo, (operId ?? "").Trim() == "1001" ? "0" : tradeType);
+        }
+
+        /// <summary>
+        /// 按商品设置生成款号：参数表中的编码段（fixed_no 固定前缀、cls_no 类别、sup_no 供应商、year_no 年份、season_no 季节、
+        /// age_group 年龄段、price_fea 价格特性、brand_no 品牌、build_date 建档日期）按表中顺序拼成前缀，
+        /// 后接流水号补足总长度 total_len；流水号为同前缀同长度的款号中最大流水号加步长 step
+        /// </summary>
+        public FuncResult GetItemNo(FuncArgCollection args)
+        {
+            string[] segments = { "fixed_no", "cls_no", "sup_no", "year_no", "season_no", "age_group", "price_fea", "brand_no", "build_date" };
+            int total = args["total_len"].Value.TryInt();
+            int step = Math.Max(1, args["step"].Value.TryInt());
+            string prefix = string.Concat(args.Where(a => segments.Contains(a.Name)).Select(a => a.Value ?? ""));
+            string value = NextNo("item_no", prefix, step, total);
+            if (value == "")
+            {
+                return new FuncResult
+                {
+                    Success = false,
+                    Message = prefix.Length >= total ? "款号前缀长度不能大于或等于款号总长度，请修改商品设置！" : "款号流水号已用完，请修改商品设置！"
+                };
+            }
+            return new FuncResult { Success = true, Value = value };
+        }
+
+        /// <summary>
+        /// 编码是否为已有商品的编码
+        /// </summary>
+        public bool Exists(string itemNo)
+        {
+            return _dal.Exists(itemNo);
+        }
+
+        /// <summary>
+        /// 编码是否已用作商品编码或商品条码
+        /// </summary>
+        public bool ExistsBar(string code)
+        {
+            return _dal.ExistsBar(code);
+        }
+
+        /// <summary>
+        /// 商品是否有业务流水（库存流水、销售流水）
+        /// </summary>
+        public bool CheckBusiness(string itemNo)
+        {
+            return _dal.CheckBusiness(itemNo);
+        }
+
+        /// <summary>
+        /// 商品类型 combine_sta
+        /// </summary>
+        public string GetItemType(string itemNo)
+        {
+            return _dal.GetItemType(itemNo);
+        }
+
+        /// <summary>
+        /// 要移除的商品子码：type 为 "0" 或 codeList 为空时为商品的全部子码，否则为 codeList（逗号分隔）中属于该商品的子码
+        /// </summary>
+        public DataTable GetItemBarCode(string itemNo, string type, string codeList)
+        {
+            List<string> codes = type == "0" || string.IsNullOrWhiteSpace(codeList)
+                ? null : codeList.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+            return _dal.GetSubCodes(itemNo, codes);
+        }
+
+        /// <summary>
+        /// 条码是否有业务（销售流水、单据条码数量）
+        /// </summary>
+        public bool CheckBusinessForBarCode(string barcode)
+        {
+            return _dal.CheckBusinessForBarCode(barcode);
+        }
+
+        /// <summary>
+        /// 商品的批次条码库存（批次商品转标准商品时删除）
+        /// </summary>
+        public List<t_im_barcode_stock> GetItemBarcodes(t_bd_item_info request)
+        {
+            return _dal.GetItemBarcodes(request.item_no);
+        }
+
+        /// <summary>
+        /// 删除批次条码库存，返回删除的行数
+        /// </summary>
+        public int DeleteItemBarcode(List<t_im_barcode_stock> items)
+        {
+            return _dal.DeleteItemBarcode(items);
+        }
+
+        /// <summary>
+        /// 试用品的库存是否为零（全部机构库存合计为零）
+        /// </summary>
+        public bool itemTryStockNum(string itemNo)
+        {
+            return _dal.GetStockQty(itemNo, "") == 0;
+        }
+
+        /// <summary>
+        /// 类别及其下级类别（编码以它开头）中最长的编码长度；类别是末级时即为它自己的长度
+        /// </summary>
+        public int GetClslong(string clsNo)
+        {
+            return new BDItemClsDAL().GetMaxClsLength(clsNo);
+        }
+
+        /// <summary>
+        /// 按规则生成自编码（type "subno"）或款号：规则 "cls/前缀位数/步长/步长/总长"（前缀取类别编码左边几位）、
+        /// "sup/前缀位数/步长/步长/总长"（前缀取供应商编码左边几位）、"gd/固定前缀/步长/总长"；
+        /// 流水号用完或前缀不短于总长时为空串
+        /// </summary>
+        public string AutoItemNo(string rule, string clsNo, string type, string supNo)
+        {
+            string[] parts = (rule ?? "").Split('/');
+            string prefix;
+            int step, total;
+            if ((parts[0] == "cls" || parts[0] == "sup") && parts.Length >= 5)
+            {
+                string source = (parts[0] == "cls" ? clsNo : supNo) ?? "";
+                int length = parts[1].TryInt();
+                prefix = source.Length > length ? source.Substring(0, length) : source;
+                step = parts[3].TryInt();
+                total = parts[4].TryInt();
+            }
+            else if (parts[0] == "gd" && parts.Length >= 4)
+            {
+                prefix = parts[1];
+                step = parts[2].TryInt();
+                total = parts[3].TryInt();
+            }
+            else
+            {
+                return "";
+            }
+            return NextNo(type == "subno" ? "item_subno" : "item_no", prefix, Math.Max(1, step), total);
+        }
+
+        /// <summary>
+        /// 名称或自编码是否已被商品使用：flag "1&amp;" 新商品的名称、"3&amp;款号" 别的商品的名称、
+        /// "2&amp;" 新商品的自编码、"4&amp;款号" 别的商品的自编码
+        /// </summary>
+        public bool ItemExist(string value, string flag)
+        {
+            string[] parts = (flag ?? "").Split('&');
+            string column = parts[0] == "2" || parts[0] == "4" ? "item_subno" : "item_name";
+            string except = parts[0] == "3" || parts[0] == "4" ? (parts.Length > 1 ? parts[1] : "") : "";
+            return _dal.CountByColumn(column, value, except) > 0;
+        }
+
+        /// <summary>
+        /// 款号是否与别的商品的自编码相同，或自编码与别的商品的款号相同；type "old"（修改）时不算商品自己
+        /// </summary>
+        public bool QueryItemInfo(string itemNo, string subNo, string type)
+        {
+            return _dal.ExistsCrossNo(itemNo, subNo, type == "old" ? itemNo : "");
+        }
+
+        /// <summary>
+        /// 商品档案中的主供应商
+        /// </summary>
+        public string GetItemNoMainSup(string itemNo)
+        {
+            return _dal.GetMainSup(itemNo);
+        }
+
+        /// <summary>
+        /// 子码是否都未被别的商品用作编码或条码；否则 result 为提示，返回 false
+        /// </summary>
+        public bool CheckBarcode(List<string> codes, string itemNo, ref string result)
+        {
+            if (codes == null || codes.Count == 0)
+            {
+                return true;
+            }
+            DataTable dt = _dal.GetUsedBarcodes(codes, itemNo);
+            if (dt.Rows.Count > 0)
+            {
+                result = string.Format("子码[{0}]已被商品[{1}]使用，请重新输入！", dt.Rows[0]["barcode"].ToString().Trim(), dt.Rows[0]["item_no"].ToString().Trim());
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// 修改商品档案，并以 dtSup（supcust_no 及各价格）替换商品的供应商（主供应商总在其中）
+        /// </summary>
+        public bool UpdateAndSup(t_bd_item_info model, string itemNo, DataTable dtSup)
+        {
+            int rows = _dal.Update(model, itemNo);
+            new BDSupcustItemDAL().SaveItemSups(itemNo, model.main_supcust, dtSup);
+            return rows > 0;
+        }
+
+        /// <summary>
+        /// 商品的子码（带花色尺码的条码），第一列 item_barcode
+        /// </summary>
+        public DataTable GetOnlyItemBarcodeData(string itemNo)
+        {
+            return _dal.GetSubCodes(itemNo, null);
+        }
+
+        /// <summary>
+        /// 保存子码：删除商品原有的子码（keepInList 中的除外，写法如 "'A1','A2'"），再加入 addList
+        /// </summary>
+        public void HandleSubCode(string itemNo, string keepInList, List<t_bd_item_barcode> addList)
+        {
+            List<string> keep = DALCodeList.Parse(keepInList);
+            _dal.SaveSubCodes(itemNo, keep, addList);
+        }
+
+        /// <summary>
+        /// 删除商品的库存记录（branchNo 为空时为全部机构）
+        /// </summary>
+        public int ClearStock(string itemNo, string branchNo)
+        {
+            return _dal.ClearStock(itemNo, branchNo);
+        }
+
+        /// <summary>
+        /// 新增商品：商品档案、子码、主供应商、各机构的分店价格
+        /// </summary>
+        public bool InsertItem(t_bd_item_info model, string itemNo)
+        {
+            int rows = _dal.Insert(model);
+            _dal.SaveSubCodes(model.item_no, null, model.subcodes);
+            new BDSupcustItemDAL().SaveItemSups(model.item_no, model.main_supcust, null);
+            _dal.InsertBranchPrice(model);
+            return rows > 0;
+        }
+
+        /// <summary>
+        /// 修改自动转货商品及其成分商品的库存管理方式
+        /// </summary>
+        public int UpdateStockTypForComb4(string itemNo, string stockType)
+        {
+            return _dal.UpdateStockType(itemNo, stockType);
+        }
+
+        /// <summary>
+        /// 删除商品（有业务流水的不删）；结果提示放 AlterMessage，返回删除的行数
+        /// </summary>
+        public int Del(string itemNo)
+        {
+            if (_dal.CheckBusiness(itemNo))
+            {
+                AlterMessage = "商品[" + (itemNo ?? "").Trim() + "]已发生业务，不允许删除！";
+                return 0;
+            }
+            int rows = _dal.Delete(itemNo);
+            AlterMessage = rows > 0 ? "删除成功！" : "删除失败，商品不存在！";
+            return rows;
+        }
+
+        /// <summary>
+        /// 商品列表：dicParas 的查询项 QureyStr（款号、品名、自编码、助记码含此文字）、SupNo 主供应商、ClsNo 类别（含下级）、
+        /// Brand 品牌（preciseMatch 时精确，否则含下级）、Procode 自定义属性（"类型-" 为有该属性，"类型-编码"）、SeasonId、FabricId、
+        /// AgeId、PriceFeatureId；类别、品牌的数据权限（逗号分隔，"ALL" 或空为不限）；isSubItem 为 false 时不含淘汰商品
+        /// </summary>
+        public PagingBase GetItmeInfoList(Dictionary<string, string> dicParas, string dataGrantType, string clsGrant, string brandGrant,
+            PagingBase pageModel, bool isSubItem, bool preciseMatch)
+        {
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            return _dal.SelectItemList(ListWhere(dicParas, clsGrant, brandGrant, isSubItem, preciseMatch, parameters), parameters, pageModel, false);
+        }
+
+        /// <summary>
+        /// 商品条码列表（多规格商品导出）：条件同 GetItmeInfoList，每个条码一行
+        /// </summary>
+        public PagingBase GetItemBarcodeInfoList(Dictionary<string, string> dicParas, string dataGrantType, string clsGrant, string brandGrant,
+            PagingBase pageModel, bool isSubItem, bool preciseMatch)
+        {
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            return _dal.SelectItemList(ListWhere(dicParas, clsGrant, brandGrant, isSubItem, preciseMatch, parameters), parameters, pageModel, true);
+        }
+
+        /// <summary>
+        /// 季节（season_id、season_name），编码或名称含 query
+        /// </summary>
+        public DataTable GetSeason(string query)
+        {
+            return _dal.SelectFeatureCode("t_bd_season_code", query);
+        }
+
+        /// <summary>
+        /// 面料（fabric_id、fabric_name），编码或名称含 query
+        /// </summary>
+        public DataTable GetFabric(string query)
+        {
+            return _dal.SelectFeatureCode("t_bd_fabric_code", query);
+        }
+
+        /// <summary>
+        /// 年龄段（age_id、age_name），编码或名称含 query
+        /// </summary>
+        public DataTable GetAgeGroup(string query)
+        {
+            return _dal.SelectFeatureCode("t_bd_age_group", query);
+        }
+
+        /// <summary>
+        /// 价格特性（price_feature_id、price_feature_name），编码或名称含 query
+        /// </summary>
+        public DataTable GetPriceFeature(string query)
+        {
+            return _dal.SelectFeatureCode("t_bd_price_feature_code", query);
+        }
+
+        /// <summary>
+        /// 前缀 prefix 后接流水号、总长 total 的下一个编码（column 为 item_no 或 item_subno）；前缀不短于总长或流水号用完时为空串
+        /// </summary>
+        private string NextNo(string column, string prefix, int step, int total)
+        {
+            int serialLength = total - prefix.Length;
+            if (serialLength <= 0)
+            {
+                return "";
+            }
+            string serial = (_dal.GetMaxSerial(column, prefix, total) + step).ToString();
+            return serial.Length > serialLength ? "" : prefix + serial.PadLeft(serialLength, '0');
+        }
+
+        /// <summary>
+        /// 商品列表的查询条件（" and ..."），参数加入 parameters
+        /// </summary>
+        private static string ListWhere(Dictionary<string, string> dic, string clsGrant, string brandGrant, bool isSubItem, bool preciseMatch,
+            List<SqlParameter> parameters)
+        {
+            Func<string, string> val = key => dic != null && dic.ContainsKey(key) ? (dic[key] ?? "").Trim() : "";
+            string where = "";
+            if (val("QureyStr") != "")
+            {
+                where += " and (i.item_no like @query or i.item_name like @query or i.item_subno like @query or i.item_rem like @query)";
+                parameters.Add(new SqlParameter("@query", "%" + val("QureyStr") + "%"));
+            }
+            if (val("SupNo") != "")
+            {
+                where += " and i.main_supcust = @sup_no";
+                parameters.Add(new SqlParameter("@sup_no", val("SupNo")));
+            }
+            if (val("ClsNo") != "")
+            {
+                where += " and i.item_clsno like @cls_no";
+                parameters.Add(new SqlParameter("@cls_no", val("ClsNo") + "%"));
+            }
+            if (val("Brand") != "")
+            {
+                where += preciseMatch ? " and i.item_brand = @brand" : " and i.item_brand like @brand";
+                parameters.Add(new SqlParameter("@brand", val("Brand") + (preciseMatch ? "" : "%")));
+            }
+            if (val("Procode") != "")
+            {
+                string[] procode = val("Procode").Split(new[] { '-' }, 2);
+                string[] types = { "S1", "S2", "S3", "S4", "S5", "S6", "S7", "S8", "S9", "SM", "SF", "SG", "SH", "SN", "SJ" };
+                int index = Array.IndexOf(types, procode[0].ToUpper());
+                if (index >= 0)
+                {
+                    string column = "i.pro_code" + (index + 1);
+                    if (procode.Length > 1 && procode[1] != "")
+                    {
+                        where += " and " + column + " = @pro_code";
+                        parameters.Add(new SqlParameter("@pro_code", procode[1]));
+                    }
+                    else
+                    {
+                        where += " and isnull(" + column + ", '') <> ''";
+                    }
+                }
+            }
+            string[][] codes = { new[] { "SeasonId", "i.season_no" }, new[] { "FabricId", "i.fabric_no" }, new[] { "AgeId", "i.age_id" }, new[] { "PriceFeatureId", "i.price_property" } };
+            foreach (string[] code in codes)
+            {
+                if (val(code[0]) != "")
+                {
+                    where += " and " + code[1] + " = @" + code[0];
+                    parameters.Add(new SqlParameter("@" + code[0], val(code[0])));
+                }
+            }
+            if (!isSubItem)
+            {
+                where += " and isnull(i.sale_flag, '0') <> '2'";
+            }
+            where += GrantWhere("i.item_clsno", "@cls_grant", clsGrant, parameters);
+            where += GrantWhere("i.item_brand", "@brand_grant", brandGrant, parameters);
+            if (val("IsSupermarketMode") == "1" && val("IsProjectRole") == "1")
+            {
+                where += " and exists (select 1 from t_sys_oper_data_grant g where g.oper_id = @oper_id and g.data_type = '0' and i.item_clsno like g.data_no + '%')";
+                parameters.Add(new SqlParameter("@oper_id", val("operId")));
+            }
+            return where;
+        }
+
+        /// <summary>
+        /// 数据权限条件：列以权限中某个编码开头；权限为 "ALL" 或空时不限
+        /// </summary>
+        private static string GrantWhere(string column, string name, string grant, List<SqlParameter> parameters)
+        {
+            List<string> codes = DALCodeList.Parse(grant);
+            if (codes == null)
+            {
+                return "";
+            }
+            List<string> likes = new List<string>();
+            foreach (string code in codes)
+            {
+                string p = name + likes.Count;
+                likes.Add(column + " like " + p);
+                parameters.Add(new SqlParameter(p, code + "%"));
+            }
+            return " and (" + string.Join(" or ", likes) + ")";
         }
     }
 }

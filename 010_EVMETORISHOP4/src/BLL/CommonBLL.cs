@@ -76,19 +76,7 @@ namespace EVMETOR.ISHOP4.BLL
         /// </summary>
         public DataTable GetClothFeature(string dataType, string codes)
         {
-            List<string> list = new List<string>();
-            foreach (string code in (codes ?? "").Split(','))
-            {
-                string value = code.Trim();
-                if (value.Length >= 2 && value.StartsWith("'") && value.EndsWith("'"))
-                {
-                    value = value.Substring(1, value.Length - 2).Replace("''", "'");
-                }
-                if (value != "")
-                {
-                    list.Add(value);
-                }
-            }
+            List<string> list = DALCodeList.Parse(codes) ?? new List<string> { "" };
             return CommonDAL.GetClothFeature(dataType, list);
         }
     }

@@ -4,10 +4,32 @@ using System.Data.SqlClient;
 namespace EVMETOR.ISHOP4.DAL
 {
     /// <summary>
-    /// 基础代码（t_bd_base_code）与代码类型（t_bd_base_code_type）
+    /// 基础代码：颜色（t_bd_color_code）、尺码（t_bd_size_code）等，列名统一为 code_id、code_name
     /// </summary>
     public class BDBaseCodeDAL
     {
+        /// <summary>
+        /// 商品条码用到的颜色（code_id、code_name），按颜色编码
+        /// </summary>
+        public DataTable GetItemColors(string itemNo)
+        {
+            return DbHelperSQL.Query("select b.color_id as code_id, max(isnull(c.color_name, b.color_id)) as code_name " +
+                "from t_bd_item_barcode b left join t_bd_color_code c on c.color_id = b.color_id " +
+                "where b.item_no = @item_no and isnull(b.color_id, '') <> '' group by b.color_id order by b.color_id",
+                new SqlParameter("@item_no", itemNo ?? ""));
+        }
+
+        /// <summary>
+        /// 商品条码用到的尺码（code_id、code_name），按尺码的排序号、编码
+        /// </summary>
+        public DataTable GetItemSizes(string itemNo)
+        {
+            return DbHelperSQL.Query("select b.size_id as code_id, max(isnull(s.size_name, b.size_id)) as code_name " +
+                "from t_bd_item_barcode b left join t_bd_size_code s on s.size_id = b.size_id " +
+                "where b.item_no = @item_no and isnull(b.size_id, '') <> '' group by b.size_id order by max(isnull(s.sort_no, 0)), b.size_id",
+                new SqlParameter("@item_no", itemNo ?? ""));
+        }
+
         /// <summary>
         /// 代码：typeNo 为空时不限类型，codeId 为空时不限代码；按类型、代码排序
         /// </summary>
@@ -33,39 +55,6 @@ namespace EVMETOR.ISHOP4.DAL
         {
             return DbHelperSQL.Query("select type_no, type_name from t_bd_base_code_type where type_no like @query or type_name like @query order by type_no",
                 new SqlParameter("@query", "%" + (query ?? "").Trim() + "%"));
-        }
-    }
-}
-using System.Data;
-using System.Data.SqlClient;
-
-namespace EVMETOR.ISHOP4.DAL
-{
-    /// <summary>
-    /// 基础代码：颜色（t_bd_color_code）、尺码（t_bd_size_code）等，列名统一为 code_id、code_name
-    /// </summary>
-    public class BDBaseCodeDAL
-    {
-        /// <summary>
-        /// 商品条码用到的颜色（code_id、code_name），按颜色编码
-        /// </summary>
-        public DataTable GetItemColors(string itemNo)
-        {
-            return DbHelperSQL.Query("select b.color_id as code_id, max(isnull(c.color_name, b.color_id)) as code_name " +
-                "from t_bd_item_barcode b left join t_bd_color_code c on c.color_id = b.color_id " +
-                "where b.item_no = @item_no and isnull(b.color_id, '') <> '' group by b.color_id order by b.color_id",
-                new SqlParameter("@item_no", itemNo ?? ""));
-        }
-
-        /// <summary>
-        /// 商品条码用到的尺码（code_id、code_name），按尺码的排序号、编码
-        /// </summary>
-        public DataTable GetItemSizes(string itemNo)
-        {
-            return DbHelperSQL.Query("select b.size_id as code_id, max(isnull(s.size_name, b.size_id)) as code_name " +
-                "from t_bd_item_barcode b left join t_bd_size_code s on s.size_id = b.size_id " +
-                "where b.item_no = @item_no and isnull(b.size_id, '') <> '' group by b.size_id order by max(isnull(s.sort_no, 0)), b.size_id",
-                new SqlParameter("@item_no", itemNo ?? ""));
         }
     }
 }

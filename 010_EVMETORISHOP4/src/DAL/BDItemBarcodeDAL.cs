@@ -1,16 +1,25 @@
+using System.Data.SqlClient;
 using System;
 using System.Data;
-using System.Data.SqlClient;
 using EVMETOR.Common;
 using EVMETOR.ISHOP4.MODEL;
 
 namespace EVMETOR.ISHOP4.DAL
 {
     /// <summary>
-    /// 商品条码（t_bd_item_barcode）：子码带花色尺码（color_id、size_id），附加条码不带
+    /// 商品条码（t_bd_item_barcode）：每个条码是商品的一个颜色、尺码
     /// </summary>
     public class BDItemBarcodeDAL
     {
+        /// <summary>
+        /// 商品某颜色、尺码的条码，没有为 null
+        /// </summary>
+        public object GetBarcode(string itemNo, string colorId, string sizeId)
+        {
+            return DbHelperSQL.GetSingle("select min(item_barcode) from t_bd_item_barcode where item_no = @item_no and color_id = @color_id and size_id = @size_id",
+                new SqlParameter("@item_no", itemNo ?? ""), new SqlParameter("@color_id", colorId ?? ""), new SqlParameter("@size_id", sizeId ?? ""));
+        }
+
         /// <summary>
         /// 商品的附加条码（不带花色尺码）：item_no、item_barcode、modify_date
         /// </summary>
@@ -48,25 +57,6 @@ namespace EVMETOR.ISHOP4.DAL
         {
             return DbHelperSQL.ExecuteSql("delete from t_bd_item_barcode where item_barcode = @item_barcode",
                 new SqlParameter("@item_barcode", (barcode ?? "").Trim()));
-        }
-    }
-}
-using System.Data.SqlClient;
-
-namespace EVMETOR.ISHOP4.DAL
-{
-    /// <summary>
-    /// 商品条码（t_bd_item_barcode）：每个条码是商品的一个颜色、尺码
-    /// </summary>
-    public class BDItemBarcodeDAL
-    {
-        /// <summary>
-        /// 商品某颜色、尺码的条码，没有为 null
-        /// </summary>
-        public object GetBarcode(string itemNo, string colorId, string sizeId)
-        {
-            return DbHelperSQL.GetSingle("select min(item_barcode) from t_bd_item_barcode where item_no = @item_no and color_id = @color_id and size_id = @size_id",
-                new SqlParameter("@item_no", itemNo ?? ""), new SqlParameter("@color_id", colorId ?? ""), new SqlParameter("@size_id", sizeId ?? ""));
         }
     }
 }

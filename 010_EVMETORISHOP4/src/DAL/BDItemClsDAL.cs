@@ -1,9 +1,8 @@
 using System.Data;
 using System.Data.SqlClient;
+using System.Collections.Generic;
 using System;
-using System.Collections.Generic;
 using EVMETOR.Common;
-using System.Collections.Generic;
 
 namespace EVMETOR.ISHOP4.DAL
 {
@@ -31,61 +30,6 @@ namespace EVMETOR.ISHOP4.DAL
                 "where item_clsno like @cls_no and (item_clsno like @query or item_clsname like @query) order by item_clsno",
                 new SqlParameter("@cls_no", (clsNo ?? "").Trim() + "%"),
                 new SqlParameter("@query", "%" + (query ?? "").Trim() + "%"));
-        }
-
-        /// <summary>
-        /// 类别及其下级类别（编码以 clsNo 开头）中最长的编码长度，没有时为 0
-        /// </summary>
-        public int GetMaxClsLength(string clsNo)
-        {
-            return DbHelperSQL.GetSingle("select max(len(item_clsno)) from t_bd_item_cls where item_clsno like @cls_no",
-                new SqlParameter("@cls_no", (clsNo ?? "").Trim() + "%")).TryInt();
-        }
-
-        /// <summary>
-        /// 上级为 parentNo 的类别（parentNo 为空时为顶级类别：无上级或上级不存在），编码或名称含 query；
-        /// 列 item_clsno、item_clsname、SubClsCount（下级个数）。grant 不为 "ALL" 或空时只取与权限编码（逗号分隔）相关的类别
-        /// </summary>
-        public DataTable SelectByParentNo(string parentNo, string grant, string query)
-        {
-            List<SqlParameter> parameters = new List<SqlParameter>
-            {
-                new SqlParameter("@parent", (parentNo ?? "").Trim()),
-                new SqlParameter("@query", "%" + (query ?? "").Trim() + "%")
-            };
-            string sql = "select c.item_clsno, c.item_clsname, (select count(1) from t_bd_item_cls s where s.cls_parent = c.item_clsno) as SubClsCount " +
-                "from t_bd_item_cls c where (c.item_clsno like @query or c.item_clsname like @query)";
-            if ((parentNo ?? "").Trim() == "")
-            {
-                sql += " and (isnull(c.cls_parent, '') = '' or not exists (select 1 from t_bd_item_cls p where p.item_clsno = c.cls_parent))";
-            }
-            else
-            {
-                sql += " and c.cls_parent = @parent";
-            }
-            grant = (grant ?? "").Trim();
-            if (grant != "" && grant.ToUpper() != "ALL")
-            {
-                List<string> likes = new List<string>();
-                foreach (string code in grant.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
-                {
-                    string p = "@grant" + likes.Count;
-                    likes.Add("c.item_clsno like " + p + " + '%' or " + p + " like c.item_clsno + '%'");
-                    parameters.Add(new SqlParameter(p, code.Trim().Trim('\'')));
-                }
-                sql += " and (" + string.Join(" or ", likes) + ")";
-            }
-            return DbHelperSQL.Query(sql + " order by c.item_clsno", parameters.ToArray());
-        }
-
-        /// <summary>
-        /// 编码是否存在：itemFlag "1" 为品牌（t_bd_item_brand），其余为商品类别
-        /// </summary>
-        public bool Exists(string code, string itemFlag)
-        {
-            string sql = itemFlag == "1" ? "select count(1) from t_bd_item_brand where item_brand = @code"
-                : "select count(1) from t_bd_item_cls where item_clsno = @code";
-            return DbHelperSQL.GetSingle(sql, new SqlParameter("@code", (code ?? "").Trim())).TryInt() > 0;
         }
 
         /// <summary>
@@ -118,6 +62,25 @@ namespace EVMETOR.ISHOP4.DAL
                 parameters.Add(new SqlParameter("@key", "%" + srchKey.Trim() + "%"));
             }
             return DbHelperSQL.Query(sql + " order by c.item_clsno", parameters.ToArray());
+        }
+
+        /// <summary>
+        /// 类别及其下级类别（编码以 clsNo 开头）中最长的编码长度，没有时为 0
+        /// </summary>
+        public int GetMaxClsLength(string clsNo)
+        {
+            return DbHelperSQL.GetSingle("select max(len(item_clsno)) from t_bd_item_cls where item_clsno like @cls_no",
+                new SqlParameter("@cls_no", (clsNo ?? "").Trim() + "%")).TryInt();
+        }
+
+        /// <summary>
+        /// 编码是否存在：itemFlag "1" 为品牌（t_bd_item_brand），其余为商品类别
+        /// </summary>
+        public bool Exists(string code, string itemFlag)
+        {
+            string sql = itemFlag == "1" ? "select count(1) from t_bd_item_brand where item_brand = @code"
+                : "select count(1) from t_bd_item_cls where item_clsno = @code";
+            return DbHelperSQL.GetSingle(sql, new SqlParameter("@code", (code ?? "").Trim())).TryInt() > 0;
         }
     }
 }

@@ -153,19 +153,6 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 编码在 codes 中的面料（dataType "1"）或里料（"2"）代码：feature_no、feature_name
-        /// </summary>
-        public static DataTable GetClothFeature(string dataType, IList<string> codes)
-        {
-            List<SqlParameter> parameters = new List<SqlParameter>();
-            string list = BDItemInfoDAL.InList("@code", codes, parameters);
-            string sql = dataType == "2"
-                ? "select lining_id as feature_no, lining_name as feature_name from t_bd_lining_code where lining_id in (" + list + ") order by lining_id"
-                : "select fabric_id as feature_no, fabric_name as feature_name from t_bd_fabric_code where fabric_id in (" + list + ") order by fabric_id";
-            return DbHelperSQL.Query(sql, parameters.ToArray());
-        }
-
-        /// <summary>
         /// 机构能否看到供应商（t_bd_branch_info.is_sup_visible）：1 能，0 不能；机构不存在时为空串
         /// </summary>
         public static string GetIsSupVisible(string branchNo)
@@ -173,6 +160,19 @@ namespace EVMETOR.ISHOP4.DAL
             object obj = DbHelperSQL.GetSingle("select is_sup_visible from t_bd_branch_info where branch_no = @branch_no",
                 new SqlParameter("@branch_no", branchNo ?? ""));
             return obj == null ? "" : obj.ToString().Trim();
+        }
+
+        /// <summary>
+        /// 编码在 codes 中的面料（dataType "1"）或里料（"2"）代码：feature_no、feature_name
+        /// </summary>
+        public static DataTable GetClothFeature(string dataType, List<string> codes)
+        {
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            string list = DALCodeList.InList(codes, "code", parameters);
+            string sql = dataType == "2"
+                ? "select lining_id as feature_no, lining_name as feature_name from t_bd_lining_code where lining_id in (" + list + ") order by lining_id"
+                : "select fabric_id as feature_no, fabric_name as feature_name from t_bd_fabric_code where fabric_id in (" + list + ") order by fabric_id";
+            return DbHelperSQL.Query(sql, parameters.ToArray());
         }
     }
 }
