@@ -163,6 +163,27 @@ namespace EVMETOR.ESHOP5.Tests
             return WebUtility.HtmlDecode(text).Replace('\u00a0', ' ').Trim();
         }
 
+        /// <summary>Posts the form back as a click on the button with this ID, with a file in the file field fileId
+        /// (multipart/form-data, as a browser sends an upload).</summary>
+        public PageClient Upload(string fileId, string fileName, byte[] content, string buttonId)
+        {
+            string fieldName = NameOf(fileId) ?? throw new Exception("no field " + fileId + " on " + Url + "\n" + Text);
+            string button = NameOf(buttonId) ?? throw new Exception("no field " + buttonId + " on " + Url + "\n" + Text);
+            var fields = Form();
+            fields[button] = Value(button) ?? "";
+            var multipart = new MultipartFormDataContent();
+            foreach (var field in fields)
+                multipart.Add(new StringContent(field.Value), field.Key);
+            multipart.Add(new ByteArrayContent(content), fieldName, fileName);
+            var form = Regex.Match(Html, @"<form\b[^>]*>", RegexOptions.IgnoreCase);
+            string action = form.Success ? WebUtility.HtmlDecode(Attr(form.Value, "action") ?? "") : "";
+            var request = new HttpRequestMessage(HttpMethod.Post, new Uri(new Uri(Url), action == "" ? Url : action));
+            request.Headers.Referrer = new Uri(Url);
+            request.Content = multipart;
+            _changes.Clear();
+            return Send(request);
+        }
+
         private PageClient Post(Dictionary<string, string> fields)
         {
             var form = Regex.Match(Html, @"<form\b[^>]*>", RegexOptions.IgnoreCase);

@@ -4,7 +4,6 @@ using System.Data;
 using System.Web.UI.WebControls;
 using EVMETOR.ISHOP4.BLL;
 using EVMETOR.ISHOP4.MODEL;
-using EVMETOR.ISHOP4.MODEL.Request;
 using EVMETOR.WebControl;
 using System.Web.Configuration;
 using System.Linq;

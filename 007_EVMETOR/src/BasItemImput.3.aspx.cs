@@ -9,6 +9,7 @@ using System.Web.UI.WebControls;
 using System.Web.Configuration;
 using EVMETOR.ISHOP4.DAL;
 using EVMETOR.Common;
+using EVMETOR.WebControl;
 using NPOI.HSSF.UserModel;
 using NPOI.HSSF.Util;
 using System.IO;

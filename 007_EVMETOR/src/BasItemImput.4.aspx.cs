@@ -8,20 +8,13 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using EVMETOR.Common;
 using EVMETOR.ISHOP4.BLL;
-using EVMETOR.ISHOP4.BLL.Core;
-using EVMETOR.Common.Control;
-using System.Windows.Forms;
 using System.Runtime.Serialization.Json;
 using EVMETOR.ISHOP4.MODEL;
 using System.Collections.Generic;
-using EVMETOR.ISHOP4.MODEL.Core.BLL;
-using EVMETOR.ISHOP4.MODEL.Core.DAL;
 using EVMETOR.ISHOP4.MODEL.Common;
-using EVMETOR.ESHOP5.Domain.XmlHelper;
 using Microsoft.Reporting.WebForms;
 using EVMETOR.ISHOP4.DAL;
 using System.Linq;
-using EVMETOR.ISHOP4.MODEL.Help;
 
 public partial class ProCode_Bas_BasItemImput : BasePage
     {

@@ -10,7 +10,6 @@ using EVMETOR.ESHOP5.PublicComponent;
 using EVMETOR.ISHOP4.BLL;
 using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.WebControl;
-using EVMETOR.WebControlNew.Global;
 
 public partial class ProCode_Bas_BasItemImput : BasePage
 {

@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Drawing;
 using EVMETOR.ISHOP4.BLL;
-using EVMETOR.ISHOP4.ReportBLL;
 using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.WebControl;
 using System.Collections.Generic;
@@ -526,7 +525,7 @@ public partial class ProCode_Bas_BasItemList : BasePage
         {
             excelFileName = fileName + ".xls";
         }
-        string fileFullName = GenerateExportDir() + "\\" + excelFileName;
+        string fileFullName = Path.Combine(GenerateExportDir(), excelFileName);
         string excelUrlPath = "ExportFiles/" + excelFileName;
         try
         {
@@ -1615,7 +1614,7 @@ public partial class ProCode_Bas_BasItemList : BasePage
             {
                 excelFileName = fileName + ".xls";
             }
-            string fileFullName = GenerateExportDir() + "\\" + excelFileName;//设置文件路径和名称,存放至当前Web项目的ExportFiles文件夹下
+            string fileFullName = Path.Combine(GenerateExportDir(), excelFileName);//设置文件路径和名称,存放至当前Web项目的ExportFiles文件夹下
             string excelUrlPath = "ExportFiles/" + excelFileName;
             string outFilePath = fileFullName;
             if (isZip)

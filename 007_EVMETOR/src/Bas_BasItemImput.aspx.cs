@@ -10,17 +10,11 @@ using System.Web.UI.HtmlControls;
 using System.Data.OleDb;
 using EVMETOR.Common;
 using EVMETOR.ISHOP4.BLL;
-using EVMETOR.ISHOP4.Model;
 using EVMETOR.ISHOP4.MODEL;
-using EVMETOR.Common.WebControl;
 using Newtonsoft.Json;
 using System.Data.SqlClient;
 using System.Data.OleDb;
-using EVMETOR.ESHOP5.Entity.ProImage;
 using EVMETOR.ESHOP5.Application.Core;
-using EVMETOR.ESHOP5.Common.helper;
-using EVMETOR.ESHOP5.Web.WebMng;
-using EVMETOR.ESHOP5.Common.enumTypes;
 
 public partial class ProCode_Bas_BasItemImput : BasePage
 {

@@ -8,7 +8,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using EVMETOR.WebControl;
 using System.Web;
-using EVMETOR.ISHOP4.WEBSERVICE;
 
 public partial class ProCode_Bas_BasItemImput : BasePage
 {
@@ -103,4 +102,60 @@ public partial class ProCode_Bas_BasItemImput : BasePage
     public static string Refreshid = "noRefreshid";
     private static DataTable dtSupStar = new DataTable();
     public bool isAdd = true;
+    /// <summary>
+    /// 窗口标题：新增商品、复制新增商品、修改商品（连续新增时按它判断）
+    /// </summary>
+    private static string strTitle;
+    /// <summary>
+    /// 打开时商品供应商的经营方式（购销、代销、联营、扣率代销），换供应商时与新的比较
+    /// </summary>
+    private static string strSupTag;
+    /// <summary>
+    /// 是否设置新商品走新品自采审批工作流（系统参数 Open_Auto_Process）
+    /// </summary>
+    public bool isOpenAutoProcess = false;
+    /// <summary>
+    /// 是否设有试用品仓库（可设积分/试用品标志）
+    /// </summary>
+    private bool _blWareHouse = false;
+
+    /// <summary>
+    /// 打开商品资料：type 3 修改 item_no 商品，type 2 以 item_no 商品复制新增，其余为新增
+    /// </summary>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        AjaxPro.Utility.RegisterTypeForAjax(typeof(ProCode_Bas_BasItemImput), this.Page);
+        hidItemNoValid.Value = PubClass.GetSystemValue("item_no_valid", "0") == "1" ? "1" : "0";
+        if (!IsPostBack)
+        {
+            isOpenAutoProcess = PubClass.GetSystemValue("Open_Auto_Process", "0").Trim().Equals("1");
+            _blWareHouse = !string.IsNullOrEmpty(GVar.TryStockNo);
+            if (Request.QueryString["Refreshid"] != null)
+            {
+                Refreshid = Request.QueryString["Refreshid"].ToString();
+            }
+            InitUI();
+            if (Request.QueryString["type"] == "3")//修改
+            {
+                if (!string.IsNullOrEmpty(Request.QueryString["item_no"]))
+                {
+                    hidItem.Value = PubClass.ConvertNumbersToString(Request.QueryString["item_no"]);
+                    strTitle = "修改商品";
+                    txtItemNo.Enabled = false;
+                    ddlSubCodeRule.Enabled = false;
+                    setOrderMessage(hidItem.Value.Trim());
+                }
+            }
+            else if (Request.QueryString["type"] == "2")//复制新增
+            {
+                hidItem.Value = PubClass.ConvertNumbersToString(Request.QueryString["item_no"]);
+                setOrderMessage(hidItem.Value.Trim());
+                CopyAdd();
+            }
+            else//新增
+            {
+                NewToControl();
+            }
+        }
+    }
 }

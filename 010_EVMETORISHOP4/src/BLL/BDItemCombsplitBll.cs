@@ -16,5 +16,29 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.GetCheckCustomIsBranch(supcustNo, branchNo);
         }
+
+        /// <summary>
+        /// 以该商品为成份的组合商品的编码，不是成份商品时为空串
+        /// </summary>
+        public string itemCombExists(string itemNo)
+        {
+            return _dal.GetCombItemNo(itemNo, "");
+        }
+
+        /// <summary>
+        /// 商品是否有成份商品
+        /// </summary>
+        public bool itemNumExists(string itemNo)
+        {
+            return _dal.CountElements(itemNo) > 0;
+        }
+
+        /// <summary>
+        /// 以该商品为成份的自动转货商品（类型 4）的编码，没有时为空串
+        /// </summary>
+        public string GetCombItemNo(string itemNo)
+        {
+            return _dal.GetCombItemNo(itemNo, "4");
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace EVMETOR.ISHOP4.BLL
     /// </summary>
     public class BDItemElementBll
     {
-        private readonly BDItemElementDAL _dal = new BDItemElementDAL();
+        private readonly BDItemCombsplitDAL _dal = new BDItemCombsplitDAL();
 
         /// <summary>
         /// 商品是否为自动转货商品（类型 4）的成分商品

@@ -17,5 +17,29 @@ namespace EVMETOR.ISHOP4.DAL
                 new SqlParameter("@supcust_no", (supcustNo ?? "").Trim()), new SqlParameter("@branch_no", (branchNo ?? "").Trim()));
             return obj != null && Convert.ToInt32(obj) > 0 ? "1" : "0";
         }
+
+        /// <summary>
+        /// 以 itemNo 为成份的组合商品中编码最小的一个（combineSta 不为空时只取该类型的组合商品），没有时为空串
+        /// </summary>
+        public string GetCombItemNo(string itemNo, string combineSta)
+        {
+            string sql = "select min(c.comb_item_no) from t_bd_item_combsplit c join t_bd_item_info i on i.item_no = c.comb_item_no where c.item_no = @item_no";
+            if (!string.IsNullOrEmpty(combineSta))
+            {
+                sql += " and i.combine_sta = @combine_sta";
+            }
+            object no = DbHelperSQL.GetSingle(sql, new SqlParameter("@item_no", (itemNo ?? "").Trim()), new SqlParameter("@combine_sta", combineSta ?? ""));
+            return no == null ? "" : no.ToString().Trim();
+        }
+
+        /// <summary>
+        /// 商品（组合商品）的成份个数
+        /// </summary>
+        public int CountElements(string combItemNo)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_item_combsplit where comb_item_no = @comb_item_no",
+                new SqlParameter("@comb_item_no", (combItemNo ?? "").Trim()));
+            return count == null ? 0 : Convert.ToInt32(count);
+        }
     }
 }

@@ -1,0 +1,4 @@
+public partial class ProCode_Bas_BasItemPic
+{
+    protected global::Controls_UCPictureUpload upLoadImg;
+}
