@@ -57,5 +57,13 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.GetSupName(supcustNo);
         }
+
+        /// <summary>
+        /// 往来单位是否存在：编码 supcustNo、类型 supcustFlag（S 供应商 C 客户）
+        /// </summary>
+        public bool Exists(string supcustNo, string supcustFlag)
+        {
+            return _dal.Exists(supcustNo, supcustFlag);
+        }
     }
 }

@@ -86,5 +86,15 @@ namespace EVMETOR.ISHOP4.DAL
             return DbHelperSQL.Query("select sale_way, discount from t_bd_supcust_info where supcust_no = @supcust_no and supcust_flag = 'S'",
                 new SqlParameter("@supcust_no", (supcustNo ?? "").Trim()));
         }
+
+        /// <summary>
+        /// 编码为 supcustNo、类型 supcust_flag 为 supcustFlag 的往来单位是否存在
+        /// </summary>
+        public bool Exists(string supcustNo, string supcustFlag)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_supcust_info where supcust_no = @supcust_no and supcust_flag = @supcust_flag",
+                new SqlParameter("@supcust_no", (supcustNo ?? "").Trim()), new SqlParameter("@supcust_flag", supcustFlag ?? ""));
+            return System.Convert.ToInt32(count) > 0;
+        }
     }
 }
