@@ -25,48 +25,8 @@ create table if not exists dbo.t_bd_item_lining (
     primary key (item_no, lining_id)
 );
 
--- The defaults of a new item (row item_no 'default', BDItemSetupDAL; the form's GetDefaultData reads them).
-create table if not exists dbo.t_bd_item_setup (
-    item_no varchar(128) not null primary key
-);
-alter table dbo.t_bd_item_setup add column if not exists item_name text;
-alter table dbo.t_bd_item_setup add column if not exists item_subno text;
-alter table dbo.t_bd_item_setup add column if not exists item_subname text;
-alter table dbo.t_bd_item_setup add column if not exists item_rem text;
-alter table dbo.t_bd_item_setup add column if not exists item_clsno text;
-alter table dbo.t_bd_item_setup add column if not exists item_brand text;
-alter table dbo.t_bd_item_setup add column if not exists item_brandname text;
-alter table dbo.t_bd_item_setup add column if not exists main_supcust text;
-alter table dbo.t_bd_item_setup add column if not exists combine_sta text;
-alter table dbo.t_bd_item_setup add column if not exists unit_no text;
-alter table dbo.t_bd_item_setup add column if not exists item_size text;
-alter table dbo.t_bd_item_setup add column if not exists year_no text;
-alter table dbo.t_bd_item_setup add column if not exists season_no text;
-alter table dbo.t_bd_item_setup add column if not exists status text;
-alter table dbo.t_bd_item_setup add column if not exists price numeric(18,2);
-alter table dbo.t_bd_item_setup add column if not exists sale_price numeric(18,2);
-alter table dbo.t_bd_item_setup add column if not exists base_price numeric(18,2);
-alter table dbo.t_bd_item_setup add column if not exists vip_price numeric(18,2);
-alter table dbo.t_bd_item_setup add column if not exists sale_min_price numeric(18,2);
-alter table dbo.t_bd_item_setup add column if not exists trans_price numeric(18,2);
-alter table dbo.t_bd_item_setup add column if not exists purchase_tax numeric(18,2);
-alter table dbo.t_bd_item_setup add column if not exists sale_tax numeric(18,2);
-alter table dbo.t_bd_item_setup add column if not exists po_cycle int;
-alter table dbo.t_bd_item_setup add column if not exists return_rate numeric(18,2);
-alter table dbo.t_bd_item_setup add column if not exists dpfm_type text;
-alter table dbo.t_bd_item_setup add column if not exists item_stock text;
-alter table dbo.t_bd_item_setup add column if not exists en_dis text;
-alter table dbo.t_bd_item_setup add column if not exists vip_acc_flag text;
-alter table dbo.t_bd_item_setup add column if not exists promote_flag text;
-alter table dbo.t_bd_item_setup add column if not exists branch_price text;
-alter table dbo.t_bd_item_setup add column if not exists change_price text;
-alter table dbo.t_bd_item_setup add column if not exists en_gift text;
+-- The defaults of a new item (row item_no 'default' of t_bd_item_setup, db/53): the form's GetDefaultData also reads these.
 alter table dbo.t_bd_item_setup add column if not exists vip_mark_percentage text;
-alter table dbo.t_bd_item_setup add column if not exists code_order text;
-alter table dbo.t_bd_item_setup add column if not exists safe_standard text;
-alter table dbo.t_bd_item_setup add column if not exists exec_standard text;
-alter table dbo.t_bd_item_setup add column if not exists item_level text;
-alter table dbo.t_bd_item_setup add column if not exists model text;
 alter table dbo.t_bd_item_setup add column if not exists pro_code1 text;
 alter table dbo.t_bd_item_setup add column if not exists pro_code2 text;
 alter table dbo.t_bd_item_setup add column if not exists pro_code3 text;

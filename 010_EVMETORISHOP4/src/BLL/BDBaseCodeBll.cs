@@ -27,7 +27,18 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 类型 typeNo 的代码（type_no、code_id、code_name），codeId 为空时为该类型的全部代码
+        /// 修改代码类型（t_bd_base_code_type）的使用标志与名称，如会员附加属性 V1…V9、V0 与特殊日期 d1…d3；返回修改的行数
+        /// </summary>
+        /// <param name="typeNo">代码类型，不分大小写</param>
+        /// <param name="useFlag">使用标志：1 启用 0 不启用</param>
+        /// <param name="typeName">类型名称</param>
+        public int UpdateCodeType(string typeNo, string useFlag, string typeName)
+        {
+            return _dal.UpdateCodeType(typeNo, useFlag, typeName);
+        }
+
+        /// <summary>
+        /// 某类型的基础代码（code_id、code_name 等）；codeId 为空时取该类型全部代码，按编码排序
         /// </summary>
         public DataTable SelectByTypeNoAndCodeId(string typeNo, string codeId)
         {
@@ -55,26 +66,7 @@ namespace EVMETOR.ISHOP4.BLL
         /// </summary>
         public DataTable GetAllProcode(string typeNo)
         {
-            return _dal.SelectByTypeNoAndCodeId(typeNo, "");
-        }
-
-        /// <summary>
-        /// 修改代码类型（t_bd_base_code_type）的使用标志与名称，如会员附加属性 V1…V9、V0 与特殊日期 d1…d3；返回修改的行数
-        /// </summary>
-        /// <param name="typeNo">代码类型，不分大小写</param>
-        /// <param name="useFlag">使用标志：1 启用 0 不启用</param>
-        /// <param name="typeName">类型名称</param>
-        public int UpdateCodeType(string typeNo, string useFlag, string typeName)
-        {
-            return _dal.UpdateCodeType(typeNo, useFlag, typeName);
-        }
-
-        /// <summary>
-        /// 某类型的基础代码（code_id、code_name 等）；codeId 为空时取该类型全部代码，按编码排序
-        /// </summary>
-        public DataTable SelectByTypeNoAndCodeId(string typeNo, string codeId)
-        {
-            return _dal.SelectByTypeNoAndCodeId(typeNo, codeId);
+            return _dal.SelectCodes(typeNo);
         }
     }
 }

@@ -38,16 +38,19 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 季节列表（season_id、season_name），编码或名称含 query；withBlank 时第一行为空
+        /// 季节（t_bd_season_code）：列 id、name；addAll 为 true 时第一行是 id 为空、名称为 allText 的“全部”行
         /// </summary>
-        public DataTable GetSeasonData(bool withBlank, string query)
+        public DataTable GetSeasonData(bool addAll, string allText)
         {
-            DataTable dt = new BDItemInfoDAL().SelectFeatureCode("t_bd_season_code", query);
-            if (withBlank)
-            {
-                dt.Rows.InsertAt(dt.NewRow(), 0);
-            }
-            return dt;
+            return _dal.GetSeasonData(addAll, allText);
+        }
+
+        /// <summary>
+        /// 类别是否存在：编码为 clsNo 且使用标志 item_flag 为 itemFlag（空按 "0"）
+        /// </summary>
+        public bool Exists(string clsNo, string itemFlag)
+        {
+            return _dal.Exists(clsNo, itemFlag);
         }
 
         /// <summary>
@@ -67,35 +70,11 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 编码是否存在：itemFlag "0" 商品类别，"1" 品牌
-        /// </summary>
-        public bool Exists(string code, string itemFlag)
-        {
-            return _dal.Exists(code, itemFlag);
-        }
-
-        /// <summary>
         /// 操作员的类别权限（列 data_no）
         /// </summary>
         public DataTable GetDataGrant(string operId)
         {
             return new SYSOperatorDAL().GetDataGrant(operId, "0");
-        }
-
-        /// <summary>
-        /// 季节（t_bd_season_code）：列 id、name；addAll 为 true 时第一行是 id 为空、名称为 allText 的“全部”行
-        /// </summary>
-        public DataTable GetSeasonData(bool addAll, string allText)
-        {
-            return _dal.GetSeasonData(addAll, allText);
-        }
-
-        /// <summary>
-        /// 类别是否存在：编码为 clsNo 且使用标志 item_flag 为 itemFlag（空按 "0"）
-        /// </summary>
-        public bool Exists(string clsNo, string itemFlag)
-        {
-            return _dal.Exists(clsNo, itemFlag);
         }
     }
 }

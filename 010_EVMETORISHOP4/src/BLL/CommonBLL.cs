@@ -72,15 +72,6 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 面料（dataType "1"）或里料（"2"）代码：codes 为编码列表，写法如 "'F1','F2'"；列 feature_no、feature_name
-        /// </summary>
-        public DataTable GetClothFeature(string dataType, string codes)
-        {
-            List<string> list = DALCodeList.Parse(codes) ?? new List<string> { "" };
-            return CommonDAL.GetClothFeature(dataType, list);
-        }
-
-        /// <summary>
         /// 系统参数值，不存在时为 defaultValue
         /// </summary>
         public static string GetSystemValue(string varId, string defaultValue)
@@ -110,6 +101,15 @@ namespace EVMETOR.ISHOP4.BLL
         public static bool SetRebateSystemValue(string varId, string value)
         {
             return CommonDAL.SetRebateSystemValue(varId, value);
+        }
+
+        /// <summary>
+        /// 面料（dataType "1"）或里料（"2"）代码：codes 为编码列表，写法如 "'F1','F2'"；列 feature_no、feature_name
+        /// </summary>
+        public DataTable GetClothFeature(string dataType, string codes)
+        {
+            List<string> list = DALCodeList.Parse(codes) ?? new List<string> { "" };
+            return CommonDAL.GetClothFeature(dataType, list);
         }
     }
 }

@@ -1,8 +1,6 @@
 using System.Data;
 using System.Data.SqlClient;
 using System.Collections.Generic;
-using System;
-using EVMETOR.Common;
 
 namespace EVMETOR.ISHOP4.DAL
 {
@@ -44,15 +42,6 @@ namespace EVMETOR.ISHOP4.DAL
                 parameters.Add(new SqlParameter("@key", "%" + srchKey.Trim() + "%"));
             }
             return DbHelperSQL.Query(sql + " order by item_brand", parameters.ToArray());
-        }
-
-        /// <summary>
-        /// 品牌编码是否存在
-        /// </summary>
-        public bool Exists(string brand)
-        {
-            return DbHelperSQL.GetSingle("select count(1) from t_bd_item_brand where item_brand = @brand",
-                new SqlParameter("@brand", (brand ?? "").Trim())).TryInt() > 0;
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System.Data;
 using System.Data.SqlClient;
 using System.Collections.Generic;
-using System;
 using EVMETOR.Common;
 
 namespace EVMETOR.ISHOP4.DAL
@@ -65,25 +64,6 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 类别及其下级类别（编码以 clsNo 开头）中最长的编码长度，没有时为 0
-        /// </summary>
-        public int GetMaxClsLength(string clsNo)
-        {
-            return DbHelperSQL.GetSingle("select max(len(item_clsno)) from t_bd_item_cls where item_clsno like @cls_no",
-                new SqlParameter("@cls_no", (clsNo ?? "").Trim() + "%")).TryInt();
-        }
-
-        /// <summary>
-        /// 编码是否存在：itemFlag "1" 为品牌（t_bd_item_brand），其余为商品类别
-        /// </summary>
-        public bool Exists(string code, string itemFlag)
-        {
-            string sql = itemFlag == "1" ? "select count(1) from t_bd_item_brand where item_brand = @code"
-                : "select count(1) from t_bd_item_cls where item_clsno = @code";
-            return DbHelperSQL.GetSingle(sql, new SqlParameter("@code", (code ?? "").Trim())).TryInt() > 0;
-        }
-
-        /// <summary>
         /// 季节 id、name，按编码排序；addAll 时前加一行（空编码，名称 allText）
         /// </summary>
         public DataTable GetSeasonData(bool addAll, string allText)
@@ -107,6 +87,15 @@ namespace EVMETOR.ISHOP4.DAL
             object count = DbHelperSQL.GetSingle("select count(1) from t_bd_item_cls where item_clsno = @item_clsno and isnull(item_flag, '0') = @item_flag",
                 new SqlParameter("@item_clsno", (clsNo ?? "").Trim()), new SqlParameter("@item_flag", itemFlag ?? "0"));
             return System.Convert.ToInt32(count) > 0;
+        }
+
+        /// <summary>
+        /// 类别及其下级类别（编码以 clsNo 开头）中最长的编码长度，没有时为 0
+        /// </summary>
+        public int GetMaxClsLength(string clsNo)
+        {
+            return DbHelperSQL.GetSingle("select max(len(item_clsno)) from t_bd_item_cls where item_clsno like @cls_no",
+                new SqlParameter("@cls_no", (clsNo ?? "").Trim() + "%")).TryInt();
         }
     }
 }

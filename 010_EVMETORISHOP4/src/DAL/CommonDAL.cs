@@ -163,19 +163,6 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 编码在 codes 中的面料（dataType "1"）或里料（"2"）代码：feature_no、feature_name
-        /// </summary>
-        public static DataTable GetClothFeature(string dataType, List<string> codes)
-        {
-            List<SqlParameter> parameters = new List<SqlParameter>();
-            string list = DALCodeList.InList(codes, "code", parameters);
-            string sql = dataType == "2"
-                ? "select lining_id as feature_no, lining_name as feature_name from t_bd_lining_code where lining_id in (" + list + ") order by lining_id"
-                : "select fabric_id as feature_no, fabric_name as feature_name from t_bd_fabric_code where fabric_id in (" + list + ") order by fabric_id";
-            return DbHelperSQL.Query(sql, parameters.ToArray());
-        }
-
-        /// <summary>
         /// 会员返利参数值（t_vip_rebate_system_set）；参数不存在或值为 NULL 时返回 defaultValue
         /// </summary>
         public static string GetRebateSystemValue(string varId, string defaultValue)
@@ -198,6 +185,19 @@ namespace EVMETOR.ISHOP4.DAL
                     new SqlParameter("@sys_var_id", varId), new SqlParameter("@sys_var_value", value));
             }
             return rows > 0;
+        }
+
+        /// <summary>
+        /// 编码在 codes 中的面料（dataType "1"）或里料（"2"）代码：feature_no、feature_name
+        /// </summary>
+        public static DataTable GetClothFeature(string dataType, List<string> codes)
+        {
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            string list = DALCodeList.InList(codes, "code", parameters);
+            string sql = dataType == "2"
+                ? "select lining_id as feature_no, lining_name as feature_name from t_bd_lining_code where lining_id in (" + list + ") order by lining_id"
+                : "select fabric_id as feature_no, fabric_name as feature_name from t_bd_fabric_code where fabric_id in (" + list + ") order by fabric_id";
+            return DbHelperSQL.Query(sql, parameters.ToArray());
         }
     }
 }

@@ -76,7 +76,7 @@
                     <td>年份</td><td><asp:TextBox ID="txtYear" runat="server" /></td>
                 </tr>
                 <tr>
-                    <td>季节</td><td><asp:DropDownList ID="ddlSeason" runat="server" DataTextField="season_name" DataValueField="season_id" /></td>
+                    <td>季节</td><td><asp:DropDownList ID="ddlSeason" runat="server" DataTextField="name" DataValueField="id" /></td>
                     <td>年龄段</td><td><asp:DropDownList ID="ddlAgeGroup" runat="server" DataTextField="age_name" DataValueField="age_id" /></td>
                 </tr>
                 <tr>
