@@ -44,5 +44,29 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.SelectByTypeNoAndCodeId(typeNo, codeId);
         }
+
+        /// <summary>
+        /// 类型 typeNo 下是否有代码 codeId
+        /// </summary>
+        public bool Exists(string typeNo, string codeId)
+        {
+            return !string.IsNullOrEmpty((codeId ?? "").Trim()) && _dal.SelectByTypeNoAndCodeId(typeNo, codeId).Rows.Count > 0;
+        }
+
+        /// <summary>
+        /// 代码类型（t_bd_base_code_type：type_no、type_name），编码或名称含 query
+        /// </summary>
+        public DataTable SelectAllCode(string query)
+        {
+            return _dal.SelectCodeType(query);
+        }
+
+        /// <summary>
+        /// 代码（type_no、code_id、code_name），typeNo 为空时为全部类型
+        /// </summary>
+        public DataTable GetAllProcode(string typeNo)
+        {
+            return _dal.SelectCodes(typeNo);
+        }
     }
 }

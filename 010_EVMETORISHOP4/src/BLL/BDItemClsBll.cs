@@ -69,5 +69,29 @@ namespace EVMETOR.ISHOP4.BLL
             DataTable dt = _dal.GetCls(clsNo);
             return dt.Rows.Count == 0 ? "" : dt.Rows[0]["item_clsname"].ToString().Trim();
         }
+
+        /// <summary>
+        /// 价格特性列表（price_feature_id、price_feature_name）
+        /// </summary>
+        public DataTable GetPriceFeatureData()
+        {
+            return new BDItemInfoDAL().SelectFeatureCode("t_bd_price_feature_code", "");
+        }
+
+        /// <summary>
+        /// 年龄段列表（age_id、age_name）
+        /// </summary>
+        public DataTable GetAgeGroup()
+        {
+            return new BDItemInfoDAL().SelectFeatureCode("t_bd_age_group", "");
+        }
+
+        /// <summary>
+        /// 操作员的类别权限（列 data_no）
+        /// </summary>
+        public DataTable GetDataGrant(string operId)
+        {
+            return new SYSOperatorDAL().GetDataGrant(operId, "0");
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System.Data;
 using EVMETOR.ISHOP4.DAL;
 using EVMETOR.ISHOP4.MODEL;
+using System.Collections.Generic;
 
 namespace EVMETOR.ISHOP4.BLL
 {
@@ -112,6 +113,15 @@ namespace EVMETOR.ISHOP4.BLL
                 return "";
             }
             return CommonDAL.GetCodeName("t_sys_operator", "oper_id", "oper_name", "", operId.Trim());
+        }
+
+        /// <summary>
+        /// 面料（dataType "1"）或里料（"2"）代码：codes 为编码列表，写法如 "'F1','F2'"；列 feature_no、feature_name
+        /// </summary>
+        public DataTable GetClothFeature(string dataType, string codes)
+        {
+            List<string> list = DALCodeList.Parse(codes) ?? new List<string> { "" };
+            return CommonDAL.GetClothFeature(dataType, list);
         }
     }
 }

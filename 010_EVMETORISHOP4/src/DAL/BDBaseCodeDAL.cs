@@ -48,5 +48,23 @@ namespace EVMETOR.ISHOP4.DAL
             return DbHelperSQL.Query("select type_no, code_id, code_name from t_bd_base_code where type_no = @type_no and (@code_id = '' or code_id = @code_id) order by code_id",
                 new SqlParameter("@type_no", (typeNo ?? "").Trim()), new SqlParameter("@code_id", (codeId ?? "").Trim()));
         }
+
+        /// <summary>
+        /// 代码类型，编码或名称含 query，按编码排序
+        /// </summary>
+        public DataTable SelectCodeType(string query)
+        {
+            return DbHelperSQL.Query("select type_no, type_name from t_bd_base_code_type where type_no like @query or type_name like @query order by type_no",
+                new SqlParameter("@query", "%" + (query ?? "").Trim() + "%"));
+        }
+
+        /// <summary>
+        /// 基础代码（type_no、code_id、code_name），typeNo 为空时为全部类型；按类型、代码排序
+        /// </summary>
+        public DataTable SelectCodes(string typeNo)
+        {
+            return DbHelperSQL.Query("select type_no, code_id, code_name from t_bd_base_code where (@type_no = '' or type_no = @type_no) order by type_no, code_id",
+                new SqlParameter("@type_no", (typeNo ?? "").Trim()));
+        }
     }
 }

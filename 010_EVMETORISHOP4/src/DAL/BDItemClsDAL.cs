@@ -1,6 +1,7 @@
 using System.Data;
 using System.Data.SqlClient;
 using System.Collections.Generic;
+using EVMETOR.Common;
 
 namespace EVMETOR.ISHOP4.DAL
 {
@@ -95,6 +96,15 @@ namespace EVMETOR.ISHOP4.DAL
         {
             return DbHelperSQL.Query("select item_clsno, item_clsname, isnull(item_flag, '0') as item_flag from t_bd_item_cls where item_clsno = @cls_no",
                 new SqlParameter("@cls_no", (clsNo ?? "").Trim()));
+        }
+
+        /// <summary>
+        /// 类别及其下级类别（编码以 clsNo 开头）中最长的编码长度，没有时为 0
+        /// </summary>
+        public int GetMaxClsLength(string clsNo)
+        {
+            return DbHelperSQL.GetSingle("select max(len(item_clsno)) from t_bd_item_cls where item_clsno like @cls_no",
+                new SqlParameter("@cls_no", (clsNo ?? "").Trim() + "%")).TryInt();
         }
     }
 }

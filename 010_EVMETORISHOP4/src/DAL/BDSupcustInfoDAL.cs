@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using EVMETOR.Common;
 
 namespace EVMETOR.ISHOP4.DAL
 {
@@ -10,7 +11,7 @@ namespace EVMETOR.ISHOP4.DAL
     public class BDSupcustInfoDAL
     {
         /// <summary>
-        /// 机构可用的供应商：supcust_no、sup_name
+        /// 机构可用的供应商：supcust_no、sup_name、supcust_clsno（区域）、item_cls_no
         /// </summary>
         /// <param name="supNo">只取此供应商，空为不限</param>
         /// <param name="branchNos">可用机构，空为不限；限定时取未指定机构（branch_grant 为空）或 branch_grant 中有其一的供应商</param>
@@ -18,7 +19,7 @@ namespace EVMETOR.ISHOP4.DAL
         public DataTable SelectSupByBranch(string supNo, List<string> branchNos, string srchKey)
         {
             List<SqlParameter> parameters = new List<SqlParameter>();
-            string sql = "select supcust_no, sup_name from t_bd_supcust_info where supcust_flag = 'S'";
+            string sql = "select supcust_no, sup_name, supcust_clsno, item_cls_no from t_bd_supcust_info where supcust_flag = 'S'";
             if (!string.IsNullOrEmpty(supNo))
             {
                 sql += " and supcust_no = @sup_no";
@@ -41,6 +42,49 @@ namespace EVMETOR.ISHOP4.DAL
                 parameters.Add(new SqlParameter("@key", "%" + srchKey.Trim() + "%"));
             }
             return DbHelperSQL.Query(sql + " order by supcust_no", parameters.ToArray());
+        }
+
+        /// <summary>
+        /// 编码 supcustNo、类型 flag 的供应商/客户是否存在；branchNos 不为 null 时还须未指定机构（branch_grant 为空）或 branch_grant 中有其一
+        /// </summary>
+        public bool ExistsByBranch(string supcustNo, string flag, List<string> branchNos)
+        {
+            List<SqlParameter> parameters = new List<SqlParameter>
+            {
+                new SqlParameter("@supcust_no", (supcustNo ?? "").Trim()),
+                new SqlParameter("@flag", (flag ?? "").Trim())
+            };
+            string sql = "select count(1) from t_bd_supcust_info where supcust_no = @supcust_no and supcust_flag = @flag";
+            if (branchNos != null)
+            {
+                List<string> terms = new List<string> { "isnull(branch_grant, '') = ''" };
+                for (int i = 0; i < branchNos.Count; i++)
+                {
+                    terms.Add("charindex(@branch" + i + ", branch_grant) > 0");
+                    parameters.Add(new SqlParameter("@branch" + i, branchNos[i]));
+                }
+                sql += " and (" + string.Join(" or ", terms) + ")";
+            }
+            return DbHelperSQL.GetSingle(sql, parameters.ToArray()).TryInt() > 0;
+        }
+
+        /// <summary>
+        /// 供应商名称，不存在时为空串
+        /// </summary>
+        public string GetSupName(string supcustNo)
+        {
+            object name = DbHelperSQL.GetSingle("select sup_name from t_bd_supcust_info where supcust_no = @supcust_no and supcust_flag = 'S'",
+                new SqlParameter("@supcust_no", (supcustNo ?? "").Trim()));
+            return name == null ? "" : name.ToString().Trim();
+        }
+
+        /// <summary>
+        /// 供应商的经营方式 sale_way（A 购销 B 代销 C 联营 D 租赁 F 扣率代销）与扣率 discount；不存在时为空表
+        /// </summary>
+        public DataTable GetSaleWay(string supcustNo)
+        {
+            return DbHelperSQL.Query("select sale_way, discount from t_bd_supcust_info where supcust_no = @supcust_no and supcust_flag = 'S'",
+                new SqlParameter("@supcust_no", (supcustNo ?? "").Trim()));
         }
 
         /// <summary>
