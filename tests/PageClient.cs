@@ -70,7 +70,7 @@ namespace EVMETOR.ESHOP5.Tests
         {
             var fields = Form();
             string uniqueId = targetId;
-            var match = Regex.Match(Html, @"__doPostBack\(\s*'([^']*\$)?" + Regex.Escape(targetId) + "'");
+            var match = Regex.Match(WebUtility.HtmlDecode(Html), @"__doPostBack\(\s*'([^']*\$)?" + Regex.Escape(targetId) + "'");
             if (match.Success)
                 uniqueId = match.Groups[1].Value + targetId;
             else if (NameOf(targetId) != null)

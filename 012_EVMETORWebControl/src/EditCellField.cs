@@ -45,7 +45,8 @@ namespace EVMETOR.WebControl
             box.DataBinding += (sender, e) =>
             {
                 GridViewRow row = (GridViewRow)box.NamingContainer;
-                box.Text = FormatDataValue(System.Web.UI.DataBinder.GetPropertyValue(row.DataItem, DataField), false);
+                object value = System.Web.UI.DataBinder.GetPropertyValue(row.DataItem, DataField);
+                box.Text = value == null || value == System.DBNull.Value || value.ToString() == "" ? "" : FormatDataValue(value, false);
             };
             box.PreRender += (sender, e) =>
             {

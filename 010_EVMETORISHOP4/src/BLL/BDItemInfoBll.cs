@@ -387,14 +387,6 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 款号是否存在
-        /// </summary>
-        public bool Exists(string itemNo)
-        {
-            return _dal.GetItemInfoForPromote(itemNo, "").Rows.Count > 0;
-        }
-
-        /// <summary>
         /// 称重标志 measure_flag（'1' 为称重商品）；code 为款号或条码，找不到为空串
         /// </summary>
         public string getMeasureFlag(string code)
