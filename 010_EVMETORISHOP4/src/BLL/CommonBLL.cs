@@ -1,6 +1,7 @@
 using System.Data;
 using EVMETOR.ISHOP4.DAL;
 using EVMETOR.ISHOP4.MODEL;
+using System.Collections.Generic;
 
 namespace EVMETOR.ISHOP4.BLL
 {
@@ -68,6 +69,59 @@ namespace EVMETOR.ISHOP4.BLL
         public static PagingBase SelectClothFeature(string dataType, PagingBase page, string query)
         {
             return CommonDAL.SelectClothFeature(dataType, page, query);
+        }
+
+        /// <summary>
+        /// 系统参数值，不存在时为 defaultValue
+        /// </summary>
+        public static string GetSystemValue(string varId, string defaultValue)
+        {
+            return CommonDAL.GetSystemValue(varId, defaultValue);
+        }
+
+        /// <summary>
+        /// 保存系统参数，成功返回 true
+        /// </summary>
+        public static bool SetSystemValue(string varId, string value)
+        {
+            return CommonDAL.SetSystemValue(varId, value);
+        }
+
+        /// <summary>
+        /// 会员返利参数值（t_vip_rebate_system_set），不存在时为 defaultValue
+        /// </summary>
+        public static string GetRebateSystemValue(string varId, string defaultValue)
+        {
+            return CommonDAL.GetRebateSystemValue(varId, defaultValue);
+        }
+
+        /// <summary>
+        /// 保存会员返利参数（t_vip_rebate_system_set），成功返回 true
+        /// </summary>
+        public static bool SetRebateSystemValue(string varId, string value)
+        {
+            return CommonDAL.SetRebateSystemValue(varId, value);
+        }
+
+        /// <summary>
+        /// 操作员名称，操作员不存在或为空时为空串
+        /// </summary>
+        public static string GetOperName(string operId)
+        {
+            if (string.IsNullOrEmpty(operId))
+            {
+                return "";
+            }
+            return CommonDAL.GetCodeName("t_sys_operator", "oper_id", "oper_name", "", operId.Trim());
+        }
+
+        /// <summary>
+        /// 面料（dataType "1"）或里料（"2"）代码：codes 为编码列表，写法如 "'F1','F2'"；列 feature_no、feature_name
+        /// </summary>
+        public DataTable GetClothFeature(string dataType, string codes)
+        {
+            List<string> list = DALCodeList.Parse(codes) ?? new List<string> { "" };
+            return CommonDAL.GetClothFeature(dataType, list);
         }
     }
 }

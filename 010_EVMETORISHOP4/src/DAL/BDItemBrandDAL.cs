@@ -20,7 +20,7 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 上级品牌下的品牌：item_brand、item_brandname
+        /// 上级品牌下的品牌：item_brand、item_brandname、SubBrandCount（下级品牌数）
         /// </summary>
         /// <param name="brandDataGrant">允许的品牌，逗号分隔；"ALL" 或空为不限</param>
         /// <param name="parentNo">上级品牌，空为顶级</param>
@@ -28,7 +28,8 @@ namespace EVMETOR.ISHOP4.DAL
         public DataTable SelectBrandList(string brandDataGrant, string parentNo, string srchKey)
         {
             List<SqlParameter> parameters = new List<SqlParameter>();
-            string sql = "select item_brand, item_brandname from t_bd_item_brand where isnull(brand_parent, '') = @parent_no";
+            string sql = "select b.item_brand, b.item_brandname, (select count(1) from t_bd_item_brand s where s.brand_parent = b.item_brand) as SubBrandCount " +
+                "from t_bd_item_brand b where isnull(b.brand_parent, '') = @parent_no";
             parameters.Add(new SqlParameter("@parent_no", (parentNo ?? "").Trim()));
             List<string> grants = DALCodeList.Parse(brandDataGrant);
             if (grants != null)
@@ -41,6 +42,25 @@ namespace EVMETOR.ISHOP4.DAL
                 parameters.Add(new SqlParameter("@key", "%" + srchKey.Trim() + "%"));
             }
             return DbHelperSQL.Query(sql + " order by item_brand", parameters.ToArray());
+        }
+
+        /// <summary>
+        /// 编码为 brand 的品牌是否存在
+        /// </summary>
+        public bool Exists(string brand)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_item_brand where item_brand = @item_brand",
+                new SqlParameter("@item_brand", (brand ?? "").Trim()));
+            return System.Convert.ToInt32(count) > 0;
+        }
+
+        /// <summary>
+        /// 按编码取品牌：item_brand、item_brandname
+        /// </summary>
+        public DataTable GetBrand(string brandNo)
+        {
+            return DbHelperSQL.Query("select item_brand, item_brandname from t_bd_item_brand where item_brand = @brand_no",
+                new SqlParameter("@brand_no", (brandNo ?? "").Trim()));
         }
     }
 }

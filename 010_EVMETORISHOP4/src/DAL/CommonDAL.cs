@@ -1,5 +1,6 @@
 using System.Data;
 using System.Data.SqlClient;
+using System.Collections.Generic;
 
 namespace EVMETOR.ISHOP4.DAL
 {
@@ -159,6 +160,44 @@ namespace EVMETOR.ISHOP4.DAL
             object obj = DbHelperSQL.GetSingle("select is_sup_visible from t_bd_branch_info where branch_no = @branch_no",
                 new SqlParameter("@branch_no", branchNo ?? ""));
             return obj == null ? "" : obj.ToString().Trim();
+        }
+
+        /// <summary>
+        /// 会员返利参数值（t_vip_rebate_system_set）；参数不存在或值为 NULL 时返回 defaultValue
+        /// </summary>
+        public static string GetRebateSystemValue(string varId, string defaultValue)
+        {
+            object obj = DbHelperSQL.GetSingle("select sys_var_value from t_vip_rebate_system_set where sys_var_id = @sys_var_id",
+                new SqlParameter("@sys_var_id", varId));
+            return obj == null ? defaultValue : obj.ToString();
+        }
+
+        /// <summary>
+        /// 保存会员返利参数：有则修改，无则新增（记录时间为当前时间）
+        /// </summary>
+        public static bool SetRebateSystemValue(string varId, string value)
+        {
+            int rows = DbHelperSQL.ExecuteSql("update t_vip_rebate_system_set set sys_var_value = @sys_var_value, oper_date = getdate() where sys_var_id = @sys_var_id",
+                new SqlParameter("@sys_var_value", value), new SqlParameter("@sys_var_id", varId));
+            if (rows == 0)
+            {
+                rows = DbHelperSQL.ExecuteSql("insert into t_vip_rebate_system_set (sys_var_id, sys_var_value, oper_date) values (@sys_var_id, @sys_var_value, getdate())",
+                    new SqlParameter("@sys_var_id", varId), new SqlParameter("@sys_var_value", value));
+            }
+            return rows > 0;
+        }
+
+        /// <summary>
+        /// 编码在 codes 中的面料（dataType "1"）或里料（"2"）代码：feature_no、feature_name
+        /// </summary>
+        public static DataTable GetClothFeature(string dataType, List<string> codes)
+        {
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            string list = DALCodeList.InList(codes, "code", parameters);
+            string sql = dataType == "2"
+                ? "select lining_id as feature_no, lining_name as feature_name from t_bd_lining_code where lining_id in (" + list + ") order by lining_id"
+                : "select fabric_id as feature_no, fabric_name as feature_name from t_bd_fabric_code where fabric_id in (" + list + ") order by fabric_id";
+            return DbHelperSQL.Query(sql, parameters.ToArray());
         }
     }
 }
