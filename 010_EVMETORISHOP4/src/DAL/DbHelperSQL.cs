@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
@@ -81,31 +80,6 @@ namespace EVMETOR.ISHOP4.DAL
                 copy[i] = (SqlParameter)((ICloneable)parameters[i]).Clone();
             }
             return copy;
-        }
-
-        /// <summary>
-        /// 在一个事务中依次执行多条语句（每条带自己的参数），全部成功才提交，任一条出错即回滚并抛出；返回受影响的总行数
-        /// </summary>
-        public static int ExecuteSqlTran(List<KeyValuePair<string, SqlParameter[]>> commands)
-        {
-            using (SqlConnection conn = new SqlConnection(_connectString))
-            {
-                conn.Open();
-                using (SqlTransaction trans = conn.BeginTransaction())
-                {
-                    int rows = 0;
-                    foreach (KeyValuePair<string, SqlParameter[]> command in commands)
-                    {
-                        using (SqlCommand cmd = new SqlCommand(command.Key, conn, trans))
-                        {
-                            cmd.Parameters.AddRange(command.Value ?? new SqlParameter[0]);
-                            rows += cmd.ExecuteNonQuery();
-                        }
-                    }
-                    trans.Commit();
-                    return rows;
-                }
-            }
         }
 
         /// <summary>

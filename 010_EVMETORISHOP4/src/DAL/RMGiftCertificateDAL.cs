@@ -8,12 +8,38 @@ using EVMETOR.ISHOP4.MODEL;
 namespace EVMETOR.ISHOP4.DAL
 {
     /// <summary>
-    /// 礼券：券套设置（t_rm_giftcert_baseinfo）及其券号产生方式（t_rm_giftcert_genset）、限定发放门店
-    /// （t_rm_giftcert_sendbranch）、限定使用门店（t_rm_giftcert_usebranch）、限定商品范围（t_rm_giftcert_goods），
-    /// 与每一张礼券（t_rm_gift_certificate）
+    /// 礼券（券类型 t_rm_giftcert_baseinfo、发放门店 t_rm_giftcert_sendbranch、券 t_rm_gift_certificate）
     /// </summary>
     public class RMGiftCertificateDAL
     {
+        /// <summary>
+        /// 券类型：cert_code、cert_type、cert_amt、memo、send_status；不存在时没有行
+        /// </summary>
+        public DataTable GetCertType(string certCode)
+        {
+            return DbHelperSQL.Query("select cert_code, cert_type, cert_amt, memo, send_status from t_rm_giftcert_baseinfo where cert_code = @cert_code",
+                new SqlParameter("@cert_code", (certCode ?? "").Trim()));
+        }
+
+        /// <summary>
+        /// 券号所属的券类型，券号不存在为空串
+        /// </summary>
+        public string GetCertCodeByGiftNo(string giftNo)
+        {
+            object obj = DbHelperSQL.GetSingle("select cert_code from t_rm_gift_certificate where giftcert_no = @giftcert_no",
+                new SqlParameter("@giftcert_no", (giftNo ?? "").Trim()));
+            return obj == null || obj == System.DBNull.Value ? "" : obj.ToString().Trim();
+        }
+
+        /// <summary>
+        /// 券类型的发放门店，按门店编码
+        /// </summary>
+        public DataTable GetSendBranches(string certCode)
+        {
+            return DbHelperSQL.Query("select branch_no from t_rm_giftcert_sendbranch where cert_code = @cert_code order by branch_no",
+                new SqlParameter("@cert_code", (certCode ?? "").Trim()));
+        }
+
         private const string BaseColumns = "cert_code, send_status, memo, cert_type, cert_amt, pre_nums, validity_type, begin_date, end_date, " +
             "start_day, validity_day, week, limit_sendbranch, limit_usebranch, limit_goods, limit_goodstype, limituse_day, limitget_day, " +
             "limitget_all, consume_amt, limit_use_num, cert_clsno, oper_id";
@@ -563,45 +589,6 @@ namespace EVMETOR.ISHOP4.DAL
         private static decimal Dec(object value)
         {
             return value == null || value == DBNull.Value ? 0m : Convert.ToDecimal(value);
-        }
-    }
-}
-using System.Data;
-using System.Data.SqlClient;
-
-namespace EVMETOR.ISHOP4.DAL
-{
-    /// <summary>
-    /// 礼券（券类型 t_rm_giftcert_baseinfo、发放门店 t_rm_giftcert_sendbranch、券 t_rm_gift_certificate）
-    /// </summary>
-    public class RMGiftCertificateDAL
-    {
-        /// <summary>
-        /// 券类型：cert_code、cert_type、cert_amt、memo、send_status；不存在时没有行
-        /// </summary>
-        public DataTable GetCertType(string certCode)
-        {
-            return DbHelperSQL.Query("select cert_code, cert_type, cert_amt, memo, send_status from t_rm_giftcert_baseinfo where cert_code = @cert_code",
-                new SqlParameter("@cert_code", (certCode ?? "").Trim()));
-        }
-
-        /// <summary>
-        /// 券号所属的券类型，券号不存在为空串
-        /// </summary>
-        public string GetCertCodeByGiftNo(string giftNo)
-        {
-            object obj = DbHelperSQL.GetSingle("select cert_code from t_rm_gift_certificate where giftcert_no = @giftcert_no",
-                new SqlParameter("@giftcert_no", (giftNo ?? "").Trim()));
-            return obj == null || obj == System.DBNull.Value ? "" : obj.ToString().Trim();
-        }
-
-        /// <summary>
-        /// 券类型的发放门店，按门店编码
-        /// </summary>
-        public DataTable GetSendBranches(string certCode)
-        {
-            return DbHelperSQL.Query("select branch_no from t_rm_giftcert_sendbranch where cert_code = @cert_code order by branch_no",
-                new SqlParameter("@cert_code", (certCode ?? "").Trim()));
         }
     }
 }
