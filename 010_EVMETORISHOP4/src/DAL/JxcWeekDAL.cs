@@ -63,7 +63,8 @@ namespace EVMETOR.ISHOP4.DAL
 
         /// <summary>
         /// 重建机构 branchNo 自 beginDate 至 endDate（含）的日汇总：删去这些天原有的行，再按每天每个商品的流水写入新行
-        /// （见 JxcDay）；期初取 beginDate 以前该商品最后一天的期末。在一个事务中；返回写入的行数，没有流水也没有原有行时为 -1
+        /// （见 JxcDay；前台销售只取 t_rm_saleflow，库存流水中 trans_no 为 POS 的行不计）；
+        /// 期初取 beginDate 以前该商品最后一天的期末。在一个事务中；返回写入的行数，没有流水也没有原有行时为 -1
         /// </summary>
         public int RebuildDaySum(string branchNo, DateTime beginDate, DateTime endDate)
         {
