@@ -3,6 +3,7 @@ using EVMETOR.Common;
 using System.Data.SqlClient;
 using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.ISHOP4.BLL;
+using EVMETOR.WebControlNew;
 public partial class ProCode_Adm_OperatorStop : BasePage
 {
     protected void Page_Load(object sender, EventArgs e)

@@ -5,6 +5,7 @@ using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.ISHOP4.BLL;
 using System.Web;
 using System.Web.UI;
+using EVMETOR.WebControl;
 public partial class ProCode_Amd_PublicNotice : BasePage
 {
     private EVMETOR.ISHOP4.BLL.SYSMailmsgInfoBll _sysJalvonorBll = new EVMETOR.ISHOP4.BLL.SYSMailmsgInfoBll();

@@ -55,6 +55,38 @@ namespace EVMETOR.WebControl
             set { ViewState["SumValue"] = value; }
         }
 
+        /// <summary>
+        /// 数据单元格的链接在每次绑定时按列名取文字与地址（DataTextField、DataNavigateUrlFields 及其格式串），
+        /// 同一请求中列表再绑定到另一个数据表时也取得到（不沿用上一个数据表的列）
+        /// </summary>
+        public override void InitializeCell(DataControlFieldCell cell, DataControlCellType cellType, DataControlRowState rowState, int rowIndex)
+        {
+            if (cellType != DataControlCellType.DataCell)
+            {
+                base.InitializeCell(cell, cellType, rowState, rowIndex);
+                return;
+            }
+            HyperLink link = new HyperLink { Text = Text, NavigateUrl = NavigateUrl, Target = Target };
+            cell.Controls.Add(link);
+            cell.DataBinding += (sender, e) =>
+            {
+                object item = System.Web.UI.DataBinder.GetDataItem(cell.BindingContainer);
+                if (DataTextField.Length > 0)
+                {
+                    link.Text = FormatDataTextValue(System.Web.UI.DataBinder.GetPropertyValue(item, DataTextField));
+                }
+                if (DataNavigateUrlFields.Length > 0)
+                {
+                    object[] values = new object[DataNavigateUrlFields.Length];
+                    for (int i = 0; i < values.Length; i++)
+                    {
+                        values[i] = System.Web.UI.DataBinder.GetPropertyValue(item, DataNavigateUrlFields[i]);
+                    }
+                    link.NavigateUrl = FormatDataNavigateUrlValue(values);
+                }
+            };
+        }
+
         protected override string FormatDataTextValue(object dataTextValue)
         {
             if (GlobalFormat == GlobalFormatType.None || GlobalFormat == GlobalFormatType.NoFormat || !string.IsNullOrEmpty(DataTextFormatString))

@@ -36,5 +36,13 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.Exists(brand);
         }
+
+        /// <summary>
+        /// 一级品牌（数据权限的选择）：nos 编码、names 名称、item_flag 为 "1"（品牌）、parent 上级
+        /// </summary>
+        public DataTable SelectOneItemBrand()
+        {
+            return _dal.SelectTopBrand();
+        }
     }
 }

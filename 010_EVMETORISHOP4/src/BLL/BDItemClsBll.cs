@@ -52,5 +52,13 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.Exists(clsNo, itemFlag);
         }
+
+        /// <summary>
+        /// 一级类别（数据权限的选择）：nos 编码、names 名称、item_flag 为 "0"（类别）、parent 上级
+        /// </summary>
+        public DataTable SelectOneItemCls()
+        {
+            return _dal.SelectTopCls();
+        }
     }
 }

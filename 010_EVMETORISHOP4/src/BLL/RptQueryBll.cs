@@ -1,3 +1,4 @@
+using System;
 using EVMETOR.ISHOP4.DAL;
 using EVMETOR.ISHOP4.MODEL;
 
@@ -16,6 +17,23 @@ namespace EVMETOR.ISHOP4.BLL
         public PagingBase GetOperLog(RptQuery query, PagingBase pageModel)
         {
             return _dal.GetOperLog(query, pageModel);
+        }
+
+        /// <summary>
+        /// 在线操作员：按操作员（空为全部）与计算机（like 模式）查询在线连接；portDate、unPortDate 为查询时刻
+        /// </summary>
+        public PagingBase GetOperOnLine(t_sys_connection query, PagingBase pageModel, DateTime portDate, DateTime unPortDate)
+        {
+            return _dal.GetOperOnLine(query, pageModel);
+        }
+
+        /// <summary>
+        /// 强制断开一个在线连接：selected 为所选连接（会话标识在前，以 Tab 分隔），currentSession 为当前会话；
+        /// 断开了返回 true（连接已不在时为 false）
+        /// </summary>
+        public bool ForceLogout(string currentSession, string selected, ref string errMessage)
+        {
+            return _dal.DeleteConnection((selected ?? "").Split('\t')[0].Trim()) > 0;
         }
     }
 }

@@ -41,5 +41,13 @@ namespace EVMETOR.ISHOP4.BLL
         {
             _dal.Delete(frmId, tableId, operId);
         }
+
+        /// <summary>
+        /// 把操作员 operId 的全部列设置复制给 operIds 中的操作员（替换其原有设置）
+        /// </summary>
+        public void CopyColumnsSet(string operId, string[] operIds)
+        {
+            _dal.Copy(operId, operIds);
+        }
     }
 }

@@ -107,5 +107,14 @@ namespace EVMETOR.ISHOP4.DAL
         {
             return DbHelperSQL.Query(Columns + "where branch_no = @branch_no", new SqlParameter("@branch_no", (branchNo ?? "").Trim()));
         }
+
+        /// <summary>
+        /// 一个机构及其区域名称：branch_no、branch_name、branch_clsno、branch_clsname、trade_type
+        /// </summary>
+        public DataTable GetBranchWithArea(string branchNo)
+        {
+            return DbHelperSQL.Query("select b.branch_no, b.branch_name, b.branch_clsno, a.branch_clsname, b.trade_type from t_bd_branch_info b " +
+                "left join t_bd_branch_area a on a.branch_clsno = b.branch_clsno where b.branch_no = @branch_no", new SqlParameter("@branch_no", (branchNo ?? "").Trim()));
+        }
     }
 }

@@ -52,5 +52,14 @@ namespace EVMETOR.ISHOP4.DAL
                 new SqlParameter("@item_brand", (brand ?? "").Trim()));
             return System.Convert.ToInt32(count) > 0;
         }
+
+        /// <summary>
+        /// 没有上级的品牌：nos、names、item_flag（"1"）、parent，按编码
+        /// </summary>
+        public DataTable SelectTopBrand()
+        {
+            return DbHelperSQL.Query("select item_brand as nos, item_brandname as names, '1' as item_flag, isnull(brand_parent, '') as parent from t_bd_item_brand " +
+                "where isnull(brand_parent, '') = '' order by item_brand");
+        }
     }
 }

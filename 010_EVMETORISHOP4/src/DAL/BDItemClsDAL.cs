@@ -87,5 +87,14 @@ namespace EVMETOR.ISHOP4.DAL
                 new SqlParameter("@item_clsno", (clsNo ?? "").Trim()), new SqlParameter("@item_flag", itemFlag ?? "0"));
             return System.Convert.ToInt32(count) > 0;
         }
+
+        /// <summary>
+        /// 没有上级的类别：nos、names、item_flag（"0"）、parent，按编码
+        /// </summary>
+        public DataTable SelectTopCls()
+        {
+            return DbHelperSQL.Query("select item_clsno as nos, item_clsname as names, '0' as item_flag, isnull(cls_parent, '') as parent from t_bd_item_cls " +
+                "where isnull(cls_parent, '') = '' order by item_clsno");
+        }
     }
 }

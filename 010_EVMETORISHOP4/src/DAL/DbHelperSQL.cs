@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
@@ -80,6 +81,39 @@ namespace EVMETOR.ISHOP4.DAL
                 copy[i] = (SqlParameter)((ICloneable)parameters[i]).Clone();
             }
             return copy;
+        }
+
+        /// <summary>
+        /// 在一个事务中依次执行多条语句（每项为 SQL 与其参数），全部成功才提交，任何一条出错则回滚并抛出；返回影响的总行数
+        /// </summary>
+        public static int ExecuteSqlTran(List<KeyValuePair<string, SqlParameter[]>> commands)
+        {
+            using (SqlConnection conn = new SqlConnection(_connectString))
+            {
+                conn.Open();
+                using (SqlTransaction trans = conn.BeginTransaction())
+                {
+                    int rows = 0;
+                    try
+                    {
+                        foreach (KeyValuePair<string, SqlParameter[]> command in commands)
+                        {
+                            using (SqlCommand cmd = new SqlCommand(command.Key, conn, trans))
+                            {
+                                cmd.Parameters.AddRange(command.Value);
+                                rows += cmd.ExecuteNonQuery();
+                            }
+                        }
+                        trans.Commit();
+                    }
+                    catch
+                    {
+                        trans.Rollback();
+                        throw;
+                    }
+                    return rows;
+                }
+            }
         }
     }
 }

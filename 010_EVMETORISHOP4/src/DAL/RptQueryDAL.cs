@@ -45,5 +45,25 @@ namespace EVMETOR.ISHOP4.DAL
             }
             return DbHelperSQL.QueryPaging(sql, "oper_date desc, flow_id desc", pageModel, parameters.ToArray());
         }
+
+        /// <summary>
+        /// 在线连接（t_sys_connection，带操作员与机构名称），按登录时间倒序：operId 为空时不限操作员，IpAddr 为 like 模式
+        /// </summary>
+        public PagingBase GetOperOnLine(t_sys_connection query, PagingBase pageModel)
+        {
+            string sql = "select c.oper_guid, c.oper_id, o.oper_name, c.branch_no, b.branch_name, c.ip_addr, c.login_time "
+                + "from t_sys_connection c left join t_sys_operator o on o.oper_id = c.oper_id left join t_bd_branch_info b on b.branch_no = c.branch_no "
+                + "where (@oper_id = '' or c.oper_id = @oper_id) and isnull(c.ip_addr, '') like @ip_addr";
+            return DbHelperSQL.QueryPaging(sql, "login_time desc", pageModel,
+                new SqlParameter("@oper_id", query.OperId ?? ""), new SqlParameter("@ip_addr", string.IsNullOrEmpty(query.IpAddr) ? "%" : query.IpAddr));
+        }
+
+        /// <summary>
+        /// 删除会话 operGuid 的在线连接
+        /// </summary>
+        public int DeleteConnection(string operGuid)
+        {
+            return DbHelperSQL.ExecuteSql("delete from t_sys_connection where oper_guid = @oper_guid", new SqlParameter("@oper_guid", operGuid));
+        }
     }
 }

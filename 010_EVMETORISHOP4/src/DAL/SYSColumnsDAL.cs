@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 
@@ -36,6 +37,27 @@ namespace EVMETOR.ISHOP4.DAL
         {
             return DbHelperSQL.ExecuteSql("delete from t_sys_columns where frm_id = @frm_id and table_id = @table_id and oper_id = @oper_id",
                 new SqlParameter("@frm_id", frmId), new SqlParameter("@table_id", tableId), new SqlParameter("@oper_id", operId));
+        }
+
+        /// <summary>
+        /// 以源操作员的全部列设置替换各目标操作员的列设置（源操作员本身跳过），一个事务
+        /// </summary>
+        public int Copy(string srcOperId, string[] operIds)
+        {
+            List<KeyValuePair<string, SqlParameter[]>> commands = new List<KeyValuePair<string, SqlParameter[]>>();
+            foreach (string operId in operIds)
+            {
+                string dst = (operId ?? "").Trim();
+                if (dst == "" || dst == srcOperId)
+                {
+                    continue;
+                }
+                commands.Add(new KeyValuePair<string, SqlParameter[]>("delete from t_sys_columns where oper_id = @dst", new SqlParameter[] { new SqlParameter("@dst", dst) }));
+                commands.Add(new KeyValuePair<string, SqlParameter[]>("insert into t_sys_columns (frm_id, table_id, oper_id, col_name, col_title, col_width, col_visible, col_order) " +
+                    "select frm_id, table_id, @dst, col_name, col_title, col_width, col_visible, col_order from t_sys_columns where oper_id = @src",
+                    new SqlParameter[] { new SqlParameter("@dst", dst), new SqlParameter("@src", srcOperId) }));
+            }
+            return commands.Count == 0 ? 0 : DbHelperSQL.ExecuteSqlTran(commands);
         }
     }
 }

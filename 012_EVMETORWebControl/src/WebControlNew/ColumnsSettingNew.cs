@@ -14,5 +14,13 @@ namespace EVMETOR.WebControlNew
         {
             EVMETOR.WebControl.ColumnsSetting.SetGeneralColunms(gv);
         }
+
+        /// <summary>
+        /// 由表格的当前页、页大小、排序得到分页查询的参数（同 EVMETOR.WebControl.ColumnsSetting.GetPagingModel）
+        /// </summary>
+        public static EVMETOR.ISHOP4.MODEL.PagingBase GetPagingModel(GridViewEx gv)
+        {
+            return EVMETOR.WebControl.ColumnsSetting.GetPagingModel(gv);
+        }
     }
 }

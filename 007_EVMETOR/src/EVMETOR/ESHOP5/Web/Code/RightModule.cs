@@ -256,7 +256,9 @@ namespace EVMETOR.ESHOP5.Web.Code
                     {
                         PropertyInfo prop = typeof(System.Web.UI.WebControls.Button).GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Instance);
                         EventHandlerList eventList = (EventHandlerList)prop.GetValue(btn, null);
-                        System.Reflection.FieldInfo eventkey = (typeof(System.Web.UI.WebControls.Button)).GetField("EventClick", BindingFlags.NonPublic | BindingFlags.Static);
+                        // the key of Button's Click event: EventClick on .NET Framework, ClickEvent on Mono
+                        System.Reflection.FieldInfo eventkey = (typeof(System.Web.UI.WebControls.Button)).GetField("EventClick", BindingFlags.NonPublic | BindingFlags.Static)
+                            ?? typeof(System.Web.UI.WebControls.Button).GetField("ClickEvent", BindingFlags.NonPublic | BindingFlags.Static);
                         Delegate getkey = eventList[eventkey.GetValue(null)];
                         if (getkey != null)
                         {
