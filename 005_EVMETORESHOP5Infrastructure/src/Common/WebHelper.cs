@@ -3,14 +3,15 @@ using System.Web;
 namespace EVMETOR.Common
 {
     /// <summary>
-    /// 数据库连接类型：Default 为配置的连接，AB 为 EvmetorRepository.SetAbStr 设置的连接；
-    /// Demo 为演示连接、WebService 为经由 Web 服务的连接（GetConType 不会给出这两种）
+    /// 数据库连接类型：Default 为配置的连接，AB 为 EvmetorRepository.SetAbStr 设置的连接
     /// </summary>
     public enum EnumConType
     {
         Default = 0,
         AB = 1,
+        /// <summary>演示连接（GetConType 不会给出）</summary>
         Demo = 2,
+        /// <summary>经由 Web 服务的连接（GetConType 不会给出）</summary>
         WebService = 3
     }
 

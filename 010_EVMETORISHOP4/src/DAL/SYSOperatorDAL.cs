@@ -6,7 +6,7 @@ using EVMETOR.ISHOP4.MODEL;
 namespace EVMETOR.ISHOP4.DAL
 {
     /// <summary>
-    /// 操作员（t_sys_operator）与其角色（t_sys_oper_roles）、数据权限（t_sys_oper_data_grant）、计算机权限（t_sys_operator_mac）
+    /// 操作员（t_sys_operator）与其数据权限（t_sys_oper_data_grant）
     /// </summary>
     public class SYSOperatorDAL
     {

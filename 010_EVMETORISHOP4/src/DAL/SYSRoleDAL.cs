@@ -6,7 +6,7 @@ using System.Data.SqlClient;
 namespace EVMETOR.ISHOP4.DAL
 {
     /// <summary>
-    /// 角色（t_sys_role、t_sys_oper_roles）与其菜单权限（t_sys_role_grant）
+    /// 角色（t_sys_role、t_sys_oper_roles）
     /// </summary>
     public class SYSRoleDAL
     {
