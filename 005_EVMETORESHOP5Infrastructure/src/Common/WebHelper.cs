@@ -8,7 +8,11 @@ namespace EVMETOR.Common
     public enum EnumConType
     {
         Default = 0,
-        AB = 1
+        AB = 1,
+        /// <summary>演示连接（GetConType 不会给出）</summary>
+        Demo = 2,
+        /// <summary>经由 Web 服务的连接（GetConType 不会给出）</summary>
+        WebService = 3
     }
 
     public static class WebHelper

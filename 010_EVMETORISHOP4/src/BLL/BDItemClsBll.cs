@@ -93,5 +93,13 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return new SYSOperatorDAL().GetDataGrant(operId, "0");
         }
+
+        /// <summary>
+        /// 一级类别（数据权限的选择）：nos 编码、names 名称、item_flag 为 "0"（类别）、parent 上级
+        /// </summary>
+        public DataTable SelectOneItemCls()
+        {
+            return _dal.SelectTopCls();
+        }
     }
 }

@@ -62,5 +62,14 @@ namespace EVMETOR.ISHOP4.DAL
             return DbHelperSQL.Query("select item_brand, item_brandname from t_bd_item_brand where item_brand = @brand_no",
                 new SqlParameter("@brand_no", (brandNo ?? "").Trim()));
         }
+
+        /// <summary>
+        /// 没有上级的品牌：nos、names、item_flag（"1"）、parent，按编码
+        /// </summary>
+        public DataTable SelectTopBrand()
+        {
+            return DbHelperSQL.Query("select item_brand as nos, item_brandname as names, '1' as item_flag, isnull(brand_parent, '') as parent from t_bd_item_brand " +
+                "where isnull(brand_parent, '') = '' order by item_brand");
+        }
     }
 }
