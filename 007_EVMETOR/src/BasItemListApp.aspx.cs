@@ -208,6 +208,19 @@ public partial class ProCode_Bas_BasItemListApp : BasePage
         }
     }
 
+    /// <summary>
+    /// 点击 删除（拒绝申请）
+    /// </summary>
+    protected void btnDelete_Click(object sender, EventArgs e)
+    {
+        if (!string.IsNullOrEmpty(hidItemN0.Text))
+        {
+            Alert(DeleteJalvonor(RefuteDelete(hidItemN0.Text.Trim()).ToString()), this.Page);
+            hidItemN0.Text = "";
+            gvOrderList.DataTableBing();
+        }
+    }
+
     //信息处理
     protected string DeleteJalvonor(string jalvonorParms)
     {

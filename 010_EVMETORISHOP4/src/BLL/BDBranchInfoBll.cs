@@ -51,5 +51,13 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.GetBranchByNo(branchNo);
         }
+
+        /// <summary>
+        /// 全部机构（branch_no、branch_name、branch_header、branch_up、branch_clsno、trade_type），按编码
+        /// </summary>
+        public DataTable SelectBranch()
+        {
+            return _dal.SelectBranch("", "");
+        }
     }
 }

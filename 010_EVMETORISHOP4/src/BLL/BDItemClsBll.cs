@@ -36,5 +36,21 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.SelectByParentNo(parentNo, clsDataGrant, srchKey);
         }
+
+        /// <summary>
+        /// 价格特性（t_bd_price_feature_code）：列 id、name，按编码
+        /// </summary>
+        public DataTable GetPriceFeatureData()
+        {
+            return _dal.GetPriceFeatureData();
+        }
+
+        /// <summary>
+        /// 年龄段（t_bd_age_group）：列 id、name，按编码
+        /// </summary>
+        public DataTable GetAgeGroup()
+        {
+            return _dal.GetAgeGroup();
+        }
     }
 }

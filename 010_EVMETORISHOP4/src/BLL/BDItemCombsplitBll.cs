@@ -16,5 +16,13 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.GetCheckCustomIsBranch(supcustNo, branchNo);
         }
+
+        /// <summary>
+        /// 以该商品为成份的组合商品的款号（有多个时取其一），没有时为空串
+        /// </summary>
+        public string itemCombExists(string itemNo)
+        {
+            return _dal.itemCombExists(itemNo);
+        }
     }
 }

@@ -2,6 +2,8 @@ using EVMETOR.ISHOP4.DAL;
 using System.Collections.Generic;
 using System.Data;
 using EVMETOR.ISHOP4.MODEL;
+using EVMETOR.ISHOP4.MODEL.Common;
+using EVMETOR.Common;
 
 namespace EVMETOR.ISHOP4.BLL
 {
@@ -326,6 +328,168 @@ namespace EVMETOR.ISHOP4.BLL
                 return "('')";
             }
             return "('" + string.Join("','", result.ConvertAll(c => c.Replace("'", "''"))) + "')";
+        }
+
+        /// <summary>
+        /// 全部商品档案
+        /// </summary>
+        public DataTable Select()
+        {
+            return _dal.Select();
+        }
+
+        /// <summary>
+        /// 款号或条码是否已是商品
+        /// </summary>
+        public bool ExistsBar(string itemNo)
+        {
+            return _dal.ExistsBar(itemNo);
+        }
+
+        /// <summary>
+        /// 品名或自编码是否已有商品使用。flag："1&amp;" 品名（新增），"3&amp;款号" 品名（修改该款号，除它以外），
+        /// "2&amp;" 自编码（新增），"4&amp;款号" 自编码（修改该款号，除它以外）
+        /// </summary>
+        public bool ItemExist(string value, string flag)
+        {
+            string[] parts = (flag ?? "").Split('&');
+            string column = parts[0] == "1" || parts[0] == "3" ? "item_name" : "item_subno";
+            return _dal.ItemColumnExists(column, value, parts.Length > 1 ? parts[1] : "");
+        }
+
+        /// <summary>
+        /// 一个商品：商品档案各列，加主供应商名 sup_name；没有时为空表
+        /// </summary>
+        public DataTable GetItemInfoByItem(string itemNo)
+        {
+            return _dal.GetItemInfoByItem(itemNo);
+        }
+
+        /// <summary>
+        /// 类别 clsNo 及其下级类别中最长的编码长度（末级类别的编码长度）
+        /// </summary>
+        public int GetClslong(string clsNo)
+        {
+            return _dal.GetClslong(clsNo);
+        }
+
+        /// <summary>
+        /// 商品类型（combine_sta），商品不存在时为空串
+        /// </summary>
+        public string GetItemType(string itemNo)
+        {
+            return _dal.GetItemType(itemNo);
+        }
+
+        /// <summary>
+        /// 按自编码规则（系统参数 bi_auto_subno_set）生成下一个编码：
+        /// "cls/前缀位数/步长/步长/总位数"（前缀为类别编码左边几位）、"sup/前缀位数/步长/步长/总位数"（供应商编码右边几位）、
+        /// "gd/固定前缀/步长/总位数"。field 为 "subno" 时按自编码，否则按款号。没有可用编码或规则不认识时为空串
+        /// </summary>
+        public string AutoItemNo(string rule, string clsNo, string field, string supNo)
+        {
+            string[] array = (rule ?? "").Split('/');
+            FuncArg prefix = new FuncArg("prefix");
+            int step, total;
+            if ((array[0] == "cls" || array[0] == "sup") && array.Length >= 5)
+            {
+                if (array[0] == "cls")
+                {
+                    prefix.SubLeft(clsNo, SIString.TryInt(array[1]));
+                }
+                else
+                {
+                    prefix.SubRight(supNo, SIString.TryInt(array[1]));
+                }
+                step = SIString.TryInt(array[3]);
+                total = SIString.TryInt(array[4]);
+            }
+            else if (array[0] == "gd" && array.Length >= 4)
+            {
+                prefix.Value = array[1];
+                step = SIString.TryInt(array[2]);
+                total = SIString.TryInt(array[3]);
+            }
+            else
+            {
+                return "";
+            }
+            return NextCode(field == "subno" ? "item_subno" : "item_no", prefix.Value, total, step);
+        }
+
+        /// <summary>
+        /// 按款号规则生成下一个款号：args 中除总长度 total_len、步长 step 外各段的值依次连成前缀，
+        /// 其后是顺序号（已有同前缀同长度款号的最大顺序号加步长，含新品申请），补零到总长度
+        /// </summary>
+        public FuncResult GetItemNo(FuncArgCollection args)
+        {
+            FuncResult result = new FuncResult();
+            string prefix = "";
+            foreach (FuncArg arg in args)
+            {
+                if (arg.Name != "total_len" && arg.Name != "step")
+                {
+                    prefix += arg.Value;
+                }
+            }
+            int total = SIString.TryInt(args["total_len"].Value);
+            if (prefix.Length >= total)
+            {
+                result.Message = string.Format("款号前缀[{0}]的长度不能大于或等于款号总长度{1}！", prefix, total);
+                return result;
+            }
+            string code = NextCode("item_no", prefix, total, SIString.TryInt(args["step"].Value));
+            if (code == "")
+            {
+                result.Message = string.Format("前缀为[{0}]的款号已用完，请修改款号规则！", prefix);
+                return result;
+            }
+            result.Success = true;
+            result.Value = code;
+            return result;
+        }
+
+        /// <summary>
+        /// 前缀 prefix 加顺序号、总长 total 的下一个编码：已有编码（column 列）中最大的顺序号加 step（小于 1 按 1），没有时为 step；
+        /// 顺序号超出位数时为空串
+        /// </summary>
+        private string NextCode(string column, string prefix, int total, int step)
+        {
+            prefix = prefix ?? "";
+            int digits = total - prefix.Length;
+            if (digits <= 0)
+            {
+                return "";
+            }
+            long max = 0;
+            foreach (DataRow row in _dal.SelectCodes(column, prefix, total).Rows)
+            {
+                long serial;
+                if (long.TryParse(row["code"].ToString().Trim().Substring(prefix.Length), out serial) && serial > max)
+                {
+                    max = serial;
+                }
+            }
+            string next = (max + (step < 1 ? 1 : step)).ToString().PadLeft(digits, '0');
+            return next.Length > digits ? "" : prefix + next;
+        }
+
+        /// <summary>
+        /// 新品申请列表（分页），列见 BDAppitemInfoDAL.SelectAppList
+        /// </summary>
+        public PagingBase GetItmeInfoAppList(string itemstr, string supno, string clsno, string brandno, string dataGrantType, string clsDataGrant,
+            string brandDataGrant, string loginBranchNo, PagingBase pageModel, bool preciseMatch)
+        {
+            return new BDAppitemInfoDAL().SelectAppList(itemstr, supno, clsno, brandno, dataGrantType, clsDataGrant, brandDataGrant, loginBranchNo, pageModel, preciseMatch, false);
+        }
+
+        /// <summary>
+        /// 新品申请列表并上没有申请单的商品档案（分页），列见 BDAppitemInfoDAL.SelectAppList
+        /// </summary>
+        public PagingBase GetItmeInfoAppAddItemInfoList(string itemstr, string supno, string clsno, string brandno, string dataGrantType, string clsDataGrant,
+            string brandDataGrant, string loginBranchNo, PagingBase pageModel, bool preciseMatch)
+        {
+            return new BDAppitemInfoDAL().SelectAppList(itemstr, supno, clsno, brandno, dataGrantType, clsDataGrant, brandDataGrant, loginBranchNo, pageModel, preciseMatch, true);
         }
     }
 }

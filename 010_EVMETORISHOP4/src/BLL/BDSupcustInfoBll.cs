@@ -28,5 +28,13 @@ namespace EVMETOR.ISHOP4.BLL
             }
             return _dal.SelectSupByBranch(supNo, branchNos, srchKey);
         }
+
+        /// <summary>
+        /// 供应商（supcust_flag 'S'）supNo 的档案（t_bd_supcust_info 各列），不存在时为空表
+        /// </summary>
+        public DataTable SelectSup(string supNo)
+        {
+            return _dal.SelectSup(supNo);
+        }
     }
 }

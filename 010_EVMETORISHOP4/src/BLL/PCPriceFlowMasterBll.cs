@@ -15,5 +15,13 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return new BDBranchInfoDAL().GetBranchList(areaNo);
         }
+
+        /// <summary>
+        /// 商品在任一机构的库存是否不为 0
+        /// </summary>
+        public bool ExistStockQty(string itemNo)
+        {
+            return new PCPriceFlowMasterDAL().ExistStockQty(itemNo);
+        }
     }
 }

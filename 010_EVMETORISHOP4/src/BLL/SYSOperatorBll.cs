@@ -47,5 +47,13 @@ namespace EVMETOR.ISHOP4.BLL
             }
             return string.Join(",", list);
         }
+
+        /// <summary>
+        /// 操作员名称，操作员不存在时为空串
+        /// </summary>
+        public string GetOperatorName(string operId)
+        {
+            return CommonDAL.GetOperatorValue((operId ?? "").Trim(), "oper_name").Trim();
+        }
     }
 }

@@ -61,5 +61,21 @@ namespace EVMETOR.ISHOP4.DAL
             }
             return DbHelperSQL.Query(sql + " order by c.item_clsno", parameters.ToArray());
         }
+
+        /// <summary>
+        /// 价格特性：id（price_feature_id）、name（price_feature_name），按编码
+        /// </summary>
+        public DataTable GetPriceFeatureData()
+        {
+            return DbHelperSQL.Query("select price_feature_id as id, price_feature_name as name from t_bd_price_feature_code order by price_feature_id");
+        }
+
+        /// <summary>
+        /// 年龄段：id（age_id）、name（age_name），按编码
+        /// </summary>
+        public DataTable GetAgeGroup()
+        {
+            return DbHelperSQL.Query("select age_id as id, age_name as name from t_bd_age_group order by age_id");
+        }
     }
 }

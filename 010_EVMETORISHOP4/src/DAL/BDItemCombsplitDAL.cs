@@ -17,5 +17,15 @@ namespace EVMETOR.ISHOP4.DAL
                 new SqlParameter("@supcust_no", (supcustNo ?? "").Trim()), new SqlParameter("@branch_no", (branchNo ?? "").Trim()));
             return obj != null && Convert.ToInt32(obj) > 0 ? "1" : "0";
         }
+
+        /// <summary>
+        /// 以该商品为成份的组合商品的款号（有多个时取款号最小的），没有时为空串
+        /// </summary>
+        public string itemCombExists(string itemNo)
+        {
+            object obj = DbHelperSQL.GetSingle("select min(comb_item_no) from t_bd_item_combsplit where item_no = @item_no",
+                new SqlParameter("@item_no", (itemNo ?? "").Trim()));
+            return obj == null ? "" : obj.ToString().Trim();
+        }
     }
 }

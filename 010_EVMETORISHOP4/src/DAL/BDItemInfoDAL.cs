@@ -198,5 +198,81 @@ namespace EVMETOR.ISHOP4.DAL
             parameters.Add(new SqlParameter(name, supNo.Trim()));
             return " and (i.main_supcust = " + name + " or exists (select 1 from t_bd_supcust_item u where u.item_no = i.item_no and u.supcust_no = " + name + " and u.supcust_flag = 'S'))";
         }
+
+        /// <summary>
+        /// 全部商品档案，按款号
+        /// </summary>
+        public DataTable Select()
+        {
+            return DbHelperSQL.Query("select * from t_bd_item_info order by item_no");
+        }
+
+        /// <summary>
+        /// 款号或条码是否已是商品（款号相同，或商品条码相同）
+        /// </summary>
+        public bool ExistsBar(string itemNo)
+        {
+            object obj = DbHelperSQL.GetSingle("select count(1) from t_bd_item_info where item_no = @item_no", new SqlParameter("@item_no", (itemNo ?? "").Trim()));
+            if (obj != null && System.Convert.ToInt32(obj) > 0)
+            {
+                return true;
+            }
+            obj = DbHelperSQL.GetSingle("select count(1) from t_bd_item_barcode where item_barcode = @item_no", new SqlParameter("@item_no", (itemNo ?? "").Trim()));
+            return obj != null && System.Convert.ToInt32(obj) > 0;
+        }
+
+        /// <summary>
+        /// 品名（column 为 item_name）或自编码（item_subno）为 value 的商品是否存在，款号为 exceptItemNo 的商品除外（空为不除外）
+        /// </summary>
+        public bool ItemColumnExists(string column, string value, string exceptItemNo)
+        {
+            string name = column == "item_name" ? "item_name" : "item_subno";
+            object obj = DbHelperSQL.GetSingle("select count(1) from t_bd_item_info where " + name + " = @value and item_no <> @except_no",
+                new SqlParameter("@value", (value ?? "").Trim()), new SqlParameter("@except_no", (exceptItemNo ?? "").Trim()));
+            return obj != null && System.Convert.ToInt32(obj) > 0;
+        }
+
+        /// <summary>
+        /// 一个商品：商品档案各列，加主供应商名 sup_name；没有时为空表
+        /// </summary>
+        public DataTable GetItemInfoByItem(string itemNo)
+        {
+            return DbHelperSQL.Query("select i.*, s.sup_name from t_bd_item_info i " +
+                "left join t_bd_supcust_info s on s.supcust_no = i.main_supcust and s.supcust_flag = 'S' where i.item_no = @item_no",
+                new SqlParameter("@item_no", (itemNo ?? "").Trim()));
+        }
+
+        /// <summary>
+        /// 类别 clsNo 及其下级类别（编码以它开头）中最长的编码长度，没有时为 0
+        /// </summary>
+        public int GetClslong(string clsNo)
+        {
+            object obj = DbHelperSQL.GetSingle("select max(len(item_clsno)) from t_bd_item_cls where charindex(@cls_no, item_clsno) = 1",
+                new SqlParameter("@cls_no", (clsNo ?? "").Trim()));
+            return obj == null ? 0 : System.Convert.ToInt32(obj);
+        }
+
+        /// <summary>
+        /// 商品类型（combine_sta），商品不存在时为空串
+        /// </summary>
+        public string GetItemType(string itemNo)
+        {
+            object obj = DbHelperSQL.GetSingle("select combine_sta from t_bd_item_info where item_no = @item_no", new SqlParameter("@item_no", (itemNo ?? "").Trim()));
+            return obj == null ? "" : obj.ToString().Trim();
+        }
+
+        /// <summary>
+        /// 以 prefix 开头、长度为 length 的款号（column 为 item_no，含新品申请的款号）或自编码（item_subno）
+        /// </summary>
+        public DataTable SelectCodes(string column, string prefix, int length)
+        {
+            SqlParameter[] parameters = { new SqlParameter("@prefix", prefix ?? ""), new SqlParameter("@length", length) };
+            if (column == "item_no")
+            {
+                return DbHelperSQL.Query("select item_no as code from t_bd_item_info where charindex(@prefix, item_no) = 1 and len(item_no) = @length " +
+                    "union select item_no from t_bd_appitem_info where charindex(@prefix, item_no) = 1 and len(item_no) = @length", parameters);
+            }
+            return DbHelperSQL.Query("select item_subno as code from t_bd_item_info where charindex(@prefix, item_subno) = 1 and len(item_subno) = @length", parameters);
+        }
     }
 }

@@ -42,5 +42,14 @@ namespace EVMETOR.ISHOP4.DAL
             }
             return DbHelperSQL.Query(sql + " order by supcust_no", parameters.ToArray());
         }
+
+        /// <summary>
+        /// 供应商 supNo 的档案（各列），不存在时为空表
+        /// </summary>
+        public DataTable SelectSup(string supNo)
+        {
+            return DbHelperSQL.Query("select * from t_bd_supcust_info where supcust_no = @sup_no and supcust_flag = 'S'",
+                new SqlParameter("@sup_no", (supNo ?? "").Trim()));
+        }
     }
 }
