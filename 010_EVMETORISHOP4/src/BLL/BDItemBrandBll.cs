@@ -28,5 +28,13 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.SelectBrandList(brandDataGrant, parentNo, srchKey);
         }
+
+        /// <summary>
+        /// 品牌编码是否存在
+        /// </summary>
+        public bool Exists(string brand)
+        {
+            return _dal.Exists(brand);
+        }
     }
 }
