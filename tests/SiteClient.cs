@@ -14,12 +14,13 @@ namespace EVMETOR.ESHOP5.Tests
         public static readonly string Url = (Environment.GetEnvironmentVariable("SITE_URL") ?? "http://127.0.0.1:8080").TrimEnd('/');
 
         /// <summary>
-        /// The operator cookie that GlobalContext.Gvar reads when the session is empty (the start behind the licence check).
+        /// The operator cookie that GlobalContext.Gvar reads when the session is empty (the start behind the licence check),
+        /// with the price rights (PriceRight) that the login writes from the operator's price_grant (111111 for 1001 and 1002).
         /// </summary>
         public static string OperatorCookie(string operId = "1001", string branchNo = "0000")
         {
             return "SessionVar=OperId=" + operId + "&OperName=" + operId + "&LoginBranchNo=" + branchNo + "&LoginBranchName=" + branchNo
-                + "&BranchHeader=" + branchNo + "&RightDiscountRate=1&TradeType=0&OperGuid=";
+                + "&BranchHeader=" + branchNo + "&RightDiscountRate=1&TradeType=0&PriceRight=" + (operId == "1003" ? "000000" : "111111") + "&OperGuid=";
         }
 
         public static HttpResponseMessage Send(HttpMethod method, string path, string cookie = null, string json = null)

@@ -38,22 +38,6 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 价格特性（t_bd_price_feature_code）：列 id、name，按编码
-        /// </summary>
-        public DataTable GetPriceFeatureData()
-        {
-            return _dal.GetPriceFeatureData();
-        }
-
-        /// <summary>
-        /// 年龄段（t_bd_age_group）：列 id、name，按编码
-        /// </summary>
-        public DataTable GetAgeGroup()
-        {
-            return _dal.GetAgeGroup();
-        }
-
-        /// <summary>
         /// 季节（t_bd_season_code）：列 id、name；addAll 为 true 时第一行是 id 为空、名称为 allText 的“全部”行
         /// </summary>
         public DataTable GetSeasonData(bool addAll, string allText)
@@ -67,6 +51,22 @@ namespace EVMETOR.ISHOP4.BLL
         public bool Exists(string clsNo, string itemFlag)
         {
             return _dal.Exists(clsNo, itemFlag);
+        }
+
+        /// <summary>
+        /// 价格特性（t_bd_price_feature_code）：列 id、name，按编码
+        /// </summary>
+        public DataTable GetPriceFeatureData()
+        {
+            return _dal.GetPriceFeatureData();
+        }
+
+        /// <summary>
+        /// 年龄段（t_bd_age_group）：列 id、name，按编码
+        /// </summary>
+        public DataTable GetAgeGroup()
+        {
+            return _dal.GetAgeGroup();
         }
     }
 }

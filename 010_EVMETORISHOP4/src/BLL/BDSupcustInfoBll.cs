@@ -30,19 +30,19 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 供应商（supcust_flag 'S'）supNo 的档案（t_bd_supcust_info 各列），不存在时为空表
-        /// </summary>
-        public DataTable SelectSup(string supNo)
-        {
-            return _dal.SelectSup(supNo);
-        }
-
-        /// <summary>
         /// 往来单位是否存在：编码 supcustNo、类型 supcustFlag（S 供应商 C 客户）
         /// </summary>
         public bool Exists(string supcustNo, string supcustFlag)
         {
             return _dal.Exists(supcustNo, supcustFlag);
+        }
+
+        /// <summary>
+        /// 供应商（supcust_flag 'S'）supNo 的档案（t_bd_supcust_info 各列），不存在时为空表
+        /// </summary>
+        public DataTable SelectSup(string supNo)
+        {
+            return _dal.SelectSup(supNo);
         }
     }
 }

@@ -63,22 +63,6 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 价格特性：id（price_feature_id）、name（price_feature_name），按编码
-        /// </summary>
-        public DataTable GetPriceFeatureData()
-        {
-            return DbHelperSQL.Query("select price_feature_id as id, price_feature_name as name from t_bd_price_feature_code order by price_feature_id");
-        }
-
-        /// <summary>
-        /// 年龄段：id（age_id）、name（age_name），按编码
-        /// </summary>
-        public DataTable GetAgeGroup()
-        {
-            return DbHelperSQL.Query("select age_id as id, age_name as name from t_bd_age_group order by age_id");
-        }
-
-        /// <summary>
         /// 季节 id、name，按编码排序；addAll 时前加一行（空编码，名称 allText）
         /// </summary>
         public DataTable GetSeasonData(bool addAll, string allText)
@@ -102,6 +86,22 @@ namespace EVMETOR.ISHOP4.DAL
             object count = DbHelperSQL.GetSingle("select count(1) from t_bd_item_cls where item_clsno = @item_clsno and isnull(item_flag, '0') = @item_flag",
                 new SqlParameter("@item_clsno", (clsNo ?? "").Trim()), new SqlParameter("@item_flag", itemFlag ?? "0"));
             return System.Convert.ToInt32(count) > 0;
+        }
+
+        /// <summary>
+        /// 价格特性：id（price_feature_id）、name（price_feature_name），按编码
+        /// </summary>
+        public DataTable GetPriceFeatureData()
+        {
+            return DbHelperSQL.Query("select price_feature_id as id, price_feature_name as name from t_bd_price_feature_code order by price_feature_id");
+        }
+
+        /// <summary>
+        /// 年龄段：id（age_id）、name（age_name），按编码
+        /// </summary>
+        public DataTable GetAgeGroup()
+        {
+            return DbHelperSQL.Query("select age_id as id, age_name as name from t_bd_age_group order by age_id");
         }
     }
 }

@@ -44,15 +44,6 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 供应商 supNo 的档案（各列），不存在时为空表
-        /// </summary>
-        public DataTable SelectSup(string supNo)
-        {
-            return DbHelperSQL.Query("select * from t_bd_supcust_info where supcust_no = @sup_no and supcust_flag = 'S'",
-                new SqlParameter("@sup_no", (supNo ?? "").Trim()));
-        }
-
-        /// <summary>
         /// 编码为 supcustNo、类型 supcust_flag 为 supcustFlag 的往来单位是否存在
         /// </summary>
         public bool Exists(string supcustNo, string supcustFlag)
@@ -60,6 +51,15 @@ namespace EVMETOR.ISHOP4.DAL
             object count = DbHelperSQL.GetSingle("select count(1) from t_bd_supcust_info where supcust_no = @supcust_no and supcust_flag = @supcust_flag",
                 new SqlParameter("@supcust_no", (supcustNo ?? "").Trim()), new SqlParameter("@supcust_flag", supcustFlag ?? ""));
             return System.Convert.ToInt32(count) > 0;
+        }
+
+        /// <summary>
+        /// 供应商 supNo 的档案（各列），不存在时为空表
+        /// </summary>
+        public DataTable SelectSup(string supNo)
+        {
+            return DbHelperSQL.Query("select * from t_bd_supcust_info where supcust_no = @sup_no and supcust_flag = 'S'",
+                new SqlParameter("@sup_no", (supNo ?? "").Trim()));
         }
     }
 }

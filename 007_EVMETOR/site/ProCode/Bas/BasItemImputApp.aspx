@@ -1,7 +1,14 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="ProCode_Bas_BasItemImputApp" MasterPageFile="~/MasterPage.master" Title="新品申请" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="ProCode_Bas_BasItemImputApp" %>
 <%@ Register Src="~/Controls/UCBaseCode.ascx" TagName="UCBaseCode" TagPrefix="uc1" %>
 <%@ Register Src="~/Controls/UCPictureUpload.ascx" TagName="UCPictureUpload" TagPrefix="uc1" %>
-<asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
+<!DOCTYPE html>
+<html>
+<head runat="server">
+    <meta charset="utf-8" />
+    <title>新品申请</title>
+</head>
+<body>
+<form id="form1" runat="server">
     <script type="text/javascript">
         // The tabs: one block of fields shown at a time; the last tab is kept in HLastID/HLastName across post-backs.
         function TabShowDiv(divId, btnId) {
@@ -28,6 +35,7 @@
         function ComparisonValue() { }
         function gvNext(info, btnId) { if (confirm(info)) window.close(); }
     </script>
+    <asp:ScriptManager ID="ScriptManager1" runat="server" />
     <asp:UpdatePanel ID="UpdatePanel1" runat="server">
         <ContentTemplate>
             <div id="divTools">
@@ -69,7 +77,7 @@
                             <td>品牌</td><td><uc1:UCBaseCode ID="txtBranch" runat="server" UCBaseType="Brand" /></td>
                         </tr>
                         <tr>
-                            <td>主供应商</td><td><uc1:UCBaseCode ID="txtSupNo" runat="server" UCBaseType="Supplier" HidButtonID="ctl00_MPContent_btnHid" /></td>
+                            <td>主供应商</td><td><uc1:UCBaseCode ID="txtSupNo" runat="server" UCBaseType="Supplier" HidButtonID="btnHid" /></td>
                             <td>经营方式</td><td><asp:TextBox ID="txtSupFlag" runat="server" ReadOnly="true" /></td>
                         </tr>
                         <tr>
@@ -228,4 +236,6 @@
             <asp:Button ID="btnHid" runat="server" OnClick="btnHid_Click" style="display: none" />
         </ContentTemplate>
     </asp:UpdatePanel>
-</asp:Content>
+</form>
+</body>
+</html>
