@@ -68,5 +68,22 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.GetAgeGroup();
         }
+
+        /// <summary>
+        /// 按编码取类别：item_clsno、item_clsname
+        /// </summary>
+        public DataTable GetClsInfo(string clsNo)
+        {
+            return _dal.GetCls(clsNo);
+        }
+
+        /// <summary>
+        /// 类别名称，类别不存在为空串
+        /// </summary>
+        public string GetClsName(string clsNo)
+        {
+            DataTable dt = _dal.GetCls(clsNo);
+            return dt.Rows.Count == 0 ? "" : dt.Rows[0]["item_clsname"].ToString().Trim();
+        }
     }
 }

@@ -52,5 +52,14 @@ namespace EVMETOR.ISHOP4.DAL
                 new SqlParameter("@item_brand", (brand ?? "").Trim()));
             return System.Convert.ToInt32(count) > 0;
         }
+
+        /// <summary>
+        /// 按编码取品牌：item_brand、item_brandname
+        /// </summary>
+        public DataTable GetBrand(string brandNo)
+        {
+            return DbHelperSQL.Query("select item_brand, item_brandname from t_bd_item_brand where item_brand = @brand_no",
+                new SqlParameter("@brand_no", (brandNo ?? "").Trim()));
+        }
     }
 }

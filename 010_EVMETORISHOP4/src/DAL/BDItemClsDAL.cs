@@ -103,5 +103,14 @@ namespace EVMETOR.ISHOP4.DAL
         {
             return DbHelperSQL.Query("select age_id as id, age_name as name from t_bd_age_group order by age_id");
         }
+
+        /// <summary>
+        /// 按编码取类别：item_clsno、item_clsname、item_flag
+        /// </summary>
+        public DataTable GetCls(string clsNo)
+        {
+            return DbHelperSQL.Query("select item_clsno, item_clsname, isnull(item_flag, '0') as item_flag from t_bd_item_cls where item_clsno = @cls_no",
+                new SqlParameter("@cls_no", (clsNo ?? "").Trim()));
+        }
     }
 }
