@@ -91,16 +91,6 @@ alter table dbo.t_bd_appitem_info add column if not exists pro_code15 text;
 alter table dbo.t_bd_appitem_info add column if not exists app_branch_no text;
 alter table dbo.t_bd_appitem_info add column if not exists approve_flag varchar(1) default '0';
 
--- The approval copies an application's promotion flag and age group into the item, as the item form reads them.
-alter table dbo.t_bd_item_info add column if not exists promote_flag text;
-alter table dbo.t_bd_item_info add column if not exists age_id text;
-
--- Phased-out (discarded) items: an item number used by one may not be given to a new item or application
--- (ItemOutDal.CheckItemNOUique).
-create table if not exists dbo.t_bd_item_out (
-    item_no varchar(128) not null primary key        -- 款号
-);
-
 -- Buttons of the application list that RightModule switches off for an operator without the grant:
 -- 2 edit, 3 delete (reject), 4 query, 5 export (print), 6 approve.
 insert into dbo.t_sys_menu_btns (menu_id, grant_id, buttons) values

@@ -54,22 +54,6 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 价格特性（t_bd_price_feature_code）：列 id、name，按编码
-        /// </summary>
-        public DataTable GetPriceFeatureData()
-        {
-            return _dal.GetPriceFeatureData();
-        }
-
-        /// <summary>
-        /// 年龄段（t_bd_age_group）：列 id、name，按编码
-        /// </summary>
-        public DataTable GetAgeGroup()
-        {
-            return _dal.GetAgeGroup();
-        }
-
-        /// <summary>
         /// 按编码取类别：item_clsno、item_clsname
         /// </summary>
         public DataTable GetClsInfo(string clsNo)
@@ -84,6 +68,30 @@ namespace EVMETOR.ISHOP4.BLL
         {
             DataTable dt = _dal.GetCls(clsNo);
             return dt.Rows.Count == 0 ? "" : dt.Rows[0]["item_clsname"].ToString().Trim();
+        }
+
+        /// <summary>
+        /// 价格特性列表（price_feature_id、price_feature_name）
+        /// </summary>
+        public DataTable GetPriceFeatureData()
+        {
+            return new BDItemInfoDAL().SelectFeatureCode("t_bd_price_feature_code", "");
+        }
+
+        /// <summary>
+        /// 年龄段列表（age_id、age_name）
+        /// </summary>
+        public DataTable GetAgeGroup()
+        {
+            return new BDItemInfoDAL().SelectFeatureCode("t_bd_age_group", "");
+        }
+
+        /// <summary>
+        /// 操作员的类别权限（列 data_no）
+        /// </summary>
+        public DataTable GetDataGrant(string operId)
+        {
+            return new SYSOperatorDAL().GetDataGrant(operId, "0");
         }
     }
 }

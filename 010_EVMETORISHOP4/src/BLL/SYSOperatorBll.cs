@@ -53,7 +53,7 @@ namespace EVMETOR.ISHOP4.BLL
         /// </summary>
         public string GetOperatorName(string operId)
         {
-            return CommonDAL.GetOperatorValue((operId ?? "").Trim(), "oper_name").Trim();
+            return _dal.GetOperatorName(operId);
         }
     }
 }

@@ -20,7 +20,7 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 上级品牌下的品牌：item_brand、item_brandname
+        /// 上级品牌下的品牌：item_brand、item_brandname、SubBrandCount（下级品牌数）
         /// </summary>
         /// <param name="brandDataGrant">允许的品牌，逗号分隔；"ALL" 或空为不限</param>
         /// <param name="parentNo">上级品牌，空为顶级</param>
@@ -28,7 +28,8 @@ namespace EVMETOR.ISHOP4.DAL
         public DataTable SelectBrandList(string brandDataGrant, string parentNo, string srchKey)
         {
             List<SqlParameter> parameters = new List<SqlParameter>();
-            string sql = "select item_brand, item_brandname from t_bd_item_brand where isnull(brand_parent, '') = @parent_no";
+            string sql = "select b.item_brand, b.item_brandname, (select count(1) from t_bd_item_brand s where s.brand_parent = b.item_brand) as SubBrandCount " +
+                "from t_bd_item_brand b where isnull(b.brand_parent, '') = @parent_no";
             parameters.Add(new SqlParameter("@parent_no", (parentNo ?? "").Trim()));
             List<string> grants = DALCodeList.Parse(brandDataGrant);
             if (grants != null)

@@ -1,6 +1,7 @@
 using System.Data;
 using System.Data.SqlClient;
 using System.Collections.Generic;
+using EVMETOR.Common;
 
 namespace EVMETOR.ISHOP4.DAL
 {
@@ -89,28 +90,21 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 价格特性：id（price_feature_id）、name（price_feature_name），按编码
-        /// </summary>
-        public DataTable GetPriceFeatureData()
-        {
-            return DbHelperSQL.Query("select price_feature_id as id, price_feature_name as name from t_bd_price_feature_code order by price_feature_id");
-        }
-
-        /// <summary>
-        /// 年龄段：id（age_id）、name（age_name），按编码
-        /// </summary>
-        public DataTable GetAgeGroup()
-        {
-            return DbHelperSQL.Query("select age_id as id, age_name as name from t_bd_age_group order by age_id");
-        }
-
-        /// <summary>
         /// 按编码取类别：item_clsno、item_clsname、item_flag
         /// </summary>
         public DataTable GetCls(string clsNo)
         {
             return DbHelperSQL.Query("select item_clsno, item_clsname, isnull(item_flag, '0') as item_flag from t_bd_item_cls where item_clsno = @cls_no",
                 new SqlParameter("@cls_no", (clsNo ?? "").Trim()));
+        }
+
+        /// <summary>
+        /// 类别及其下级类别（编码以 clsNo 开头）中最长的编码长度，没有时为 0
+        /// </summary>
+        public int GetMaxClsLength(string clsNo)
+        {
+            return DbHelperSQL.GetSingle("select max(len(item_clsno)) from t_bd_item_cls where item_clsno like @cls_no",
+                new SqlParameter("@cls_no", (clsNo ?? "").Trim() + "%")).TryInt();
         }
     }
 }

@@ -113,11 +113,11 @@
                             <td>季节</td>
                             <td><asp:DropDownList ID="ddlSeason" runat="server" DataTextField="name" DataValueField="id" AppendDataBoundItems="true"><asp:ListItem Text="" Value="" /></asp:DropDownList></td>
                             <td>年龄段</td>
-                            <td><asp:DropDownList ID="ddlAgeGroup" runat="server" DataTextField="name" DataValueField="id" AppendDataBoundItems="true"><asp:ListItem Text="" Value="" /></asp:DropDownList></td>
+                            <td><asp:DropDownList ID="ddlAgeGroup" runat="server" DataTextField="age_name" DataValueField="age_id" AppendDataBoundItems="true"><asp:ListItem Text="" Value="" /></asp:DropDownList></td>
                         </tr>
                         <tr>
                             <td>价格特性</td>
-                            <td><asp:DropDownList ID="ddlPriceProperty" runat="server" DataTextField="name" DataValueField="id" AppendDataBoundItems="true"><asp:ListItem Text="" Value="" /></asp:DropDownList></td>
+                            <td><asp:DropDownList ID="ddlPriceProperty" runat="server" DataTextField="price_feature_name" DataValueField="price_feature_id" AppendDataBoundItems="true"><asp:ListItem Text="" Value="" /></asp:DropDownList></td>
                             <td>审核状态</td><td><asp:TextBox ID="txtApprove" runat="server" ReadOnly="true" /></td>
                         </tr>
                         <tr>
