@@ -48,9 +48,6 @@ namespace EVMETOR.ESHOP5.Tests
                 .Set("ddlSubCodeRule", "3").Set("txtPrice", "12.00").Set("txtSalePrice", "20.00").Click("btnSave");
         }
 
-        /// <summary>The list's buttons (HTML buttons that post back under their unique IDs).</summary>
-        private const string Approve = "ctl00$MPContent$btnApprove", Delete = "ctl00$MPContent$btnDelete";
-
         /// <summary>The application list, searched for a keyword.</summary>
         private static PageClient Search(string keyword)
         {
@@ -84,7 +81,7 @@ namespace EVMETOR.ESHOP5.Tests
         {
             Apply("A" + u + "2", "新品" + u);
 
-            var c = Search("A" + u + "2").Set("hidItemN0", "A" + u + "2").PostBack(Approve);
+            var c = Search("A" + u + "2").Set("hidItemN0", "A" + u + "2").PostBack("btnApprove");
             Assert.Contains("审核成功！", c.Alerts);
             Assert.Equal("0", c.Rows("gvOrderList").Single().Last());
             Assert.Equal("新品" + u, Scalar<string>("select item_name from t_bd_item_info where item_no = {0} and main_supcust = {1} and item_brandname = {2}",
@@ -99,7 +96,7 @@ namespace EVMETOR.ESHOP5.Tests
         {
             Apply("A" + u + "3", "新品" + u);
 
-            var c = Search("A" + u + "3").Set("hidItemN0", "A" + u + "3").PostBack(Delete);
+            var c = Search("A" + u + "3").Set("hidItemN0", "A" + u + "3").PostBack("btnDelete");
             Assert.Contains("删除成功！", c.Alerts);
             Assert.Empty(c.Rows("gvOrderList").Where(r => r.Length > 1 && r[1] == "A" + u + "3"));
             Assert.Equal(0, Scalar<int>("select count(*) from t_bd_appitem_info where item_no = {0}", "A" + u + "3"));
@@ -117,15 +114,15 @@ namespace EVMETOR.ESHOP5.Tests
             Assert.Equal("新品" + u, Scalar<string>("select item_name from t_bd_appitem_info where item_no = {0}", "A" + u + "4"));
 
             // An approved application may not be deleted.
-            Search("A" + u + "4").Set("hidItemN0", "A" + u + "4").PostBack(Approve);
-            c = Search("A" + u + "4").Set("hidItemN0", "A" + u + "4").PostBack(Delete);
+            Search("A" + u + "4").Set("hidItemN0", "A" + u + "4").PostBack("btnApprove");
+            c = Search("A" + u + "4").Set("hidItemN0", "A" + u + "4").PostBack("btnDelete");
             Assert.Contains("已审核，不允许删除！", c.Alerts);
             Assert.Equal(1, Scalar<int>("select count(*) from t_bd_appitem_info where item_no = {0}", "A" + u + "4"));
 
             // An application whose number has meanwhile become an item is not approved.
             Assert.Contains("保存成功!", Apply("A" + u + "5", "又一新品" + u).Alerts);
             Db.Exec("insert into t_bd_item_info (item_no, item_name, price, base_price) values ({0}, '已有商品', 1, 1)", "A" + u + "5");
-            c = Search("A" + u + "5").Set("hidItemN0", "A" + u + "5").PostBack(Approve);
+            c = Search("A" + u + "5").Set("hidItemN0", "A" + u + "5").PostBack("btnApprove");
             Assert.Contains("商品[A" + u + "5]已存在！", c.Alerts);
             Assert.Equal("0", Scalar<string>("select approve_flag from t_bd_appitem_info where item_no = {0}", "A" + u + "5"));
             Assert.Equal("已有商品", Scalar<string>("select item_name from t_bd_item_info where item_no = {0}", "A" + u + "5"));
