@@ -870,5 +870,23 @@ namespace EVMETOR.ISHOP4.BLL
             }
             return " and (" + string.Join(" or ", likes) + ")";
         }
+
+        /// <summary>
+        /// 新品申请列表（分页），列见 BDAppitemInfoDAL.SelectAppList
+        /// </summary>
+        public PagingBase GetItmeInfoAppList(string itemstr, string supno, string clsno, string brandno, string dataGrantType, string clsDataGrant,
+            string brandDataGrant, string loginBranchNo, PagingBase pageModel, bool preciseMatch)
+        {
+            return new BDAppitemInfoDAL().SelectAppList(itemstr, supno, clsno, brandno, dataGrantType, clsDataGrant, brandDataGrant, loginBranchNo, pageModel, preciseMatch, false);
+        }
+
+        /// <summary>
+        /// 新品申请列表并上没有申请单的商品档案（分页），列见 BDAppitemInfoDAL.SelectAppList
+        /// </summary>
+        public PagingBase GetItmeInfoAppAddItemInfoList(string itemstr, string supno, string clsno, string brandno, string dataGrantType, string clsDataGrant,
+            string brandDataGrant, string loginBranchNo, PagingBase pageModel, bool preciseMatch)
+        {
+            return new BDAppitemInfoDAL().SelectAppList(itemstr, supno, clsno, brandno, dataGrantType, clsDataGrant, brandDataGrant, loginBranchNo, pageModel, preciseMatch, true);
+        }
     }
 }

@@ -65,5 +65,13 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.Exists(supcustNo, supcustFlag);
         }
+
+        /// <summary>
+        /// 供应商（supcust_flag 'S'）supNo 的档案（t_bd_supcust_info 各列），不存在时为空表
+        /// </summary>
+        public DataTable SelectSup(string supNo)
+        {
+            return _dal.SelectSup(supNo);
+        }
     }
 }

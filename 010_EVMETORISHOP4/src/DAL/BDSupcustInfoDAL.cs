@@ -96,5 +96,14 @@ namespace EVMETOR.ISHOP4.DAL
                 new SqlParameter("@supcust_no", (supcustNo ?? "").Trim()), new SqlParameter("@supcust_flag", supcustFlag ?? ""));
             return System.Convert.ToInt32(count) > 0;
         }
+
+        /// <summary>
+        /// 供应商 supNo 的档案（各列），不存在时为空表
+        /// </summary>
+        public DataTable SelectSup(string supNo)
+        {
+            return DbHelperSQL.Query("select * from t_bd_supcust_info where supcust_no = @sup_no and supcust_flag = 'S'",
+                new SqlParameter("@sup_no", (supNo ?? "").Trim()));
+        }
     }
 }
