@@ -13,7 +13,6 @@ using EVMETOR.ISHOP4.MODEL;
 using System.Collections.Generic;
 using System.Web.Services;
 using EVMETOR.WebControl;
-using EVMETOR.ESHOP5.Web;
 
 public partial class ProCode_Adm_Operator : BasePage
 {

@@ -98,14 +98,6 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 全部机构（列同 GetBranchByNo），按编码
-        /// </summary>
-        public DataTable SelectBranch()
-        {
-            return _dal.SelectBranch("", "");
-        }
-
-        /// <summary>
         /// 一个机构：branch_no、branch_name、branch_clsno、branch_clsname（区域名称）、trade_type，没有时无行
         /// </summary>
         public DataTable SelectBranchByBranchNo(string branchNo)
