@@ -1,20 +1,7 @@
 -- Lookup controls and the operator log (issue 10, job 92; administration job 11): the tables and columns that the
 -- code+name lookup (UCCommonDAL), its popup and the operator log page (OperatorLog.aspx, menu E303) read and write.
 
--- The operator log: PubClass.GetOperLog writes one row per logged operation; the operator log page lists, prints and
--- deletes them by flow_id (RptQueryDAL.GetOperLog, SYSOperatorLogDAL.Delete).
-create table if not exists dbo.t_sys_operator_log (
-    flow_id numeric(18,0) not null default nextval('dbo.identity_seq') primary key,
-    oper_id varchar(20),                           -- 操作员
-    branch_no varchar(20),                         -- 登录机构
-    oper_date timestamp(3),                        -- 操作时间
-    oper_module varchar(100),                      -- 模块或标题
-    oper_memo text,                                -- 日志内容
-    oper_type varchar(20),                         -- 操作类型：A 新增 U 修改 D 删除…
-    oper_value text,                               -- 操作对象：编码、单号或设定值
-    table_name varchar(60)                         -- 所改的表
-);
-create index if not exists ix_t_sys_operator_log_date on dbo.t_sys_operator_log (oper_date);
+-- The operator log table t_sys_operator_log is in 40_common.sql (PubClass.GetOperLog writes it).
 
 -- Buttons of the operator log page that RightModule switches off for an operator without the grant:
 -- 3 delete, 4 query, 5 export (print).
@@ -28,7 +15,6 @@ on conflict (menu_id, grant_id) do nothing;
 -- whether a branch sees the suppliers' names (CommonDAL.GetIsSupVisible, as BranchService reads it)
 alter table dbo.t_bd_branch_info add column if not exists is_sup_visible varchar(1);
 -- a role's name (roles: RoleInfo, SYS_Role)
-alter table dbo.t_sys_role add column if not exists role_name varchar(60);
 -- a shop assistant's branch (Sales on the page that moves assistants between branches passes branch_no)
 alter table dbo.t_rm_saleman add column if not exists branch_no varchar(20);
 -- a member type's remark (member types: the lookup's fourth column)
