@@ -25,5 +25,42 @@ namespace EVMETOR.ESHOP5.Common
             IExcel excel = new EPPlusService();
             excel.GenerateExcelXLSX(data, file);
         }
+
+        /// <summary>
+        /// 按拆分行数导出：行数不超过 zipRowCount（为 null 或不大于 0 时不拆分）时生成一个 xlsx 文件 file；
+        /// 超过时每 zipRowCount 行生成一个 xlsx（文件名后加 _1、_2…），打包为与 file 同名的 .zip，
+        /// returnFilePath 指向该 .zip，分文件随后删除
+        /// </summary>
+        public static void GenerateExcelXLSXZip(DataTable data, string file, int? zipRowCount, ref string returnFilePath)
+        {
+            if (zipRowCount == null || zipRowCount.Value <= 0 || data.Rows.Count <= zipRowCount.Value)
+            {
+                GenerateExcel(data, file);
+                returnFilePath = file;
+                return;
+            }
+            string zipFile = Path.ChangeExtension(file, ".zip");
+            if (File.Exists(zipFile))
+            {
+                File.Delete(zipFile);
+            }
+            string name = Path.GetFileNameWithoutExtension(file);
+            using (var zip = System.IO.Compression.ZipFile.Open(zipFile, System.IO.Compression.ZipArchiveMode.Create))
+            {
+                for (int start = 0, part = 1; start < data.Rows.Count; start += zipRowCount.Value, part++)
+                {
+                    DataTable piece = data.Clone();
+                    for (int i = start; i < data.Rows.Count && i < start + zipRowCount.Value; i++)
+                    {
+                        piece.ImportRow(data.Rows[i]);
+                    }
+                    string partFile = Path.Combine(Path.GetDirectoryName(file), name + "_" + part + Path.GetExtension(file));
+                    GenerateExcel(piece, partFile);
+                    System.IO.Compression.ZipFileExtensions.CreateEntryFromFile(zip, partFile, Path.GetFileName(partFile));
+                    File.Delete(partFile);
+                }
+            }
+            returnFilePath = zipFile;
+        }
     }
 }

@@ -348,7 +348,7 @@ public partial class ProCode_VIP_ValueCardRecharge : BasePage
             RMVipInfoBll rmsavbll = new RMVipInfoBll();
 
             DataTable dt = rmsavbll.GetSavingGrant(GVar.LoginBranchNo);
-            t_sys_saving_grant model = new t_sys_saving_grant();
+            t_sys_saving_grant grantModel = new t_sys_saving_grant();
             if (dt == null || dt.Rows.Count == 0)
             {
                 RegisterJs2("SHOW", "alert('加盟店没有设置储值卡充值权限，请在总部[会员管理——储值业务——加盟店储值授权]进行设置！')", this.Page);
@@ -356,12 +356,12 @@ public partial class ProCode_VIP_ValueCardRecharge : BasePage
             }
             if (dt.Rows.Count > 0)
             {
-                model.grant_amt = Convert.ToDecimal(dt.Rows[0]["grant_amt"]);
-                model.grant_type = dt.Rows[0]["Grant_type"].ToString().Trim();
+                grantModel.grant_amt = Convert.ToDecimal(dt.Rows[0]["grant_amt"]);
+                grantModel.grant_type = dt.Rows[0]["Grant_type"].ToString().Trim();
             }
             DateTime setDateS = DateTime.Now;
             DateTime dtNow = setDateS; DateTime setDateE = setDateS;
-            switch (model.grant_type)
+            switch (grantModel.grant_type)
             {
                 case "y": //年
                     dtNow = new DateTime(setDateS.Year, 1, 1); setDateE = new DateTime(setDateS.Year, 12, 31, 23, 59, 59);
@@ -388,7 +388,7 @@ public partial class ProCode_VIP_ValueCardRecharge : BasePage
             {
                 grantAmtBelow = "0";
             }
-            var dtbelow = model.grant_amt - sendAmt - rechargeAmt;
+            var dtbelow = grantModel.grant_amt - sendAmt - rechargeAmt;
             if (dtbelow < 0 && dtbelow != null)
             {
                 RegisterJs2("SHOW", "alert('充值金额已经超过授权金额，请在总部增加余额！')", this.Page);
@@ -396,7 +396,7 @@ public partial class ProCode_VIP_ValueCardRecharge : BasePage
             }
             if (Convert.ToDecimal(grantAmtBelow) != 0)
             {
-                var dtBalance = model.grant_amt - sendAmt;
+                var dtBalance = grantModel.grant_amt - sendAmt;
                 if (dtBalance < Convert.ToDecimal(grantAmtBelow) && dtBalance != null)
                 {
                     RegisterJs2("SHOW", "alert('剩余授权金额额度低于" + grantAmtBelow + "！')", this.Page);
@@ -1162,7 +1162,7 @@ public partial class ProCode_VIP_ValueCardRecharge : BasePage
         string[] aryPrintAppS = this.hidPrintModel.Text.Split(',');
         if (aryPrintAppS == null || aryPrintAppS.Length < 7)
         {
-            this.Alert("无可打印数据！", this.Page);
+            Alert("无可打印数据！", this.Page);
             return;
         }
 
@@ -1429,7 +1429,7 @@ public partial class ProCode_VIP_ValueCardRecharge : BasePage
         #region 执行打印脚本
 
         scAppSFile = string.Format("var div=$('<div></div>'); div.html('{0}');div.jqprint();", parameter.ToString());
-        this.RegisterJs2(DateTime.Now.Millisecond.ToString(), scAppSFile, this.Page);
+        RegisterJs2(DateTime.Now.Millisecond.ToString(), scAppSFile, this.Page);
 
         #endregion
     }

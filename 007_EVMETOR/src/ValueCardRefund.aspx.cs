@@ -10,6 +10,7 @@ using EVMETOR.WebControl;
 using EVMETOR.WebControlNew;
 using EVMETOR.ISHOP4.BLL;
 using EVMETOR.ISHOP4.MODEL;
+using EVMETOR.Web.PublicComponent;
 using System.Runtime.InteropServices;
 
 public partial class ProCode_VIP_ValueCardRefund : BasePage

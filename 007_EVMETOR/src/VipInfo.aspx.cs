@@ -507,7 +507,7 @@ public partial class ProCode_Vip_VipInfo : BasePage
         //按拆分行数导出文件
         ExcelHelper.GenerateExcelXLSXZip(rptData, filePath,zipRowCount, ref returnFilePath);
         //重新指向.zip文件地址
-        returnFilePath = getClientExportFilePath(returnFilePath.Substring(returnFilePath.LastIndexOf('\\')+1));
+        returnFilePath = getClientExportFilePath(returnFilePath.Substring(returnFilePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar)+1));
 
         ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "onrptexport", @"<script>Export('" + returnFilePath + "');</script>", false);
     }

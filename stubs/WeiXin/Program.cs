@@ -12,6 +12,13 @@
 //     GET  /wx/api/ShopReg/check?code=C -> {State, Message, Data: the operator id} for the WeChat scan-login code C
 //     (Do.aspx, the page the WeChat side sends a scanning user back to): here C is the code that a binding QR content
 //     of bind carries, which turns back into its operator; any other code is unknown (State false).
+//   - the SMS provider (system value link_net_ref, seeded http://127.0.0.1:8092/sms/send?), in the request forms that
+//     ProCode/Sms/SendOne.aspx sends for each provider (system value mess_supplier):
+//     GET /sms/send?sn=..&pwd=<MD5 hex>&mobile=..&content=<UTF-8>&... (久宁短信) -> <string>message id</string> (XML),
+//         or a negative code: -1 no account, -2 password not an MD5, -3 mobile number invalid, -4 no content;
+//     GET /sms/send?username=<id>:<user>&password=..&to=..&content=<GB2312>&... (三三得玖) -> "OK:<message id>" or "ERROR:<reason>";
+//     GET /sms/send?id=..&pwd=..&to=..&content=<GB2312>&time= (吉信通, 快易通) -> the count of messages sent, or a negative code
+//     as above. A mobile number is 11 digits starting with 1; "to" may list several, comma separated.
 // Every answer is computed from the request alone; nothing is stored. Listens on 127.0.0.1 only; the port is
 // `--port N`, else the environment variable WEIXIN_PORT, else 8092.
 using System.Net;
@@ -41,7 +48,8 @@ while (true)
     string answer;
     try
     {
-        answer = Answer(request.HttpMethod, path, request.QueryString, body, $"http://{request.UserHostName}");
+        answer = path.EndsWith("/sms/send", StringComparison.OrdinalIgnoreCase) ? Sms(request.Url?.Query ?? "")
+            : Answer(request.HttpMethod, path, request.QueryString, body, $"http://{request.UserHostName}");
         if (answer == null) { status = 404; answer = "{\"success\":false,\"message\":\"no such service\"}"; }
     }
     catch (Exception ex) when (ex is JsonException or InvalidOperationException)
@@ -105,6 +113,30 @@ static string Answer(string method, string path, System.Collections.Specialized.
         return JsonSerializer.Serialize(new { State = true, Message = "", Data = bound[1] });
     }
     return null;
+}
+
+// The SMS provider's answer to one send request (see the top of the file).
+static string Sms(string rawQuery)
+{
+    Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+    string raw = rawQuery.TrimStart('?');
+    var utf8 = System.Web.HttpUtility.ParseQueryString(raw, Encoding.UTF8);
+    bool jiuning = utf8["sn"] != null, sanSan = utf8["username"] != null;
+    var query = jiuning ? utf8 : System.Web.HttpUtility.ParseQueryString(raw, Encoding.GetEncoding("gb2312"));
+    string account = jiuning ? query["sn"] : sanSan ? query["username"] : query["id"];
+    string password = jiuning ? query["pwd"] : sanSan ? query["password"] : query["pwd"];
+    string[] mobiles = ((jiuning ? query["mobile"] : query["to"]) ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+    string content = query["content"] ?? "";
+    int code = string.IsNullOrWhiteSpace(account) ? -1
+        : jiuning && !System.Text.RegularExpressions.Regex.IsMatch(password ?? "", "^[0-9A-F]{32}$") ? -2
+        : mobiles.Length == 0 || mobiles.Any(m => !System.Text.RegularExpressions.Regex.IsMatch(m, @"^1\d{10}$")) ? -3
+        : content.Trim().Length == 0 ? -4 : 0;
+    string id = code < 0 ? null : (Convert.ToUInt32(Hash(string.Join(",", mobiles) + "|" + content)[..7], 16) + 1).ToString();
+    if (jiuning)
+        return "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<string xmlns=\"http://tempuri.org/\">" + (id ?? code.ToString()) + "</string>";
+    if (sanSan)
+        return id != null ? "OK:" + id : "ERROR:" + code switch { -1 => "account missing", -3 => "invalid mobile number", _ => "empty content" };
+    return id != null ? mobiles.Length.ToString() : code.ToString();
 }
 
 static JsonObject Parse(string body) => JsonNode.Parse(string.IsNullOrWhiteSpace(body) ? "{}" : body) as JsonObject ?? new JsonObject();

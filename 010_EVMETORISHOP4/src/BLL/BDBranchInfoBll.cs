@@ -51,5 +51,28 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.GetBranchByNo(branchNo);
         }
+
+        /// <summary>
+        /// 总部（0000）是否在区域 areaNo（机构类别编码前缀）内
+        /// </summary>
+        public bool ExistBranchArear(string areaNo)
+        {
+            return _dal.BranchInArea("0000", areaNo);
+        }
+
+        /// <summary>
+        /// 机构 branchNo 是否存在且在登录机构可见的范围内（范围同 SelectBranch21）
+        /// </summary>
+        public bool Exists(string branchNo, string loginBranchNo, string tradeType, bool isAreaOper, string operId)
+        {
+            foreach (DataRow row in _dal.SelectBranch21(branchNo, "", "", loginBranchNo, tradeType, operId).Rows)
+            {
+                if (row["branch_no"].ToString().Trim() == (branchNo ?? "").Trim())
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
     }
 }

@@ -25,5 +25,14 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.GetAccCode(code);
         }
+
+        /// <summary>
+        /// 储值充值（isRefund 为 false）或反充值（true）可选的付款方式：前台付款方式（pay_flag 0）中除储值卡 SAV 以外的，
+        /// 聚合支付 SPY 只用于反充值；列 pay_way、pay_name
+        /// </summary>
+        public DataTable GetPayCode(bool isRefund)
+        {
+            return _dal.GetPayCode(isRefund);
+        }
     }
 }

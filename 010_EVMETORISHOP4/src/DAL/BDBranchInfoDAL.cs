@@ -107,5 +107,15 @@ namespace EVMETOR.ISHOP4.DAL
         {
             return DbHelperSQL.Query(Columns + "where branch_no = @branch_no", new SqlParameter("@branch_no", (branchNo ?? "").Trim()));
         }
+
+        /// <summary>
+        /// 机构是否在区域（机构类别编码前缀 areaNo）内
+        /// </summary>
+        public bool BranchInArea(string branchNo, string areaNo)
+        {
+            object obj = DbHelperSQL.GetSingle("select count(1) from t_bd_branch_info where branch_no = @branch_no and branch_clsno like @area_no",
+                new SqlParameter("@branch_no", branchNo), new SqlParameter("@area_no", (areaNo ?? "").Trim() + "%"));
+            return obj != null && System.Convert.ToInt32(obj) > 0;
+        }
     }
 }

@@ -17,5 +17,14 @@ namespace EVMETOR.ISHOP4.DAL
                 "where pay_way like @code or pay_name like @code order by pay_flag, pay_way",
                 new SqlParameter("@code", "%" + (code ?? "").Trim() + "%"));
         }
+
+        /// <summary>
+        /// 储值业务的付款方式（见 BDPaymentInfoBll.GetPayCode），按编码排序
+        /// </summary>
+        public DataTable GetPayCode(bool isRefund)
+        {
+            return DbHelperSQL.Query("select pay_way, pay_name from t_bd_payment_info where pay_flag = '0' and pay_way <> 'SAV'" +
+                (isRefund ? "" : " and pay_way <> 'SPY'") + " order by pay_way");
+        }
     }
 }

@@ -81,5 +81,54 @@ namespace EVMETOR.ISHOP4.DAL
             }
             return copy;
         }
+
+        /// <summary>
+        /// 在一个事务中执行 work：work 正常返回时提交，抛出异常时回滚后再抛出
+        /// </summary>
+        public static void ExecuteTran(Action<SqlTransaction> work)
+        {
+            using (SqlConnection conn = new SqlConnection(_connectString))
+            {
+                conn.Open();
+                using (SqlTransaction trans = conn.BeginTransaction())
+                {
+                    try
+                    {
+                        work(trans);
+                        trans.Commit();
+                    }
+                    catch
+                    {
+                        trans.Rollback();
+                        throw;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// 在事务 trans 中执行 SQL，返回影响的行数
+        /// </summary>
+        public static int ExecuteSql(SqlTransaction trans, string sql, params SqlParameter[] parameters)
+        {
+            using (SqlCommand cmd = new SqlCommand(sql, trans.Connection, trans))
+            {
+                cmd.Parameters.AddRange(parameters);
+                return cmd.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
+        /// 在事务 trans 中查询第一行第一列，NULL 为 null
+        /// </summary>
+        public static object GetSingle(SqlTransaction trans, string sql, params SqlParameter[] parameters)
+        {
+            using (SqlCommand cmd = new SqlCommand(sql, trans.Connection, trans))
+            {
+                cmd.Parameters.AddRange(parameters);
+                object obj = cmd.ExecuteScalar();
+                return obj == DBNull.Value ? null : obj;
+            }
+        }
     }
 }
