@@ -254,6 +254,16 @@ namespace EVMETOR.ESHOP5.Tests
         }
 
         [Fact]
+        public void Top_up_paid_by_Alipay_opens_its_payment_dialog_and_credits_nothing_until_paid()
+        {
+            AddCard(1, "0", 10);
+            var c = Recharge(Card(1), "50").Set("ddlPayType", "ZFB").Click("btnAdd");
+            Assert.Contains("CommonPage/ZfbPay.aspx?menuId=8108", c.Html);
+            Assert.Equal(10m, Balance(1));
+            Assert.Equal(0, Single<int>("select count(1) from t_rm_vip_savelist where card_id = {0}", Card(1)));
+        }
+
+        [Fact]
         public void Top_up_on_a_lost_card_is_refused()
         {
             AddCard(1, "2", 10);
@@ -345,6 +355,27 @@ namespace EVMETOR.ESHOP5.Tests
             c.Set("txtMemo", "主题2" + u).Set("txtMobile", "").Set("txtContent", "会员日快乐").PostBack("ctl00$MPContent$btnSend");
             Assert.Contains("请输入正确的手机号码！", c.Alerts);
             Assert.Equal(0, Single<int>("select count(1) from t_ms_mess_flow where memo = {0}", "主题2" + u));
+        }
+
+        [Fact]
+        public void Sms_through_a_plain_text_provider_is_sent_again_and_again()
+        {
+            // Each answer is read and let go, so the provider's connections do not run out.
+            Db.Exec("update t_sys_system set sys_var_value = '吉信通' where sys_var_id = 'mess_supplier'");
+            try
+            {
+                for (int i = 0; i < 3; i++)
+                {
+                    var c = new PageClient().Open("ProCode/Sms/SendOne.aspx", "8601");
+                    c.Set("txtMemo", "主题" + u).Set("txtMobile", "1391234567" + i).Set("txtContent", "第" + i + "条").PostBack("ctl00$MPContent$btnSend");
+                    Assert.Contains("发送成功！", c.Alerts);
+                }
+                Assert.Equal(3, Single<int>("select count(1) from t_ms_mess_flow where memo = {0} and region = '1'", "主题" + u));
+            }
+            finally
+            {
+                Db.Exec("update t_sys_system set sys_var_value = '久宁短信' where sys_var_id = 'mess_supplier'");
+            }
         }
 
         private class MessFlow

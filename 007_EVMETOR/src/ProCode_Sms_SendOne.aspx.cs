@@ -87,8 +87,6 @@ public partial class ProCode_Sms_SendOne : BasePage
                     }
                 }
             }
-            // Streams are closed only on this branch; the other providers' branch leaves them
-            // open.
             sr.Close();
             srRead.Close();
             //解析返回的xml errCode
@@ -109,6 +107,7 @@ public partial class ProCode_Sms_SendOne : BasePage
         {
             // Other providers answer in plain text; only the part before the first '/' is read.
             string[] retCode = srRead.ReadToEnd().Split('/');
+            srRead.Close();
             int ret = 0;
             //三三得玖成功时返回值以 OK: 开头
             if (this.sendSucpust == "三三得玖")
