@@ -62,10 +62,10 @@ namespace EVMETOR.ESHOP5.Tests
         }
 
         /// <summary>Calls an [AjaxMethod] of the recharge bonus page as its script does (AjaxPro, operator cookie).</summary>
-        private static string RechargePresent(string method, JObject args)
+        private static string RechargePresent(string method, JObject args, string branchNo = "0000")
         {
             var request = new HttpRequestMessage(HttpMethod.Post, Site.Url + "/ajaxpro/ProCode_Vip_VipRechargePresent,EVMETOR.ESHOP5.Web.ashx");
-            request.Headers.Add("Cookie", Site.OperatorCookie());
+            request.Headers.Add("Cookie", Site.OperatorCookie("1001", branchNo));
             request.Headers.Add("X-AjaxPro-Method", method);
             request.Content = new StringContent(args.ToString(), Encoding.UTF8, "text/plain");
             using (var client = new HttpClient(new HttpClientHandler { UseCookies = false }))
@@ -323,6 +323,8 @@ namespace EVMETOR.ESHOP5.Tests
             rule["send_amt"] = "44";
             Assert.Equal("0", RechargePresent("UpRecharegBranch", rule));
             Assert.Equal(44m, Single<decimal>("select send_amt from t_rm_vip_saveset where flow_id = {0}", flowId));
+            // A rule for every branch is deleted at the head office only.
+            Assert.Equal("分店无权限删除该充值优惠!", RechargePresent("DelRechareg", new JObject { ["flow_id"] = flowId.ToString() }, "0001"));
             Assert.Equal("0", RechargePresent("DelRechareg", new JObject { ["flow_id"] = flowId.ToString() }));
             Assert.Equal(0, Single<int>("select count(1) from t_rm_vip_saveset where flow_id = {0}", flowId));
         }
