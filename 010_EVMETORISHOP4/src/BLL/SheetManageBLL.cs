@@ -70,5 +70,16 @@ namespace EVMETOR.ISHOP4.BLL
             List<string> itemNos = _itemDal.FindItemNos(code);
             return itemNos.Count == 0 ? "" : itemNos[0];
         }
+
+        private readonly SheetManageDAL _dal = new SheetManageDAL();
+
+        /// <summary>
+        /// 机构的小票打印设置：print_type（1 热敏，2 打印机风格）、com_no（端口）、cutpaper_order（切纸指令，逗号分隔的字符码）；
+        /// 没有设置时为空表
+        /// </summary>
+        public DataTable GetPosPrintInfo(string branchNo)
+        {
+            return _dal.GetPosPrintInfo(branchNo);
+        }
     }
 }
