@@ -4,7 +4,6 @@
 alter table dbo.t_rm_vip_info add column if not exists vip_sex text;
 alter table dbo.t_rm_vip_info add column if not exists birthday timestamp(3);
 alter table dbo.t_rm_vip_info add column if not exists end_date timestamp(3);
-alter table dbo.t_rm_vip_info add column if not exists residual_amt numeric(18,2) default 0;   -- 储值余额
 alter table dbo.t_rm_vip_info add column if not exists vip_acc numeric(18,2) default 0;        -- 可用积分
 alter table dbo.t_rm_vip_info add column if not exists consume_amt numeric(18,2) default 0;    -- 累计消费
 alter table dbo.t_rm_vip_info add column if not exists gwq_amt numeric(18,2) default 0;        -- 购物券（礼金券）余额

@@ -246,7 +246,7 @@ public partial class PosService : System.Web.Services.WebService
     {
         RMVipInfoBll bll = new RMVipInfoBll();
         string err = string.Empty;
-        string s = bll.GetItemClassNames(items, out err);
+        string s = bll.GetItemClassNames(items, ref err);
         bll = null;
         return s;
     }
@@ -256,7 +256,7 @@ public partial class PosService : System.Web.Services.WebService
     {
         RMVipInfoBll bll = new RMVipInfoBll();
         string err = string.Empty;
-        string s = bll.GetItemBrandNames(items, out err);
+        string s = bll.GetItemBrandNames(items, ref err);
         bll = null;
         return s;
     }
@@ -266,7 +266,7 @@ public partial class PosService : System.Web.Services.WebService
     {
         RMVipInfoBll bll = new RMVipInfoBll();
         string err = string.Empty;
-        string s = bll.GetItemNames(items, out err);
+        string s = bll.GetItemNames(items, ref err);
         bll = null;
 
         return s;

@@ -125,14 +125,6 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 系统参数值，参数不存在或值为 NULL 时为 defaultValue
-        /// </summary>
-        public static string GetSystemValue(string varId, string defaultValue)
-        {
-            return CommonDAL.GetSystemValue(varId, defaultValue);
-        }
-
-        /// <summary>
         /// 机构 branchNo 的下一个单号（类型 + 机构 + yyMMdd + 4 位流水，单号服务 SheetNoService）
         /// </summary>
         public static string GetSheetNo(string sheetType, string branchNo)

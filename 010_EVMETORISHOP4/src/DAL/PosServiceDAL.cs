@@ -824,24 +824,6 @@ namespace EVMETOR.ISHOP4.DAL
                 P("@amt", amt), P("@branch", branchNo ?? ""), P("@today", DateTime.Today));
         }
 
-        /// <summary>
-        /// 门店的储值赠送处理方式
-        /// </summary>
-        public DataTable GetSavingGrant(string branchNo)
-        {
-            return DbHelperSQL.Query("select branch_no, send_type, send_rate from t_sys_saving_grant where branch_no = @branch", P("@branch", branchNo));
-        }
-
-        /// <summary>
-        /// 门店期间内的储值汇总（按类型）
-        /// </summary>
-        public DataTable GetSavAmt(string branchNo, DateTime begin, DateTime end)
-        {
-            return DbHelperSQL.Query("select oper_type, count(1) as flow_count, sum(sav_amt) as sav_amt, sum(send_amt) as send_amt, sum(pay_amt) as pay_amt " +
-                "from t_rm_vip_savelist where branch_no = @branch and oper_date >= @begin and oper_date < @end group by oper_type order by oper_type",
-                P("@branch", branchNo), P("@begin", begin), P("@end", end.Date.AddDays(1)));
-        }
-
         #endregion
 
         #region 专项储值
