@@ -2473,5 +2473,104 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         }
 
         #endregion
+
+        #region IC 卡终端（ICService.asmx）：应答为 WSResponse 的 JSON
+
+        private static string IcAnswer(bool success, string message, object data = null)
+        {
+            return JsonConvert.SerializeObject(new WSResponse { Success = success, IsError = !success, Message = message, Data = data });
+        }
+
+        /// <summary>
+        /// IC 终端登录：按后台操作员的登录认证（操作员、密码、停用、所属机构），成功时 Data 为操作员编码、名称与机构
+        /// </summary>
+        public string GetCheckInfo(string user, string password)
+        {
+            EVMETOR.ESHOP5.Domain.Admin.Contract.AuthResult result = new EVMETOR.ESHOP5.Domain.Admin.Implement.LogInService().Authentication(user, password);
+            if (result.ResultType != EVMETOR.ESHOP5.Domain.Admin.Contract.ValidateResultType.Success)
+                return IcAnswer(false, result.Message);
+            return IcAnswer(true, "", new { oper_id = result.Operator.oper_id, oper_name = result.Operator.oper_name, branch_no = result.Branch.branch_no });
+        }
+
+        /// <summary>
+        /// 会员信息（按卡号或卡面号）；typeNo 不为空时卡须是该类型。Data 为会员的各项（不含密码）
+        /// </summary>
+        public string GetVipInfo(string user, string typeNo, string cardId)
+        {
+            DataRow card = FindCard(cardId, "");
+            if (card == null)
+                return IcAnswer(false, "会员卡不存在！");
+            if (!string.IsNullOrEmpty(typeNo) && card["card_type"].ToString().Trim() != typeNo.Trim())
+                return IcAnswer(false, "会员卡不是该类型！");
+            return IcAnswer(true, "", card.Table.Columns.Cast<DataColumn>().ToDictionary(c => c.ColumnName, c => card[c]));
+        }
+
+        /// <summary>
+        /// 核对会员卡密码
+        /// </summary>
+        public string GetCheckPass(string user, string cardId, string password)
+        {
+            DataRow card = FindCard(cardId, "");
+            if (card == null)
+                return IcAnswer(false, "会员卡不存在！");
+            if (_dal.GetCardPass(CardId(card)) != (password ?? ""))
+                return IcAnswer(false, "卡密码错误！");
+            return IcAnswer(true, "");
+        }
+
+        /// <summary>
+        /// IC 卡消费：核对卡（正常、类型）与密码，从储值余额扣 consumeAmt（记储值流水 P），累计消费加 consumeAmt，积分加 consumeNum（记积分流水 S），
+        /// 一个事务；余额不足时都不做。成功时 Data 为卡的储值余额与积分
+        /// </summary>
+        public string SetVipManage(string icuser, string typeNo, string branchNo, string flowNo, string cardId, decimal consumeNum, decimal consumeAmt, string cardPass)
+        {
+            string mess = "";
+            DataRow card = CheckSavCard(branchNo, false, cardId, "", ref mess);
+            if (card == null)
+                return IcAnswer(false, mess);
+            if (!string.IsNullOrEmpty(typeNo) && card["card_type"].ToString().Trim() != typeNo.Trim())
+                return IcAnswer(false, "会员卡不是该类型！");
+            if (_dal.GetCardPass(CardId(card)) != (cardPass ?? ""))
+                return IcAnswer(false, "卡密码错误！");
+            List<SqlCommandInfo> cmds = new List<SqlCommandInfo>();
+            if (consumeAmt != 0)
+                cmds.AddRange(_dal.ChangeBalanceCmds(SavColumn, CardId(card), branchNo, flowNo, icuser, "P", -consumeAmt, 0, consumeAmt, "SAV", "IC"));
+            cmds.Add(_dal.UpdateVipConsumeCmd(CardId(card), Convert.ToDecimal(card["vip_acc"]) + consumeNum, consumeAmt));
+            if (consumeNum != 0)
+                cmds.Add(_dal.InsertAccFlowCmd(CardId(card), branchNo, flowNo, icuser, "S", consumeNum, "IC"));
+            if (!_dal.ExecuteTran(cmds))
+                return IcAnswer(false, string.Format("卡余额不足！余额：{0:0.00}", card["residual_amt"]));
+            DataRow after = FindCard(CardId(card), "");
+            return IcAnswer(true, "", new { card_id = CardId(after), residual_amt = after["residual_amt"], vip_acc = after["vip_acc"] });
+        }
+
+        /// <summary>
+        /// 全部会员类型（Data 为各类型的编码、名称、储值、折扣、积分比例）
+        /// </summary>
+        public string GetAllVipTypeInfo()
+        {
+            return IcAnswer(true, "", _dal.GetVipType(""));
+        }
+
+        /// <summary>
+        /// 卡是否积分：卡类型积分比例大于 0 为 1，否则 0；卡不存在时为空串
+        /// </summary>
+        public string GetAccFlag(string cardId)
+        {
+            DataRow card = FindCard(cardId, "");
+            if (card == null)
+                return "";
+            return Convert.ToDecimal(card["acc_rate"]) > 0 ? "1" : "0";
+        }
+
+        /// <summary>
+        /// M1 卡扇区密码（会员卡设置中的系统参数 M1）
+        /// </summary>
+        public string GetM1Pwd()
+        {
+            return _dal.GetSystemValue("M1", "");
+        }
+
+        #endregion
     }
 }

@@ -1510,5 +1510,42 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         #endregion
+
+        #region 上传（UploadService.asmx）
+
+        /// <summary>
+        /// 单据的流水是否已在 t_rm_saleflow 或 t_rm_payflow（table 只由调用方给这两个表名）
+        /// </summary>
+        public bool FlowExists(string table, string flowNo)
+        {
+            return DbHelperSQL.GetSingle("select 1 from " + (table == "t_rm_payflow" ? "t_rm_payflow" : "t_rm_saleflow") + " where flow_no = @flow",
+                P("@flow", flowNo)) != null;
+        }
+
+        /// <summary>
+        /// 写一条 POS 上传的付款流水（列同 t_rm_payflow，oper_date 为 POS 的付款时间）
+        /// </summary>
+        public SqlCommandInfo InsertPayFlowCmd(DataRow row)
+        {
+            return Cmd("insert into t_rm_payflow (flow_no, flow_id, branch_no, pay_way, pay_amount, sell_way, card_no, card_id, oper_id, sale_man, oper_date) " +
+                "values (@flow, @id, @branch, @way, @amt, @sell, @cardno, @card, @oper, @man, @date)", true,
+                P("@flow", Col(row, "flow_no")), P("@id", Col(row, "flow_id", 1)), P("@branch", Col(row, "branch_no")), P("@way", Col(row, "pay_way")),
+                P("@amt", Col(row, "pay_amount")), P("@sell", Col(row, "sell_way", "A")), P("@cardno", Col(row, "card_no")), P("@card", Col(row, "card_id")),
+                P("@oper", Col(row, "oper_id")), P("@man", Col(row, "sale_man")), P("@date", Col(row, "oper_date", DateTime.Now)));
+        }
+
+        /// <summary>
+        /// 写一条 POS 上传的操作日志（t_sys_operator_log）
+        /// </summary>
+        public SqlCommandInfo InsertOperatorLogCmd(DataRow row)
+        {
+            return Cmd("insert into t_sys_operator_log (oper_id, branch_no, oper_date, oper_module, oper_memo, oper_type, oper_value, table_name) " +
+                "values (@oper, @branch, @date, @module, @memo, @type, @value, @table)", true,
+                P("@oper", Col(row, "oper_id")), P("@branch", Col(row, "branch_no")), P("@date", Col(row, "oper_date", DateTime.Now)),
+                P("@module", Col(row, "oper_module", "POS")), P("@memo", Col(row, "oper_memo")), P("@type", Col(row, "oper_type")),
+                P("@value", Col(row, "oper_value")), P("@table", Col(row, "table_name")));
+        }
+
+        #endregion
     }
 }

@@ -1,15 +1,11 @@
 using Aspose.Cells;
-using ICSharpCode.SharpZipLib.Checksums;
 using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
-using evmetorPay;
 using EVMETOR.Common;
-using EVMETOR.ESHOP5.Application.Backstage;
 using EVMETOR.ESHOP5.Common;
 using EVMETOR.ISHOP4.BLL;
-using EVMETOR.ISHOP4.COMMON;
 using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.ISHOP4.WEBSERVICE;
 using System;

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="EVMETOR.ESHOP5.Web.DownloadService" %>
