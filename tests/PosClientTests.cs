@@ -103,8 +103,11 @@ namespace EVMETOR.ESHOP5.Tests
                 Assert.Equal(12.5m, decimal.Parse(row["sale_price"].ToString(), CultureInfo.InvariantCulture));
                 Assert.Empty(Unzip(Post("DownloadService.asmx", "GetZipItemInfo", "branchNo", "0000", "posId", pos, "isGetAll", false, "minFlowId", after),
                     "t_bd_item_info").Rows);
-                Assert.Contains(item, Unzip(Post("DownloadService.asmx", "GetZipItemInfo", "branchNo", "0000", "posId", pos, "isGetAll", true, "minFlowId", after),
-                    "t_bd_item_info").Rows.Cast<DataRow>().Select(r => (string)r["item_no"]));
+                string all = Post("DownloadService.asmx", "GetZipItemInfo", "branchNo", "0000", "posId", pos, "isGetAll", true, "minFlowId", after);
+                Assert.Contains(item, Unzip(all, "t_bd_item_info").Rows.Cast<DataRow>().Select(r => (string)r["item_no"]));
+                // the full download is the branch's initial archive, whose MD5 a POS compares
+                Assert.Equal("0000_item.zip", all);
+                Assert.Matches("^[0-9A-F]{32}0000_item.zip$", Post("DownloadService.asmx", "GetMonDataZipInfo", "branchNo", "0000"));
 
                 Assert.Equal("false", Post("DownloadService.asmx", "IsCmData", "branchNo", "0000", "posId", pos, "tableName", "t_bd_item_info", "minFlowId", after));
                 Db.Exec("delete from t_bd_item_info where item_no = {0}", item);

@@ -49,7 +49,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         }
 
         /// <summary>
-        /// 一类档案：tables 各表按门店与断点取行，写成 门店_机号_类别[_变动戳].zip
+        /// 一类档案：tables 各表按门店与断点取行，写成 门店_机号_类别[_变动戳].zip；全部下载（all）与机号无关，写成门店的初始档案 门店_类别.zip
         /// </summary>
         private string ZipTables(string kind, string branchNo, string posId, string serverPath, bool all, long minTs, long maxTs, DateTime? fromDate,
             params string[] tables)
@@ -61,6 +61,8 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
                 dt.TableName = table;
                 ds.Tables.Add(dt);
             }
+            if (all)
+                return Zip(serverPath, string.Format("{0}_{1}.zip", Safe(branchNo), kind), ds);
             return Zip(serverPath, string.Format("{0}_{1}_{2}{3}.zip", Safe(branchNo), Safe(posId), kind, maxTs > 0 ? "_" + maxTs : ""), ds);
         }
 
