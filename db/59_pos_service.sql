@@ -1,19 +1,16 @@
 -- POS service (PosService.asmx, both halves): the tables and columns its BLL/DAL read and write.
 
--- members: stored value, points, face IDs, password
+-- members: the columns only the POS service uses (the stored-value balance residual_amt, points acc_num, password pass,
+-- validity vip_end_date and the card type's saving_flag are the member pages' columns, db/60_members.sql; the salesman
+-- sale_id is in db/63_certificates_ledger.sql)
 alter table dbo.t_rm_vip_info add column if not exists vip_sex text;
 alter table dbo.t_rm_vip_info add column if not exists birthday timestamp(3);
-alter table dbo.t_rm_vip_info add column if not exists end_date timestamp(3);
-alter table dbo.t_rm_vip_info add column if not exists vip_acc numeric(18,2) default 0;        -- 可用积分
 alter table dbo.t_rm_vip_info add column if not exists consume_amt numeric(18,2) default 0;    -- 累计消费
 alter table dbo.t_rm_vip_info add column if not exists gwq_amt numeric(18,2) default 0;        -- 购物券（礼金券）余额
 alter table dbo.t_rm_vip_info add column if not exists rebate_amt numeric(18,2) default 0;     -- 返利余额
-alter table dbo.t_rm_vip_info add column if not exists card_pwd text;
 alter table dbo.t_rm_vip_info add column if not exists wx_face_id text;
 alter table dbo.t_rm_vip_info add column if not exists ali_face_id text;
-alter table dbo.t_rm_vip_info add column if not exists sale_man text;
 
-alter table dbo.t_rm_vip_type add column if not exists sav_flag varchar(1) default '0';       -- 1 储值卡
 alter table dbo.t_rm_vip_type add column if not exists discount numeric(8,4) default 1;
 alter table dbo.t_rm_vip_type add column if not exists acc_rate numeric(8,4) default 1;
 alter table dbo.t_rm_vip_type add column if not exists branch_no text;                        -- 按地区管理时限用的门店，空为不限
@@ -34,14 +31,13 @@ create table if not exists dbo.t_rm_vip_health (
     primary key (card_id, health_type)
 );
 
--- stored-value flow (oper_type: A 充值, P 扣款, R 退货退回, C 小额兑现, X/Y 存取扣款/作废, I 冲账, GS/GP 购物券送/付, F 返利支付)
+-- stored-value flow, amount in save_amt (db/60_members.sql) (oper_type: A 充值, P 扣款, R 退货退回, C 小额兑现, X/Y 存取扣款/作废, I 冲账, GS/GP 购物券送/付, F 返利支付)
 alter table dbo.t_rm_vip_savelist alter column flow_id set default nextval('dbo.identity_seq');
 alter table dbo.t_rm_vip_savelist add column if not exists card_id text;
 alter table dbo.t_rm_vip_savelist add column if not exists card_no text;
 alter table dbo.t_rm_vip_savelist add column if not exists branch_no text;
 alter table dbo.t_rm_vip_savelist add column if not exists flow_no text;
 alter table dbo.t_rm_vip_savelist add column if not exists oper_type varchar(2);
-alter table dbo.t_rm_vip_savelist add column if not exists sav_amt numeric(18,2);
 alter table dbo.t_rm_vip_savelist add column if not exists send_amt numeric(18,2);
 alter table dbo.t_rm_vip_savelist add column if not exists pay_amt numeric(18,2);
 alter table dbo.t_rm_vip_savelist add column if not exists pay_way text;

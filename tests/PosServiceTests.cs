@@ -11,6 +11,7 @@ using System.Text;
 using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Serialization;
+using EVMETOR.ESHOP5.Common;
 using EVMETOR.ESHOP5.Infrastructure.Repositories;
 using Xunit;
 
@@ -106,14 +107,21 @@ namespace EVMETOR.ESHOP5.Tests
             return item;
         }
 
-        /// <summary>A stored-value card with balance 100 and password 123; returns card_id (card_no is card_id + "N").</summary>
+        /// <summary>A stored-value card with balance 100 (stored encoded, as the member pages store it) and password 123;
+        /// returns card_id (card_no is card_id + "N").</summary>
         private static string NewCard(string mobile)
         {
             string card = "C" + Db.Unique(9);
-            Db.Exec("insert into t_rm_vip_type (type_id, type_name, sav_flag) select 'PS', 'POS stored value', '1' where not exists (select 1 from t_rm_vip_type where type_id = 'PS')");
-            Db.Exec("insert into t_rm_vip_info (card_id, card_no, card_type, vip_name, mobile, card_status, branch_no, residual_amt, card_pwd) values ({0}, {1}, 'PS', 'Member', {2}, '0', '0000', 100, '123')",
-                card, card + "N", mobile);
+            Db.Exec("insert into t_rm_vip_type (type_id, type_name, saving_flag) select 'PS', 'POS stored value', '1' where not exists (select 1 from t_rm_vip_type where type_id = 'PS')");
+            Db.Exec("insert into t_rm_vip_info (card_id, card_no, card_type, vip_name, mobile, card_status, branch_no, residual_amt, pass) values ({0}, {1}, 'PS', 'Member', {2}, '0', '0000', {3}, '123')",
+                card, card + "N", mobile, SIConverter.Encrypt("100"));
             return card;
+        }
+
+        /// <summary>The card's stored-value balance, decoded from its stored form.</summary>
+        private static decimal Balance(string card)
+        {
+            return decimal.Parse(SIConverter.Decrypt(Soap.Scalar<string>("select residual_amt from t_rm_vip_info where card_id = {0}", card)), CultureInfo.InvariantCulture);
         }
 
         [Fact]
@@ -143,7 +151,7 @@ namespace EVMETOR.ESHOP5.Tests
             var wrong = Soap.Call(Soap.Ishop4, "SavCardUpdatePass", "cardNo", card + "N", "cardId", card, "oldPass", "999", "newPass", "456", "mess", "");
             Assert.Equal("false", wrong.Text("SavCardUpdatePassResult"));
             Assert.Equal("原密码错误！", wrong.Text("mess"));
-            Assert.Equal("123", Soap.Scalar<string>("select card_pwd from t_rm_vip_info where card_id = {0}", card));
+            Assert.Equal("123", Soap.Scalar<string>("select pass from t_rm_vip_info where card_id = {0}", card));
         }
 
         private static XElement Pay(string card, decimal amount, string password, string flowNo)
@@ -160,8 +168,8 @@ namespace EVMETOR.ESHOP5.Tests
 
             var paid = Pay(card, 30m, "123", flow);
             Assert.Equal("1", paid.Text("SavCardPlusAmtResult"));
-            Assert.Equal(70m, Soap.Scalar<decimal>("select residual_amt from t_rm_vip_info where card_id = {0}", card));
-            Assert.Equal(-30m, Soap.Scalar<decimal>("select sav_amt from t_rm_vip_savelist where card_id = {0} and flow_no = {1} and oper_type = 'P'", card, flow));
+            Assert.Equal(70m, Balance(card));
+            Assert.Equal(-30m, Soap.Scalar<decimal>("select save_amt from t_rm_vip_savelist where card_id = {0} and flow_no = {1} and oper_type = 'P'", card, flow));
             Assert.Equal(70m, Soap.Scalar<decimal>("select remain_amt from t_rm_vip_savelist where card_id = {0} and flow_no = {1}", card, flow));
 
             var over = Pay(card, 500m, "123", flow + "B");
@@ -170,7 +178,7 @@ namespace EVMETOR.ESHOP5.Tests
             var badPass = Pay(card, 10m, "000", flow + "C");
             Assert.Equal("0", badPass.Text("SavCardPlusAmtResult"));
             Assert.Equal("卡密码错误！", badPass.Text("mess"));
-            Assert.Equal(70m, Soap.Scalar<decimal>("select residual_amt from t_rm_vip_info where card_id = {0}", card));
+            Assert.Equal(70m, Balance(card));
             Assert.Equal(1, Soap.Scalar<int>("select count(1) from t_rm_vip_savelist where card_id = {0}", card));
         }
 

@@ -21,7 +21,10 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
     {
         private readonly PosServiceDAL _dal = new PosServiceDAL();
 
-        /// <summary>储值余额列</summary>
+        /// <summary>会员资料（储值余额的存储格式）</summary>
+        private readonly EVMETOR.ISHOP4.BLL.RMVipInfoBll _vip = new EVMETOR.ISHOP4.BLL.RMVipInfoBll();
+
+        /// <summary>储值余额列（存 RMVipInfoBll.Encrypt 后的金额）</summary>
         private const string SavColumn = "residual_amt";
 
         #region 商品、库存
@@ -213,7 +216,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// </summary>
         public decimal getLastVipPrice(string itemNo, string vipNo)
         {
-            DataTable dt = _dal.QueryVip(vipNo, new[] { "card_id", "card_no" }, false, false, false, "", false);
+            DataTable dt = QueryVip(vipNo, new[] { "card_id", "card_no" }, false, false, false, "", false);
             return dt.Rows.Count == 0 ? 0 : _dal.GetLastVipPrice(itemNo, dt.Rows[0]["card_id"].ToString());
         }
 
@@ -451,11 +454,27 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         private static readonly string[] OtherFields = { "mobile", "vip_name" };
 
         /// <summary>
+        /// 会员查询（见 PosServiceDAL.QueryVip），储值余额列 residual_amt 由存储格式换为金额
+        /// </summary>
+        private DataTable QueryVip(string key, string[] fields, bool like, bool onlyNormal, bool byArea, string branchNo, bool onlySav)
+        {
+            DataTable dt = _dal.QueryVip(key, fields, like, onlyNormal, byArea, branchNo, onlySav);
+            DataColumn stored = dt.Columns[SavColumn];
+            DataColumn amount = dt.Columns.Add(SavColumn + "_dec", typeof(decimal));
+            foreach (DataRow row in dt.Rows) row[amount] = _vip.Decrypt(row[stored].ToString());
+            amount.SetOrdinal(stored.Ordinal);
+            dt.Columns.Remove(stored);
+            amount.ColumnName = SavColumn;
+            dt.AcceptChanges();
+            return dt;
+        }
+
+        /// <summary>
         /// 取一张卡（按卡ID或卡号），没有时为 null
         /// </summary>
         private DataRow FindCard(string cardId, string cardNo)
         {
-            DataTable dt = _dal.QueryVip(string.IsNullOrEmpty(cardId) ? cardNo : cardId, CardIdOrNo, false, false, false, "", false);
+            DataTable dt = QueryVip(string.IsNullOrEmpty(cardId) ? cardNo : cardId, CardIdOrNo, false, false, false, "", false);
             return dt.Rows.Count == 0 ? null : dt.Rows[0];
         }
 
@@ -488,7 +507,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// </summary>
         public int CheckVipExistByCardNo(string cardNo, bool isSav)
         {
-            return _dal.QueryVip(cardNo, new[] { "card_no" }, false, false, false, "", isSav).Rows.Count;
+            return QueryVip(cardNo, new[] { "card_no" }, false, false, false, "", isSav).Rows.Count;
         }
 
         /// <summary>
@@ -496,7 +515,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// </summary>
         public int CheckVipExistByOther(string strInput, bool isSav)
         {
-            return _dal.QueryVip(strInput, OtherFields, false, false, false, "", isSav).Rows.Count;
+            return QueryVip(strInput, OtherFields, false, false, false, "", isSav).Rows.Count;
         }
 
         /// <summary>
@@ -504,7 +523,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// </summary>
         public string GetVipIDByOther(string strInput, bool isSav)
         {
-            DataTable dt = _dal.QueryVip(strInput, OtherFields, false, false, false, "", isSav);
+            DataTable dt = QueryVip(strInput, OtherFields, false, false, false, "", isSav);
             return dt.Rows.Count == 1 ? CardId(dt.Rows[0]) : "";
         }
 
@@ -513,7 +532,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// </summary>
         public DataTable GetVipListByCardNo(string cardNo)
         {
-            return _dal.QueryVip(cardNo, new[] { "card_no" }, false, false, false, "", false);
+            return QueryVip(cardNo, new[] { "card_no" }, false, false, false, "", false);
         }
 
         /// <summary>
@@ -521,7 +540,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// </summary>
         public DataTable GetVipListByOther(string strInput, bool isSav)
         {
-            return _dal.QueryVip(strInput, OtherFields, false, false, false, "", isSav);
+            return QueryVip(strInput, OtherFields, false, false, false, "", isSav);
         }
 
         /// <summary>
@@ -537,7 +556,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// </summary>
         public DataTable GetVipSaveListByCardNo(string cardNo)
         {
-            return _dal.QueryVip(cardNo, new[] { "card_no" }, false, false, false, "", false);
+            return QueryVip(cardNo, new[] { "card_no" }, false, false, false, "", false);
         }
 
         /// <summary>
@@ -545,7 +564,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// </summary>
         public DataTable GetVipCardInfo(string cardNo)
         {
-            return _dal.QueryVip(cardNo, CardIdOrNo, false, false, false, "", false);
+            return QueryVip(cardNo, CardIdOrNo, false, false, false, "", false);
         }
 
         /// <summary>
@@ -554,7 +573,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         public DataTable GetVipCardInfoByOthers(string whereVar, int type)
         {
             string[] fields = type == 1 ? new[] { "mobile" } : type == 2 ? new[] { "vip_name" } : OtherFields;
-            return _dal.QueryVip(whereVar, fields, false, false, false, "", false);
+            return QueryVip(whereVar, fields, false, false, false, "", false);
         }
 
         private static t_rm_vip_info ToVip(DataRow row)
@@ -618,7 +637,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
             bool isAll = false, bool isPosAllDisByVip = false)
         {
             string[] fields = IsLike ? LikeFields(likeRange) : new[] { "card_no", "card_id" };
-            return _dal.QueryVip(cardNo, fields, IsLike, !isAll, isManageByArea, branchNo, vipFlag == 1);
+            return QueryVip(cardNo, fields, IsLike, !isAll, isManageByArea, branchNo, vipFlag == 1);
         }
 
         /// <summary>
@@ -654,7 +673,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// </summary>
         public DataTable GetSingleVipCard(string cardId, bool isManageByArea, int vipFlag, string vipAccDctType, string branchNo)
         {
-            return _dal.QueryVip(cardId, new[] { "card_id" }, false, true, isManageByArea, branchNo, vipFlag == 1);
+            return QueryVip(cardId, new[] { "card_id" }, false, true, isManageByArea, branchNo, vipFlag == 1);
         }
 
         /// <summary>
@@ -662,7 +681,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// </summary>
         public DataTable GetSingleAllVipCard(string cardId, bool isManageByArea, int vipFlag, string vipAccDctType, string branchNo)
         {
-            return _dal.QueryVip(cardId, new[] { "card_id" }, false, false, isManageByArea, branchNo, vipFlag == 1);
+            return QueryVip(cardId, new[] { "card_id" }, false, false, isManageByArea, branchNo, vipFlag == 1);
         }
 
         /// <summary>
@@ -670,7 +689,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// </summary>
         public DataTable GetSingleAllVipCardOther(string cardId, bool isManageByArea, int vipFlag, string vipAccDctType, string branchNo, bool cardNo)
         {
-            return _dal.QueryVip(cardId, new[] { cardNo ? "card_no" : "card_id" }, false, false, isManageByArea, branchNo, vipFlag == 1);
+            return QueryVip(cardId, new[] { cardNo ? "card_no" : "card_id" }, false, false, isManageByArea, branchNo, vipFlag == 1);
         }
 
         /// <summary>
@@ -678,7 +697,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// </summary>
         public DataTable GetSingleVipCardOther(string cardId, bool isManageByArea, string vipAccDctType, string branchNo, bool cardNo)
         {
-            return _dal.QueryVip(cardId, new[] { cardNo ? "card_no" : "card_id" }, false, true, isManageByArea, branchNo, false);
+            return QueryVip(cardId, new[] { cardNo ? "card_no" : "card_id" }, false, true, isManageByArea, branchNo, false);
         }
 
         /// <summary>
@@ -803,7 +822,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// </summary>
         public decimal GetResidualAmtByVip(string cardId)
         {
-            return _dal.GetBalance(SavColumn, cardId);
+            return GetBalance(SavColumn, cardId);
         }
 
         /// <summary>
@@ -824,6 +843,40 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         #endregion
 
         #region 储值
+
+        /// <summary>
+        /// 卡的余额：储值 residual_amt 由存储格式解出金额，其他余额列为数值
+        /// </summary>
+        private decimal GetBalance(string column, string cardId)
+        {
+            return column == SavColumn ? _vip.Decrypt(_dal.GetResidualAmt(cardId)) : _dal.GetBalance(column, cardId);
+        }
+
+        /// <summary>
+        /// 余额列变动并记储值流水的语句。储值 residual_amt 在此读出解码，加上 amount 与 sendAmt 后编码写回（余额仍为读出的值时才影响行），
+        /// 余额加 amount 后为负时返回 null；其他余额列见 PosServiceDAL.ChangeBalanceCmds
+        /// </summary>
+        private List<SqlCommandInfo> ChangeBalanceCmds(string column, string cardId, string branchNo, string flowNo, string operId, string operType,
+            decimal amount, decimal sendAmt, decimal payAmt, string payWay, string memo)
+        {
+            if (column != SavColumn)
+                return _dal.ChangeBalanceCmds(column, cardId, branchNo, flowNo, operId, operType, amount, sendAmt, payAmt, payWay, memo).ToList();
+            string stored = _dal.GetResidualAmt(cardId);
+            decimal balance = _vip.Decrypt(stored);
+            if (balance + amount < 0)
+                return null;
+            decimal remain = balance + amount + sendAmt;
+            return _dal.ChangeResidualCmds(cardId, stored, _vip.Encrypt(remain.ToString()), remain, branchNo, flowNo, operId, operType, amount, sendAmt,
+                payAmt, payWay, memo).ToList();
+        }
+
+        /// <summary>
+        /// 执行一组命令（一个事务）；cmds 为 null（余额不足）时不执行，返回 false
+        /// </summary>
+        private bool Execute(List<SqlCommandInfo> cmds)
+        {
+            return cmds != null && _dal.ExecuteTran(cmds);
+        }
 
         /// <summary>
         /// 储值卡可以动账：卡存在、正常；按地区管理时卡类型在该门店可用。不可时 mess 为原因，返回 null
@@ -880,16 +933,15 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
                 mess = "练习模式，未扣款。";
                 return 1;
             }
-            List<SqlCommandInfo> cmds = new List<SqlCommandInfo>(_dal.ChangeBalanceCmds(SavColumn, CardId(card), branchNo, flowNo, cashierNo, "P", -payAmt, 0, payAmt,
-                "SAV", payCardNum));
-            if (dtTendVipInfo != null)
+            List<SqlCommandInfo> cmds = ChangeBalanceCmds(SavColumn, CardId(card), branchNo, flowNo, cashierNo, "P", -payAmt, 0, payAmt, "SAV", payCardNum);
+            if (cmds != null && dtTendVipInfo != null)
                 foreach (DataRow row in dtTendVipInfo.Rows) cmds.Add(_dal.InsertTendCmd(CardId(card), card["card_no"].ToString(), branchNo, flowNo, row, cashierNo));
-            if (!_dal.ExecuteTran(cmds))
+            if (!Execute(cmds))
             {
                 mess = "卡余额不足！";
                 return 0;
             }
-            mess = string.Format("扣款成功！余额：{0:0.00}", _dal.GetBalance(SavColumn, CardId(card)));
+            mess = string.Format("扣款成功！余额：{0:0.00}", GetBalance(SavColumn, CardId(card)));
             return 1;
         }
 
@@ -927,11 +979,11 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
                 mess = "练习模式，未入账。";
                 return 1;
             }
-            List<SqlCommandInfo> cmds = new List<SqlCommandInfo>(_dal.ChangeBalanceCmds(SavColumn, CardId(card), branchNo, flowNo, cashierNo, operType, addAmt, 0, 0, "", ""));
-            if (dtTendVipInfo != null)
+            List<SqlCommandInfo> cmds = ChangeBalanceCmds(SavColumn, CardId(card), branchNo, flowNo, cashierNo, operType, addAmt, 0, 0, "", "");
+            if (cmds != null && dtTendVipInfo != null)
                 foreach (DataRow row in dtTendVipInfo.Rows) cmds.Add(_dal.InsertTendCmd(CardId(card), card["card_no"].ToString(), branchNo, flowNo, row, cashierNo));
-            _dal.ExecuteTran(cmds);
-            mess = string.Format("成功！余额：{0:0.00}", _dal.GetBalance(SavColumn, CardId(card)));
+            Execute(cmds);
+            mess = string.Format("成功！余额：{0:0.00}", GetBalance(SavColumn, CardId(card)));
             return 1;
         }
 
@@ -995,8 +1047,9 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
             DataRow card = FindCard(cardId, cardNo);
             if (card == null || addAmt <= 0)
                 return false;
-            List<SqlCommandInfo> cmds = new List<SqlCommandInfo>(_dal.ChangeBalanceCmds(SavColumn, CardId(card), storeNo, sheetNo, cashierNo, "A", addAmt, sendAmt,
-                payAmt, payType, memo));
+            List<SqlCommandInfo> cmds = ChangeBalanceCmds(SavColumn, CardId(card), storeNo, sheetNo, cashierNo, "A", addAmt, sendAmt, payAmt, payType, memo);
+            if (cmds == null)
+                return false;
             if (addAcc != 0)
                 cmds.AddRange(_dal.ChangeAccCmds(CardId(card), storeNo, sheetNo, cashierNo, "A", addAcc, "充值送积分"));
             if (!string.IsNullOrEmpty(cardType))
@@ -1150,8 +1203,8 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
             DataRow card = FindCard("", cardNo);
             if (card == null || Convert.ToDecimal(card["residual_amt"]) != decOldAmt || decRemainAmt > decOldAmt)
                 return false;
-            return _dal.ExecuteTran(_dal.ChangeBalanceCmds(SavColumn, CardId(card), branchNo, "", cashierNo, "C", decRemainAmt - decOldAmt, 0, decOldAmt - decRemainAmt,
-                "RMB", memo).ToList());
+            return Execute(ChangeBalanceCmds(SavColumn, CardId(card), branchNo, "", cashierNo, "C", decRemainAmt - decOldAmt, 0, decOldAmt - decRemainAmt,
+                "RMB", memo));
         }
 
         /// <summary>
@@ -1215,15 +1268,15 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
                 r.Message = "金额必须大于0！";
                 return r;
             }
-            if (!_dal.ExecuteTran(_dal.ChangeBalanceCmds(column, CardId(card), data.branchNo, data.flowNo, data.operId, operType, -data.payAmt, 0, data.payAmt,
-                data.payWay, data.memo).ToList()))
+            if (!Execute(ChangeBalanceCmds(column, CardId(card), data.branchNo, data.flowNo, data.operId, operType, -data.payAmt, 0, data.payAmt,
+                data.payWay, data.memo)))
             {
                 r.IsError = true;
                 r.Message = "余额不足！";
                 return r;
             }
             r.Success = true;
-            r.Data = _dal.GetBalance(column, CardId(card));
+            r.Data = GetBalance(column, CardId(card));
             return r;
         }
 
@@ -1248,9 +1301,9 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
                 r.Message = "该单没有可作废的储值扣款！";
                 return r;
             }
-            _dal.ExecuteTran(_dal.ChangeBalanceCmds(SavColumn, CardId(card), data.branchNo, data.flowNo, data.operId, "Y", paid, 0, 0, data.payWay, data.memo).ToList());
+            Execute(ChangeBalanceCmds(SavColumn, CardId(card), data.branchNo, data.flowNo, data.operId, "Y", paid, 0, 0, data.payWay, data.memo));
             r.Success = true;
-            r.Data = _dal.GetBalance(SavColumn, CardId(card));
+            r.Data = GetBalance(SavColumn, CardId(card));
             return r;
         }
 
@@ -1272,11 +1325,12 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
                 r.Message = "该充值已冲账！";
                 return r;
             }
-            decimal amt = Convert.ToDecimal(PosServiceDAL.Col(flow, "sav_amt", 0)) + Convert.ToDecimal(PosServiceDAL.Col(flow, "send_amt", 0));
-            List<SqlCommandInfo> cmds = new List<SqlCommandInfo> { _dal.MarkInverseCmd(data.flowId) };
-            cmds.AddRange(_dal.ChangeBalanceCmds(SavColumn, flow["card_id"].ToString(), data.branchNo, PosServiceDAL.Col(flow, "flow_no", "").ToString(), data.operId, "I",
-                -amt, 0, -Convert.ToDecimal(PosServiceDAL.Col(flow, "pay_amt", 0)), PosServiceDAL.Col(flow, "pay_way", "").ToString(), data.memo));
-            if (!_dal.ExecuteTran(cmds))
+            decimal amt = Convert.ToDecimal(PosServiceDAL.Col(flow, "save_amt", 0)) + Convert.ToDecimal(PosServiceDAL.Col(flow, "send_amt", 0));
+            List<SqlCommandInfo> cmds = ChangeBalanceCmds(SavColumn, flow["card_id"].ToString(), data.branchNo, PosServiceDAL.Col(flow, "flow_no", "").ToString(), data.operId, "I",
+                -amt, 0, -Convert.ToDecimal(PosServiceDAL.Col(flow, "pay_amt", 0)), PosServiceDAL.Col(flow, "pay_way", "").ToString(), data.memo);
+            if (cmds != null)
+                cmds.Insert(0, _dal.MarkInverseCmd(data.flowId));
+            if (!Execute(cmds))
             {
                 r.Message = "卡余额不足，不能冲账！";
                 return r;

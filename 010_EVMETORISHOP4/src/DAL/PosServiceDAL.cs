@@ -514,12 +514,12 @@ namespace EVMETOR.ISHOP4.DAL
         #region 会员
 
         private const string VipColumns = "v.card_id, v.card_no, v.card_type, t.type_name, v.vip_name, v.vip_sex, v.mobile, v.card_status, v.branch_no, " +
-            "isnull(v.residual_amt, 0) as residual_amt, isnull(v.vip_acc, 0) as vip_acc, isnull(v.consume_amt, 0) as consume_amt, isnull(v.gwq_amt, 0) as gwq_amt, " +
-            "isnull(v.rebate_amt, 0) as rebate_amt, v.birthday, v.end_date, v.oper_date, isnull(t.sav_flag, '0') as sav_flag, isnull(t.discount, 1) as discount, " +
+            "v.residual_amt, isnull(v.acc_num, 0) as vip_acc, isnull(v.consume_amt, 0) as consume_amt, isnull(v.gwq_amt, 0) as gwq_amt, " +
+            "isnull(v.rebate_amt, 0) as rebate_amt, v.birthday, v.vip_end_date as end_date, v.oper_date, isnull(t.saving_flag, '0') as sav_flag, isnull(t.discount, 1) as discount, " +
             "isnull(t.acc_rate, 1) as acc_rate";
 
         /// <summary>
-        /// 会员查询。fields 为匹配的列（card_id、card_no、mobile、vip_name），like 为模糊匹配；onlyNormal 只查正常卡（card_status=0）；
+        /// 会员查询（储值余额 residual_amt 为存储格式，即 RMVipInfoBll.Encrypt 后的文本；积分 acc_num 列名 vip_acc，储值标志 saving_flag 列名 sav_flag）。fields 为匹配的列（card_id、card_no、mobile、vip_name），like 为模糊匹配；onlyNormal 只查正常卡（card_status=0）；
         /// byArea 只查在 branchNo 可用的卡类型；onlySav 只查储值卡类型
         /// </summary>
         public DataTable QueryVip(string key, string[] fields, bool like, bool onlyNormal, bool byArea, string branchNo, bool onlySav)
@@ -530,7 +530,7 @@ namespace EVMETOR.ISHOP4.DAL
                 string.Join(" or ", where.ToArray()) + ")" +
                 (onlyNormal ? " and isnull(v.card_status, '0') = '0'" : "") +
                 (byArea ? " and (isnull(t.branch_no, '') = '' or t.branch_no = @branch)" : "") +
-                (onlySav ? " and t.sav_flag = '1'" : "") + " order by v.card_no";
+                (onlySav ? " and t.saving_flag = '1'" : "") + " order by v.card_no";
             return DbHelperSQL.Query(sql, P("@key", like ? "%" + (key ?? "").Trim() + "%" : (key ?? "").Trim()), P("@branch", branchNo ?? ""));
         }
 
@@ -539,7 +539,7 @@ namespace EVMETOR.ISHOP4.DAL
         /// </summary>
         public DataTable GetVipType(string typeId)
         {
-            return DbHelperSQL.Query("select type_id, type_name, isnull(sav_flag, '0') as sav_flag, isnull(discount, 1) as discount, isnull(acc_rate, 1) as acc_rate, " +
+            return DbHelperSQL.Query("select type_id, type_name, isnull(saving_flag, '0') as sav_flag, isnull(discount, 1) as discount, isnull(acc_rate, 1) as acc_rate, " +
                 "branch_no, isnull(use_flag, '1') as use_flag from t_rm_vip_type where (@type = '' or type_id = @type) order by type_id", P("@type", typeId ?? ""));
         }
 
@@ -582,7 +582,7 @@ namespace EVMETOR.ISHOP4.DAL
         /// </summary>
         public bool UpdateCardPass(string cardId, string cardNo, string oldPass, string newPass)
         {
-            return DbHelperSQL.ExecuteSql("update t_rm_vip_info set card_pwd = @new where (card_id = @card or card_no = @no) and isnull(card_pwd, '') = @old",
+            return DbHelperSQL.ExecuteSql("update t_rm_vip_info set pass = @new where (card_id = @card or card_no = @no) and isnull(pass, '') = @old",
                 P("@new", newPass ?? ""), P("@card", cardId ?? ""), P("@no", cardNo ?? ""), P("@old", oldPass ?? "")) > 0;
         }
 
@@ -591,7 +591,7 @@ namespace EVMETOR.ISHOP4.DAL
         /// </summary>
         public string GetCardPass(string cardId)
         {
-            return Str(DbHelperSQL.GetSingle("select card_pwd from t_rm_vip_info where card_id = @card", P("@card", cardId)));
+            return Str(DbHelperSQL.GetSingle("select pass from t_rm_vip_info where card_id = @card", P("@card", cardId)));
         }
 
         /// <summary>
@@ -599,7 +599,7 @@ namespace EVMETOR.ISHOP4.DAL
         /// </summary>
         public bool AliveVipCard(string cardNo, string saleId)
         {
-            return DbHelperSQL.ExecuteSql("update t_rm_vip_info set card_status = '0', sale_man = @man where card_no = @no and card_status = '2'",
+            return DbHelperSQL.ExecuteSql("update t_rm_vip_info set card_status = '0', sale_id = @man where card_no = @no and card_status = '2'",
                 P("@man", saleId), P("@no", cardNo)) > 0;
         }
 
@@ -698,7 +698,7 @@ namespace EVMETOR.ISHOP4.DAL
         #region 储值、积分
 
         /// <summary>
-        /// 余额列（储值 residual_amt、购物券 gwq_amt、返利 rebate_amt）的变动语句：amount 为负时余额不足则不影响行；
+        /// 数值余额列（购物券 gwq_amt、返利 rebate_amt）的变动语句：余额加 amount 后为负则不影响行；
         /// 同时写一条储值流水 t_rm_vip_savelist，remain_amt 为变动后余额
         /// </summary>
         public SqlCommandInfo[] ChangeBalanceCmds(string column, string cardId, string branchNo, string flowNo, string operId, string operType,
@@ -708,11 +708,39 @@ namespace EVMETOR.ISHOP4.DAL
             {
                 Cmd("update t_rm_vip_info set " + column + " = isnull(" + column + ", 0) + @amt + @send where card_id = @card and isnull(" + column + ", 0) + @amt >= 0", true,
                     P("@amt", amount), P("@send", sendAmt), P("@card", cardId)),
-                Cmd("insert into t_rm_vip_savelist (card_id, card_no, branch_no, flow_no, oper_type, sav_amt, send_amt, pay_amt, pay_way, remain_amt, oper_id, oper_date, memo) " +
+                Cmd("insert into t_rm_vip_savelist (card_id, card_no, branch_no, flow_no, oper_type, save_amt, send_amt, pay_amt, pay_way, remain_amt, oper_id, oper_date, memo) " +
                     "select card_id, card_no, @branch, @flow, @type, @amt, @send, @pay, @way, " + column + ", @oper, getdate(), @memo " +
                     "from t_rm_vip_info where card_id = @card", true,
                     P("@branch", branchNo), P("@flow", flowNo), P("@type", operType), P("@amt", amount), P("@send", sendAmt), P("@pay", payAmt),
                     P("@way", payWay), P("@oper", operId), P("@memo", memo), P("@card", cardId))
+            };
+        }
+
+        /// <summary>
+        /// 卡的储值余额 residual_amt 的存储值（RMVipInfoBll.Encrypt 后的文本），没有时为空串
+        /// </summary>
+        public string GetResidualAmt(string cardId)
+        {
+            object value = DbHelperSQL.GetSingle("select residual_amt from t_rm_vip_info where card_id = @card", P("@card", cardId));
+            return value == null || value == DBNull.Value ? "" : value.ToString();
+        }
+
+        /// <summary>
+        /// 储值余额 residual_amt 的变动语句：余额仍为读出时的存储值 oldAmt 才改为 newAmt（都是编码后的文本），否则不影响行；
+        /// 同时写一条储值流水 t_rm_vip_savelist，remain_amt 为变动后余额 remainAmt
+        /// </summary>
+        public SqlCommandInfo[] ChangeResidualCmds(string cardId, string oldAmt, string newAmt, decimal remainAmt, string branchNo, string flowNo,
+            string operId, string operType, decimal amount, decimal sendAmt, decimal payAmt, string payWay, string memo)
+        {
+            return new[]
+            {
+                Cmd("update t_rm_vip_info set residual_amt = @new where card_id = @card and isnull(residual_amt, '') = @old", true,
+                    P("@new", newAmt), P("@card", cardId), P("@old", oldAmt ?? "")),
+                Cmd("insert into t_rm_vip_savelist (card_id, card_no, branch_no, flow_no, oper_type, save_amt, send_amt, pay_amt, pay_way, remain_amt, oper_id, oper_date, memo) " +
+                    "select card_id, card_no, @branch, @flow, @type, @amt, @send, @pay, @way, @remain, @oper, getdate(), @memo " +
+                    "from t_rm_vip_info where card_id = @card", true,
+                    P("@branch", branchNo), P("@flow", flowNo), P("@type", operType), P("@amt", amount), P("@send", sendAmt), P("@pay", payAmt),
+                    P("@way", payWay), P("@remain", remainAmt), P("@oper", operId), P("@memo", memo), P("@card", cardId))
             };
         }
 
@@ -723,16 +751,16 @@ namespace EVMETOR.ISHOP4.DAL
         {
             return new[]
             {
-                Cmd("update t_rm_vip_info set vip_acc = isnull(vip_acc, 0) + @acc where card_id = @card and isnull(vip_acc, 0) + @acc >= 0", true,
+                Cmd("update t_rm_vip_info set acc_num = isnull(acc_num, 0) + @acc where card_id = @card and isnull(acc_num, 0) + @acc >= 0", true,
                     P("@acc", amount), P("@card", cardId)),
                 Cmd("insert into t_rm_vip_acclist (card_id, card_no, branch_no, flow_no, oper_type, acc_num, remain_acc, oper_id, oper_date, memo) " +
-                    "select card_id, card_no, @branch, @flow, @type, @acc, vip_acc, @oper, getdate(), @memo from t_rm_vip_info where card_id = @card", true,
+                    "select card_id, card_no, @branch, @flow, @type, @acc, acc_num, @oper, getdate(), @memo from t_rm_vip_info where card_id = @card", true,
                     P("@branch", branchNo), P("@flow", flowNo), P("@type", operType), P("@acc", amount), P("@oper", operId), P("@memo", memo), P("@card", cardId))
             };
         }
 
         /// <summary>
-        /// 卡的某余额列
+        /// 卡的某数值余额列（gwq_amt、rebate_amt）
         /// </summary>
         public decimal GetBalance(string column, string cardId)
         {
@@ -746,7 +774,7 @@ namespace EVMETOR.ISHOP4.DAL
         {
             List<SqlParameter> ps = new List<SqlParameter> { P("@flow", flowNo) };
             string cards = string.IsNullOrEmpty(cardNos) ? "" : " and card_no in (" + InList(cardNos, "c", ps) + ")";
-            return -Dec(DbHelperSQL.GetSingle("select sum(sav_amt) from t_rm_vip_savelist where flow_no = @flow and oper_type in ('P', 'X')" + cards, ps.ToArray()));
+            return -Dec(DbHelperSQL.GetSingle("select sum(save_amt) from t_rm_vip_savelist where flow_no = @flow and oper_type in ('P', 'X')" + cards, ps.ToArray()));
         }
 
         /// <summary>
@@ -756,7 +784,7 @@ namespace EVMETOR.ISHOP4.DAL
         {
             List<SqlParameter> ps = new List<SqlParameter> { P("@key", cardKey ?? ""), P("@branch", branchNo ?? ""), P("@begin", begin), P("@end", end) };
             string types = string.IsNullOrEmpty(operTypes) ? "" : " and s.oper_type in (" + InList(operTypes, "t", ps) + ")";
-            return DbHelperSQL.Query("select s.flow_id, s.card_id, s.card_no, v.vip_name, v.mobile, s.branch_no, s.flow_no, s.oper_type, s.sav_amt, s.send_amt, s.pay_amt, s.pay_way, " +
+            return DbHelperSQL.Query("select s.flow_id, s.card_id, s.card_no, v.vip_name, v.mobile, s.branch_no, s.flow_no, s.oper_type, s.save_amt as sav_amt, s.send_amt, s.pay_amt, s.pay_way, " +
                 "s.remain_amt, s.oper_id, s.oper_date, s.memo, isnull(s.inverse_flag, '0') as inverse_flag from t_rm_vip_savelist s left join t_rm_vip_info v on v.card_id = s.card_id " +
                 "where (@key = '' or s.card_id = @key or s.card_no = @key or v.mobile = @key) and (@branch = '' or s.branch_no = @branch) " +
                 "and s.oper_date >= @begin and s.oper_date <= @end" + types + " order by s.oper_date", ps.ToArray());
@@ -767,7 +795,7 @@ namespace EVMETOR.ISHOP4.DAL
         /// </summary>
         public DataTable GetSaveFlow(decimal flowId)
         {
-            return DbHelperSQL.Query("select flow_id, card_id, card_no, branch_no, flow_no, oper_type, sav_amt, send_amt, pay_amt, pay_way, isnull(inverse_flag, '0') as inverse_flag " +
+            return DbHelperSQL.Query("select flow_id, card_id, card_no, branch_no, flow_no, oper_type, save_amt, send_amt, pay_amt, pay_way, isnull(inverse_flag, '0') as inverse_flag " +
                 "from t_rm_vip_savelist where flow_id = @id", P("@id", flowId));
         }
 
@@ -784,7 +812,7 @@ namespace EVMETOR.ISHOP4.DAL
         /// </summary>
         public decimal GetFlowSavAmt(string cardId, string flowNo, string operType)
         {
-            return Dec(DbHelperSQL.GetSingle("select sum(sav_amt) from t_rm_vip_savelist where card_id = @card and flow_no = @flow and oper_type = @type",
+            return Dec(DbHelperSQL.GetSingle("select sum(save_amt) from t_rm_vip_savelist where card_id = @card and flow_no = @flow and oper_type = @type",
                 P("@card", cardId), P("@flow", flowNo), P("@type", operType)));
         }
 
@@ -793,7 +821,7 @@ namespace EVMETOR.ISHOP4.DAL
         /// </summary>
         public SqlCommandInfo UpdateVipConsumeCmd(string cardId, decimal remainAcc, decimal consume)
         {
-            return Cmd("update t_rm_vip_info set vip_acc = @acc, consume_amt = isnull(consume_amt, 0) + @consume where card_id = @card", true,
+            return Cmd("update t_rm_vip_info set acc_num = @acc, consume_amt = isnull(consume_amt, 0) + @consume where card_id = @card", true,
                 P("@acc", remainAcc), P("@consume", consume), P("@card", cardId));
         }
 
