@@ -5,6 +5,7 @@ using System.Web.UI.WebControls;
 using EVMETOR.Common;
 using EVMETOR.ISHOP4.BLL;
 using EVMETOR.ISHOP4.MODEL;
+using EVMETOR.WebControl;
 
 public partial class ProCode_Visit_AddVisit : BasePage
 {

@@ -1,6 +1,5 @@
 using EVMETOR.Common;
 using EVMETOR.Common.Vip.RMVIP;
-using EVMETOR.ESHOP5.WebApi.Controller.Response;
 using EVMETOR.ISHOP4.BLL;
 using EVMETOR.ISHOP4.MODEL;
 using Microsoft.Reporting.WebForms;
@@ -10,6 +9,7 @@ using System.Data;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using EVMETOR.WebControl;
 
 public partial class ProCode_Vip_JCPlan : BasePage
 {

@@ -1,5 +1,4 @@
 using EVMETOR.Common;
-using EVMETOR.ESHOP5.WebApi.Controller.Response;
 using EVMETOR.ISHOP4.BLL;
 using EVMETOR.ISHOP4.MODEL;
 using System;
@@ -10,7 +9,6 @@ using System.Web.UI.WebControls;
 // NPOI
 using NPOI.HSSF.UserModel;
 using System.Data.OleDb;
-using HtmlControlsExtension;
 
 public partial class ProCode_Vip_JCPlanDetail : BasePage
 {

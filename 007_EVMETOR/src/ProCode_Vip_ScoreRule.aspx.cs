@@ -1,14 +1,11 @@
 using EVMETOR.ISHOP4.BLL;
-using EVMETOR.ISHOP4.Report;
 using System;
 using System.Collections;
 using System.Data;
 using System.Linq;
 using System.Web;
-using EVMETOR.ISHOP4.UTILITY;
 using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.Common;
-using EVMETOR.ISHOP4.PublicComponent;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;

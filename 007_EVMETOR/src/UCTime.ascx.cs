@@ -111,4 +111,39 @@ public partial class Controls_UCTime : System.Web.UI.UserControl
             txtEndTime.Style.Add("width", _endWidth + "px");
         }
     }
+
+    /// <summary>
+    /// 点击日期框时弹出浏览器的日期选择（日期框在获得焦点时转为日期输入框）
+    /// </summary>
+    public bool IsUseClickEvent
+    {
+        get { return txtBeginTime.Attributes["onfocus"] != null; }
+        set
+        {
+            foreach (HtmlInputText box in new[] { txtBeginTime, txtEndTime })
+            {
+                if (value)
+                {
+                    box.Attributes["onfocus"] = "this.type='date';";
+                }
+                else
+                {
+                    box.Attributes.Remove("onfocus");
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// 日期格式（日期框的输入提示）
+    /// </summary>
+    public string Format
+    {
+        get { return txtBeginTime.Attributes["placeholder"]; }
+        set
+        {
+            txtBeginTime.Attributes["placeholder"] = value;
+            txtEndTime.Attributes["placeholder"] = value;
+        }
+    }
 }

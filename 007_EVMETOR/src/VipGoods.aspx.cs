@@ -10,6 +10,7 @@ using Microsoft.Reporting.WebForms;
 using EVMETOR.ISHOP4.BLL;
 using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.Common;
+using EVMETOR.WebControl;
 
 public partial class ProCode_Vip_VipGoods : BasePage
 {
@@ -106,7 +107,7 @@ public partial class ProCode_Vip_VipGoods : BasePage
                 string sizestr = PageSize;
                 string script = string.Format("{0}window.showModalDialog({1}, window, {2});", sizestr, showurl, url);
                 string branch_no = e.Row.Cells[gvItemGift.GetColIndex("branch_no")].Text;
-                if (this.GVar.TradeType.Equals("0"))
+                if (GVar.TradeType.Equals("0"))
                 {
 
                 }
@@ -127,7 +128,7 @@ public partial class ProCode_Vip_VipGoods : BasePage
     }
     protected void btnModify_Click(object sender, EventArgs e)
     {
-        if (this.GVar.TradeType.Equals("0"))
+        if (GVar.TradeType.Equals("0"))
         {
 
         }
@@ -148,7 +149,7 @@ public partial class ProCode_Vip_VipGoods : BasePage
     protected void btnDelete_Click(object sender, EventArgs e)
     {
 
-        if (this.GVar.TradeType.Equals("0"))
+        if (GVar.TradeType.Equals("0"))
         {
 
         }

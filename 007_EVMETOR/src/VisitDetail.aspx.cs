@@ -6,6 +6,7 @@ using System.Web.UI.WebControls;
 using EVMETOR.ISHOP4.BLL;
 using EVMETOR.ISHOP4.MODEL;
 using System.Data;
+using EVMETOR.WebControl;
 
 public partial class ProCode_Visit_VisitDetail : BasePage
 {

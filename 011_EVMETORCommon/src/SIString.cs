@@ -77,9 +77,9 @@ namespace EVMETOR.Common
         }
 
         /// <summary>
-        /// 字符串的数据库字节长度（GBK，汉字占 2 字节）；null 为 0
+        /// 字符串的数据库字节长度（GBK，汉字占 2 字节）；null 为 0（可作扩展方法：s.GetByteLength()）
         /// </summary>
-        public static int GetByteLength(string value)
+        public static int GetByteLength(this string value)
         {
             return string.IsNullOrEmpty(value) ? 0 : Encoding.GetEncoding(936).GetByteCount(value);
         }

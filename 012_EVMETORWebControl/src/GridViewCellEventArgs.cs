@@ -19,5 +19,10 @@ namespace EVMETOR.WebControl
         public object OldValue { get; set; }
 
         public bool Cancel { get; set; }
+
+        /// <summary>
+        /// 处理方法已自行改变并重新显示了列表（如在末行后加了空行）；列表随后的重新显示取同一数据源
+        /// </summary>
+        public bool BreakNow { get; set; }
     }
 }

@@ -25,5 +25,13 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.GetItemColors(itemNo);
         }
+
+        /// <summary>
+        /// 一种类型的基础代码（如计次类型 JC）：code_id、code_name，按编码
+        /// </summary>
+        public DataTable Select(string typeNo)
+        {
+            return _dal.Select(typeNo);
+        }
     }
 }

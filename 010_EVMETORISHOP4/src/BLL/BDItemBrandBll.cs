@@ -28,5 +28,21 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.SelectBrandList(brandDataGrant, parentNo, srchKey);
         }
+
+        /// <summary>
+        /// 品牌编码是否存在
+        /// </summary>
+        public bool Exists(string brand)
+        {
+            return _dal.Exists(brand);
+        }
+
+        /// <summary>
+        /// 品牌的编码与名称：item_brand、item_brandname
+        /// </summary>
+        public DataTable getBrandInfo(string brand)
+        {
+            return _dal.GetBrandInfo(brand);
+        }
     }
 }

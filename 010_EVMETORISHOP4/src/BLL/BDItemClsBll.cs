@@ -36,5 +36,21 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.SelectByParentNo(parentNo, clsDataGrant, srchKey);
         }
+
+        /// <summary>
+        /// 编码是否存在：itemFlag "0" 商品类别，"1" 品牌
+        /// </summary>
+        public bool Exists(string code, string itemFlag)
+        {
+            return _dal.Exists(code, itemFlag);
+        }
+
+        /// <summary>
+        /// 类别的编码与名称：item_clsno、item_clsname
+        /// </summary>
+        public DataTable GetClsInfo(string clsNo)
+        {
+            return _dal.GetClsInfo(clsNo);
+        }
     }
 }

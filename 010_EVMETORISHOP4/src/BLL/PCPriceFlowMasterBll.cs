@@ -1,5 +1,6 @@
 using System.Data;
 using EVMETOR.ISHOP4.DAL;
+using System.Collections.Generic;
 
 namespace EVMETOR.ISHOP4.BLL
 {
@@ -14,6 +15,34 @@ namespace EVMETOR.ISHOP4.BLL
         public DataTable GetBranchList(string areaNo)
         {
             return new BDBranchInfoDAL().GetBranchList(areaNo);
+        }
+
+        /// <summary>
+        /// 自动转换为主码的商品：所给商品中作为拆零商品成份的（t_bd_item_combsplit，主商品非捆绑、混售），
+        /// 键为商品、值为主商品；另以 "商品#主商品" 为键放换算比例（成份数量）
+        /// </summary>
+        public Dictionary<string, string> GetAutoConvertMainItems(string[] itemNos)
+        {
+            Dictionary<string, string> result = new Dictionary<string, string>();
+            foreach (DataRow row in new PCPriceFlowMasterDAL().GetAutoConvertMainItems(itemNos).Rows)
+            {
+                string itemNo = row["item_no"].ToString().Trim();
+                string mainNo = row["comb_item_no"].ToString().Trim();
+                if (!result.ContainsKey(itemNo))
+                {
+                    result.Add(itemNo, mainNo);
+                    result.Add(itemNo + "#" + mainNo, row["item_qty"].ToString());
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// 商品在机构的库存：有条码（批次）时为该条码的库存（t_im_barcode_stock），否则为商品的库存（t_im_branch_stock）
+        /// </summary>
+        public decimal GetItemBarcodeStockQty(string itemNo, string itemBarcode, string branchNo)
+        {
+            return new PCPriceFlowMasterDAL().GetItemBarcodeStockQty(itemNo, itemBarcode, branchNo);
         }
     }
 }

@@ -29,5 +29,14 @@ namespace EVMETOR.ISHOP4.DAL
                 "where b.item_no = @item_no and isnull(b.size_id, '') <> '' group by b.size_id order by max(isnull(s.sort_no, 0)), b.size_id",
                 new SqlParameter("@item_no", itemNo ?? ""));
         }
+
+        /// <summary>
+        /// t_bd_base_code 中一种类型的代码：code_id、code_name，按编码
+        /// </summary>
+        public DataTable Select(string typeNo)
+        {
+            return DbHelperSQL.Query("select code_id, code_name from t_bd_base_code where type_no = @type_no order by code_id",
+                new SqlParameter("@type_no", (typeNo ?? "").Trim()));
+        }
     }
 }

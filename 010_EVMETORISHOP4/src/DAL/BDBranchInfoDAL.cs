@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using EVMETOR.Common;
 
 namespace EVMETOR.ISHOP4.DAL
 {
@@ -106,6 +107,24 @@ namespace EVMETOR.ISHOP4.DAL
         public DataTable GetBranchByNo(string branchNo)
         {
             return DbHelperSQL.Query(Columns + "where branch_no = @branch_no", new SqlParameter("@branch_no", (branchNo ?? "").Trim()));
+        }
+
+        /// <summary>
+        /// 机构编码是否存在
+        /// </summary>
+        public bool Exists(string branchNo)
+        {
+            return DbHelperSQL.GetSingle("select count(1) from t_bd_branch_info where branch_no = @branch_no",
+                new SqlParameter("@branch_no", (branchNo ?? "").Trim())).TryInt() > 0;
+        }
+
+        /// <summary>
+        /// 总部 0000 的机构类别是否以 areaNo 开头
+        /// </summary>
+        public bool ExistBranchArear(string areaNo)
+        {
+            return DbHelperSQL.GetSingle("select count(1) from t_bd_branch_info where branch_no = '0000' and branch_clsno like @area_no",
+                new SqlParameter("@area_no", (areaNo ?? "").Trim() + "%")).TryInt() > 0;
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Data;
 using System.Data.SqlClient;
 using System.Collections.Generic;
+using EVMETOR.Common;
 
 namespace EVMETOR.ISHOP4.DAL
 {
@@ -41,6 +42,21 @@ namespace EVMETOR.ISHOP4.DAL
                 parameters.Add(new SqlParameter("@key", "%" + srchKey.Trim() + "%"));
             }
             return DbHelperSQL.Query(sql + " order by item_brand", parameters.ToArray());
+        }
+
+        public bool Exists(string brand)
+        {
+            return DbHelperSQL.GetSingle("select count(1) from t_bd_item_brand where item_brand = @brand",
+                new SqlParameter("@brand", (brand ?? "").Trim())).TryInt() > 0;
+        }
+
+        /// <summary>
+        /// 品牌的 item_brand、item_brandname
+        /// </summary>
+        public DataTable GetBrandInfo(string brand)
+        {
+            return DbHelperSQL.Query("select item_brand, item_brandname from t_bd_item_brand where item_brand = @brand",
+                new SqlParameter("@brand", (brand ?? "").Trim()));
         }
     }
 }

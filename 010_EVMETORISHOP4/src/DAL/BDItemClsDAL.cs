@@ -1,6 +1,7 @@
 using System.Data;
 using System.Data.SqlClient;
 using System.Collections.Generic;
+using EVMETOR.Common;
 
 namespace EVMETOR.ISHOP4.DAL
 {
@@ -60,6 +61,22 @@ namespace EVMETOR.ISHOP4.DAL
                 parameters.Add(new SqlParameter("@key", "%" + srchKey.Trim() + "%"));
             }
             return DbHelperSQL.Query(sql + " order by c.item_clsno", parameters.ToArray());
+        }
+
+        public bool Exists(string code, string itemFlag)
+        {
+            string sql = itemFlag == "1" ? "select count(1) from t_bd_item_brand where item_brand = @code"
+                : "select count(1) from t_bd_item_cls where item_clsno = @code";
+            return DbHelperSQL.GetSingle(sql, new SqlParameter("@code", (code ?? "").Trim())).TryInt() > 0;
+        }
+
+        /// <summary>
+        /// 类别的 item_clsno、item_clsname
+        /// </summary>
+        public DataTable GetClsInfo(string clsNo)
+        {
+            return DbHelperSQL.Query("select item_clsno, item_clsname from t_bd_item_cls where item_clsno = @cls_no",
+                new SqlParameter("@cls_no", (clsNo ?? "").Trim()));
         }
     }
 }

@@ -160,5 +160,14 @@ namespace EVMETOR.ISHOP4.DAL
                 new SqlParameter("@branch_no", branchNo ?? ""));
             return obj == null ? "" : obj.ToString().Trim();
         }
+
+        /// <summary>
+        /// 操作员名称（t_sys_operator.oper_name），不存在时为空串
+        /// </summary>
+        public static string GetOperName(string operId)
+        {
+            object obj = DbHelperSQL.GetSingle("select oper_name from t_sys_operator where oper_id = @oper_id", new SqlParameter("@oper_id", operId));
+            return obj == null ? "" : obj.ToString();
+        }
     }
 }
