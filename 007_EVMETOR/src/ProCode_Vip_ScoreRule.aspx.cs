@@ -598,7 +598,7 @@ public class ProCode_Vip_ScoreRule : BasePage
         tb2.Enabled = tbVip.Enabled = Radio8.Checked;
         // The weekday boxes are plain HTML inputs, so their enabled state is set by script rather
         // than on the server.
-        ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "s", "<script>SetWeekDisabled();</script>", false);
+        ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "week", "<script>SetWeekDisabled();</script>", false);
 
         tb5.Enabled = rd1.Checked;
         tb6.Enabled = tb7.Enabled = rd2.Checked;
