@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -320,6 +322,68 @@ namespace EVMETOR.ESHOP5.Tests
             Assert.Equal("M" + u, again.Value("plan_name"));
             Assert.Equal(new[] { Code("V") }, again.Rows("gvVipInfo").Select(r => r[1]).ToArray());
             Assert.DoesNotContain("plan_name", again.Form().Keys.Select(k => k.Substring(k.LastIndexOf('$') + 1)));
+        }
+
+        /// <summary>A one-sheet .xlsx workbook whose first column holds these texts, one a row.</summary>
+        private static byte[] Workbook(params string[] cells)
+        {
+            const string ns = "http://schemas.openxmlformats.org/";
+            var parts = new[]
+            {
+                Tuple.Create("[Content_Types].xml", "<Types xmlns=\"" + ns + "package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/>" +
+                    "<Default Extension=\"xml\" ContentType=\"application/xml\"/><Override PartName=\"/xl/workbook.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml\"/>" +
+                    "<Override PartName=\"/xl/worksheets/sheet1.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml\"/></Types>"),
+                Tuple.Create("_rels/.rels", "<Relationships xmlns=\"" + ns + "package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"" + ns +
+                    "officeDocument/2006/relationships/officeDocument\" Target=\"xl/workbook.xml\"/></Relationships>"),
+                Tuple.Create("xl/workbook.xml", "<workbook xmlns=\"" + ns + "spreadsheetml/2006/main\" xmlns:r=\"" + ns + "officeDocument/2006/relationships\">" +
+                    "<sheets><sheet name=\"Sheet1\" sheetId=\"1\" r:id=\"rId1\"/></sheets></workbook>"),
+                Tuple.Create("xl/_rels/workbook.xml.rels", "<Relationships xmlns=\"" + ns + "package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"" + ns +
+                    "officeDocument/2006/relationships/worksheet\" Target=\"worksheets/sheet1.xml\"/></Relationships>"),
+                Tuple.Create("xl/worksheets/sheet1.xml", "<worksheet xmlns=\"" + ns + "spreadsheetml/2006/main\"><sheetData>" +
+                    string.Concat(cells.Select((c, i) => "<row r=\"" + (i + 1) + "\"><c r=\"A" + (i + 1) + "\" t=\"inlineStr\"><is><t>" + c + "</t></is></c></row>")) +
+                    "</sheetData></worksheet>")
+            };
+            using (var stream = new MemoryStream())
+            {
+                using (var zip = new ZipArchive(stream, ZipArchiveMode.Create))
+                {
+                    foreach (var part in parts)
+                    {
+                        using (var writer = new StreamWriter(zip.CreateEntry(part.Item1).Open(), new UTF8Encoding(false)))
+                        {
+                            writer.Write(part.Item2);
+                        }
+                    }
+                }
+                return stream.ToArray();
+            }
+        }
+
+        [Fact]
+        public void Marketing_plan_member_list_takes_the_cards_of_an_imported_workbook()
+        {
+            AddType("A");
+            AddMember("V", "A", 0);
+            AddMember("W", "A", 0);
+            var c = new PageClient().Open("ProCode/Vip/VipMarkPlanInfo.aspx", "8115");
+            var content = new MultipartFormDataContent();
+            foreach (var field in c.Form())
+                content.Add(new StringContent(field.Value), field.Key);
+            content.Add(new StringContent("cards.xlsx"), "ctl00$MPContent$hideFileName");
+            content.Add(new StringContent("导入会员"), "ctl00$MPContent$btnImport");
+            content.Add(new ByteArrayContent(Workbook(Code("W"), "NOSUCH" + u)), "ctl00$MPContent$fileUploadItemNo", "cards.xlsx");
+            var request = new HttpRequestMessage(HttpMethod.Post, c.Url) { Content = content };
+            request.Headers.Add("Cookie", Site.OperatorCookie());
+            request.Headers.Referrer = new Uri(c.Url);
+            using (var client = new HttpClient(new HttpClientHandler { UseCookies = false }))
+            {
+                string html = client.SendAsync(request).Result.Content.ReadAsStringAsync().Result;
+                Assert.Contains("导入完成,无效的会员号会自动舍弃", html);
+                string grid = System.Text.RegularExpressions.Regex.Match(html, @"<table\b[^>]*id=""[^""]*gvVipInfo""[^>]*>.*?</table>",
+                    System.Text.RegularExpressions.RegexOptions.Singleline).Value;
+                Assert.Contains(">" + Code("W") + "<", grid);
+                Assert.DoesNotContain(">" + Code("V") + "<", grid);
+            }
         }
 
         // Job 71: member visits.
