@@ -281,8 +281,11 @@ namespace EVMETOR.ESHOP5.Tests
             Assert.StartsWith("LJ", sheet);
             Assert.Equal("I|3.0000|1.0000|0", Scalar<string>("select range_flag || '|' || buy_qty || '|' || gift_qty || '|' || approve_flag " +
                 "from t_rm_vipcumalativefullgift_master where sheet_no = {0}", sheet));
-            Assert.Equal(new[] { Code("G") + "2", Code("R") + "0" }, new EvmetorRepository().Database.SqlQuery<string>(
-                "select var_code || var_value from t_rm_vipcumalativefullgift_detail where sheet_no = {0} order by var_code", sheet).ToArray());
+            using (var rep = new EvmetorRepository())
+            {
+                Assert.Equal(new[] { Code("G") + "2", Code("R") + "0" }, rep.Database.SqlQuery<string>(
+                    "select var_code || var_value from t_rm_vipcumalativefullgift_detail where sheet_no = {0} order by var_code", sheet).ToArray());
+            }
 
             // Approved, the plan opens read-only: no editable cells, no buttons to add or delete rows.
             Db.Exec("update t_rm_vipcumalativefullgift_master set approve_flag = '1' where sheet_no = {0}", sheet);
