@@ -70,7 +70,7 @@ namespace EVMETOR.ESHOP5.Tests
         {
             var fields = Form();
             string uniqueId = targetId;
-            var match = Regex.Match(Html, @"__doPostBack\(\s*'([^']*\$)?" + Regex.Escape(targetId) + "'");
+            var match = Regex.Match(WebUtility.HtmlDecode(Html), @"__doPostBack\(\s*'([^']*\$)?" + Regex.Escape(targetId) + "'");
             if (match.Success)
                 uniqueId = match.Groups[1].Value + targetId;
             else if (NameOf(targetId) != null)
@@ -163,6 +163,27 @@ namespace EVMETOR.ESHOP5.Tests
             return WebUtility.HtmlDecode(text).Replace('\u00a0', ' ').Trim();
         }
 
+        /// <summary>Posts the form back as a click on the button with this ID, with a file in the file field fileId
+        /// (multipart/form-data, as a browser sends an upload).</summary>
+        public PageClient Upload(string fileId, string fileName, byte[] content, string buttonId)
+        {
+            string fieldName = NameOf(fileId) ?? throw new Exception("no field " + fileId + " on " + Url + "\n" + Text);
+            string button = NameOf(buttonId) ?? throw new Exception("no field " + buttonId + " on " + Url + "\n" + Text);
+            var fields = Form();
+            fields[button] = Value(button) ?? "";
+            var multipart = new MultipartFormDataContent();
+            foreach (var field in fields)
+                multipart.Add(new StringContent(field.Value), field.Key);
+            multipart.Add(new ByteArrayContent(content), fieldName, fileName);
+            var form = Regex.Match(Html, @"<form\b[^>]*>", RegexOptions.IgnoreCase);
+            string action = form.Success ? WebUtility.HtmlDecode(Attr(form.Value, "action") ?? "") : "";
+            var request = new HttpRequestMessage(HttpMethod.Post, new Uri(new Uri(Url), action == "" ? Url : action));
+            request.Headers.Referrer = new Uri(Url);
+            request.Content = multipart;
+            _changes.Clear();
+            return Send(request);
+        }
+
         private PageClient Post(Dictionary<string, string> fields)
         {
             var form = Regex.Match(Html, @"<form\b[^>]*>", RegexOptions.IgnoreCase);
@@ -202,6 +223,26 @@ namespace EVMETOR.ESHOP5.Tests
             if (m.Success)
                 return m.Groups[2].Success ? m.Groups[2].Value : m.Groups[3].Value;
             return Regex.IsMatch(tag, @"\s" + attribute + @"(\s|/?>)", RegexOptions.IgnoreCase) ? "" : null;
+        }
+
+        /// <summary>Posts the form back as a click on the button with this ID, sending a file in the file input fileId
+        /// (multipart/form-data, as a browser posts a form with a file).</summary>
+        public PageClient Upload(string buttonId, string fileId, string fileName, byte[] content)
+        {
+            string name = NameOf(buttonId) ?? throw new Exception("no field " + buttonId + " on " + Url + "\n" + Text);
+            string fileField = NameOf(fileId) ?? throw new Exception("no file field " + fileId + " on " + Url);
+            var fields = Form();
+            fields[name] = Value(name) ?? "";
+            var form = new MultipartFormDataContent();
+            foreach (var field in fields)
+                form.Add(new StringContent(field.Value), field.Key);
+            form.Add(new ByteArrayContent(content), fileField, fileName);
+            var action = Regex.Match(Html, @"<form\b[^>]*>", RegexOptions.IgnoreCase);
+            string target = action.Success ? WebUtility.HtmlDecode(Attr(action.Value, "action") ?? "") : "";
+            var request = new HttpRequestMessage(HttpMethod.Post, new Uri(new Uri(Url), target == "" ? Url : target)) { Content = form };
+            request.Headers.Referrer = new Uri(Url);
+            _changes.Clear();
+            return Send(request);
         }
     }
 }

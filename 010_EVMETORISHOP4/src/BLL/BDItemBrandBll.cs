@@ -44,5 +44,38 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.GetBrandInfo(brand);
         }
+
+        /// <summary>
+        /// 品牌编码是否存在
+        /// </summary>
+        public bool Exists(string brand)
+        {
+            return _dal.Exists(brand);
+        }
+
+        /// <summary>
+        /// 按编码取品牌：item_brand、item_brandname
+        /// </summary>
+        public DataTable getBrandInfo(string brandNo)
+        {
+            return _dal.GetBrand(brandNo);
+        }
+
+        /// <summary>
+        /// 品牌名称，品牌不存在为空串
+        /// </summary>
+        public string getBrandName(string brandNo)
+        {
+            DataTable dt = _dal.GetBrand(brandNo);
+            return dt.Rows.Count == 0 ? "" : dt.Rows[0]["item_brandname"].ToString().Trim();
+        }
+
+        /// <summary>
+        /// 一级品牌（数据权限的选择）：nos 编码、names 名称、item_flag 为 "1"（品牌）、parent 上级
+        /// </summary>
+        public DataTable SelectOneItemBrand()
+        {
+            return _dal.SelectTopBrand();
+        }
     }
 }

@@ -52,5 +52,70 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.GetClsInfo(clsNo);
         }
+
+        /// <summary>
+        /// 季节（t_bd_season_code）：列 id、name；addAll 为 true 时第一行是 id 为空、名称为 allText 的“全部”行
+        /// </summary>
+        public DataTable GetSeasonData(bool addAll, string allText)
+        {
+            return _dal.GetSeasonData(addAll, allText);
+        }
+
+        /// <summary>
+        /// 类别是否存在：编码为 clsNo 且使用标志 item_flag 为 itemFlag（空按 "0"）
+        /// </summary>
+        public bool Exists(string clsNo, string itemFlag)
+        {
+            return _dal.Exists(clsNo, itemFlag);
+        }
+
+        /// <summary>
+        /// 按编码取类别：item_clsno、item_clsname
+        /// </summary>
+        public DataTable GetClsInfo(string clsNo)
+        {
+            return _dal.GetCls(clsNo);
+        }
+
+        /// <summary>
+        /// 类别名称，类别不存在为空串
+        /// </summary>
+        public string GetClsName(string clsNo)
+        {
+            DataTable dt = _dal.GetCls(clsNo);
+            return dt.Rows.Count == 0 ? "" : dt.Rows[0]["item_clsname"].ToString().Trim();
+        }
+
+        /// <summary>
+        /// 价格特性列表（price_feature_id、price_feature_name）
+        /// </summary>
+        public DataTable GetPriceFeatureData()
+        {
+            return new BDItemInfoDAL().SelectFeatureCode("t_bd_price_feature_code", "");
+        }
+
+        /// <summary>
+        /// 年龄段列表（age_id、age_name）
+        /// </summary>
+        public DataTable GetAgeGroup()
+        {
+            return new BDItemInfoDAL().SelectFeatureCode("t_bd_age_group", "");
+        }
+
+        /// <summary>
+        /// 操作员的类别权限（列 data_no）
+        /// </summary>
+        public DataTable GetDataGrant(string operId)
+        {
+            return new SYSOperatorDAL().GetDataGrant(operId, "0");
+        }
+
+        /// <summary>
+        /// 一级类别（数据权限的选择）：nos 编码、names 名称、item_flag 为 "0"（类别）、parent 上级
+        /// </summary>
+        public DataTable SelectOneItemCls()
+        {
+            return _dal.SelectTopCls();
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using EVMETOR.ISHOP4.DAL;
+using System.Data;
 
 namespace EVMETOR.ISHOP4.BLL
 {
@@ -94,6 +95,22 @@ namespace EVMETOR.ISHOP4.BLL
                 }
             }
             return grants;
+        }
+
+        private readonly BDItemInfoDAL _itemDal = new BDItemInfoDAL();
+
+        /// <summary>
+        /// 款号、自编码或条码对应的款号：找到一个时返回它；找到多个时返回输入并置 barType（需由操作员选择）；找不到为空串
+        /// </summary>
+        public string GetItemNoByBarEx(string code, ref bool barType)
+        {
+            List<string> itemNos = _itemDal.FindItemNos(code);
+            barType = itemNos.Count > 1;
+            if (itemNos.Count == 0)
+            {
+                return "";
+            }
+            return barType ? (code ?? "").Trim() : itemNos[0];
         }
     }
 }

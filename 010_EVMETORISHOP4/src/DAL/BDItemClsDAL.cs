@@ -78,5 +78,58 @@ namespace EVMETOR.ISHOP4.DAL
             return DbHelperSQL.Query("select item_clsno, item_clsname from t_bd_item_cls where item_clsno = @cls_no",
                 new SqlParameter("@cls_no", (clsNo ?? "").Trim()));
         }
+
+        /// <summary>
+        /// 季节 id、name，按编码排序；addAll 时前加一行（空编码，名称 allText）
+        /// </summary>
+        public DataTable GetSeasonData(bool addAll, string allText)
+        {
+            DataTable dt = DbHelperSQL.Query("select season_id as id, season_name as name from t_bd_season_code order by season_id");
+            if (addAll)
+            {
+                DataRow row = dt.NewRow();
+                row["id"] = "";
+                row["name"] = allText ?? "";
+                dt.Rows.InsertAt(row, 0);
+            }
+            return dt;
+        }
+
+        /// <summary>
+        /// 编码为 clsNo、使用标志 item_flag（空按 "0"）为 itemFlag 的类别是否存在
+        /// </summary>
+        public bool Exists(string clsNo, string itemFlag)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_item_cls where item_clsno = @item_clsno and isnull(item_flag, '0') = @item_flag",
+                new SqlParameter("@item_clsno", (clsNo ?? "").Trim()), new SqlParameter("@item_flag", itemFlag ?? "0"));
+            return System.Convert.ToInt32(count) > 0;
+        }
+
+        /// <summary>
+        /// 按编码取类别：item_clsno、item_clsname、item_flag
+        /// </summary>
+        public DataTable GetCls(string clsNo)
+        {
+            return DbHelperSQL.Query("select item_clsno, item_clsname, isnull(item_flag, '0') as item_flag from t_bd_item_cls where item_clsno = @cls_no",
+                new SqlParameter("@cls_no", (clsNo ?? "").Trim()));
+        }
+
+        /// <summary>
+        /// 类别及其下级类别（编码以 clsNo 开头）中最长的编码长度，没有时为 0
+        /// </summary>
+        public int GetMaxClsLength(string clsNo)
+        {
+            return DbHelperSQL.GetSingle("select max(len(item_clsno)) from t_bd_item_cls where item_clsno like @cls_no",
+                new SqlParameter("@cls_no", (clsNo ?? "").Trim() + "%")).TryInt();
+        }
+
+        /// <summary>
+        /// 没有上级的类别：nos、names、item_flag（"0"）、parent，按编码
+        /// </summary>
+        public DataTable SelectTopCls()
+        {
+            return DbHelperSQL.Query("select item_clsno as nos, item_clsname as names, '0' as item_flag, isnull(cls_parent, '') as parent from t_bd_item_cls " +
+                "where isnull(cls_parent, '') = '' order by item_clsno");
+        }
     }
 }

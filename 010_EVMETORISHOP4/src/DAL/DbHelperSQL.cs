@@ -118,5 +118,67 @@ namespace EVMETOR.ISHOP4.DAL
             }
             return rows;
         }
+
+        /// <summary>
+        /// 在一个事务中依次执行多条 SQL（每条带自己的参数），全部成功则提交并返回影响的总行数，任一条出错则回滚并抛出
+        /// </summary>
+        public static int ExecuteSqlTran(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, SqlParameter[]>> commands)
+        {
+            using (SqlConnection conn = new SqlConnection(_connectString))
+            {
+                conn.Open();
+                using (SqlTransaction trans = conn.BeginTransaction())
+                {
+                    try
+                    {
+                        int rows = 0;
+                        foreach (var command in commands)
+                        {
+                            using (SqlCommand cmd = new SqlCommand(command.Key, conn, trans))
+                            {
+                                cmd.Parameters.AddRange(command.Value);
+                                rows += cmd.ExecuteNonQuery();
+                            }
+                        }
+                        trans.Commit();
+                        return rows;
+                    }
+                    catch
+                    {
+                        trans.Rollback();
+                        throw;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// 在一个事务里依次执行多条 SQL；某条标为必须影响行的语句未影响任何行时回滚并返回 false
+        /// </summary>
+        /// <param name="commands">SQL、参数及是否必须影响行</param>
+        public static bool ExecuteSqlTran(params SqlCommandInfo[] commands)
+        {
+            using (SqlConnection conn = new SqlConnection(_connectString))
+            {
+                conn.Open();
+                using (SqlTransaction tran = conn.BeginTransaction())
+                {
+                    foreach (SqlCommandInfo info in commands)
+                    {
+                        using (SqlCommand cmd = new SqlCommand(info.Sql, conn, tran))
+                        {
+                            cmd.Parameters.AddRange(info.Parameters);
+                            if (cmd.ExecuteNonQuery() == 0 && info.MustAffect)
+                            {
+                                tran.Rollback();
+                                return false;
+                            }
+                        }
+                    }
+                    tran.Commit();
+                    return true;
+                }
+            }
+        }
     }
 }
