@@ -21,11 +21,6 @@ namespace EVMETOR.WebControl
         public bool Cancel { get; set; }
 
         /// <summary>
-        /// 处理方法已自行改变并重新显示了列表（如在末行后加了空行）；列表随后的重新显示取同一数据源
-        /// </summary>
-        public bool BreakNow { get; set; }
-
-        /// <summary>
         /// 处理方法已自行重新绑定表格（如在末行后加了空行）时置上
         /// </summary>
         public bool BreakNow { get; set; }

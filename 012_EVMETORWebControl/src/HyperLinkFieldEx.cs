@@ -95,32 +95,5 @@ namespace EVMETOR.WebControl
             }
             return DataFieldFormat.Format(dataTextValue, GlobalFormatString);
         }
-
-        /// <summary>
-        /// 数据单元格为一个链接，文字与地址在每次绑定时按当前行的值取得（列表以另一个 DataTable 重新绑定时也取新表的值）
-        /// </summary>
-        public override void InitializeCell(DataControlFieldCell cell, DataControlCellType cellType, DataControlRowState rowState, int rowIndex)
-        {
-            if (cellType != DataControlCellType.DataCell)
-            {
-                base.InitializeCell(cell, cellType, rowState, rowIndex);
-                return;
-            }
-            HyperLink link = new HyperLink { Text = Text, NavigateUrl = NavigateUrl, Target = Target };
-            cell.Controls.Add(link);
-            link.DataBinding += (sender, e) =>
-            {
-                object item = System.Web.UI.DataBinder.GetDataItem(cell.BindingContainer);
-                if (DataTextField.Length > 0)
-                {
-                    link.Text = FormatDataTextValue(System.Web.UI.DataBinder.GetPropertyValue(item, DataTextField));
-                }
-                if (DataNavigateUrlFields.Length > 0)
-                {
-                    link.NavigateUrl = FormatDataNavigateUrlValue(System.Array.ConvertAll(DataNavigateUrlFields,
-                        field => System.Web.UI.DataBinder.GetPropertyValue(item, field)));
-                }
-            };
-        }
     }
 }

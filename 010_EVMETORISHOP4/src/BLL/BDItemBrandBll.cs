@@ -38,22 +38,6 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 品牌的编码与名称：item_brand、item_brandname
-        /// </summary>
-        public DataTable getBrandInfo(string brand)
-        {
-            return _dal.GetBrandInfo(brand);
-        }
-
-        /// <summary>
-        /// 品牌编码是否存在
-        /// </summary>
-        public bool Exists(string brand)
-        {
-            return _dal.Exists(brand);
-        }
-
-        /// <summary>
         /// 按编码取品牌：item_brand、item_brandname
         /// </summary>
         public DataTable getBrandInfo(string brandNo)

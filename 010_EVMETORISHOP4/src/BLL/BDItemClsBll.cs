@@ -38,22 +38,6 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 编码是否存在：itemFlag "0" 商品类别，"1" 品牌
-        /// </summary>
-        public bool Exists(string code, string itemFlag)
-        {
-            return _dal.Exists(code, itemFlag);
-        }
-
-        /// <summary>
-        /// 类别的编码与名称：item_clsno、item_clsname
-        /// </summary>
-        public DataTable GetClsInfo(string clsNo)
-        {
-            return _dal.GetClsInfo(clsNo);
-        }
-
-        /// <summary>
         /// 季节（t_bd_season_code）：列 id、name；addAll 为 true 时第一行是 id 为空、名称为 allText 的“全部”行
         /// </summary>
         public DataTable GetSeasonData(bool addAll, string allText)

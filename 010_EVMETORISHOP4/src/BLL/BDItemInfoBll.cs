@@ -342,51 +342,11 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 编码是否为已有商品的编码
-        /// </summary>
-        public bool Exists(string itemNo)
-        {
-            return _dal.Exists(itemNo);
-        }
-
-        /// <summary>
         /// 商品是否管库存（item_stock 为 1）
         /// </summary>
         public bool GetItemStock(string itemNo)
         {
             return _dal.GetItemStock(itemNo);
-        }
-
-        /// <summary>
-        /// 商品是否不能在后台发生业务：不存在、已淘汰，或为捆绑、混售商品
-        /// </summary>
-        public bool GetItemStatusN(string itemNo)
-        {
-            DataTable dt = _dal.GetItemStatus(itemNo);
-            if (dt.Rows.Count == 0)
-            {
-                return true;
-            }
-            string saleFlag = dt.Rows[0]["sale_flag"].ToString().Trim();
-            string combine = dt.Rows[0]["combine_sta"].ToString().Trim();
-            return saleFlag == "2" || combine == "1" || combine == "A";
-        }
-
-        /// <summary>
-        /// 促销用的商品信息：item_no、item_name、sale_price（门店有分店售价时取分店售价）、price（进价）；商品不存在为 null
-        /// </summary>
-        public DataRow GetItemInfoForPromote(string itemNo, string branchNo)
-        {
-            DataTable dt = _dal.GetItemInfoForPromote(itemNo, branchNo);
-            return dt.Rows.Count > 0 ? dt.Rows[0] : null;
-        }
-
-        /// <summary>
-        /// 商品在门店是否已淘汰或停售（商品档案为停售、淘汰，或门店价格上为淘汰）
-        /// </summary>
-        public bool GetItemStatusByBranch(string itemNo, string branchNo)
-        {
-            return _dal.GetItemStatusByBranch(itemNo, branchNo);
         }
 
         /// <summary>

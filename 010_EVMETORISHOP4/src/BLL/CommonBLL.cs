@@ -72,34 +72,6 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 系统参数值；参数不存在或为 NULL 时返回 defaultValue
-        /// </summary>
-        public static string GetSystemValue(string varId, string defaultValue)
-        {
-            return CommonDAL.GetSystemValue(varId, defaultValue);
-        }
-
-        /// <summary>
-        /// 保存系统参数，成功返回 true
-        /// </summary>
-        public static bool SetSystemValue(string varId, string value)
-        {
-            return CommonDAL.SetSystemValue(varId, value);
-        }
-
-        /// <summary>
-        /// 操作员名称，操作员为空或不存在时为空串
-        /// </summary>
-        public static string GetOperName(string operId)
-        {
-            if (string.IsNullOrEmpty(operId) || operId.Trim() == "")
-            {
-                return "";
-            }
-            return CommonDAL.GetOperName(operId.Trim());
-        }
-
-        /// <summary>
         /// 系统参数值，不存在时为 defaultValue
         /// </summary>
         public static string GetSystemValue(string varId, string defaultValue)

@@ -1,14 +1,14 @@
 using System.Data;
 using EVMETOR.ISHOP4.DAL;
 using EVMETOR.ISHOP4.MODEL;
+
 namespace EVMETOR.ISHOP4.BLL
 {
     /// <summary>
-    /// 分店价格（t_pc_branch_price）
+    /// 分店价格
     /// </summary>
     public class PCBranchPriceBll
     {
-
         private readonly PCBranchPriceDAL _dal = new PCBranchPriceDAL();
 
         /// <summary>

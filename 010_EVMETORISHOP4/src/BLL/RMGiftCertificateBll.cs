@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System.Data;
 using EVMETOR.ISHOP4.DAL;
 using EVMETOR.ISHOP4.MODEL;
+
 namespace EVMETOR.ISHOP4.BLL
 {
     /// <summary>
-    /// 礼券（t_rm_gift_certificate）
+    /// 礼券：券类型与发放门店
     /// </summary>
     public class RMGiftCertificateBll
     {
-
         private readonly RMGiftCertificateDAL _dal = new RMGiftCertificateDAL();
 
         /// <summary>

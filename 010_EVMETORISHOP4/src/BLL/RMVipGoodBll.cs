@@ -83,15 +83,5 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.GetBatchItem(branchNo, itemNo, itemBarcode);
         }
-
-        private readonly PosServiceDAL _dal = new PosServiceDAL();
-
-        /// <summary>
-        /// 门店可用 vipNum 积分兑换的礼品
-        /// </summary>
-        public DataTable GetScoreGoods(string branchNo, decimal vipNum)
-        {
-            return _dal.GetScoreGoods(branchNo, vipNum, false);
-        }
     }
 }

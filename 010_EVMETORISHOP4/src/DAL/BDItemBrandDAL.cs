@@ -45,21 +45,6 @@ namespace EVMETOR.ISHOP4.DAL
             return DbHelperSQL.Query(sql + " order by item_brand", parameters.ToArray());
         }
 
-        public bool Exists(string brand)
-        {
-            return DbHelperSQL.GetSingle("select count(1) from t_bd_item_brand where item_brand = @brand",
-                new SqlParameter("@brand", (brand ?? "").Trim())).TryInt() > 0;
-        }
-
-        /// <summary>
-        /// 品牌的 item_brand、item_brandname
-        /// </summary>
-        public DataTable GetBrandInfo(string brand)
-        {
-            return DbHelperSQL.Query("select item_brand, item_brandname from t_bd_item_brand where item_brand = @brand",
-                new SqlParameter("@brand", (brand ?? "").Trim()));
-        }
-
         /// <summary>
         /// 编码为 brand 的品牌是否存在
         /// </summary>

@@ -63,22 +63,6 @@ namespace EVMETOR.ISHOP4.DAL
             return DbHelperSQL.Query(sql + " order by c.item_clsno", parameters.ToArray());
         }
 
-        public bool Exists(string code, string itemFlag)
-        {
-            string sql = itemFlag == "1" ? "select count(1) from t_bd_item_brand where item_brand = @code"
-                : "select count(1) from t_bd_item_cls where item_clsno = @code";
-            return DbHelperSQL.GetSingle(sql, new SqlParameter("@code", (code ?? "").Trim())).TryInt() > 0;
-        }
-
-        /// <summary>
-        /// 类别的 item_clsno、item_clsname
-        /// </summary>
-        public DataTable GetClsInfo(string clsNo)
-        {
-            return DbHelperSQL.Query("select item_clsno, item_clsname from t_bd_item_cls where item_clsno = @cls_no",
-                new SqlParameter("@cls_no", (clsNo ?? "").Trim()));
-        }
-
         /// <summary>
         /// 季节 id、name，按编码排序；addAll 时前加一行（空编码，名称 allText）
         /// </summary>

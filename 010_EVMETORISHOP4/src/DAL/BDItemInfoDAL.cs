@@ -213,41 +213,12 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 编码是否为已有商品的编码（t_bd_item_info）
-        /// </summary>
-        public bool Exists(string itemNo)
-        {
-            return DbHelperSQL.GetSingle("select count(1) from t_bd_item_info where item_no = @item_no",
-                new SqlParameter("@item_no", (itemNo ?? "").Trim())).TryInt() > 0;
-        }
-
-        /// <summary>
         /// 商品是否管库存（item_stock = '1'）
         /// </summary>
         public bool GetItemStock(string itemNo)
         {
             return DbHelperSQL.GetSingle("select count(1) from t_bd_item_info where item_no = @item_no and item_stock = '1'",
                 new SqlParameter("@item_no", (itemNo ?? "").Trim())).TryInt() > 0;
-        }
-
-        /// <summary>
-        /// 商品名称、售价（门店的分店售价优先）与进价
-        /// </summary>
-        public DataTable GetItemInfoForPromote(string itemNo, string branchNo)
-        {
-            return DbHelperSQL.Query("select i.item_no, i.item_name, isnull(p.sale_price, i.sale_price) as sale_price, isnull(p.price, i.price) as price " +
-                "from t_bd_item_info i left join t_pc_branch_price p on p.item_no = i.item_no and p.branch_no = @branch_no where i.item_no = @item_no",
-                new SqlParameter("@item_no", (itemNo ?? "").Trim()), new SqlParameter("@branch_no", (branchNo ?? "").Trim()));
-        }
-
-        /// <summary>
-        /// 商品停售（sale_flag 1）、淘汰（2），或在门店的分店价格上为淘汰（2）
-        /// </summary>
-        public bool GetItemStatusByBranch(string itemNo, string branchNo)
-        {
-            return DbHelperSQL.GetSingle("select count(1) from t_bd_item_info i left join t_pc_branch_price p on p.item_no = i.item_no and p.branch_no = @branch_no " +
-                "where i.item_no = @item_no and (i.sale_flag in ('1', '2') or p.sale_flag = '2')",
-                new SqlParameter("@item_no", (itemNo ?? "").Trim()), new SqlParameter("@branch_no", (branchNo ?? "").Trim())).TryInt() > 0;
         }
 
         /// <summary>

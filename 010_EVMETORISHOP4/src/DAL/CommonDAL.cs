@@ -163,15 +163,6 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 操作员名称（t_sys_operator.oper_name），不存在时为空串
-        /// </summary>
-        public static string GetOperName(string operId)
-        {
-            object obj = DbHelperSQL.GetSingle("select oper_name from t_sys_operator where oper_id = @oper_id", new SqlParameter("@oper_id", operId));
-            return obj == null ? "" : obj.ToString();
-        }
-
-        /// <summary>
         /// 会员返利参数值（t_vip_rebate_system_set）；参数不存在或值为 NULL 时返回 defaultValue
         /// </summary>
         public static string GetRebateSystemValue(string varId, string defaultValue)

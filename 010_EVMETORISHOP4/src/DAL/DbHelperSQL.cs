@@ -84,42 +84,6 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 在一个事务中依次执行多条语句（每条为语句与其参数），返回影响的总行数；任一条出错时回滚并抛出。
-        /// trans 不为 null 时在该外部事务中执行，由调用方提交
-        /// </summary>
-        public static int ExecuteSqlTran(List<KeyValuePair<string, SqlParameter[]>> commands, SqlTransaction trans)
-        {
-            if (trans != null)
-            {
-                return Execute(commands, trans);
-            }
-            using (SqlConnection conn = new SqlConnection(_connectString))
-            {
-                conn.Open();
-                using (SqlTransaction own = conn.BeginTransaction())
-                {
-                    int rows = Execute(commands, own);
-                    own.Commit();
-                    return rows;
-                }
-            }
-        }
-
-        private static int Execute(List<KeyValuePair<string, SqlParameter[]>> commands, SqlTransaction trans)
-        {
-            int rows = 0;
-            foreach (KeyValuePair<string, SqlParameter[]> command in commands)
-            {
-                using (SqlCommand cmd = new SqlCommand(command.Key, trans.Connection, trans))
-                {
-                    cmd.Parameters.AddRange(command.Value);
-                    rows += cmd.ExecuteNonQuery();
-                }
-            }
-            return rows;
-        }
-
-        /// <summary>
         /// 在一个事务中依次执行多条 SQL（每条带自己的参数），全部成功则提交并返回影响的总行数，任一条出错则回滚并抛出
         /// </summary>
         public static int ExecuteSqlTran(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, SqlParameter[]>> commands)

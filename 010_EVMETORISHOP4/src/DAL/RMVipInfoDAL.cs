@@ -111,7 +111,19 @@ namespace EVMETOR.ISHOP4.DAL
             }
             try
             {
-                DbHelperSQL.ExecuteSqlTran(commands, trans);
+                if (trans == null)
+                {
+                    DbHelperSQL.ExecuteSqlTran(commands);
+                    return 0;
+                }
+                foreach (KeyValuePair<string, SqlParameter[]> command in commands)
+                {
+                    using (SqlCommand cmd = new SqlCommand(command.Key, trans.Connection, trans))
+                    {
+                        cmd.Parameters.AddRange(command.Value);
+                        cmd.ExecuteNonQuery();
+                    }
+                }
                 return 0;
             }
             catch (Exception ex)

@@ -47,7 +47,7 @@ namespace EVMETOR.ISHOP4.DAL
                 commands.Add(new KeyValuePair<string, SqlParameter[]>("insert into t_rm_vip_reference (vip_type, sys_var_id, sys_var_value) values (@vip_type, @sys_var_id, @sys_var_value)",
                     new[] { new SqlParameter("@vip_type", (vipType ?? "").Trim()), new SqlParameter("@sys_var_id", varId), new SqlParameter("@sys_var_value", value) }));
             }
-            return DbHelperSQL.ExecuteSqlTran(commands, null);
+            return DbHelperSQL.ExecuteSqlTran(commands);
         }
 
         public DataTable GetScoreRule(string vipType, string varId)

@@ -36,7 +36,7 @@ namespace EVMETOR.ISHOP4.DAL
                         new SqlParameter("@visit_date", Convert.ToDateTime(visitDate).Date), new SqlParameter("@branch_no", branchNo ?? "")
                     }));
             }
-            return commands.Count == 0 ? 0 : DbHelperSQL.ExecuteSqlTran(commands, null);
+            return commands.Count == 0 ? 0 : DbHelperSQL.ExecuteSqlTran(commands);
         }
 
         public int Update(decimal visitId, string visitContent, string satisfactionDegree, string visitStatus)

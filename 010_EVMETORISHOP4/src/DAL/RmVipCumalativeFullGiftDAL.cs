@@ -158,7 +158,7 @@ namespace EVMETOR.ISHOP4.DAL
                         new SqlParameter("@var_value", row["var_value"].ToString().Trim())
                     }));
             }
-            DbHelperSQL.ExecuteSqlTran(commands, null);
+            DbHelperSQL.ExecuteSqlTran(commands);
         }
     }
 }

@@ -109,7 +109,7 @@ namespace EVMETOR.ISHOP4.DAL
                 commands.Add(new KeyValuePair<string, SqlParameter[]>("insert into t_vip_mk_plan_cert (plan_no, cert_code, send_num) values (@plan_no, @cert_code, @send_num)",
                     new[] { new SqlParameter("@plan_no", m.plan_no ?? ""), new SqlParameter("@cert_code", cert.cert_code ?? ""), new SqlParameter("@send_num", n(cert.send_num)) }));
             }
-            DbHelperSQL.ExecuteSqlTran(commands, null);
+            DbHelperSQL.ExecuteSqlTran(commands);
         }
 
         public DataTable GetBabySections(string sectionId)
