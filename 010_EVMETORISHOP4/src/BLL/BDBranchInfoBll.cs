@@ -77,6 +77,14 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
+        /// 全部机构（branch_no、branch_name、branch_header、branch_up、branch_clsno、trade_type），按编码
+        /// </summary>
+        public DataTable SelectBranch()
+        {
+            return _dal.SelectBranch("", "");
+        }
+
+        /// <summary>
         /// 促销复制的复制门店（机构选择树）：登录机构可见范围内（同 SelectBranch21）、业务类型为 tradeTypes、
         /// 有有效促销方案（已审核且尚未结束）的门店：branch_no、branch_name 等
         /// </summary>
@@ -111,14 +119,6 @@ namespace EVMETOR.ISHOP4.BLL
                 }
             }
             return dt;
-        }
-
-        /// <summary>
-        /// 全部机构（列同 GetBranchByNo），按编码
-        /// </summary>
-        public DataTable SelectBranch()
-        {
-            return _dal.SelectBranch("", "");
         }
 
         /// <summary>
