@@ -26,13 +26,16 @@ alter table dbo.t_rm_vip_type add column if not exists up_amt numeric(16,4);
 alter table dbo.t_rm_vip_type add column if not exists modify_oper varchar(20);
 alter table dbo.t_rm_vip_type add column if not exists modify_date timestamp(3);
 
--- Points flow: one row per deduction, or per gift redeemed (RMVipInfoDAL.ScoreDec); acc_num is the change (negative).
+-- Points flow: one row per deduction, or per gift redeemed (RMVipInfoDAL.ScoreDec); acc_num is the change (negative),
+-- remain_acc the points left.
 alter table dbo.t_rm_vip_acclist alter column flow_id set default nextval('dbo.identity_seq');
 alter table dbo.t_rm_vip_acclist add column if not exists card_id varchar(40);
 alter table dbo.t_rm_vip_acclist add column if not exists branch_no varchar(20);
 alter table dbo.t_rm_vip_acclist add column if not exists oper_id varchar(20);
 alter table dbo.t_rm_vip_acclist add column if not exists oper_date timestamp(3);
-alter table dbo.t_rm_vip_acclist add column if not exists acc_type varchar(10);  -- 0 后台积分冲减/兑换
+alter table dbo.t_rm_vip_acclist add column if not exists card_no varchar(40);
+alter table dbo.t_rm_vip_acclist add column if not exists oper_type varchar(2);   -- 0 后台积分冲减/兑换
+alter table dbo.t_rm_vip_acclist add column if not exists remain_acc numeric(16,4);
 alter table dbo.t_rm_vip_acclist add column if not exists acc_num numeric(16,4);
 alter table dbo.t_rm_vip_acclist add column if not exists item_no varchar(40);
 alter table dbo.t_rm_vip_acclist add column if not exists item_barcode varchar(40);

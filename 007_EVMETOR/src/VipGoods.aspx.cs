@@ -228,7 +228,7 @@ public partial class ProCode_Vip_VipGoods : BasePage
         report.rptParam = reportParamter;
         report.dtdata = _rmVipGoodBll.GetGoodsList(pg, BasePage.GVar.LoginBranchNo, BasePage.GVar.TradeType).ResultDt;
         Session["pintQryData"] = report;
-        string json = report.dtdata.ToJson();
+        object json = report.dtdata.ToJson();
         PrintObj = json;
         //注册标准
         ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "onrptprint", "<script>Print()</script>", false);

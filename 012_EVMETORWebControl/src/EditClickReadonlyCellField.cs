@@ -1,10 +1,10 @@
-using System.Web.UI;
 using System.Web.UI.WebControls;
 
 namespace EVMETOR.WebControl
 {
     /// <summary>
-    /// 只读的选择列：数据单元格为一行两格的表，左格显示值，右格为选择按钮（页面在行绑定时给按钮加 onclick 打开选择窗口）
+    /// 只读的选择列：每个数据单元格是一行两格的表格，第一格为只读文本框（列值，由选择窗口回填）与名称标签，第二格为选择按钮
+    /// （界面在 RowDataBound 中给按钮加打开选择窗口的脚本）。文本框的值随回发提交
     /// </summary>
     public class EditClickReadonlyCellField : BoundFieldEx
     {
@@ -15,23 +15,31 @@ namespace EVMETOR.WebControl
                 base.InitializeCell(cell, cellType, rowState, rowIndex);
                 return;
             }
-            Table table = new Table();
-            TableRow row = new TableRow();
-            TableCell text = new TableCell();
-            TableCell pick = new TableCell();
+            string id = (DataField ?? "").Replace(".", "_");
+            TextBox box = new TextBox();
+            box.ID = "txt" + id;
+            box.Attributes["readonly"] = "readonly";
+            Label label = new Label();
+            label.ID = "lbl" + id;
+            TableCell textCell = new TableCell();
+            textCell.Controls.Add(box);
+            textCell.Controls.Add(label);
             Button button = new Button();
+            button.ID = "btn" + id;
             button.Text = "…";
             button.UseSubmitBehavior = false;
-            button.OnClientClick = "return false;";
-            pick.Controls.Add(button);
-            row.Cells.Add(text);
-            row.Cells.Add(pick);
+            TableCell buttonCell = new TableCell();
+            buttonCell.Controls.Add(button);
+            TableRow row = new TableRow();
+            row.Cells.Add(textCell);
+            row.Cells.Add(buttonCell);
+            Table table = new Table();
             table.Rows.Add(row);
             cell.Controls.Add(table);
-            text.DataBinding += (sender, e) =>
+            box.DataBinding += (sender, e) =>
             {
-                Control container = text.NamingContainer;
-                text.Text = FormatDataValue(DataBinder.GetPropertyValue(DataBinder.GetDataItem(container), DataField), HtmlEncode);
+                GridViewRow gridRow = (GridViewRow)box.NamingContainer;
+                box.Text = FormatDataValue(System.Web.UI.DataBinder.GetPropertyValue(gridRow.DataItem, DataField), false);
             };
         }
 

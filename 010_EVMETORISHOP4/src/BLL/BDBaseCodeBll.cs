@@ -27,14 +27,6 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 一种类型的基础代码（如计次类型 JC）：code_id、code_name，按编码
-        /// </summary>
-        public DataTable Select(string typeNo)
-        {
-            return _dal.Select(typeNo);
-        }
-
-        /// <summary>
         /// 修改代码类型（t_bd_base_code_type）的使用标志与名称，如会员附加属性 V1…V9、V0 与特殊日期 d1…d3；返回修改的行数
         /// </summary>
         /// <param name="typeNo">代码类型，不分大小写</param>
@@ -75,6 +67,14 @@ namespace EVMETOR.ISHOP4.BLL
         public DataTable GetAllProcode(string typeNo)
         {
             return _dal.SelectCodes(typeNo);
+        }
+
+        /// <summary>
+        /// 一种类型的基础代码（如计次类型 JC）：code_id、code_name，按编码
+        /// </summary>
+        public DataTable Select(string typeNo)
+        {
+            return _dal.Select(typeNo);
         }
     }
 }

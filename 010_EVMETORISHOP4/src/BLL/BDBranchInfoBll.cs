@@ -53,30 +53,6 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 机构是否存在且登录机构可以使用：总部（业务类型 0）或片区操作员可用任一机构，门店只能用本机构
-        /// </summary>
-        public bool Exists(string branchNo, string loginBranchNo, string tradeType, bool isAreaOper, string operId)
-        {
-            if (!_dal.Exists(branchNo))
-            {
-                return false;
-            }
-            if (tradeType == "0" || isAreaOper || (operId ?? "").Trim() == "1001")
-            {
-                return true;
-            }
-            return (branchNo ?? "").Trim() == (loginBranchNo ?? "").Trim();
-        }
-
-        /// <summary>
-        /// 片区（机构类别编码前缀）中是否包含总部 0000
-        /// </summary>
-        public bool ExistBranchArear(string areaNo)
-        {
-            return _dal.ExistBranchArear(areaNo);
-        }
-
-        /// <summary>
         /// 全部机构（branch_no、branch_name、branch_header、branch_up、branch_clsno、trade_type），按编码
         /// </summary>
         public DataTable SelectBranch()
@@ -135,6 +111,30 @@ namespace EVMETOR.ISHOP4.BLL
         public bool BranchExist(string branchNo)
         {
             return _dal.GetBranchByNo(branchNo).Rows.Count > 0;
+        }
+
+        /// <summary>
+        /// 机构是否存在且登录机构可以使用：总部（业务类型 0）或片区操作员可用任一机构，门店只能用本机构
+        /// </summary>
+        public bool Exists(string branchNo, string loginBranchNo, string tradeType, bool isAreaOper, string operId)
+        {
+            if (!_dal.Exists(branchNo))
+            {
+                return false;
+            }
+            if (tradeType == "0" || isAreaOper || (operId ?? "").Trim() == "1001")
+            {
+                return true;
+            }
+            return (branchNo ?? "").Trim() == (loginBranchNo ?? "").Trim();
+        }
+
+        /// <summary>
+        /// 片区（机构类别编码前缀）中是否包含总部 0000
+        /// </summary>
+        public bool ExistBranchArear(string areaNo)
+        {
+            return _dal.ExistBranchArear(areaNo);
         }
     }
 }

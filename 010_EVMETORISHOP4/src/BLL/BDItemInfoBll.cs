@@ -334,22 +334,6 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 商品的状态：sale_flag（2 为淘汰）、combine_sta（1 捆绑、A 混售）
-        /// </summary>
-        public DataTable GetItemStatus(string itemNo)
-        {
-            return _dal.GetItemStatus(itemNo);
-        }
-
-        /// <summary>
-        /// 商品是否管库存（item_stock 为 1）
-        /// </summary>
-        public bool GetItemStock(string itemNo)
-        {
-            return _dal.GetItemStock(itemNo);
-        }
-
-        /// <summary>
         /// 促销用的商品信息（分店价优先）：item_no、item_name、item_subno、unit_no、item_clsno、price（进价）、sale_price；
         /// 商品不存在为 null
         /// </summary>
@@ -903,6 +887,22 @@ namespace EVMETOR.ISHOP4.BLL
             string brandDataGrant, string loginBranchNo, PagingBase pageModel, bool preciseMatch)
         {
             return new BDAppitemInfoDAL().SelectAppList(itemstr, supno, clsno, brandno, dataGrantType, clsDataGrant, brandDataGrant, loginBranchNo, pageModel, preciseMatch, true);
+        }
+
+        /// <summary>
+        /// 商品的状态：sale_flag（2 为淘汰）、combine_sta（1 捆绑、A 混售）
+        /// </summary>
+        public DataTable GetItemStatus(string itemNo)
+        {
+            return _dal.GetItemStatus(itemNo);
+        }
+
+        /// <summary>
+        /// 商品是否管库存（item_stock 为 1）
+        /// </summary>
+        public bool GetItemStock(string itemNo)
+        {
+            return _dal.GetItemStock(itemNo);
         }
     }
 }

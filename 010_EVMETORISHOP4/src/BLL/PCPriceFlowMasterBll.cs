@@ -18,6 +18,30 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
+        /// 自动转换的主商品：item_no、comb_item_no（主商品）、item_qty（数量比）
+        /// </summary>
+        public DataTable GetAutoConvertMainItemsDT(string[] itemNos)
+        {
+            return new PosServiceDAL().GetCombItems(itemNos);
+        }
+
+        /// <summary>
+        /// 商品在任一机构是否有不为零的库存
+        /// </summary>
+        public bool ExistStockQty(string itemNo)
+        {
+            return new BDItemInfoDAL().GetGoodsStock(itemNo).Rows.Count > 0;
+        }
+
+        /// <summary>
+        /// 商品在机构的库存数量
+        /// </summary>
+        public decimal GetStockQty(string itemNo, string branchNo)
+        {
+            return new BDItemInfoDAL().GetStockQty(itemNo, branchNo);
+        }
+
+        /// <summary>
         /// 自动转换为主码的商品：所给商品中作为拆零商品成份的（t_bd_item_combsplit，主商品非捆绑、混售），
         /// 键为商品、值为主商品；另以 "商品#主商品" 为键放换算比例（成份数量）
         /// </summary>
@@ -43,30 +67,6 @@ namespace EVMETOR.ISHOP4.BLL
         public decimal GetItemBarcodeStockQty(string itemNo, string itemBarcode, string branchNo)
         {
             return new PCPriceFlowMasterDAL().GetItemBarcodeStockQty(itemNo, itemBarcode, branchNo);
-        }
-
-        /// <summary>
-        /// 自动转换的主商品：item_no、comb_item_no（主商品）、item_qty（数量比）
-        /// </summary>
-        public DataTable GetAutoConvertMainItemsDT(string[] itemNos)
-        {
-            return new PosServiceDAL().GetCombItems(itemNos);
-        }
-
-        /// <summary>
-        /// 商品在任一机构是否有不为零的库存
-        /// </summary>
-        public bool ExistStockQty(string itemNo)
-        {
-            return new BDItemInfoDAL().GetGoodsStock(itemNo).Rows.Count > 0;
-        }
-
-        /// <summary>
-        /// 商品在机构的库存数量
-        /// </summary>
-        public decimal GetStockQty(string itemNo, string branchNo)
-        {
-            return new BDItemInfoDAL().GetStockQty(itemNo, branchNo);
         }
     }
 }

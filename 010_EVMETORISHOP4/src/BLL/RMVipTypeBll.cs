@@ -5,11 +5,19 @@ using EVMETOR.ISHOP4.MODEL;
 namespace EVMETOR.ISHOP4.BLL
 {
     /// <summary>
-    /// 会员类型（等级）与其升级规则
+    /// 会员类型
     /// </summary>
     public class RMVipTypeBll
     {
         private readonly RMVipTypeDAL _dal = new RMVipTypeDAL();
+
+        /// <summary>
+        /// 会员类型是否存在
+        /// </summary>
+        public bool Exists(string typeId)
+        {
+            return _dal.Exists(typeId);
+        }
 
         /// <summary>
         /// 全部会员类型：type_id、type_name，按编码
@@ -17,14 +25,6 @@ namespace EVMETOR.ISHOP4.BLL
         public DataTable Select()
         {
             return _dal.Select();
-        }
-
-        /// <summary>
-        /// 会员类型编码是否存在
-        /// </summary>
-        public bool Exists(string typeId)
-        {
-            return _dal.Exists(typeId);
         }
 
         /// <summary>

@@ -31,15 +31,6 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// t_bd_base_code 中一种类型的代码：code_id、code_name，按编码
-        /// </summary>
-        public DataTable Select(string typeNo)
-        {
-            return DbHelperSQL.Query("select code_id, code_name from t_bd_base_code where type_no = @type_no order by code_id",
-                new SqlParameter("@type_no", (typeNo ?? "").Trim()));
-        }
-
-        /// <summary>
         /// 修改代码类型的使用标志与名称，类型编码不分大小写；返回修改的行数
         /// </summary>
         public int UpdateCodeType(string typeNo, string useFlag, string typeName)
@@ -73,6 +64,15 @@ namespace EVMETOR.ISHOP4.DAL
         public DataTable SelectCodes(string typeNo)
         {
             return DbHelperSQL.Query("select type_no, code_id, code_name from t_bd_base_code where (@type_no = '' or type_no = @type_no) order by type_no, code_id",
+                new SqlParameter("@type_no", (typeNo ?? "").Trim()));
+        }
+
+        /// <summary>
+        /// t_bd_base_code 中一种类型的代码：code_id、code_name，按编码
+        /// </summary>
+        public DataTable Select(string typeNo)
+        {
+            return DbHelperSQL.Query("select code_id, code_name from t_bd_base_code where type_no = @type_no order by code_id",
                 new SqlParameter("@type_no", (typeNo ?? "").Trim()));
         }
     }

@@ -110,6 +110,15 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
+        /// 一个机构及其区域名称：branch_no、branch_name、branch_clsno、branch_clsname、trade_type
+        /// </summary>
+        public DataTable GetBranchWithArea(string branchNo)
+        {
+            return DbHelperSQL.Query("select b.branch_no, b.branch_name, b.branch_clsno, a.branch_clsname, b.trade_type from t_bd_branch_info b " +
+                "left join t_bd_branch_area a on a.branch_clsno = b.branch_clsno where b.branch_no = @branch_no", new SqlParameter("@branch_no", (branchNo ?? "").Trim()));
+        }
+
+        /// <summary>
         /// 机构编码是否存在
         /// </summary>
         public bool Exists(string branchNo)
@@ -125,15 +134,6 @@ namespace EVMETOR.ISHOP4.DAL
         {
             return DbHelperSQL.GetSingle("select count(1) from t_bd_branch_info where branch_no = '0000' and branch_clsno like @area_no",
                 new SqlParameter("@area_no", (areaNo ?? "").Trim() + "%")).TryInt() > 0;
-        }
-
-        /// <summary>
-        /// 一个机构及其区域名称：branch_no、branch_name、branch_clsno、branch_clsname、trade_type
-        /// </summary>
-        public DataTable GetBranchWithArea(string branchNo)
-        {
-            return DbHelperSQL.Query("select b.branch_no, b.branch_name, b.branch_clsno, a.branch_clsname, b.trade_type from t_bd_branch_info b " +
-                "left join t_bd_branch_area a on a.branch_clsno = b.branch_clsno where b.branch_no = @branch_no", new SqlParameter("@branch_no", (branchNo ?? "").Trim()));
         }
     }
 }

@@ -1,7 +1,6 @@
 using System.Data;
 using System.Data.SqlClient;
 using System.Collections.Generic;
-using EVMETOR.Common;
 
 namespace EVMETOR.ISHOP4.DAL
 {

@@ -2,10 +2,10 @@ using System.Data.SqlClient;
 using System.Collections.Generic;
 using System.Data;
 using EVMETOR.ISHOP4.MODEL;
-using EVMETOR.Common;
 using System;
 using EVMETOR.Common;
 using System.Linq;
+using EVMETOR.Common;
 
 namespace EVMETOR.ISHOP4.DAL
 {
@@ -201,24 +201,6 @@ namespace EVMETOR.ISHOP4.DAL
         {
             parameters.Add(new SqlParameter(name, supNo.Trim()));
             return " and (i.main_supcust = " + name + " or exists (select 1 from t_bd_supcust_item u where u.item_no = i.item_no and u.supcust_no = " + name + " and u.supcust_flag = 'S'))";
-        }
-
-        /// <summary>
-        /// 商品的 sale_flag、combine_sta
-        /// </summary>
-        public DataTable GetItemStatus(string itemNo)
-        {
-            return DbHelperSQL.Query("select sale_flag, combine_sta from t_bd_item_info where item_no = @item_no",
-                new SqlParameter("@item_no", (itemNo ?? "").Trim()));
-        }
-
-        /// <summary>
-        /// 商品是否管库存（item_stock = '1'）
-        /// </summary>
-        public bool GetItemStock(string itemNo)
-        {
-            return DbHelperSQL.GetSingle("select count(1) from t_bd_item_info where item_no = @item_no and item_stock = '1'",
-                new SqlParameter("@item_no", (itemNo ?? "").Trim())).TryInt() > 0;
         }
 
         /// <summary>
@@ -741,6 +723,24 @@ namespace EVMETOR.ISHOP4.DAL
         private static SqlParameter[] Clone(SqlParameter[] parameters)
         {
             return parameters.Select(p => (SqlParameter)((ICloneable)p).Clone()).ToArray();
+        }
+
+        /// <summary>
+        /// 商品的 sale_flag、combine_sta
+        /// </summary>
+        public DataTable GetItemStatus(string itemNo)
+        {
+            return DbHelperSQL.Query("select sale_flag, combine_sta from t_bd_item_info where item_no = @item_no",
+                new SqlParameter("@item_no", (itemNo ?? "").Trim()));
+        }
+
+        /// <summary>
+        /// 商品是否管库存（item_stock = '1'）
+        /// </summary>
+        public bool GetItemStock(string itemNo)
+        {
+            return DbHelperSQL.GetSingle("select count(1) from t_bd_item_info where item_no = @item_no and item_stock = '1'",
+                new SqlParameter("@item_no", (itemNo ?? "").Trim())).TryInt() > 0;
         }
     }
 }

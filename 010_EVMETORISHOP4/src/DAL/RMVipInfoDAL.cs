@@ -1,6 +1,6 @@
+using System.Data;
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Data.SqlClient;
 using EVMETOR.Common;
 using EVMETOR.ISHOP4.MODEL;
@@ -77,7 +77,7 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 积分冲减：会员 dec_num 加 thisScore、now_acc_num 随之减少，并写积分流水 t_rm_vip_acclist
+        /// 积分冲减：会员 dec_num 加 thisScore、now_acc_num 随之减少，并写积分流水 t_rm_vip_acclist（oper_type 为冲减方式，remain_acc 为冲减后积分）
         /// （积分冲减一行；兑换礼品时每种礼品一行，积分为该礼品的兑换积分），同一事务内完成。成功返回 0，失败返回 -1 与原因
         /// </summary>
         public int ScoreDec(t_rm_vip_info model, List<t_rm_vip_good> vipGoods, decimal thisScore, ref string ret, int decType,
@@ -87,12 +87,13 @@ namespace EVMETOR.ISHOP4.DAL
             commands.Add(new KeyValuePair<string, SqlParameter[]>(
                 "update t_rm_vip_info set now_acc_num = isnull(acc_num, 0) - isnull(dec_num, 0) - @score, dec_num = isnull(dec_num, 0) + @score where card_id = @card_id",
                 new[] { new SqlParameter("@score", thisScore), new SqlParameter("@card_id", model.card_id ?? "") }));
-            const string flowSql = "insert into t_rm_vip_acclist (card_id, branch_no, oper_id, oper_date, acc_type, acc_num, item_no, item_barcode, item_qty, flow_no, memo, oper_guid) " +
-                "values (@card_id, @branch_no, @oper_id, getdate(), @acc_type, @acc_num, @item_no, @item_barcode, @item_qty, @flow_no, @memo, @oper_guid)";
+            const string flowSql = "insert into t_rm_vip_acclist (card_id, card_no, branch_no, oper_id, oper_date, oper_type, acc_num, remain_acc, item_no, item_barcode, " +
+                "item_qty, flow_no, memo, oper_guid) select card_id, card_no, @branch_no, @oper_id, getdate(), @oper_type, @acc_num, now_acc_num, @item_no, @item_barcode, " +
+                "@item_qty, @flow_no, @memo, @oper_guid from t_rm_vip_info where card_id = @card_id";
             Func<decimal, t_rm_vip_good, SqlParameter[]> flow = (accNum, good) => new[]
             {
                 new SqlParameter("@card_id", model.card_id ?? ""), new SqlParameter("@branch_no", model.branch_no ?? ""),
-                new SqlParameter("@oper_id", model.oper_id ?? ""), new SqlParameter("@acc_type", decType.ToString()),
+                new SqlParameter("@oper_id", model.oper_id ?? ""), new SqlParameter("@oper_type", decType.ToString()),
                 new SqlParameter("@acc_num", -accNum), new SqlParameter("@item_no", good == null ? "" : good.item_no ?? ""),
                 new SqlParameter("@item_barcode", good == null ? "" : good.item_barcode ?? ""),
                 new SqlParameter("@item_qty", good == null ? 0 : good.vg_num), new SqlParameter("@flow_no", flowNo ?? ""),

@@ -6,19 +6,22 @@ using EVMETOR.ISHOP4.MODEL;
 namespace EVMETOR.ISHOP4.DAL
 {
     /// <summary>
-    /// 会员类型（t_rm_vip_type）：升级数值 up_num、升级金额 up_amt 与所属区域 branch_clsno
+    /// 会员类型（t_rm_vip_type）
     /// </summary>
     public class RMVipTypeDAL
     {
+        /// <summary>
+        /// 会员类型是否存在
+        /// </summary>
+        public bool Exists(string typeId)
+        {
+            object obj = DbHelperSQL.GetSingle("select count(1) from t_rm_vip_type where type_id = @type_id", new SqlParameter("@type_id", (typeId ?? "").Trim()));
+            return obj != null && System.Convert.ToInt32(obj) > 0;
+        }
+
         public DataTable Select()
         {
             return DbHelperSQL.Query("select type_id, type_name from t_rm_vip_type order by type_id");
-        }
-
-        public bool Exists(string typeId)
-        {
-            return DbHelperSQL.GetSingle("select count(1) from t_rm_vip_type where type_id = @type_id",
-                new SqlParameter("@type_id", (typeId ?? "").Trim())).TryInt() > 0;
         }
 
         public PagingBase GetUpgradeList(PagingBase page)

@@ -14,14 +14,14 @@
             }
             return true;
         }
-        // The rows to print come from the page method GetPrintObj (JSON text); they are shown in a new window and printed.
+        // The rows to print come from the page method GetPrintObj; they are shown in a new window and printed.
         function Print() {
             var xhr = new XMLHttpRequest();
             xhr.open('POST', location.pathname + '/GetPrintObj', true);
             xhr.setRequestHeader('Content-Type', 'application/json; charset=utf-8');
             xhr.onreadystatechange = function () {
                 if (xhr.readyState != 4 || xhr.status != 200) return;
-                var rows = JSON.parse(JSON.parse(xhr.responseText).d || '[]'), html = '<table border="1">';
+                var rows = JSON.parse(xhr.responseText).d || [], html = '<table border="1">';
                 for (var i = 0; i < rows.length; i++) {
                     html += '<tr>';
                     for (var k in rows[i]) html += '<td>' + (rows[i][k] == null ? '' : String(rows[i][k]).replace(/</g, '&lt;')) + '</td>';
