@@ -7,14 +7,14 @@ namespace EVMETOR.ISHOP4.MODEL
     {
         /// <summary>0 正常</summary>
         Normal = 0,
-        /// <summary>1 无效</summary>
-        UnInvalid = 1,
         /// <summary>2 挂失</summary>
         Reporting_loss = 2,
         /// <summary>3 作废</summary>
         Invalid = 3,
         /// <summary>4 黑名单</summary>
         Blacklist = 4,
+        /// <summary>5 无效</summary>
+        UnInvalid = 5,
         /// <summary>9 未激活</summary>
         Noactivated = 9
     }
