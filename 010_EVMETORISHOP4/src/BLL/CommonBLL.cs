@@ -123,5 +123,13 @@ namespace EVMETOR.ISHOP4.BLL
             List<string> list = DALCodeList.Parse(codes) ?? new List<string> { "" };
             return CommonDAL.GetClothFeature(dataType, list);
         }
+
+        /// <summary>
+        /// 机构 branchNo 的下一个单号（类型 + 机构 + yyMMdd + 4 位流水，单号服务 SheetNoService）
+        /// </summary>
+        public static string GetSheetNo(string sheetType, string branchNo)
+        {
+            return new EVMETOR.ESHOP5.Domain.Common.Implement.SheetNoService().GetSheetNo(sheetType, (branchNo ?? "").Trim());
+        }
     }
 }

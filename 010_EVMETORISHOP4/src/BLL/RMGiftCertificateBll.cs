@@ -246,5 +246,22 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.GetVipInfoList(conditions, loginBranchNo, isVipOnly, vipManageByArea, isAreaOper, cBranchAreaNo, tradeType);
         }
+
+        /// <summary>
+        /// 单号 flowNo 发给会员 cardId 的券：giftcert_no、memo、gift_money、cert_type、giftcert_day（有效期至）、week（可用星期）、
+        /// consume_amt（最低消费额）
+        /// </summary>
+        public DataTable GetGiftCertInfoList(string flowNo, string cardId)
+        {
+            return _dal.GetGiftCertInfoList(flowNo, cardId);
+        }
+
+        /// <summary>
+        /// 券包是否存在
+        /// </summary>
+        public bool CertbagsInfoExists(string certbagsId)
+        {
+            return _dal.CertbagsInfoExists(certbagsId);
+        }
     }
 }

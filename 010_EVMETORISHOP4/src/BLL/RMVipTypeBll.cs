@@ -1,6 +1,7 @@
 using System.Data;
 using EVMETOR.ISHOP4.DAL;
 using EVMETOR.ISHOP4.MODEL;
+using System.Data;
 
 namespace EVMETOR.ISHOP4.BLL
 {
@@ -77,6 +78,14 @@ namespace EVMETOR.ISHOP4.BLL
                 }
             }
             return rows;
+        }
+
+        /// <summary>
+        /// 会员等级树的卡类别：type_id、type_name。卡类别为全部机构共用，登录机构、会员管理方式与区域不限制所列类别
+        /// </summary>
+        public DataTable Select(string loginBranchNo, string vipManageByArea, bool isAreaLogin, string areaNo)
+        {
+            return _dal.Select();
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Data;
 using System.Data.SqlClient;
 using EVMETOR.Common;
 using EVMETOR.ISHOP4.MODEL;
+using System.Data;
 
 namespace EVMETOR.ISHOP4.DAL
 {
@@ -46,6 +47,14 @@ namespace EVMETOR.ISHOP4.DAL
             return DbHelperSQL.ExecuteSql("update t_rm_vip_type set " + (byAmount ? "up_amt" : "up_num") + " = @value, modify_oper = @oper_id, " +
                 "modify_date = getdate() where type_id = @type_id",
                 new SqlParameter("@value", value.TryDec()), new SqlParameter("@oper_id", operId ?? ""), new SqlParameter("@type_id", (typeId ?? "").Trim()));
+        }
+
+        /// <summary>
+        /// 全部卡类别：type_id、type_name，按编码排序
+        /// </summary>
+        public DataTable Select()
+        {
+            return DbHelperSQL.Query("select type_id, type_name from t_rm_vip_type order by type_id");
         }
     }
 }

@@ -29,5 +29,35 @@ namespace EVMETOR.ISHOP4.MODEL
         public string branch_no { get; set; }
         public string oper_id { get; set; }
         public string memo { get; set; }
+
+        public string vip_tel { get; set; }
+
+        public string mobile { get; set; }
+
+        public DateTime oper_date { get; set; }
+
+        public string residual_amt { get; set; }
+
+        public decimal save_amt { get; set; }
+
+        public decimal consum_amt { get; set; }
+
+        public decimal? use_num { get; set; }
+
+        public string sale_id { get; set; }
+
+        public DateTime? vip_start_date { get; set; }
+
+        public DateTime? vip_end_date { get; set; }
+
+        public DateTime? sav_start_date { get; set; }
+
+        public DateTime? sav_end_date { get; set; }
+
+        public string vip_tel_hidden { get; set; }
+
+        public string mobile_hidden { get; set; }
+
+        public string SavingFlag { get; set; }
     }
 }
