@@ -240,7 +240,8 @@ namespace EVMETOR.ESHOP5.Tests
             });
             var done = redeem("300", Code("G") + ",,1,300|");
             Assert.Equal(1, (int)done["Statues"]);
-            Assert.Equal("500.0000|300.0000|200.0000", Scalar<string>("select acc_num || '|' || dec_num || '|' || now_acc_num from t_rm_vip_info where card_id = {0}", Code("V")));
+            Assert.Equal(new[] { 500m, 300m, 200m }, Scalar<string>("select acc_num || '|' || dec_num || '|' || now_acc_num from t_rm_vip_info where card_id = {0}",
+                Code("V")).Split('|').Select(decimal.Parse).ToArray());
             Assert.Equal(new[] { -300m, 200m, 1m }, Scalar<string>("select acc_num || '|' || remain_acc || '|' || item_qty from t_rm_vip_acclist where card_id = {0} and item_no = {1}",
                 Code("V"), Code("G")).Split('|').Select(decimal.Parse).ToArray());
 

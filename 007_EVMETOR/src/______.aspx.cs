@@ -17,6 +17,7 @@ using AjaxPro;
 using EVMETOR.Common;
 using EVMETOR.WebControl;
 using System.Linq;
+using EVMETOR.Web.PublicComponent;
 
 /// <summary>
 /// 会员积分冲减/积分礼品兑换

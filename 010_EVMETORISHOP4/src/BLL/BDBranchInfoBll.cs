@@ -114,30 +114,6 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 机构是否存在且登录机构可以使用：总部（业务类型 0）或片区操作员可用任一机构，门店只能用本机构
-        /// </summary>
-        public bool Exists(string branchNo, string loginBranchNo, string tradeType, bool isAreaOper, string operId)
-        {
-            if (!_dal.Exists(branchNo))
-            {
-                return false;
-            }
-            if (tradeType == "0" || isAreaOper || (operId ?? "").Trim() == "1001")
-            {
-                return true;
-            }
-            return (branchNo ?? "").Trim() == (loginBranchNo ?? "").Trim();
-        }
-
-        /// <summary>
-        /// 片区（机构类别编码前缀）中是否包含总部 0000
-        /// </summary>
-        public bool ExistBranchArear(string areaNo)
-        {
-            return _dal.ExistBranchArear(areaNo);
-        }
-
-        /// <summary>
         /// 总部（0000）是否在区域 areaNo（机构类别编码前缀）内
         /// </summary>
         public bool ExistBranchArear(string areaNo)

@@ -488,15 +488,6 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 按卡号或卡面号（condi["card_id"]）查找会员，限于登录机构可见的会员（会员按片区管理时为本片区或本门店发的卡）；
-        /// 找不到为 null
-        /// </summary>
-        public t_rm_vip_info GetVipInfo(Dictionary<string, string> condi)
-        {
-            return _dal.GetVipInfo(condi);
-        }
-
-        /// <summary>
         /// 积分冲减/兑换礼品：会员的已冲减积分加 thisScore，写积分流水（兑换礼品时每种礼品一行）。
         /// 成功返回 0；失败返回 -1，原因在 ret
         /// </summary>

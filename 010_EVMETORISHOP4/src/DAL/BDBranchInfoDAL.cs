@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using EVMETOR.Common;
 
 namespace EVMETOR.ISHOP4.DAL
 {
@@ -116,24 +115,6 @@ namespace EVMETOR.ISHOP4.DAL
         {
             return DbHelperSQL.Query("select b.branch_no, b.branch_name, b.branch_clsno, a.branch_clsname, b.trade_type from t_bd_branch_info b " +
                 "left join t_bd_branch_area a on a.branch_clsno = b.branch_clsno where b.branch_no = @branch_no", new SqlParameter("@branch_no", (branchNo ?? "").Trim()));
-        }
-
-        /// <summary>
-        /// 机构编码是否存在
-        /// </summary>
-        public bool Exists(string branchNo)
-        {
-            return DbHelperSQL.GetSingle("select count(1) from t_bd_branch_info where branch_no = @branch_no",
-                new SqlParameter("@branch_no", (branchNo ?? "").Trim())).TryInt() > 0;
-        }
-
-        /// <summary>
-        /// 总部 0000 的机构类别是否以 areaNo 开头
-        /// </summary>
-        public bool ExistBranchArear(string areaNo)
-        {
-            return DbHelperSQL.GetSingle("select count(1) from t_bd_branch_info where branch_no = '0000' and branch_clsno like @area_no",
-                new SqlParameter("@area_no", (areaNo ?? "").Trim() + "%")).TryInt() > 0;
         }
 
         /// <summary>

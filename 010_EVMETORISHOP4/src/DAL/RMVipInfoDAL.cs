@@ -26,61 +26,6 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 按卡号或卡面号查找会员（含会员类型名称与是否积分卡）。会员按片区管理（vipManageByArea 为 1）且不是总部登录时，
-        /// 限于登录门店发的卡，片区登录时为片区（机构类别前缀 areaNo）内门店发的卡
-        /// </summary>
-        public t_rm_vip_info GetVipInfo(Dictionary<string, string> condi)
-        {
-            string Value(string key)
-            {
-                string value;
-                return condi.TryGetValue(key, out value) && value != null ? value.Trim() : "";
-            }
-            List<SqlParameter> parameters = new List<SqlParameter> { new SqlParameter("@card_id", Value("card_id")) };
-            string sql = "select v.card_id, v.card_no, v.card_type, t.type_name, v.vip_name, t.acc_flag, v.acc_num, v.dec_num, v.card_status, " +
-                "v.vip_start_date, v.vip_end_date, v.pass, v.branch_no from t_rm_vip_info v left join t_rm_vip_type t on t.type_id = v.card_type " +
-                "where (v.card_id = @card_id or v.card_no = @card_id)";
-            if (Value("vipManageByArea") == "1" && Value("loginBranchNo") != "0000")
-            {
-                if (Value("isAreaLogin").Equals("true", StringComparison.OrdinalIgnoreCase))
-                {
-                    sql += " and v.branch_no in (select branch_no from t_bd_branch_info where branch_clsno like @area_no)";
-                    parameters.Add(new SqlParameter("@area_no", Value("areaNo") + "%"));
-                }
-                else
-                {
-                    sql += " and v.branch_no = @login_branch_no";
-                    parameters.Add(new SqlParameter("@login_branch_no", Value("loginBranchNo")));
-                }
-            }
-            DataTable dt = DbHelperSQL.Query(sql + " order by case when v.card_id = @card_id then 0 else 1 end", parameters.ToArray());
-            if (dt.Rows.Count == 0)
-            {
-                return null;
-            }
-            DataRow row = dt.Rows[0];
-            t_rm_vip_info model = new t_rm_vip_info
-            {
-                card_id = SIString.TryStr(row["card_id"]).Trim(),
-                card_no = SIString.TryStr(row["card_no"]).Trim(),
-                card_type = SIString.TryStr(row["card_type"]).Trim(),
-                Type_Name = SIString.TryStr(row["type_name"]).Trim(),
-                vip_name = SIString.TryStr(row["vip_name"]).Trim(),
-                AccingFlag = SIString.TryStr(row["acc_flag"]).Trim(),
-                acc_num = row["acc_num"] == DBNull.Value ? (decimal?)null : Convert.ToDecimal(row["acc_num"]),
-                dec_num = row["dec_num"] == DBNull.Value ? (decimal?)null : Convert.ToDecimal(row["dec_num"]),
-                card_status = SIString.TryStr(row["card_status"], "0").Trim(),
-                vip_start_date = row["vip_start_date"] == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(row["vip_start_date"]),
-                vip_end_date = row["vip_end_date"] == DBNull.Value ? DateTime.MaxValue : Convert.ToDateTime(row["vip_end_date"]),
-                pass = SIString.TryStr(row["pass"]),
-                branch_no = SIString.TryStr(row["branch_no"]).Trim()
-            };
-            model.now_acc_num = (model.acc_num ?? 0) - (model.dec_num ?? 0);
-            model.vip_name_hidden = model.vip_name.Length <= 1 ? model.vip_name : model.vip_name.Substring(0, 1) + new string('*', model.vip_name.Length - 1);
-            return model;
-        }
-
-        /// <summary>
         /// 积分冲减：会员 dec_num 加 thisScore、now_acc_num 随之减少，并写积分流水 t_rm_vip_acclist（oper_type 为冲减方式，remain_acc 为冲减后积分）
         /// （积分冲减一行；兑换礼品时每种礼品一行，积分为该礼品的兑换积分），同一事务内完成。成功返回 0，失败返回 -1 与原因
         /// </summary>

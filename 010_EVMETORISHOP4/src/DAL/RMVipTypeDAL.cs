@@ -20,11 +20,6 @@ namespace EVMETOR.ISHOP4.DAL
             return obj != null && System.Convert.ToInt32(obj) > 0;
         }
 
-        public DataTable Select()
-        {
-            return DbHelperSQL.Query("select type_id, type_name from t_rm_vip_type order by type_id");
-        }
-
         public PagingBase GetUpgradeList(PagingBase page)
         {
             return DbHelperSQL.QueryPaging("select t.type_id, t.type_name, t.branch_clsno, a.branch_clsname, t.up_num, t.up_amt " +
