@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using EVMETOR.Common;
 using EVMETOR.ISHOP4.DAL;
-using System.Collections.Generic;
 using System.Data.SqlClient;
-using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.ISHOP4.MODEL.Vip;
 

@@ -1,7 +1,6 @@
 using System.Data;
 using EVMETOR.ISHOP4.DAL;
 using EVMETOR.ISHOP4.MODEL;
-using System.Data;
 
 namespace EVMETOR.ISHOP4.BLL
 {

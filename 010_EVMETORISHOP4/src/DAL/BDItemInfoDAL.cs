@@ -5,7 +5,6 @@ using EVMETOR.ISHOP4.MODEL;
 using System;
 using EVMETOR.Common;
 using System.Linq;
-using EVMETOR.Common;
 
 namespace EVMETOR.ISHOP4.DAL
 {

@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System;
-using System.Collections.Generic;
 using System.Data.SqlClient;
 using EVMETOR.Common;
-using EVMETOR.ISHOP4.MODEL;
-using System.Data.SqlClient;
 using EVMETOR.ISHOP4.MODEL;
 
 namespace EVMETOR.ISHOP4.DAL
@@ -26,8 +22,8 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 积分冲减：会员 dec_num 加 thisScore、now_acc_num 随之减少，并写积分流水 t_rm_vip_acclist（oper_type 为冲减方式，remain_acc 为冲减后积分）
-        /// （积分冲减一行；兑换礼品时每种礼品一行，积分为该礼品的兑换积分），同一事务内完成。成功返回 0，失败返回 -1 与原因
+        /// 积分冲减：会员 dec_num 加 thisScore、now_acc_num 随之减少，并写积分流水 t_rm_vip_acclist（积分冲减一行；兑换礼品时每种礼品一行，
+        /// 积分为该礼品的兑换积分；oper_type 为冲减方式，remain_acc 为冲减后积分），同一事务内完成。成功返回 0，失败返回 -1 与原因
         /// </summary>
         public int ScoreDec(t_rm_vip_info model, List<t_rm_vip_good> vipGoods, decimal thisScore, ref string ret, int decType,
             string flowNo, SqlTransaction trans, string operGuid)

@@ -2,7 +2,6 @@ using System.Data;
 using System.Data.SqlClient;
 using EVMETOR.Common;
 using EVMETOR.ISHOP4.MODEL;
-using System.Data;
 
 namespace EVMETOR.ISHOP4.DAL
 {
