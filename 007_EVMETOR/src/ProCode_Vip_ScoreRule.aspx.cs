@@ -1,14 +1,11 @@
 using EVMETOR.ISHOP4.BLL;
-using EVMETOR.ISHOP4.Report;
 using System;
 using System.Collections;
 using System.Data;
 using System.Linq;
 using System.Web;
-using EVMETOR.ISHOP4.UTILITY;
 using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.Common;
-using EVMETOR.ISHOP4.PublicComponent;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
@@ -601,7 +598,7 @@ public class ProCode_Vip_ScoreRule : BasePage
         tb2.Enabled = tbVip.Enabled = Radio8.Checked;
         // The weekday boxes are plain HTML inputs, so their enabled state is set by script rather
         // than on the server.
-        ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "s", "<script>SetWeekDisabled();</script>", false);
+        ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "week", "<script>SetWeekDisabled();</script>", false);
 
         tb5.Enabled = rd1.Checked;
         tb6.Enabled = tb7.Enabled = rd2.Checked;

@@ -888,5 +888,21 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return new BDAppitemInfoDAL().SelectAppList(itemstr, supno, clsno, brandno, dataGrantType, clsDataGrant, brandDataGrant, loginBranchNo, pageModel, preciseMatch, true);
         }
+
+        /// <summary>
+        /// 商品的状态：sale_flag（2 为淘汰）、combine_sta（1 捆绑、A 混售）
+        /// </summary>
+        public DataTable GetItemStatus(string itemNo)
+        {
+            return _dal.GetItemStatus(itemNo);
+        }
+
+        /// <summary>
+        /// 商品是否管库存（item_stock 为 1）
+        /// </summary>
+        public bool GetItemStock(string itemNo)
+        {
+            return _dal.GetItemStock(itemNo);
+        }
     }
 }

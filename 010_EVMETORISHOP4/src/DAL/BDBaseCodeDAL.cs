@@ -66,5 +66,14 @@ namespace EVMETOR.ISHOP4.DAL
             return DbHelperSQL.Query("select type_no, code_id, code_name from t_bd_base_code where (@type_no = '' or type_no = @type_no) order by type_no, code_id",
                 new SqlParameter("@type_no", (typeNo ?? "").Trim()));
         }
+
+        /// <summary>
+        /// t_bd_base_code 中一种类型的代码：code_id、code_name，按编码
+        /// </summary>
+        public DataTable Select(string typeNo)
+        {
+            return DbHelperSQL.Query("select code_id, code_name from t_bd_base_code where type_no = @type_no order by code_id",
+                new SqlParameter("@type_no", (typeNo ?? "").Trim()));
+        }
     }
 }

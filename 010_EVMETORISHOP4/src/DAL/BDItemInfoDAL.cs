@@ -723,5 +723,23 @@ namespace EVMETOR.ISHOP4.DAL
         {
             return parameters.Select(p => (SqlParameter)((ICloneable)p).Clone()).ToArray();
         }
+
+        /// <summary>
+        /// 商品的 sale_flag、combine_sta
+        /// </summary>
+        public DataTable GetItemStatus(string itemNo)
+        {
+            return DbHelperSQL.Query("select sale_flag, combine_sta from t_bd_item_info where item_no = @item_no",
+                new SqlParameter("@item_no", (itemNo ?? "").Trim()));
+        }
+
+        /// <summary>
+        /// 商品是否管库存（item_stock = '1'）
+        /// </summary>
+        public bool GetItemStock(string itemNo)
+        {
+            return DbHelperSQL.GetSingle("select count(1) from t_bd_item_info where item_no = @item_no and item_stock = '1'",
+                new SqlParameter("@item_no", (itemNo ?? "").Trim())).TryInt() > 0;
+        }
     }
 }

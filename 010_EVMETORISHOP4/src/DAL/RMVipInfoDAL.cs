@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using EVMETOR.Common;
 using EVMETOR.ISHOP4.MODEL;
 
 namespace EVMETOR.ISHOP4.DAL
@@ -18,6 +19,64 @@ namespace EVMETOR.ISHOP4.DAL
         {
             return DbHelperSQL.Query("select upper(type_no) as type_no, type_name, use_flag from t_bd_base_code_type " +
                 "where upper(type_no) in ('V1','V2','V3','V4','V5','V6','V7','V8','V9','V0','D1','D2','D3') order by type_no");
+        }
+
+        /// <summary>
+        /// 积分冲减：会员 dec_num 加 thisScore、now_acc_num 随之减少，并写积分流水 t_rm_vip_acclist（积分冲减一行；兑换礼品时每种礼品一行，
+        /// 积分为该礼品的兑换积分；oper_type 为冲减方式，remain_acc 为冲减后积分），同一事务内完成。成功返回 0，失败返回 -1 与原因
+        /// </summary>
+        public int ScoreDec(t_rm_vip_info model, List<t_rm_vip_good> vipGoods, decimal thisScore, ref string ret, int decType,
+            string flowNo, SqlTransaction trans, string operGuid)
+        {
+            List<KeyValuePair<string, SqlParameter[]>> commands = new List<KeyValuePair<string, SqlParameter[]>>();
+            commands.Add(new KeyValuePair<string, SqlParameter[]>(
+                "update t_rm_vip_info set now_acc_num = isnull(acc_num, 0) - isnull(dec_num, 0) - @score, dec_num = isnull(dec_num, 0) + @score where card_id = @card_id",
+                new[] { new SqlParameter("@score", thisScore), new SqlParameter("@card_id", model.card_id ?? "") }));
+            const string flowSql = "insert into t_rm_vip_acclist (card_id, card_no, branch_no, oper_id, oper_date, oper_type, acc_num, remain_acc, item_no, item_barcode, " +
+                "item_qty, flow_no, memo, oper_guid) select card_id, card_no, @branch_no, @oper_id, getdate(), @oper_type, @acc_num, now_acc_num, @item_no, @item_barcode, " +
+                "@item_qty, @flow_no, @memo, @oper_guid from t_rm_vip_info where card_id = @card_id";
+            Func<decimal, t_rm_vip_good, SqlParameter[]> flow = (accNum, good) => new[]
+            {
+                new SqlParameter("@card_id", model.card_id ?? ""), new SqlParameter("@branch_no", model.branch_no ?? ""),
+                new SqlParameter("@oper_id", model.oper_id ?? ""), new SqlParameter("@oper_type", decType.ToString()),
+                new SqlParameter("@acc_num", -accNum), new SqlParameter("@item_no", good == null ? "" : good.item_no ?? ""),
+                new SqlParameter("@item_barcode", good == null ? "" : good.item_barcode ?? ""),
+                new SqlParameter("@item_qty", good == null ? 0 : good.vg_num), new SqlParameter("@flow_no", flowNo ?? ""),
+                new SqlParameter("@memo", model.memo ?? ""), new SqlParameter("@oper_guid", operGuid ?? "")
+            };
+            if (vipGoods == null || vipGoods.Count == 0)
+            {
+                commands.Add(new KeyValuePair<string, SqlParameter[]>(flowSql, flow(thisScore, null)));
+            }
+            else
+            {
+                foreach (t_rm_vip_good good in vipGoods)
+                {
+                    commands.Add(new KeyValuePair<string, SqlParameter[]>(flowSql, flow(good.vg_vip_num, good)));
+                }
+            }
+            try
+            {
+                if (trans == null)
+                {
+                    DbHelperSQL.ExecuteSqlTran(commands);
+                    return 0;
+                }
+                foreach (KeyValuePair<string, SqlParameter[]> command in commands)
+                {
+                    using (SqlCommand cmd = new SqlCommand(command.Key, trans.Connection, trans))
+                    {
+                        cmd.Parameters.AddRange(command.Value);
+                        cmd.ExecuteNonQuery();
+                    }
+                }
+                return 0;
+            }
+            catch (Exception ex)
+            {
+                ret = ex.Message;
+                return -1;
+            }
         }
 
         /// <summary>
