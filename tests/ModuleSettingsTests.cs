@@ -348,7 +348,7 @@ namespace EVMETOR.ESHOP5.Tests
         /// Keeps the system values, the member rebate values and the code types as they are when created and puts them
         /// back when disposed (a settings page saves every value it shows).
         /// </summary>
-        private sealed class SavedSettings : IDisposable
+        internal sealed class SavedSettings : IDisposable
         {
             private static readonly string[][] Tables =
             {

@@ -19,7 +19,7 @@ namespace EVMETOR.ESHOP5.Tests
         public static string OperatorCookie(string operId = "1001", string branchNo = "0000")
         {
             return "SessionVar=OperId=" + operId + "&OperName=" + operId + "&LoginBranchNo=" + branchNo + "&LoginBranchName=" + branchNo
-                + "&BranchHeader=" + branchNo + "&RightDiscountRate=1&TradeType=0&OperGuid=";
+                + "&BranchHeader=" + branchNo + "&RightDiscountRate=1&TradeType=0&OperGuid=&Cus_Name=&LockUserMessage=";
         }
 
         public static HttpResponseMessage Send(HttpMethod method, string path, string cookie = null, string json = null)

@@ -2,7 +2,6 @@ using System;
 using System.Web.UI.WebControls;
 using AjaxPro;
 using EVMETOR.Common;
-using EVMETOR.Common.Log;
 using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.ISHOP4.BLL;
 

@@ -13,7 +13,7 @@ using System.Net.Sockets;
 
 public partial class ProCode_Adm_InitialSetting : BasePage
 {
-    private string _connectString = ConfigurationManager.ConnectionStrings["issESHOP5"].ConnectionString;
+    private string _connectString = Encoding.ASCII.GetString(Convert.FromBase64String(ConfigurationManager.ConnectionStrings["issESHOP5"].ConnectionString));
     private string[] filesSetup;
     private string commandLine = string.Empty;
     private string fileFolder = string.Empty;
@@ -184,6 +184,9 @@ public partial class ProCode_Adm_InitialSetting : BasePage
                     SetValueByPramId("posdbipsetting", txtDBIP.Text.Trim());
                     SetValueByPramId("posdbportsetting", txtDBPort.Text.Trim());
                     SetValueByPramId("posdbnamesetting", txtDBName.Text.Trim());
+                    initSetting();
+                    WriteConfigXmlFile(fileFolder, txtDBIP.Text.Trim(), txtDBPort.Text.Trim(), txtDBName.Text.Trim());
+                    createSetupExe(fileFolder, filesSetup);
                     Alert("保存成功！", this.Page);            
         }
         catch (Exception ex)

@@ -84,7 +84,7 @@ public partial class ProCode_Adm_JalviNoPayApply : BasePage
     {
         try
         {
-            string url = "http://apply.norvopay.example/Operation/CreateQrcode?";
+            string url = PubClass.GetSystemValue("spayapply_domain", "http://apply.norvopay.example").TrimEnd('/') + "/Operation/CreateQrcode?";
 
             Dictionary<string, string> dic = new Dictionary<string, string>();
             dic.Add("no", this.txtno.Text.Trim());

@@ -13,7 +13,7 @@ using Gma.QrCodeNet.Encoding;
 using Gma.QrCodeNet.Encoding.Windows.Render;
 using System.Drawing.Imaging;
 using Gma.QrCodeNet;
-using EVMETOR.ESHOP5.PublicComponent.GlobalContext;
+using static EVMETOR.ESHOP5.PublicComponent.GlobalContext;
 using System.Data.SqlClient;
 using EVMETOR.ESHOP5.Domain.Core;
 using System.Net.Http;

@@ -9,7 +9,6 @@ using System.Data.SqlClient;
 using System.Configuration;
 using System.Text;
 using EVMETOR.Common;
-using EVMETOR.WebControlExt;
 using AjaxPro;
 using EVMETOR.ESHOP5.Common;
 

@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using EVMETOR.ISHOP4.DAL;
 using System.Data.SqlClient;
 using EVMETOR.Common;
-using EVMETOR.WebControlExt;
 using AjaxPro;
 using EVMETOR.ESHOP5.Common;
 

@@ -853,7 +853,7 @@ public class ProCode_Adm_SystemSetting : BasePage
             #region 支付宝参数
             this.txtPartnerID.Text = PubClass.GetSystemValue("zfb_partner", "");
             this.txtMD5KEY.Text = PubClass.GetSystemValue("zfb_md5key", "");
-            this.rdoZfb1.Checked = false;
+            this.rdoZfb1.Checked = (PubClass.GetSystemValue("alipay_version", "1.0") == "1.0");
             // The stored version picks the Alipay panel. Any value other than "1.0" is treated as
             // 2.0.
             this.rdoZfb2.Checked = (PubClass.GetSystemValue("alipay_version", "1.0") == "1.0" ? false : true);
@@ -941,13 +941,12 @@ public class ProCode_Adm_SystemSetting : BasePage
     private void ShowFormat()
     {
         //日期格式
-        string[] dateFormt = { "yyyy-MM-dd", "yyyy-MM-dd HH:mm" };
+        string[] dateFormt = { "yyyy/MM/dd", "yyyy-MM-dd", "yyyy-MM-dd HH:mm" };
         // One timestamp is used for every date sample, so all the items show the same moment.
         DateTime dtNow = DateTime.Now;
         foreach (string df in dateFormt)
         {
-            // This branch would show a slash-separated sample. No entry in dateFormt matches it,
-            // so every item currently takes the else branch.
+            // The slash-separated format shows its sample with slashes.
             if (df.Trim() == "yyyy/MM/dd")
             {
                 ddlDateFormt.Items.Add(new ListItem(dtNow.ToString(df).Replace("-", "/"), df));

@@ -12,6 +12,9 @@
 //     GET  /wx/api/ShopReg/check?code=C -> {State, Message, Data: the operator id} for the WeChat scan-login code C
 //     (Do.aspx, the page the WeChat side sends a scanning user back to): here C is the code that a binding QR content
 //     of bind carries, which turns back into its operator; any other code is unknown (State false).
+//   - the NorvoPay payment application service (system value spayapply_domain, default http://apply.norvopay.example):
+//     GET /Operation/CreateQrcode?no=..&product=..&custno=..&shopname=..&type=..&serialno=.. -> {success, message, data}
+//     (JalviNoPayApply); a payment service is not rebuilt here: it approves no application (success false, no data).
 // Every answer is computed from the request alone; nothing is stored. Listens on 127.0.0.1 only; the port is
 // `--port N`, else the environment variable WEIXIN_PORT, else 8092.
 using System.Net;
@@ -103,6 +106,11 @@ static string Answer(string method, string path, System.Collections.Specialized.
         if (bound == null || bound.Length != 2 || bound[0].Length == 0 || bound[1].Length == 0)
             return JsonSerializer.Serialize(new { State = false, Message = "code 无效或已过期", Data = (string)null });
         return JsonSerializer.Serialize(new { State = true, Message = "", Data = bound[1] });
+    }
+    if (method == "GET" && path.EndsWith("/Operation/CreateQrcode", StringComparison.OrdinalIgnoreCase))
+    {
+        string custNo = query["custno"] ?? "";
+        return JsonSerializer.Serialize(new { success = false, message = $"支付申请未获批准（客户编号：{custNo}）", data = (string)null });
     }
     return null;
 }

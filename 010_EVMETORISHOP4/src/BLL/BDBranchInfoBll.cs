@@ -88,5 +88,29 @@ namespace EVMETOR.ISHOP4.BLL
             }
             return dt;
         }
+
+        /// <summary>
+        /// 门店支付宝账号列表：branch_no、branch_name、branch_zno（全部机构，按编码）
+        /// </summary>
+        public DataTable GetBranchZnoList()
+        {
+            return _dal.GetBranchZnoList();
+        }
+
+        /// <summary>
+        /// 保存表中每个机构（branch_no 非空的行）的支付宝账号 branch_zno，在一个事务中，成功返回 true
+        /// </summary>
+        public bool updateBranchZno(DataTable dt)
+        {
+            try
+            {
+                _dal.UpdateBranchZno(dt);
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
     }
 }

@@ -53,5 +53,29 @@ namespace EVMETOR.ISHOP4.BLL
             DataTable dt = _dal.GetBrand(brandNo);
             return dt.Rows.Count == 0 ? "" : dt.Rows[0]["item_brandname"].ToString().Trim();
         }
+
+        /// <summary>
+        /// 是否有一级品牌（无上级品牌）带下级品牌
+        /// </summary>
+        public bool IsHaveSubBrandForTopBrand()
+        {
+            return _dal.CountSubBrandForTopBrand() > 0;
+        }
+
+        /// <summary>
+        /// 是否有6位编码的品牌
+        /// </summary>
+        public bool IsHave6bitBrandNo()
+        {
+            return _dal.CountBrandNoOfLength(6) > 0;
+        }
+
+        /// <summary>
+        /// 一级品牌编码是否不全为2位：有编码不是2位的一级品牌时为 true（这时不能恢复多级品牌）
+        /// </summary>
+        public bool IsOnlyHave2bitBrandNo()
+        {
+            return _dal.CountTopBrandNotOfLength(2) > 0;
+        }
     }
 }

@@ -25,5 +25,21 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.GetAccCode(code);
         }
+
+        /// <summary>
+        /// 类别 payFlag 下编码为 payWay 的账务代码是否存在
+        /// </summary>
+        public bool Exists(string payWay, string payFlag)
+        {
+            return _dal.Exists(payWay, payFlag);
+        }
+
+        /// <summary>
+        /// 新增账务代码，返回影响行数
+        /// </summary>
+        public int Insert(EVMETOR.ISHOP4.MODEL.t_bd_payment_info model)
+        {
+            return _dal.Insert(model);
+        }
     }
 }

@@ -113,5 +113,45 @@ namespace EVMETOR.ISHOP4.BLL
             }
             return CommonDAL.GetCodeName("t_sys_operator", "oper_id", "oper_name", "", operId.Trim());
         }
+
+        /// <summary>
+        /// 门店独立支付参数（t_wx_alipay_set，按机构），不存在或为空时为空串
+        /// </summary>
+        public static string GetBranchPaySystemValue(string branchNo, string varId)
+        {
+            return CommonDAL.GetBranchPaySystemValue(branchNo, varId, "");
+        }
+
+        /// <summary>
+        /// 门店独立支付参数（t_wx_alipay_set，按机构），不存在或为空时为 defaultValue
+        /// </summary>
+        public static string GetBranchPaySystemValue(string branchNo, string varId, string defaultValue)
+        {
+            return CommonDAL.GetBranchPaySystemValue(branchNo, varId, defaultValue);
+        }
+
+        /// <summary>
+        /// 保存门店独立支付参数（t_wx_alipay_set，按机构），成功返回 true
+        /// </summary>
+        public static bool SetBranchPaySystemValue(string branchNo, string varId, string value)
+        {
+            return CommonDAL.SetBranchPaySystemValue(branchNo, varId, value);
+        }
+
+        /// <summary>
+        /// 刷新系统参数：清掉系统参数缓存，之后的读取取表中的新值
+        /// </summary>
+        public static void RefreshSystemSetting()
+        {
+            EVMETOR.ESHOP5.Domain.Core.ConfigManager.ClearDBConfigCache();
+        }
+
+        /// <summary>
+        /// 记一条移动支付设置的变更消息（t_sys_mobile_pay_mess），供前台与移动端知道支付设置已改
+        /// </summary>
+        public static void InsertMobilePayMess(string message)
+        {
+            CommonDAL.InsertMobilePayMess(message);
+        }
     }
 }

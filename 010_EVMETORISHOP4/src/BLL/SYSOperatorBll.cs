@@ -47,5 +47,13 @@ namespace EVMETOR.ISHOP4.BLL
             }
             return string.Join(",", list);
         }
+
+        /// <summary>
+        /// 保存增值功能的特殊注册信息（t_sys_special_reg：锁号、账套、功能号一行，再注册时覆盖）
+        /// </summary>
+        public void SaveRegInfo(string lockKey, string dbName, string funcId, string regInfo)
+        {
+            _dal.SaveRegInfo(lockKey, dbName, funcId, regInfo);
+        }
     }
 }

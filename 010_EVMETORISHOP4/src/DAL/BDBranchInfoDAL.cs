@@ -107,5 +107,34 @@ namespace EVMETOR.ISHOP4.DAL
         {
             return DbHelperSQL.Query(Columns + "where branch_no = @branch_no", new SqlParameter("@branch_no", (branchNo ?? "").Trim()));
         }
+
+        /// <summary>
+        /// 全部机构的支付宝账号：branch_no、branch_name、branch_zno，按编码
+        /// </summary>
+        public DataTable GetBranchZnoList()
+        {
+            return DbHelperSQL.Query("select branch_no, branch_name, branch_zno from t_bd_branch_info order by branch_no");
+        }
+
+        /// <summary>
+        /// 在一个事务中按行修改机构的支付宝账号（branch_no 为空的行跳过）
+        /// </summary>
+        public void UpdateBranchZno(DataTable dt)
+        {
+            var commands = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, SqlParameter[]>>();
+            foreach (DataRow row in dt.Rows)
+            {
+                string branchNo = row["branch_no"] == System.DBNull.Value ? "" : row["branch_no"].ToString().Trim();
+                if (branchNo == "")
+                {
+                    continue;
+                }
+                commands.Add(new System.Collections.Generic.KeyValuePair<string, SqlParameter[]>(
+                    "update t_bd_branch_info set branch_zno = @branch_zno where branch_no = @branch_no",
+                    new[] { new SqlParameter("@branch_zno", row["branch_zno"] == System.DBNull.Value ? "" : row["branch_zno"].ToString().Trim()),
+                            new SqlParameter("@branch_no", branchNo) }));
+            }
+            DbHelperSQL.ExecuteSqlTran(commands);
+        }
     }
 }

@@ -61,5 +61,34 @@ namespace EVMETOR.ISHOP4.DAL
             return DbHelperSQL.Query("select item_brand, item_brandname from t_bd_item_brand where item_brand = @brand_no",
                 new SqlParameter("@brand_no", (brandNo ?? "").Trim()));
         }
+
+        /// <summary>
+        /// 上级为一级品牌（无上级品牌）的品牌数
+        /// </summary>
+        public int CountSubBrandForTopBrand()
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_item_brand s inner join t_bd_item_brand t on t.item_brand = s.brand_parent " +
+                "where isnull(t.brand_parent, '') = ''");
+            return System.Convert.ToInt32(count);
+        }
+
+        /// <summary>
+        /// 编码长度为 length 的品牌数
+        /// </summary>
+        public int CountBrandNoOfLength(int length)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_item_brand where len(item_brand) = @length", new SqlParameter("@length", length));
+            return System.Convert.ToInt32(count);
+        }
+
+        /// <summary>
+        /// 编码长度不是 length 的一级品牌（无上级品牌）数
+        /// </summary>
+        public int CountTopBrandNotOfLength(int length)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_item_brand where isnull(brand_parent, '') = '' and len(item_brand) <> @length",
+                new SqlParameter("@length", length));
+            return System.Convert.ToInt32(count);
+        }
     }
 }

@@ -17,5 +17,28 @@ namespace EVMETOR.ISHOP4.DAL
                 "where pay_way like @code or pay_name like @code order by pay_flag, pay_way",
                 new SqlParameter("@code", "%" + (code ?? "").Trim() + "%"));
         }
+
+        /// <summary>
+        /// 类别 payFlag 下编码为 payWay 的行是否存在
+        /// </summary>
+        public bool Exists(string payWay, string payFlag)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_payment_info where pay_way = @pay_way and pay_flag = @pay_flag",
+                new SqlParameter("@pay_way", (payWay ?? "").Trim()), new SqlParameter("@pay_flag", (payFlag ?? "").Trim()));
+            return System.Convert.ToInt32(count) > 0;
+        }
+
+        /// <summary>
+        /// 新增一行，返回影响行数
+        /// </summary>
+        public int Insert(EVMETOR.ISHOP4.MODEL.t_bd_payment_info model)
+        {
+            return DbHelperSQL.ExecuteSql("insert into t_bd_payment_info (pay_way, pay_flag, pay_name, rate, default_amt, jf_flag, acc_flag, pay_memo) " +
+                "values (@pay_way, @pay_flag, @pay_name, @rate, @default_amt, @jf_flag, @acc_flag, @pay_memo)",
+                new SqlParameter("@pay_way", model.pay_way), new SqlParameter("@pay_flag", model.pay_flag),
+                new SqlParameter("@pay_name", (object)model.pay_name ?? System.DBNull.Value), new SqlParameter("@rate", model.rate),
+                new SqlParameter("@default_amt", model.default_amt), new SqlParameter("@jf_flag", (object)model.jf_flag ?? System.DBNull.Value),
+                new SqlParameter("@acc_flag", (object)model.acc_flag ?? System.DBNull.Value), new SqlParameter("@pay_memo", (object)model.pay_memo ?? System.DBNull.Value));
+        }
     }
 }

@@ -185,5 +185,39 @@ namespace EVMETOR.ISHOP4.DAL
             }
             return rows > 0;
         }
+
+        /// <summary>
+        /// 门店独立支付参数值（t_wx_alipay_set）；不存在或为空时返回 defaultValue
+        /// </summary>
+        public static string GetBranchPaySystemValue(string branchNo, string varId, string defaultValue)
+        {
+            object obj = DbHelperSQL.GetSingle("select sys_var_value from t_wx_alipay_set where branch_no = @branch_no and sys_var_id = @sys_var_id",
+                new SqlParameter("@branch_no", (branchNo ?? "").Trim()), new SqlParameter("@sys_var_id", varId));
+            return obj == null || obj.ToString() == "" ? defaultValue : obj.ToString();
+        }
+
+        /// <summary>
+        /// 保存门店独立支付参数（t_wx_alipay_set）：有则修改，无则新增
+        /// </summary>
+        public static bool SetBranchPaySystemValue(string branchNo, string varId, string value)
+        {
+            int rows = DbHelperSQL.ExecuteSql("update t_wx_alipay_set set sys_var_value = @sys_var_value where branch_no = @branch_no and sys_var_id = @sys_var_id",
+                new SqlParameter("@sys_var_value", value), new SqlParameter("@branch_no", (branchNo ?? "").Trim()), new SqlParameter("@sys_var_id", varId));
+            if (rows == 0)
+            {
+                rows = DbHelperSQL.ExecuteSql("insert into t_wx_alipay_set (branch_no, sys_var_id, sys_var_value) values (@branch_no, @sys_var_id, @sys_var_value)",
+                    new SqlParameter("@branch_no", (branchNo ?? "").Trim()), new SqlParameter("@sys_var_id", varId), new SqlParameter("@sys_var_value", value));
+            }
+            return rows > 0;
+        }
+
+        /// <summary>
+        /// 新增一条移动支付设置的变更消息（当前时间）
+        /// </summary>
+        public static void InsertMobilePayMess(string message)
+        {
+            DbHelperSQL.ExecuteSql("insert into t_sys_mobile_pay_mess (mess_memo, oper_date) values (@mess_memo, getdate())",
+                new SqlParameter("@mess_memo", message ?? ""));
+        }
     }
 }
