@@ -28,6 +28,7 @@ namespace EVMETOR.ESHOP5.Tests
         public void System_settings_save_the_date_span_and_forced_login_and_keep_the_date_mask_and_the_alipay_version()
         {
             using (new ModuleSettingsTests.SavedSettings())
+            using (new BrandsSetAside())
             {
                 var c = new PageClient().Open("ProCode/Adm/SystemSetting.aspx", "E201");
                 Assert.DoesNotContain("数据展示出错!", c.Alerts);
@@ -53,26 +54,20 @@ namespace EVMETOR.ESHOP5.Tests
         public void Brand_coding_of_six_digits_is_refused_while_brands_have_levels_and_undone_only_with_two_digit_top_brands()
         {
             string top = "T" + u, sub = "S" + u;
-            Db.Exec("insert into t_bd_item_brand (item_brand, item_brandname, brand_parent) values ({0}, '一级', ''), ({1}, '二级', {0})", top, sub);
-            try
+            using (new BrandsSetAside())
+            using (new ModuleSettingsTests.SavedSettings())
             {
-                using (new ModuleSettingsTests.SavedSettings())
-                {
-                    var c = new PageClient().Open("ProCode/Adm/SystemSetting.aspx", "E201");
-                    c.Set("rdoBrandNo", "rdoBrandNoY").Set("txtSheetDate", "44").Click("btnSave");
-                    Assert.Contains("现有品牌存在多级情况，无法启用品牌一级六位功能！", c.Alerts);
-                    Assert.NotEqual("1", SystemValue("brand_one_level_6bit"));
-                    Assert.NotEqual("44", SystemValue("Query_Day"));
+                Db.Exec("insert into t_bd_item_brand (item_brand, item_brandname, brand_parent) values ({0}, '一级', ''), ({1}, '二级', {0})", top, sub);
+                var c = new PageClient().Open("ProCode/Adm/SystemSetting.aspx", "E201");
+                c.Set("rdoBrandNo", "rdoBrandNoY").Set("txtSheetDate", "44").Click("btnSave");
+                Assert.Contains("现有品牌存在多级情况，无法启用品牌一级六位功能！", c.Alerts);
+                Assert.NotEqual("1", SystemValue("brand_one_level_6bit"));
+                Assert.NotEqual("44", SystemValue("Query_Day"));
 
-                    // with the option off, a top-level brand whose code is not two digits long keeps the settings unsaved
-                    c.Open("ProCode/Adm/SystemSetting.aspx", "E201").Set("txtSheetDate", "44").Click("btnSave");
-                    Assert.Contains("一级品牌编码只能2位编码，才可以恢复多级品牌；现有一级品牌编码不仅仅有2位情况，无法恢复多级品牌！", c.Alerts);
-                    Assert.NotEqual("44", SystemValue("Query_Day"));
-                }
-            }
-            finally
-            {
-                Db.Exec("delete from t_bd_item_brand where item_brand in ({0}, {1})", top, sub);
+                // with the option off, a top-level brand whose code is not two digits long keeps the settings unsaved
+                c.Open("ProCode/Adm/SystemSetting.aspx", "E201").Set("txtSheetDate", "44").Click("btnSave");
+                Assert.Contains("一级品牌编码只能2位编码，才可以恢复多级品牌；现有一级品牌编码不仅仅有2位情况，无法恢复多级品牌！", c.Alerts);
+                Assert.NotEqual("44", SystemValue("Query_Day"));
             }
         }
 
@@ -130,7 +125,7 @@ namespace EVMETOR.ESHOP5.Tests
         }
 
         [Fact]
-        public void Sheet_privacy_one_card_bestpay_and_receipt_settings_are_saved_and_shown_again()
+        public void Sheet_settings_save_print_after_approval_and_the_font_size()
         {
             using (new ModuleSettingsTests.SavedSettings())
             {
@@ -141,30 +136,60 @@ namespace EVMETOR.ESHOP5.Tests
                 c.Open("ProCode/Adm/SheetSetting.aspx?pageType=SheetSetting", "E201");
                 Assert.Equal("rdoSheetPrintY", Chosen(c, "rdoSheetPrint"));
                 Assert.Equal("15", c.Value("txtFontSize"));
+            }
+        }
 
-                c.Open("ProCode/Adm/PrivacySetting.aspx?pageType=PrivacySetting", "E201");
+        [Fact]
+        public void Privacy_settings_save_how_member_names_and_phones_show()
+        {
+            using (new ModuleSettingsTests.SavedSettings())
+            {
+                var c = new PageClient().Open("ProCode/Adm/PrivacySetting.aspx?pageType=PrivacySetting", "E201");
                 c.Set("rdoNameOrPhone", "rdoShow").Set("rdotelsixHidden", "rdotelsixHiddenY").Click("btnSave");
                 Assert.Contains("保存成功！", c.Alerts);
                 Assert.Equal("2|1", SystemValue("nameOrPhone_ShowType") + "|" + SystemValue("pos_hide_tel_six"));
                 c.Open("ProCode/Adm/PrivacySetting.aspx?pageType=PrivacySetting", "E201");
                 Assert.Equal("rdoShow", Chosen(c, "rdoNameOrPhone"));
+                Assert.Equal("rdotelsixHiddenY", Chosen(c, "rdotelsixHidden"));
+            }
+        }
 
-                c.Open("ProCode/Adm/OneCardSetting.aspx?pageType=OneCardSetting", "E201");
+        [Fact]
+        public void One_card_settings_save_the_number_user_password_and_status()
+        {
+            using (new ModuleSettingsTests.SavedSettings())
+            {
+                var c = new PageClient().Open("ProCode/Adm/OneCardSetting.aspx?pageType=OneCardSetting", "E201");
                 c.Set("txtICId", "07").Set("txtICUser", "ic" + u).Set("txtICPwd", "pw" + u).Set("txtICStatus", "0").Click("btnSave");
                 Assert.Contains("保存成功！", c.Alerts);
                 Assert.Equal("07|ic" + u + "|pw" + u + "|0", string.Join("|", new[] { "ICId", "ICUser", "ICPwd", "ICStatus" }.Select(SystemValue)));
                 c.Open("ProCode/Adm/OneCardSetting.aspx?pageType=OneCardSetting", "E201");
                 Assert.Equal("pw" + u, c.Value("txtICPwd"));
                 Assert.Equal("0", Chosen(c, "txtICStatus"));
+            }
+        }
 
-                c.Open("ProCode/Adm/OtherPaySetting.aspx", "E205");
+        [Fact]
+        public void Bestpay_settings_save_the_merchant_number_and_the_receipt_prints()
+        {
+            using (new ModuleSettingsTests.SavedSettings())
+            {
+                var c = new PageClient().Open("ProCode/Adm/OtherPaySetting.aspx", "E205");
                 c.Set("txtYZFSHH", "YZ" + u).Set("cbxISYZFPrint", "on").Set("txtYZFPrintNum", "2").Click("btnSave");
                 Assert.Contains("保存成功！", c.Alerts);
                 Assert.Equal("YZ" + u + "|1|2", SystemValue("yzf_mch_id") + "|" + SystemValue("yzf_is_print") + "|" + SystemValue("yzf_print_num"));
                 c.Open("ProCode/Adm/OtherPaySetting.aspx", "E205");
                 Assert.Equal("YZ" + u, c.Value("txtYZFSHH"));
+                Assert.Equal("on", Chosen(c, "cbxISYZFPrint"));
+            }
+        }
 
-                c.Open("ProCode/Adm/AutoPosSetting.aspx", "E202");
+        [Fact]
+        public void Receipt_settings_save_the_title_and_the_footer_lines()
+        {
+            using (new ModuleSettingsTests.SavedSettings())
+            {
+                var c = new PageClient().Open("ProCode/Adm/AutoPosSetting.aspx", "E202");
                 Assert.Equal("谢谢惠顾！", c.Value("txtpos_prn_footer"));
                 c.Set("txtpos_prn_title", "店" + u).Set("txtpos_prn_footer3", "退换凭小票").Click("btnSave");
                 Assert.Contains("保存成功！", c.Alerts);
@@ -333,6 +358,52 @@ namespace EVMETOR.ESHOP5.Tests
 
                 c.Click("btnDownload");
                 Assert.Equal(Site.Url.ToLowerInvariant() + "/phoneweb2/Index.html", DecodeQr(Download("PhoneWeb/image/" + SystemValue("sys_mobile2_name"))));
+            }
+        }
+
+        /// <summary>
+        /// Sets the brands of the database aside while a test runs and puts them back afterwards (the system settings
+        /// page saves only while the brand codes follow the coding it is set to, whatever brands other tests left).
+        /// </summary>
+        private sealed class BrandsSetAside : IDisposable
+        {
+            private readonly System.Collections.Generic.List<Brand> _brands;
+
+            public BrandsSetAside()
+            {
+                using (var rep = new EvmetorRepository())
+                {
+                    _brands = rep.Database.SqlQuery<Brand>("select item_brand, item_brandname, item_flag, brand_parent, display_flag, return_rate, comp_rate, " +
+                                                           "trans_flag, licence_type from t_bd_item_brand").ToList();
+                }
+                Db.Exec("delete from t_bd_item_brand");
+            }
+
+            public void Dispose()
+            {
+                Db.Exec("delete from t_bd_item_brand");
+                foreach (var b in _brands)
+                    Db.Exec("insert into t_bd_item_brand (item_brand, item_brandname, item_flag, brand_parent, display_flag, return_rate, comp_rate, trans_flag, " +
+                            "licence_type) values ({0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, {8})", b.item_brand, Null(b.item_brandname), Null(b.item_flag),
+                            Null(b.brand_parent), Null(b.display_flag), Null(b.return_rate), Null(b.comp_rate), Null(b.trans_flag), Null(b.licence_type));
+            }
+
+            private static object Null(object value)
+            {
+                return value ?? DBNull.Value;
+            }
+
+            private class Brand
+            {
+                public string item_brand { get; set; }
+                public string item_brandname { get; set; }
+                public string item_flag { get; set; }
+                public string brand_parent { get; set; }
+                public string display_flag { get; set; }
+                public decimal? return_rate { get; set; }
+                public decimal? comp_rate { get; set; }
+                public string trans_flag { get; set; }
+                public string licence_type { get; set; }
             }
         }
 
