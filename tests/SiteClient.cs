@@ -16,12 +16,12 @@ namespace EVMETOR.ESHOP5.Tests
         /// <summary>
         /// The operator cookie that GlobalContext.Gvar reads when the session is empty (the start behind the licence check),
         /// with the price rights (PriceRight) that a login writes into it; as the login writes it, LockUserMessage is there
-        /// and empty while the licence service gives no holder details.
+        /// and empty while the licence service gives no holder details, as is the customer name Cus_Name.
         /// </summary>
         public static string OperatorCookie(string operId = "1001", string branchNo = "0000")
         {
             return "SessionVar=OperId=" + operId + "&OperName=" + operId + "&LoginBranchNo=" + branchNo + "&LoginBranchName=" + branchNo
-                + "&BranchHeader=" + branchNo + "&RightDiscountRate=1&TradeType=0&OperGuid=&PriceRight=111111&LockUserMessage=";
+                + "&BranchHeader=" + branchNo + "&RightDiscountRate=1&TradeType=0&OperGuid=&PriceRight=111111&Cus_Name=&LockUserMessage=";
         }
 
         public static HttpResponseMessage Send(HttpMethod method, string path, string cookie = null, string json = null)

@@ -11,9 +11,9 @@ namespace EVMETOR.Common
     public static class DBHelper
     {
         /// <summary>
-        /// 连接串
+        /// 解码后的连接串
         /// </summary>
-        private static string ConnectString
+        public static string ConnectString
         {
             get { return Encoding.ASCII.GetString(Convert.FromBase64String(ConfigurationManager.ConnectionStrings["issESHOP5"].ConnectionString)); }
         }

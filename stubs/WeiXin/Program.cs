@@ -19,6 +19,9 @@
 //     GET /sms/send?username=<id>:<user>&password=..&to=..&content=<GB2312>&... (三三得玖) -> "OK:<message id>" or "ERROR:<reason>";
 //     GET /sms/send?id=..&pwd=..&to=..&content=<GB2312>&time= (吉信通, 快易通) -> the count of messages sent, or a negative code
 //     as above. A mobile number is 11 digits starting with 1; "to" may list several, comma separated.
+//   - the NorvoPay payment application service (system value spayapply_domain, default http://apply.norvopay.example):
+//     GET /Operation/CreateQrcode?no=..&product=..&custno=..&shopname=..&type=..&serialno=.. -> {success, message, data}
+//     (JalviNoPayApply); a payment service is not rebuilt here: it approves no application (success false, no data).
 // Every answer is computed from the request alone; nothing is stored. Listens on 127.0.0.1 only; the port is
 // `--port N`, else the environment variable WEIXIN_PORT, else 8092.
 using System.Net;
@@ -111,6 +114,11 @@ static string Answer(string method, string path, System.Collections.Specialized.
         if (bound == null || bound.Length != 2 || bound[0].Length == 0 || bound[1].Length == 0)
             return JsonSerializer.Serialize(new { State = false, Message = "code 无效或已过期", Data = (string)null });
         return JsonSerializer.Serialize(new { State = true, Message = "", Data = bound[1] });
+    }
+    if (method == "GET" && path.EndsWith("/Operation/CreateQrcode", StringComparison.OrdinalIgnoreCase))
+    {
+        string custNo = query["custno"] ?? "";
+        return JsonSerializer.Serialize(new { success = false, message = $"支付申请未获批准（客户编号：{custNo}）", data = (string)null });
     }
     return null;
 }

@@ -37,5 +37,13 @@ namespace EVMETOR.ISHOP4.BLL
             }
             return list;
         }
+
+        /// <summary>
+        /// 菜单是否存在（功能是否启用）
+        /// </summary>
+        public bool Exists(string menuId)
+        {
+            return _dal.GetCount(menuId) > 0;
+        }
     }
 }

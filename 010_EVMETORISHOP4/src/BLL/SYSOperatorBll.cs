@@ -229,5 +229,13 @@ namespace EVMETOR.ISHOP4.BLL
             DataTable dt = _dal.GetDataGrantType(operId);
             return dt.Rows.Count == 0 || dt.Rows[0][0] == System.DBNull.Value ? "All" : dt.Rows[0][0].ToString().Trim();
         }
+
+        /// <summary>
+        /// 保存增值功能的特殊注册信息（t_sys_special_reg：锁号、账套、功能号一行，再注册时覆盖）
+        /// </summary>
+        public void SaveRegInfo(string lockKey, string dbName, string funcId, string regInfo)
+        {
+            _dal.SaveRegInfo(lockKey, dbName, funcId, regInfo);
+        }
     }
 }

@@ -43,5 +43,14 @@ namespace EVMETOR.ISHOP4.DAL
             string names = DALCodeList.InList(codes, "menu", parameters);
             return DbHelperSQL.Query("select menu_id, menu_name from t_sys_menu where menu_id in (" + names + ") order by menu_id", parameters.ToArray());
         }
+
+        /// <summary>
+        /// 菜单行数（0 或 1）
+        /// </summary>
+        public int GetCount(string menuId)
+        {
+            object obj = DbHelperSQL.GetSingle("select count(1) from t_sys_menu where menu_id = @menu_id", new SqlParameter("@menu_id", menuId ?? ""));
+            return obj == null ? 0 : System.Convert.ToInt32(obj);
+        }
     }
 }
