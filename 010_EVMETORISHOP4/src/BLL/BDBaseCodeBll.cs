@@ -68,5 +68,21 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.SelectCodes(typeNo);
         }
+
+        /// <summary>
+        /// 一种类型的基础代码（如经营方式 SW）：type_no、code_id、code_name，按编码
+        /// </summary>
+        public DataTable Select(string typeNo)
+        {
+            return _dal.SelectByTypeNoAndCodeId(typeNo, "");
+        }
+
+        /// <summary>
+        /// 类型 typeNo 下编码为 codeId 的基础代码：type_no、code_id、code_name
+        /// </summary>
+        public DataTable SelectInfo(string typeNo, string codeId)
+        {
+            return _dal.SelectByTypeNoAndCodeId(typeNo, codeId);
+        }
     }
 }

@@ -88,5 +88,13 @@ namespace EVMETOR.ISHOP4.BLL
             }
             return dt;
         }
+
+        /// <summary>
+        /// 机构区域 areaNo 是否存在
+        /// </summary>
+        public bool ExistBranchArear(string areaNo)
+        {
+            return _dal.ExistsArea(areaNo);
+        }
     }
 }

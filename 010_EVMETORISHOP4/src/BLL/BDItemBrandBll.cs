@@ -53,5 +53,78 @@ namespace EVMETOR.ISHOP4.BLL
             DataTable dt = _dal.GetBrand(brandNo);
             return dt.Rows.Count == 0 ? "" : dt.Rows[0]["item_brandname"].ToString().Trim();
         }
+
+        /// <summary>
+        /// 全部品牌（品牌树）：item_brand、item_brandname、brand_parent（顶级为空串）；query 为编码或名称中的文字，空为不限
+        /// </summary>
+        public DataTable SelectAllBrand(string query)
+        {
+            return _dal.SelectAllBrand(query);
+        }
+
+        /// <summary>
+        /// 编码或名称含 query 的品牌（品牌列表的各列）
+        /// </summary>
+        public DataTable SelectBrand1(string query)
+        {
+            return _dal.SelectBrand(query, "");
+        }
+
+        /// <summary>
+        /// 品牌列表的一页：编码或名称含 query、在品牌 brandNo 下（其本身及下级，空为全部）；
+        /// 列 item_brand、item_brandname、brand_parent、parent_name（上级名称）、comp_rate、licence_type
+        /// </summary>
+        public MODEL.PagingBase SelectBrand(string query, MODEL.PagingBase pageModel, string brandNo)
+        {
+            return _dal.SelectBrand(query, brandNo, pageModel);
+        }
+
+        /// <summary>
+        /// 除品牌 exceptBrand 外是否已有名称为 brandName 的品牌
+        /// </summary>
+        public bool ExistsBrandName(string brandName, string exceptBrand)
+        {
+            return _dal.ExistsBrandName(brandName, exceptBrand);
+        }
+
+        /// <summary>
+        /// 新增品牌，返回影响行数
+        /// </summary>
+        public int Insert(MODEL.t_bd_item_brand model)
+        {
+            return _dal.Insert(model);
+        }
+
+        /// <summary>
+        /// 修改品牌的名称、上级与提成比例，返回影响行数
+        /// </summary>
+        public int Update(MODEL.t_bd_item_brand model)
+        {
+            return _dal.Update(model);
+        }
+
+        /// <summary>
+        /// 删除品牌，返回影响行数
+        /// </summary>
+        public int Delete(string brand)
+        {
+            return _dal.Delete(brand);
+        }
+
+        /// <summary>
+        /// 品牌是否已被商品档案引用
+        /// </summary>
+        public bool ExistsBrand(string brand)
+        {
+            return _dal.ExistsItemOfBrand(brand);
+        }
+
+        /// <summary>
+        /// 品牌下是否有子品牌
+        /// </summary>
+        public bool IsHaveSubBrand(string brand)
+        {
+            return _dal.ExistsSubBrand(brand);
+        }
     }
 }

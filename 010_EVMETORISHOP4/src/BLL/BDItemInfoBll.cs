@@ -870,5 +870,21 @@ namespace EVMETOR.ISHOP4.BLL
             }
             return " and (" + string.Join(" or ", likes) + ")";
         }
+
+        /// <summary>
+        /// 一种类型的基础代码（如往来单位类型 CT）：type_no、code_id、code_name
+        /// </summary>
+        public DataTable GetLeaguerTypeList(string typeNo)
+        {
+            return new BDBaseCodeDAL().SelectByTypeNoAndCodeId(typeNo, "");
+        }
+
+        /// <summary>
+        /// 编码在 itemNos 中的商品：item_no、item_name、price（进价）、item_clsno
+        /// </summary>
+        public DataTable GetItemListByNos(string[] itemNos)
+        {
+            return _dal.GetItemListByNos(itemNos);
+        }
     }
 }

@@ -17,5 +17,21 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.SelectKeys(flag, query);
         }
+
+        /// <summary>
+        /// 类型 flag（S 供应商）的全部区域：supcust_clsno、supcust_clsname
+        /// </summary>
+        public DataTable Select(string flag)
+        {
+            return _dal.SelectKeys(flag, "");
+        }
+
+        /// <summary>
+        /// 类型 flag（S 供应商，C 客户）的全部区域（区域下拉框、客户的区域树）：supcust_clsno、supcust_clsname
+        /// </summary>
+        public DataTable GetLeaguerTypeList(string flag)
+        {
+            return _dal.SelectKeys(flag, "");
+        }
     }
 }

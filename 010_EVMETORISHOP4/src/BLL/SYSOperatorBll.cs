@@ -55,5 +55,21 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.GetOperatorName(operId);
         }
+
+        /// <summary>
+        /// 操作员的全部字段
+        /// </summary>
+        public DataTable SelectOperatorById(string operId)
+        {
+            return _dal.GetById(operId);
+        }
+
+        /// <summary>
+        /// 操作员是否存在且未停用
+        /// </summary>
+        public bool Exists(string operId)
+        {
+            return _dal.ExistsActive(operId);
+        }
     }
 }

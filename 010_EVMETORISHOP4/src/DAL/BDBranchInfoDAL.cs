@@ -107,5 +107,15 @@ namespace EVMETOR.ISHOP4.DAL
         {
             return DbHelperSQL.Query(Columns + "where branch_no = @branch_no", new SqlParameter("@branch_no", (branchNo ?? "").Trim()));
         }
+
+        /// <summary>
+        /// 机构区域（t_bd_branch_area）是否存在
+        /// </summary>
+        public bool ExistsArea(string areaNo)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_branch_area where branch_clsno = @area_no",
+                new SqlParameter("@area_no", (areaNo ?? "").Trim()));
+            return System.Convert.ToInt32(count) > 0;
+        }
     }
 }

@@ -62,5 +62,106 @@ namespace EVMETOR.ISHOP4.DAL
             return DbHelperSQL.Query("select item_brand, item_brandname from t_bd_item_brand where item_brand = @brand_no",
                 new SqlParameter("@brand_no", (brandNo ?? "").Trim()));
         }
+
+        /// <summary>
+        /// 全部品牌：item_brand、item_brandname、brand_parent（空为顶级），编码或名称含 query，按编码排序
+        /// </summary>
+        public DataTable SelectAllBrand(string query)
+        {
+            return DbHelperSQL.Query("select item_brand, item_brandname, isnull(brand_parent, '') as brand_parent from t_bd_item_brand " +
+                "where item_brand like @query or item_brandname like @query order by item_brand",
+                new SqlParameter("@query", "%" + (query ?? "").Trim() + "%"));
+        }
+
+        /// <summary>
+        /// 品牌列表的查询：编码或名称含 query，编码以 brandNo 开头（品牌本身及其下级，空为全部）
+        /// </summary>
+        private static string BrandListSql(string query, string brandNo, List<SqlParameter> parameters)
+        {
+            parameters.Add(new SqlParameter("@query", "%" + (query ?? "").Trim() + "%"));
+            parameters.Add(new SqlParameter("@brand_no", (brandNo ?? "").Trim() + "%"));
+            return "select b.item_brand, b.item_brandname, isnull(b.brand_parent, '') as brand_parent, isnull(p.item_brandname, '') as parent_name, " +
+                "b.comp_rate, b.licence_type from t_bd_item_brand b left join t_bd_item_brand p on p.item_brand = b.brand_parent " +
+                "where (b.item_brand like @query or b.item_brandname like @query) and b.item_brand like @brand_no";
+        }
+
+        /// <summary>
+        /// 品牌列表（全部行），按编码排序
+        /// </summary>
+        public DataTable SelectBrand(string query, string brandNo)
+        {
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            return DbHelperSQL.Query(BrandListSql(query, brandNo, parameters) + " order by b.item_brand", parameters.ToArray());
+        }
+
+        /// <summary>
+        /// 品牌列表的一页，缺省按编码排序
+        /// </summary>
+        public MODEL.PagingBase SelectBrand(string query, string brandNo, MODEL.PagingBase page)
+        {
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            return DbHelperSQL.QueryPaging(BrandListSql(query, brandNo, parameters), "item_brand", page, parameters.ToArray());
+        }
+
+        /// <summary>
+        /// 除 exceptBrand 外名称为 brandName 的品牌是否存在
+        /// </summary>
+        public bool ExistsBrandName(string brandName, string exceptBrand)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_item_brand where item_brandname = @name and item_brand <> @item_brand",
+                new SqlParameter("@name", (brandName ?? "").Trim()), new SqlParameter("@item_brand", (exceptBrand ?? "").Trim()));
+            return System.Convert.ToInt32(count) > 0;
+        }
+
+        /// <summary>
+        /// 新增品牌
+        /// </summary>
+        public int Insert(MODEL.t_bd_item_brand model)
+        {
+            return DbHelperSQL.ExecuteSql("insert into t_bd_item_brand (item_brand, item_brandname, brand_parent, comp_rate) " +
+                "values (@item_brand, @item_brandname, @brand_parent, @comp_rate)",
+                new SqlParameter("@item_brand", (model.item_brand ?? "").Trim()), new SqlParameter("@item_brandname", model.item_brandname ?? ""),
+                new SqlParameter("@brand_parent", (model.brand_parent ?? "").Trim()), new SqlParameter("@comp_rate", model.comp_rate));
+        }
+
+        /// <summary>
+        /// 修改品牌的名称、上级与提成比例
+        /// </summary>
+        public int Update(MODEL.t_bd_item_brand model)
+        {
+            return DbHelperSQL.ExecuteSql("update t_bd_item_brand set item_brandname = @item_brandname, brand_parent = @brand_parent, comp_rate = @comp_rate " +
+                "where item_brand = @item_brand",
+                new SqlParameter("@item_brand", (model.item_brand ?? "").Trim()), new SqlParameter("@item_brandname", model.item_brandname ?? ""),
+                new SqlParameter("@brand_parent", (model.brand_parent ?? "").Trim()), new SqlParameter("@comp_rate", model.comp_rate));
+        }
+
+        /// <summary>
+        /// 删除品牌
+        /// </summary>
+        public int Delete(string brand)
+        {
+            return DbHelperSQL.ExecuteSql("delete from t_bd_item_brand where item_brand = @item_brand",
+                new SqlParameter("@item_brand", (brand ?? "").Trim()));
+        }
+
+        /// <summary>
+        /// 是否有商品（t_bd_item_info）属于品牌 brand
+        /// </summary>
+        public bool ExistsItemOfBrand(string brand)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_item_info where item_brand = @item_brand",
+                new SqlParameter("@item_brand", (brand ?? "").Trim()));
+            return System.Convert.ToInt32(count) > 0;
+        }
+
+        /// <summary>
+        /// 是否有上级为 brand 的品牌
+        /// </summary>
+        public bool ExistsSubBrand(string brand)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_item_brand where brand_parent = @item_brand",
+                new SqlParameter("@item_brand", (brand ?? "").Trim()));
+            return System.Convert.ToInt32(count) > 0;
+        }
     }
 }

@@ -723,5 +723,27 @@ namespace EVMETOR.ISHOP4.DAL
         {
             return parameters.Select(p => (SqlParameter)((ICloneable)p).Clone()).ToArray();
         }
+
+        /// <summary>
+        /// 编码在 itemNos 中的商品，按编码排序
+        /// </summary>
+        public DataTable GetItemListByNos(string[] itemNos)
+        {
+            List<string> codes = new List<string>();
+            foreach (string itemNo in itemNos ?? new string[0])
+            {
+                if (!string.IsNullOrWhiteSpace(itemNo) && !codes.Contains(itemNo.Trim()))
+                {
+                    codes.Add(itemNo.Trim());
+                }
+            }
+            if (codes.Count == 0)
+            {
+                return DbHelperSQL.Query("select item_no, item_name, price, item_clsno from t_bd_item_info where 1 = 0");
+            }
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            return DbHelperSQL.Query("select item_no, item_name, price, item_clsno from t_bd_item_info where item_no in (" +
+                DALCodeList.InList(codes, "item", parameters) + ") order by item_no", parameters.ToArray());
+        }
     }
 }

@@ -26,5 +26,23 @@ namespace EVMETOR.ISHOP4.DAL
                 new SqlParameter("@oper_id", (operId ?? "").Trim()));
             return name == null ? "" : name.ToString().Trim();
         }
+
+        /// <summary>
+        /// 操作员的全部字段
+        /// </summary>
+        public DataTable GetById(string operId)
+        {
+            return DbHelperSQL.Query("select * from t_sys_operator where oper_id = @oper_id", new SqlParameter("@oper_id", operId ?? ""));
+        }
+
+        /// <summary>
+        /// 操作员存在且状态不是停用
+        /// </summary>
+        public bool ExistsActive(string operId)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_sys_operator where oper_id = @oper_id and isnull(oper_status, '') <> '停用'",
+                new SqlParameter("@oper_id", (operId ?? "").Trim()));
+            return System.Convert.ToInt32(count) > 0;
+        }
     }
 }
