@@ -3,6 +3,7 @@ using EVMETOR.Common;
 using EVMETOR.ISHOP4.BLL;
 using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.WebControl;
+using EVMETOR.ESHOP5.Common;
 using System;
 using System.Data;
 using System.Linq;
@@ -116,8 +117,8 @@ public partial class ProCode_Bas_AccountingCode : BasePage
     /// </summary>
     public void gvItemFabric_Bind()
     {
-        this.ColumnsSetting.GetSettings(Request["menuId"].Trim(), 1, GVar.OperId, this.gvItemFabric);
-        PagingBase pageModel = this.ColumnsSetting.GetPagingModel(this.gvItemFabric);
+        ColumnsSetting.GetSettings(Request["menuId"].Trim(), 1, GVar.OperId, this.gvItemFabric);
+        PagingBase pageModel = ColumnsSetting.GetPagingModel(this.gvItemFabric);
         
         if (TVItemType.SelectedValue.Trim() != "0")
         {
@@ -157,7 +158,7 @@ public partial class ProCode_Bas_AccountingCode : BasePage
 
         pageModel = this.GetAllCode(pageModel);
 
-        this.ColumnsSetting.SetPagingModel(pageModel, this.gvItemFabric);
+        ColumnsSetting.SetPagingModel(pageModel, this.gvItemFabric);
     }
 
     protected void btnRefresh_Click(object sender, EventArgs e)

@@ -478,6 +478,7 @@ public partial class ProCode_Bas_ItemBrand : BasePage
             objreport.listDf = gvItemFabric.Columns;
             objreport.rptParam = param;
             objreport.dtdata = BrandDataBind(pageData).ResultDt;
+            Session["pintQryData"] = objreport;
 
             PrintObj = objreport.dtdata.ToJson();
             ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "onrptprint", "<script>Print()</script>", false);
@@ -523,7 +524,7 @@ public partial class ProCode_Bas_ItemBrand : BasePage
             //格式化
             reportObj.dtdata = dtFormat(reportObj.dtdata, reportObj.listDf);
 
-            string absFilePath = GenerateExportDir() + @"\" + absFileName;
+            string absFilePath = Path.Combine(GenerateExportDir(), absFileName);
 
             string outputPath = @"ExportFiles/" + absFileName;
 

@@ -406,7 +406,7 @@ public partial class ProCode_Pur_Supplier : BasePage
         string strExportFileName = printReport.rptParam[1].Values[0];
         string strFileName = strExportFileName + System.DateTime.Now.ToString("yyyy-MM-dd_HHmmss") + ".xls";
         printReport.dtdata = dtFormat(printReport.dtdata, printReport.listDf);
-        string strExportFullPath = GenerateExportDir() + "\\" + strFileName;
+        string strExportFullPath = System.IO.Path.Combine(GenerateExportDir(), strFileName);
         string strFileUrl = "ExportFiles/" + strFileName;
         ExcelHelper.GenerateExcel(printReport.dtdata, strExportFullPath);
         ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "onrptexport", "<script>Export('" + strFileUrl + "');</script>", false);
@@ -591,7 +591,7 @@ public partial class ProCode_Pur_Supplier : BasePage
 
         string menuId = Request.QueryString["menuId"].ToString();
         int gridViewType = 1;
-        GVar gVar = BasePage.GVar;
+        EVMETOR.ESHOP5.PublicComponent.GlobalVar gVar = BasePage.GVar;
         BasePage.OpenColumnsSettingWindow(menuId, gridViewType, gVar.OperId, gvOrderList, this.Page, this.btnQuery.ClientID, "Supplier");
 
     }

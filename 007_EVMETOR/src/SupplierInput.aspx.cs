@@ -867,7 +867,7 @@ public partial class ProCode_Pur_SupplierInput : BasePage
     protected void btnInsert_Click()
     {
         string url = "SupplierInput.aspx?menuId=" + Request.QueryString["menuId"].ToString() + "&item_no=&saleWay="
-                   + ddlSaleWay.SelectedValue + "&supperNo=" + ddlRegionNo.SelectedValue + "&supFlag=S" +
+                   + ddlSaleWay.SelectedValue + "&supperNo=" + ddlRegionNo.SelectedValue + "&supFlag=" + HttpUtility.UrlEncode(Request.QueryString["supFlag"]) +
                    "&type=1&Refreshid=" + Refreshid + "&filter='+Math.random()";
 
         Response.Redirect(url, true);

@@ -63,5 +63,22 @@ namespace EVMETOR.WebControl
             }
             return DataFieldFormat.Format(dataTextValue, GlobalFormatString);
         }
+
+        /// <summary>
+        /// 列表每次绑定数据前调用。.NET 的 HyperLinkField 在此清除上次绑定时取得的字段描述；Mono 的不清除，
+        /// 同一请求内列表换一个数据表再绑定时仍用旧表的列而出错，这里替它清除（.NET 上无此私有字段，不做任何事）
+        /// </summary>
+        public override bool Initialize(bool enableSorting, System.Web.UI.Control control)
+        {
+            foreach (string name in new[] { "textProperty", "urlProperties" })
+            {
+                System.Reflection.FieldInfo cache = typeof(HyperLinkField).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                if (cache != null)
+                {
+                    cache.SetValue(this, null);
+                }
+            }
+            return base.Initialize(enableSorting, control);
+        }
     }
 }

@@ -5,17 +5,12 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Microsoft.Reporting.WebForms;
 using EVMETOR.ESHOP5.Common;
-using EVMETOR.ESHOP5.Common.Helpers;
 using EVMETOR.ISHOP4.BLL;
-using EVMETOR.ISHOP4.BLL.BdView;
-using EVMETOR.ISHOP4.IDAL;
 using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.WebControl;
 using System.Data;
 using System.IO;
-using EVMETOR.ESHOP5.Domain.Dto;
 using EVMETOR.ESHOP5.Application;
-using EVMETOR.ESHOP5.Application.Authorize;
 using System.Security.AccessControl;
 
 namespace EVMETOR.ESHOP5.Web
@@ -387,7 +382,7 @@ namespace EVMETOR.ESHOP5.Web
             string fileName = titleName + (System.DateTime.Now.ToString("yyyy-MM-dd_HHmmss") + ".xls");
 
             objprint.dtdata = dtFormat(objprint.dtdata, objprint.listDf);
-            string filePath = GenerateExportDir() + "\\" + fileName;
+            string filePath = Path.Combine(GenerateExportDir(), fileName);
             string returnPath = @"ExportFiles/" + fileName;
 
             ExcelHelper.GenerateExcel(objprint.dtdata, filePath);
