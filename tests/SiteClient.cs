@@ -15,12 +15,12 @@ namespace EVMETOR.ESHOP5.Tests
 
         /// <summary>
         /// The operator cookie that GlobalContext.Gvar reads when the session is empty (the start behind the licence check),
-        /// with the price rights (PriceRight) that a login writes into it.
+        /// with the price rights (PriceRight) and the area (CBranchAearNo, empty for an operator of no area) that a login writes into it.
         /// </summary>
         public static string OperatorCookie(string operId = "1001", string branchNo = "0000")
         {
             return "SessionVar=OperId=" + operId + "&OperName=" + operId + "&LoginBranchNo=" + branchNo + "&LoginBranchName=" + branchNo
-                + "&BranchHeader=" + branchNo + "&RightDiscountRate=1&TradeType=0&OperGuid=&PriceRight=111111";
+                + "&BranchHeader=" + branchNo + "&RightDiscountRate=1&TradeType=0&OperGuid=&PriceRight=111111&CBranchAearNo=";
         }
 
         public static HttpResponseMessage Send(HttpMethod method, string path, string cookie = null, string json = null)
