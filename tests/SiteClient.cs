@@ -15,13 +15,13 @@ namespace EVMETOR.ESHOP5.Tests
 
         /// <summary>
         /// The operator cookie that GlobalContext.Gvar reads when the session is empty (the start behind the licence check),
-        /// with the price rights (PriceRight) that a login writes into it; as the login writes it, LockUserMessage is there
-        /// and empty while the licence service gives no holder details, as is the customer name Cus_Name.
+        /// with what a login writes into it: the price rights (PriceRight), the area (CBranchAearNo, empty for an operator of
+        /// no area), and LockUserMessage and the customer name Cus_Name, empty while the licence service gives no holder details.
         /// </summary>
         public static string OperatorCookie(string operId = "1001", string branchNo = "0000")
         {
             return "SessionVar=OperId=" + operId + "&OperName=" + operId + "&LoginBranchNo=" + branchNo + "&LoginBranchName=" + branchNo
-                + "&BranchHeader=" + branchNo + "&RightDiscountRate=1&TradeType=0&OperGuid=&PriceRight=111111&Cus_Name=&LockUserMessage=";
+                + "&BranchHeader=" + branchNo + "&RightDiscountRate=1&TradeType=0&OperGuid=&PriceRight=111111&CBranchAearNo=&Cus_Name=&LockUserMessage=";
         }
 
         public static HttpResponseMessage Send(HttpMethod method, string path, string cookie = null, string json = null)

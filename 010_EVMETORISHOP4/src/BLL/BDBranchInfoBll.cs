@@ -159,5 +159,6 @@ namespace EVMETOR.ISHOP4.BLL
                 return false;
             }
         }
+
     }
 }

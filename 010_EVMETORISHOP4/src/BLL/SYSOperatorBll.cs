@@ -237,5 +237,13 @@ namespace EVMETOR.ISHOP4.BLL
         {
             _dal.SaveRegInfo(lockKey, dbName, funcId, regInfo);
         }
+
+        /// <summary>
+        /// 操作员是否存在且未停用
+        /// </summary>
+        public bool Exists(string operId)
+        {
+            return _dal.ExistsActive(operId);
+        }
     }
 }

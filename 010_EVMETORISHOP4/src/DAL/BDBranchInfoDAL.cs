@@ -155,5 +155,6 @@ namespace EVMETOR.ISHOP4.DAL
             }
             DbHelperSQL.ExecuteSqlTran(commands);
         }
+
     }
 }

@@ -337,5 +337,15 @@ namespace EVMETOR.ISHOP4.DAL
                     new SqlParameter("@func_id", funcId ?? ""), new SqlParameter("@reg_info", regInfo ?? ""));
             }
         }
+
+        /// <summary>
+        /// 操作员存在且状态不是停用
+        /// </summary>
+        public bool ExistsActive(string operId)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_sys_operator where oper_id = @oper_id and isnull(oper_status, '') <> '停用'",
+                new SqlParameter("@oper_id", (operId ?? "").Trim()));
+            return System.Convert.ToInt32(count) > 0;
+        }
     }
 }

@@ -44,5 +44,8 @@ namespace EVMETOR.ISHOP4.MODEL
         /// 备注
         /// </summary>
         public string pay_memo { get; set; }
+
+        /// <summary>是否开钱箱：1 是，0 否</summary>
+        public string open_drawer_flag { get; set; }
     }
 }
