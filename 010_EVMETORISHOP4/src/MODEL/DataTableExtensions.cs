@@ -23,7 +23,7 @@ namespace EVMETOR.ISHOP4.MODEL
         }
 
         /// <summary>
-        /// 每行转为一个 T 对象：列按名称对应 T 的属性，T 没有的列略去；空表为空列表
+        /// 每行转为一个 T 对象：列按名称对应 T 的属性，T 没有的列与 NULL 值略去（属性保持缺省值）；空表为空列表
         /// </summary>
         public static List<T> ToList<T>(this DataTable table)
         {
@@ -31,7 +31,8 @@ namespace EVMETOR.ISHOP4.MODEL
             {
                 return new List<T>();
             }
-            return JsonConvert.DeserializeObject<List<T>>(JsonConvert.SerializeObject(table, new DataTableConverter()));
+            return JsonConvert.DeserializeObject<List<T>>(JsonConvert.SerializeObject(table, new DataTableConverter()),
+                new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
         }
     }
 }
