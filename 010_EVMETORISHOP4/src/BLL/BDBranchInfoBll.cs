@@ -88,5 +88,28 @@ namespace EVMETOR.ISHOP4.BLL
             }
             return dt;
         }
+
+        /// <summary>
+        /// 区域 areaNo 下是否有总部机构 0000（区域管理员只有在包含总部的区域内才可做总部的操作）
+        /// </summary>
+        public bool ExistBranchArear(string areaNo)
+        {
+            foreach (DataRow row in _dal.GetBranchList(areaNo).Rows)
+            {
+                if (row["branch_no"].ToString().Trim() == "0000")
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// 全部机构（列同 SelectBranch），按编码
+        /// </summary>
+        public DataTable SelectBranch()
+        {
+            return _dal.SelectBranch("", "");
+        }
     }
 }

@@ -51,5 +51,21 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.Delete(barcode);
         }
+
+        /// <summary>
+        /// 条码是否有业务（销售流水、单据条码数量）
+        /// </summary>
+        public bool CheckBusiness(string barcode)
+        {
+            return new BDItemInfoDAL().CheckBusinessForBarCode(barcode);
+        }
+
+        /// <summary>
+        /// 条码所属的款号，没有为空串
+        /// </summary>
+        public string GetItemNo(string barcode)
+        {
+            return _dal.GetItemNo(barcode);
+        }
     }
 }

@@ -71,11 +71,19 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 价格特性列表（price_feature_id、price_feature_name）
+        /// 价格特性列表（price_feature_id、price_feature_name，及同值的 id、name 两列）
         /// </summary>
         public DataTable GetPriceFeatureData()
         {
-            return new BDItemInfoDAL().SelectFeatureCode("t_bd_price_feature_code", "");
+            DataTable dt = new BDItemInfoDAL().SelectFeatureCode("t_bd_price_feature_code", "");
+            dt.Columns.Add("id", typeof(string));
+            dt.Columns.Add("name", typeof(string));
+            foreach (DataRow row in dt.Rows)
+            {
+                row["id"] = row["price_feature_id"];
+                row["name"] = row["price_feature_name"];
+            }
+            return dt;
         }
 
         /// <summary>

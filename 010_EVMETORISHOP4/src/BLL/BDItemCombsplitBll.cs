@@ -40,5 +40,21 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.GetCombItemNo(itemNo, "4");
         }
+
+        /// <summary>
+        /// 以 itemNos（写法如 "'01','02'"）中的商品为成份的组合商品：comb_item_no
+        /// </summary>
+        public System.Data.DataTable GetCombItemNos(string itemNos)
+        {
+            return _dal.SelectCombItemNos(DALCodeList.Parse(itemNos));
+        }
+
+        /// <summary>
+        /// 商品是否正在盘点（在未审核的盘点单中）
+        /// </summary>
+        public bool SearchInventory(string itemNo)
+        {
+            return _dal.CountOpenCheck(itemNo) > 0;
+        }
     }
 }

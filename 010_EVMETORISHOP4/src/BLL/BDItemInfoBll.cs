@@ -870,5 +870,60 @@ namespace EVMETOR.ISHOP4.BLL
             }
             return " and (" + string.Join(" or ", likes) + ")";
         }
+
+        /// <summary>
+        /// 商品在机构是否已淘汰（机构价格的状态，没有时取商品档案的状态，为 "2"）
+        /// </summary>
+        public bool IsOrNotOutItem(string branchNo, string itemNo)
+        {
+            DataTable dt = _dal.GetItemStatus(itemNo, branchNo);
+            return dt.Rows.Count > 0 && dt.Rows[0]["sale_flag"].ToString().Trim() == "2";
+        }
+
+        /// <summary>
+        /// 更号：各表中列 column（item_no 款号、item_barcode 子码、supcust_no 往来单位）为 oldValue 的行改为 newValue，返回改动的行数
+        /// </summary>
+        public int UpdateRefTableData(string column, string oldValue, string newValue)
+        {
+            return _dal.UpdateRefTableData(column, oldValue, newValue);
+        }
+
+        /// <summary>
+        /// 款号、自编码或条码对应的款号（多个时取第一个），找不到时为输入的编码
+        /// </summary>
+        public string GetItemNoByBarcode(string code)
+        {
+            List<string> itemNos = _dal.FindItemNos(code);
+            return itemNos.Count == 0 ? (code ?? "").Trim() : itemNos[0];
+        }
+
+        /// <summary>
+        /// 款号、自编码或条码对应的商品是否管理库存：只有找到的商品 item_stock 为 "0" 时为 false
+        /// </summary>
+        public bool GetItemStockByBarcode(string code)
+        {
+            DataTable dt = _dal.GetStockFlags(GetItemNoByBarcode(code));
+            return dt.Rows.Count == 0 || dt.Rows[0]["item_stock"].ToString().Trim() != "0";
+        }
+
+        /// <summary>
+        /// 款号、自编码或条码对应的商品的经营方式 item_sup_flag 是否为 supFlag（如 C 联营）
+        /// </summary>
+        public bool GetItemSupFlagByBarCode(string code, string supFlag)
+        {
+            DataTable dt = _dal.GetStockFlags(GetItemNoByBarcode(code));
+            return dt.Rows.Count > 0 && dt.Rows[0]["item_sup_flag"].ToString().Trim() == (supFlag ?? "").Trim();
+        }
+
+        /// <summary>
+        /// 商品列表：同 GetItmeInfoList，isBarcode 为 true 时每个条码一行（同 GetItemBarcodeInfoList）
+        /// </summary>
+        public PagingBase GetItmeInfoList(Dictionary<string, string> dicParas, string dataGrantType, string clsGrant, string brandGrant,
+            PagingBase pageModel, bool isSubItem, bool preciseMatch, bool isBarcode)
+        {
+            return isBarcode
+                ? GetItemBarcodeInfoList(dicParas, dataGrantType, clsGrant, brandGrant, pageModel, isSubItem, preciseMatch)
+                : GetItmeInfoList(dicParas, dataGrantType, clsGrant, brandGrant, pageModel, isSubItem, preciseMatch);
+        }
     }
 }

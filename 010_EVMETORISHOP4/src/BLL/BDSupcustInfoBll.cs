@@ -65,5 +65,21 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.Exists(supcustNo, supcustFlag);
         }
+
+        /// <summary>
+        /// 往来单位的业务（单据、库存流水），没有业务时为空表
+        /// </summary>
+        public DataTable CheckBusiness(string supcustNo)
+        {
+            return _dal.SelectBusiness(supcustNo);
+        }
+
+        /// <summary>
+        /// 编码 supcustNo 是否有多个往来单位共用
+        /// </summary>
+        public bool Is_Sup_no_Repeat(string supcustNo)
+        {
+            return _dal.CountByNo(supcustNo) > 1;
+        }
     }
 }

@@ -123,5 +123,29 @@ namespace EVMETOR.ISHOP4.BLL
             List<string> list = DALCodeList.Parse(codes) ?? new List<string> { "" };
             return CommonDAL.GetClothFeature(dataType, list);
         }
+
+        /// <summary>
+        /// 品牌是否存在
+        /// </summary>
+        public static bool ExistBrand(string brand)
+        {
+            return new BDItemBrandDAL().Exists(brand);
+        }
+
+        /// <summary>
+        /// 商品类别是否存在（使用标志为 "0" 的类别）
+        /// </summary>
+        public static bool ExistCLS(string clsNo)
+        {
+            return new BDItemClsDAL().Exists(clsNo, "0");
+        }
+
+        /// <summary>
+        /// 供应商是否存在（往来单位类型 S）
+        /// </summary>
+        public static bool ExistMain_Sup(string supcustNo)
+        {
+            return new BDSupcustInfoDAL().Exists(supcustNo, "S");
+        }
     }
 }

@@ -70,5 +70,23 @@ namespace EVMETOR.ISHOP4.BLL
             List<string> itemNos = _itemDal.FindItemNos(code);
             return itemNos.Count == 0 ? "" : itemNos[0];
         }
+
+        /// <summary>
+        /// 商品某颜色、尺码的子码，没有为空串
+        /// </summary>
+        public static string GetItemBarcode(string itemNo, string colorId, string sizeId)
+        {
+            object barcode = new BDItemBarcodeDAL().GetBarcode((itemNo ?? "").Trim(), (colorId ?? "").Trim(), (sizeId ?? "").Trim());
+            return barcode == null ? "" : barcode.ToString().Trim();
+        }
+
+        /// <summary>
+        /// 款号、自编码、品名或条码中含 value 的商品个数（0 为没有这样的商品）
+        /// </summary>
+        /// <param name="sheetType">单据类型（不影响结果）</param>
+        public int ItemExist(string value, string sheetType)
+        {
+            return _itemDal.CountLike(value);
+        }
     }
 }

@@ -58,5 +58,15 @@ namespace EVMETOR.ISHOP4.DAL
             return DbHelperSQL.ExecuteSql("delete from t_bd_item_barcode where item_barcode = @item_barcode",
                 new SqlParameter("@item_barcode", (barcode ?? "").Trim()));
         }
+
+        /// <summary>
+        /// 条码所属的款号，没有为空串
+        /// </summary>
+        public string GetItemNo(string barcode)
+        {
+            object itemNo = DbHelperSQL.GetSingle("select min(item_no) from t_bd_item_barcode where item_barcode = @item_barcode",
+                new SqlParameter("@item_barcode", (barcode ?? "").Trim()));
+            return itemNo == null ? "" : itemNo.ToString().Trim();
+        }
     }
 }

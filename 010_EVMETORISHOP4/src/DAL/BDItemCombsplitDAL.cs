@@ -41,5 +41,29 @@ namespace EVMETOR.ISHOP4.DAL
                 new SqlParameter("@comb_item_no", (combItemNo ?? "").Trim()));
             return count == null ? 0 : Convert.ToInt32(count);
         }
+
+        /// <summary>
+        /// 以 itemNos 中的商品为成份的组合商品：comb_item_no（不重复）；itemNos 为空时没有行
+        /// </summary>
+        public System.Data.DataTable SelectCombItemNos(System.Collections.Generic.List<string> itemNos)
+        {
+            System.Collections.Generic.List<SqlParameter> parameters = new System.Collections.Generic.List<SqlParameter>();
+            if (itemNos == null || itemNos.Count == 0)
+            {
+                return DbHelperSQL.Query("select comb_item_no from t_bd_item_combsplit where 1 = 0");
+            }
+            return DbHelperSQL.Query("select distinct comb_item_no from t_bd_item_combsplit where item_no in (" +
+                DALCodeList.InList(itemNos, "item_no", parameters) + ")", parameters.ToArray());
+        }
+
+        /// <summary>
+        /// 商品在未审核的盘点单（t_im_check_master、t_im_check_detail）中的行数
+        /// </summary>
+        public int CountOpenCheck(string itemNo)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_im_check_detail d join t_im_check_master m on m.sheet_no = d.sheet_no " +
+                "where d.item_no = @item_no and isnull(m.approve_flag, '0') <> '1'", new SqlParameter("@item_no", (itemNo ?? "").Trim()));
+            return count == null ? 0 : Convert.ToInt32(count);
+        }
     }
 }

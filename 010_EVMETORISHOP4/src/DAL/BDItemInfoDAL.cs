@@ -723,5 +723,48 @@ namespace EVMETOR.ISHOP4.DAL
         {
             return parameters.Select(p => (SqlParameter)((ICloneable)p).Clone()).ToArray();
         }
+
+        /// <summary>
+        /// 把各表（dbo 下的表）中文字列 column 的值 oldValue 改为 newValue，在一个事务中完成，返回改动的行数；
+        /// column 只能是 item_no、item_barcode 或 supcust_no
+        /// </summary>
+        public int UpdateRefTableData(string column, string oldValue, string newValue)
+        {
+            if (Array.IndexOf(new[] { "item_no", "item_barcode", "supcust_no" }, column) < 0)
+            {
+                return 0;
+            }
+            DataTable tables = DbHelperSQL.Query("select c.table_name from information_schema.columns c join information_schema.tables t " +
+                "on t.table_schema = c.table_schema and t.table_name = c.table_name where c.table_schema = 'dbo' and c.column_name = @column " +
+                "and t.table_type = 'BASE TABLE' and c.data_type in ('character varying', 'text', 'character', 'varchar', 'nvarchar', 'char', 'nchar') " +
+                "order by c.table_name", new SqlParameter("@column", column));
+            List<KeyValuePair<string, SqlParameter[]>> commands = new List<KeyValuePair<string, SqlParameter[]>>();
+            foreach (DataRow row in tables.Rows)
+            {
+                commands.Add(new KeyValuePair<string, SqlParameter[]>("update " + row["table_name"].ToString().Trim() + " set " + column + " = @new_value where " +
+                    column + " = @old_value", new[] { new SqlParameter("@new_value", (newValue ?? "").Trim()), new SqlParameter("@old_value", (oldValue ?? "").Trim()) }));
+            }
+            return commands.Count == 0 ? 0 : DbHelperSQL.ExecuteSqlTran(commands);
+        }
+
+        /// <summary>
+        /// 商品的是否管理库存 item_stock 与经营方式 item_sup_flag，商品不存在时没有行
+        /// </summary>
+        public DataTable GetStockFlags(string itemNo)
+        {
+            return DbHelperSQL.Query("select item_no, isnull(item_stock, '1') as item_stock, isnull(item_sup_flag, '') as item_sup_flag from t_bd_item_info " +
+                "where item_no = @item_no", new SqlParameter("@item_no", (itemNo ?? "").Trim()));
+        }
+
+        /// <summary>
+        /// 款号、自编码、品名或条码中含 value 的商品个数
+        /// </summary>
+        public int CountLike(string value)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_item_info i where i.item_no like @value or i.item_subno like @value " +
+                "or i.item_name like @value or exists (select 1 from t_bd_item_barcode b where b.item_no = i.item_no and b.item_barcode like @value)",
+                new SqlParameter("@value", "%" + (value ?? "").Trim() + "%"));
+            return count.TryInt();
+        }
     }
 }

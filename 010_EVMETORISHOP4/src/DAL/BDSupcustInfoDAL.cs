@@ -96,5 +96,24 @@ namespace EVMETOR.ISHOP4.DAL
                 new SqlParameter("@supcust_no", (supcustNo ?? "").Trim()), new SqlParameter("@supcust_flag", supcustFlag ?? ""));
             return System.Convert.ToInt32(count) > 0;
         }
+
+        /// <summary>
+        /// 往来单位的业务：单据（t_im_sheet_master 的 sheet_no）与库存流水（t_im_flow 的 voucher_no）
+        /// </summary>
+        public DataTable SelectBusiness(string supcustNo)
+        {
+            return DbHelperSQL.Query("select sheet_no from t_im_sheet_master where supcust_no = @supcust_no " +
+                "union all select voucher_no from t_im_flow where supcust_no = @supcust_no", new SqlParameter("@supcust_no", (supcustNo ?? "").Trim()));
+        }
+
+        /// <summary>
+        /// 编码为 supcustNo 的往来单位行数（供应商与客户都算）
+        /// </summary>
+        public int CountByNo(string supcustNo)
+        {
+            object count = DbHelperSQL.GetSingle("select count(1) from t_bd_supcust_info where supcust_no = @supcust_no",
+                new SqlParameter("@supcust_no", (supcustNo ?? "").Trim()));
+            return System.Convert.ToInt32(count);
+        }
     }
 }
