@@ -7,16 +7,12 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Text;
-using EVMETOR.ClassCommon;
 using EVMETOR.Common;
 using EVMETOR.ISHOP4.BLL;
 using EVMETOR.ISHOP4.MODEL;
-using Globals;
 using Microsoft.Reporting.WebForms;
 using EVMETOR.WebControl;
-using EVMETOR.ISHOP4.BLL.Web;
 using System.Drawing;
-using EVMETOR.IShop.Common;
 using EVMETOR.ISHOP4.DAL;
 using EVMETOR.ESHOP5.Common;
 using EVMETOR.ESHOP5.Common.Extensions;
@@ -414,7 +410,7 @@ public partial class ProCode_Bas_ItemOut : BasePage
         #endregion
         #region 打印部分代码
         Session.Add("pintQryData", _commReport);
-        PrintObj = ExtensonMethod.ToJson(_commReport.dtdata);
+        PrintObj = DataTableJsonExtension.ToJson(_commReport.dtdata);
         //打印
         ScriptManager.RegisterStartupScript(Page, Page.GetType(), "onrptprint", "<script>Print()</script>", false);
 

@@ -170,7 +170,7 @@ public partial class ProCode_Bas_ItemAllUpdate : BasePage
         // An area operator may run this only when their area includes the head-office branch.
         if (GVar.IsAreaOper && !_objBranchBll.ExistBranchArear(GVar.CBranchAearNo))
         {
-            base.Alert("商品属性批量修改必须为总部操作,该区域不包含总部机构，请重新登录总部！".Trim(), this.Page);
+            Alert("商品属性批量修改必须为总部操作,该区域不包含总部机构，请重新登录总部！".Trim(), this.Page);
             return;
         }
         string a = "";
@@ -180,7 +180,7 @@ public partial class ProCode_Bas_ItemAllUpdate : BasePage
         {
             if (this.txtBranchNO.objNo.Text.Trim() == "")
             {
-                base.Alert("门店为空，请输入！".Trim(), this.Page);
+                Alert("门店为空，请输入！".Trim(), this.Page);
                 return;
             }
         }
@@ -373,13 +373,13 @@ public partial class ProCode_Bas_ItemAllUpdate : BasePage
             flag = true;
             if (string.IsNullOrEmpty(this.txtNewBrand.objNo.Text.Trim()))
             {
-                base.Alert("修改品牌不能为空，请选择品牌！".Trim(), this.Page);
+                Alert("修改品牌不能为空，请选择品牌！".Trim(), this.Page);
                 return;
             }
             // The new brand must already exist. The stored value is upper-cased.
             if (!CommonBLL.ExistBrand(this.txtNewBrand.objNo.Text.Trim()))
             {
-                base.Alert("修改品牌信息不存在，请重新选择品牌！".Trim(), this.Page);
+                Alert("修改品牌信息不存在，请重新选择品牌！".Trim(), this.Page);
                 return;
             }
                 equaprice.new_item_brand = this.txtNewBrand.objNo.Text.Trim().ToUpper();
@@ -389,12 +389,12 @@ public partial class ProCode_Bas_ItemAllUpdate : BasePage
             flag = true;
             if (string.IsNullOrEmpty(this.txtNewCls.objNo.Text.Trim()))
             {
-                base.Alert("修改类别不能为空，请选择类别！".Trim(), this.Page);
+                Alert("修改类别不能为空，请选择类别！".Trim(), this.Page);
                 return;
             }
             if (!CommonBLL.ExistCLS(this.txtNewCls.objNo.Text.Trim()))
             {
-                base.Alert("修改类别信息不存在，请重新选择类别！".Trim(), this.Page);
+                Alert("修改类别信息不存在，请重新选择类别！".Trim(), this.Page);
                 return;
             }
                 equaprice.new_item_clsno = this.txtNewCls.objNo.Text.Trim().ToUpper();
@@ -404,12 +404,12 @@ public partial class ProCode_Bas_ItemAllUpdate : BasePage
             flag = true;
             if (string.IsNullOrEmpty(this.txtNewSup.objNo.Text.Trim()))
             {
-                base.Alert("修改供应商不能为空，请选择供应商！".Trim(), this.Page);
+                Alert("修改供应商不能为空，请选择供应商！".Trim(), this.Page);
                 return;
             }
             if (!CommonBLL.ExistMain_Sup(this.txtNewSup.objNo.Text.Trim()))
             {
-                base.Alert("修改供应商信息不存在，请重新选择供应商！".Trim(), this.Page);
+                Alert("修改供应商信息不存在，请重新选择供应商！".Trim(), this.Page);
                 return;
             }
                 equaprice.new_main_supcust = this.txtNewSup.objNo.Text.Trim().ToUpper();
@@ -419,7 +419,7 @@ public partial class ProCode_Bas_ItemAllUpdate : BasePage
             flag = true;                                      //进项税
             if (string.IsNullOrEmpty(this.txtPurchaseTax.Text.Trim()))//不能为空
             {
-                base.Alert("修改进项税不能为空，请填写进项税！".Trim(), this.Page);
+                Alert("修改进项税不能为空，请填写进项税！".Trim(), this.Page);
                 return;
             }
 
@@ -432,7 +432,7 @@ public partial class ProCode_Bas_ItemAllUpdate : BasePage
             flag = true;           //销项税
             if (string.IsNullOrEmpty(this.txtSaleTax.Text.Trim()))
             {
-                base.Alert("修改销项税不能为空，请填写销项税！".Trim(), this.Page);
+                Alert("修改销项税不能为空，请填写销项税！".Trim(), this.Page);
                 return;
             }
 
@@ -526,7 +526,7 @@ public partial class ProCode_Bas_ItemAllUpdate : BasePage
                 || (equaprice.second_remind > equaprice.first_remind &&
                  equaprice.second_remind != null && equaprice.first_remind != null))
             {
-                base.Alert("请设置正确的日期数，到期预警提醒：一级>二级>三级！".Trim(),this.Page);
+                Alert("请设置正确的日期数，到期预警提醒：一级>二级>三级！".Trim(),this.Page);
                 return;
             }
         }
@@ -699,15 +699,15 @@ public partial class ProCode_Bas_ItemAllUpdate : BasePage
                 {
                     if (equaprice.item_stock == 0)
                     {
-                        base.Alert("批量修改完成!库存不为0的商品、联营商品、自动转货成分商品，不修改是否管理库存！", this.Page);
+                        Alert("批量修改完成!库存不为0的商品、联营商品、自动转货成分商品，不修改是否管理库存！", this.Page);
                     }
                     else
                     {
-                        base.Alert("批量修改完成！联营商品、自动转货成分商品不修改是否管理库存!", this.Page);
+                        Alert("批量修改完成！联营商品、自动转货成分商品不修改是否管理库存!", this.Page);
                     }
                 }
                 else
-                    base.Alert("批量修改完成!", this.Page);
+                    Alert("批量修改完成!", this.Page);
                 note.Text = "此为商品修改后的内容";
                 if (rd0.Checked)       //进行操作日志记录
                 {
@@ -819,17 +819,17 @@ public partial class ProCode_Bas_ItemAllUpdate : BasePage
             {
                 if (retCount == 0)
                 {
-                    base.Alert("没有商品可以修改，请重新选择!!", this.Page);
+                    Alert("没有商品可以修改，请重新选择!!", this.Page);
                 }
                 else
                 {
-                    base.Alert("批量修改失败,请联系管理员进行相关处理!!", this.Page);
+                    Alert("批量修改失败,请联系管理员进行相关处理!!", this.Page);
                 }
             }
         }
         else
         {
-            base.Alert("请选择修改选项！".Trim(), this.Page);
+            Alert("请选择修改选项！".Trim(), this.Page);
         }
     }
 

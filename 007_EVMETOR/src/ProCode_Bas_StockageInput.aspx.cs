@@ -21,6 +21,7 @@ using EVMETOR.ISHOP4.BLL;
 using EVMETOR.ESHOP5.PublicComponent;
 using EVMETOR.WebControlNew;
 using EVMETOR.Common;
+using EVMETOR.ESHOP5.Common;
 using System.Linq;
 using System.Text;
 using EVMETOR.ISHOP4.MODEL.Common;
@@ -231,7 +232,7 @@ public partial class ProCode_Bas_StockageInput : BasePage
                 //仓库控制数据权限
                 SheetManageBLL sheetBLL = new SheetManageBLL();
                 if (!sheetBLL.GetItemDataGrantBranch(strItemNO.Trim(),
-                    this.GVar.ItemClsDataGrant, this.GVar.ItemBrandDataGrant, branchNo, ""))
+                    GVar.ItemClsDataGrant, GVar.ItemBrandDataGrant, branchNo, ""))
                 {
                     return "{success:false, error:true, jalvonor:'" + sheetBLL.AlterMessage + "'}";
                 }

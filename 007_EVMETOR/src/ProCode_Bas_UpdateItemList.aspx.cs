@@ -10,7 +10,6 @@ using EVMETOR.ISHOP4.BLL;
 using Microsoft.Reporting.WebForms;
 using System.Data;
 using EVMETOR.WebControl;
-using EVMETOR.WebControl.Control;
 using EVMETOR.ISHOP4.MODEL;
 using System.Drawing;
 
