@@ -7,19 +7,16 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Text;
-using EVMETOR.ClassCommon;
 using EVMETOR.Common;
 using EVMETOR.ISHOP4.BLL;
 using EVMETOR.ISHOP4.MODEL;
-using Globals;
 using Microsoft.Reporting.WebForms;
 using EVMETOR.WebControl;
-using EVMETOR.ISHOP4.BLL.Web;
 using System.Drawing;
-using EVMETOR.IShop.Common;
 using EVMETOR.ISHOP4.DAL;
 using EVMETOR.ESHOP5.Common;
 using EVMETOR.ESHOP5.Common.Extensions;
+using EVMETOR.ESHOP5.Web;
 
 /**
 * 系 统 名: Bas_ItemOut 页面功能
