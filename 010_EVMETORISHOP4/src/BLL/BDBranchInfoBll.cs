@@ -112,5 +112,54 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.GetBranchByNo(branchNo).Rows.Count > 0;
         }
+
+        /// <summary>
+        /// 区域 areaNo（机构类别编码 branch_clsno 的前缀）中是否有总部（业务类型 0）
+        /// </summary>
+        public bool ExistBranchArear(string areaNo)
+        {
+            return _dal.CountHeadOfficeInArea(areaNo) > 0;
+        }
+
+        /// <summary>
+        /// 机构的仓库：编码以机构编码开头的第一个仓库（业务类型 5）的编码，没有时为空串
+        /// </summary>
+        public string GetStoreByBranch(string branchNo)
+        {
+            return _dal.GetStoreByBranch(branchNo);
+        }
+
+        /// <summary>
+        /// 区域 areaNo 中可盘点的仓库（业务类型 5、6）：branch_no、branch_name、branch_header，按编码
+        /// </summary>
+        public DataTable GetBranchForGoodsCheckingByAreaNo(string areaNo)
+        {
+            return _dal.GetCheckWarehouses("", areaNo);
+        }
+
+        /// <summary>
+        /// 机构 branchNo 的可盘点仓库（编码以机构编码开头，业务类型 5、6）：branch_no、branch_name、branch_header，按编码
+        /// </summary>
+        public DataTable GetBranchForGoodsChecking(string branchNo)
+        {
+            return _dal.GetCheckWarehouses(branchNo, "");
+        }
+
+        /// <summary>
+        /// 全部可盘点的仓库（业务类型 5、6）：branch_no、branch_name、branch_header，按编码
+        /// </summary>
+        public DataTable GetALLBranchForGoodsChecking()
+        {
+            return _dal.GetCheckWarehouses("", "");
+        }
+
+        /// <summary>
+        /// 机构的业务类型（0 总部，1 加盟总部，3、8 门店，5 仓库，6 试用品仓库），机构不存在时为空串
+        /// </summary>
+        public string GetTradeType(string branchNo)
+        {
+            DataTable dt = _dal.GetBranchByNo(branchNo);
+            return dt.Rows.Count == 0 ? "" : dt.Rows[0]["trade_type"].ToString().Trim();
+        }
     }
 }

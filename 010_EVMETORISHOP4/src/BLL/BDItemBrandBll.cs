@@ -61,5 +61,14 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.SelectTopBrand();
         }
+
+        /// <summary>
+        /// 盘点可选的品牌（各级）：item_brand、item_brandname，按编码；限于允许的品牌 brandDataGrant（逗号分隔，"ALL" 或空为不限），
+        /// 编码或名称含 query（空为不限）
+        /// </summary>
+        public DataTable SelectBrand(string brandDataGrant, string query)
+        {
+            return _dal.SelectBrandForCheck(brandDataGrant, query);
+        }
     }
 }

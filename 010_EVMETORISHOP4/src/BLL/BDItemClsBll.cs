@@ -101,5 +101,14 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.SelectTopCls();
         }
+
+        /// <summary>
+        /// 盘点可选的类别（各级）：item_clsno、item_clsname，按编码；限于允许的类别 clsDataGrant（逗号分隔，"ALL" 或空为不限；
+        /// 允许类别的上级与下级类别都可选），编码或名称含 query（空为不限）
+        /// </summary>
+        public DataTable SelectByParentNoPD(string clsDataGrant, string query)
+        {
+            return _dal.SelectClsForCheck(clsDataGrant, query);
+        }
     }
 }

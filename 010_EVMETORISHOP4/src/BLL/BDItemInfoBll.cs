@@ -888,5 +888,14 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return new BDAppitemInfoDAL().SelectAppList(itemstr, supno, clsno, brandno, dataGrantType, clsDataGrant, brandDataGrant, loginBranchNo, pageModel, preciseMatch, true);
         }
+
+        /// <summary>
+        /// 条码列表中的条码及其商品（采购向导手工补货加入商品）：item_no、item_name、item_barcode、color_id、color_name、size_id、size_name、
+        /// unit_no、item_size、main_supcusts（主供应商）、main_supcust（供应商名称）、purchase_spec、valid_price（进价）、sale_price
+        /// </summary>
+        public DataTable SelectItemBarcodes(List<string> barcodes)
+        {
+            return _dal.SelectItemBarcodes(barcodes);
+        }
     }
 }

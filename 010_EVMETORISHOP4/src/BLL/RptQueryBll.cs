@@ -46,5 +46,24 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.DeleteConnection((selected ?? "").Split('\t')[0].Trim()) > 0;
         }
+
+        /// <summary>
+        /// 全部季节：season_id、season_name，按编码
+        /// </summary>
+        public System.Data.DataTable GetAllSeason()
+        {
+            return _dal.GetAllSeason();
+        }
+
+        /// <summary>
+        /// 门店库存分布：每个商品一行，列 货号、自编码、品名、类别、品牌、单位、进价、零售价，各仓库一列“[仓库编码]仓库名称库存数量”，
+        /// 最后“合计库存数量”。条件：branch_no（仓库编码前缀）、item_no、item_clsno（类别前缀）、item_subno、item_brand、sup_no（主供应商）、
+        /// branch_area（仓库的区域前缀）；login_branch_no 与 trade_type（登录机构的业务类型）限定可看的仓库：总部（0）不限，加盟总部（1）
+        /// 为本机构及其下属机构的仓库，其余为本机构的仓库；数据权限 DataGrantBranch、ItemClsDataGrant、ItemBrandDataGrant
+        /// </summary>
+        public System.Data.DataTable GetBranchStock(Dictionary<string, string> conditions)
+        {
+            return _dal.GetBranchStock(conditions);
+        }
     }
 }

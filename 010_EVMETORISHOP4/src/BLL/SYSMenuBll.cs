@@ -37,5 +37,18 @@ namespace EVMETOR.ISHOP4.BLL
             }
             return list;
         }
+
+        /// <summary>
+        /// 菜单号为 menuId 的菜单（菜单号、打开的页面），没有时为 null
+        /// </summary>
+        public t_sys_menu GetMenuByids(string menuId)
+        {
+            DataTable dt = _dal.GetMenu(menuId);
+            if (dt.Rows.Count == 0)
+            {
+                return null;
+            }
+            return new t_sys_menu { menu_id = dt.Rows[0]["menu_id"].ToString().Trim(), menu_code = dt.Rows[0]["menu_code"].ToString().Trim() };
+        }
     }
 }

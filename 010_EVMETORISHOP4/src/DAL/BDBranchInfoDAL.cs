@@ -116,5 +116,34 @@ namespace EVMETOR.ISHOP4.DAL
             return DbHelperSQL.Query("select b.branch_no, b.branch_name, b.branch_clsno, a.branch_clsname, b.trade_type from t_bd_branch_info b " +
                 "left join t_bd_branch_area a on a.branch_clsno = b.branch_clsno where b.branch_no = @branch_no", new SqlParameter("@branch_no", (branchNo ?? "").Trim()));
         }
+
+        /// <summary>
+        /// 区域（branch_clsno 以 areaNo 开头）中业务类型为 0（总部）的机构数
+        /// </summary>
+        public int CountHeadOfficeInArea(string areaNo)
+        {
+            return System.Convert.ToInt32(DbHelperSQL.GetSingle("select count(1) from t_bd_branch_info where branch_clsno like @area_no and trade_type = '0'",
+                new SqlParameter("@area_no", (areaNo ?? "").Trim() + "%")));
+        }
+
+        /// <summary>
+        /// 编码以 branchNo 开头（不含它本身）、业务类型为 5（仓库）的机构中编码最小的一个，没有时为空串
+        /// </summary>
+        public string GetStoreByBranch(string branchNo)
+        {
+            object store = DbHelperSQL.GetSingle("select min(branch_no) from t_bd_branch_info where branch_no like @prefix and branch_no <> @branch_no and trade_type = '5'",
+                new SqlParameter("@prefix", (branchNo ?? "").Trim() + "%"), new SqlParameter("@branch_no", (branchNo ?? "").Trim()));
+            return store == null || store is System.DBNull ? "" : store.ToString().Trim();
+        }
+
+        /// <summary>
+        /// 可盘点的仓库（业务类型 5、6）：编码以 branchNo 开头、机构类别以 areaNo 开头（空为不限）；branch_no、branch_name、branch_header，按编码
+        /// </summary>
+        public DataTable GetCheckWarehouses(string branchNo, string areaNo)
+        {
+            return DbHelperSQL.Query("select branch_no, branch_name, branch_header from t_bd_branch_info where trade_type in ('5', '6') " +
+                "and branch_no like @branch_no and isnull(branch_clsno, '') like @area_no order by branch_no",
+                new SqlParameter("@branch_no", (branchNo ?? "").Trim() + "%"), new SqlParameter("@area_no", (areaNo ?? "").Trim() + "%"));
+        }
     }
 }

@@ -71,5 +71,23 @@ namespace EVMETOR.ISHOP4.DAL
             return DbHelperSQL.Query("select item_brand as nos, item_brandname as names, '1' as item_flag, isnull(brand_parent, '') as parent from t_bd_item_brand " +
                 "where isnull(brand_parent, '') = '' order by item_brand");
         }
+
+        /// <summary>
+        /// 各级品牌：item_brand、item_brandname，按编码
+        /// </summary>
+        /// <param name="brandDataGrant">允许的品牌，逗号分隔；"ALL" 或空为不限</param>
+        /// <param name="srchKey">编码或名称中的文字，空为不限</param>
+        public DataTable SelectBrandForCheck(string brandDataGrant, string srchKey)
+        {
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            string sql = "select item_brand, item_brandname from t_bd_item_brand where (item_brand like @key or item_brandname like @key)";
+            parameters.Add(new SqlParameter("@key", "%" + (srchKey ?? "").Trim() + "%"));
+            List<string> grants = DALCodeList.Parse(brandDataGrant);
+            if (grants != null)
+            {
+                sql += " and item_brand in (" + DALCodeList.InList(grants, "grant", parameters) + ")";
+            }
+            return DbHelperSQL.Query(sql + " order by item_brand", parameters.ToArray());
+        }
     }
 }

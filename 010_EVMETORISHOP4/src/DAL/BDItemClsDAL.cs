@@ -115,5 +115,29 @@ namespace EVMETOR.ISHOP4.DAL
             return DbHelperSQL.Query("select item_clsno as nos, item_clsname as names, '0' as item_flag, isnull(cls_parent, '') as parent from t_bd_item_cls " +
                 "where isnull(cls_parent, '') = '' order by item_clsno");
         }
+
+        /// <summary>
+        /// 各级类别：item_clsno、item_clsname，按编码
+        /// </summary>
+        /// <param name="clsDataGrant">允许的类别，逗号分隔；"ALL" 或空为不限。允许类别的上级与下级类别都取（类别编码以上级编码开头）</param>
+        /// <param name="srchKey">编码或名称中的文字，空为不限</param>
+        public DataTable SelectClsForCheck(string clsDataGrant, string srchKey)
+        {
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            string sql = "select c.item_clsno, c.item_clsname from t_bd_item_cls c where (c.item_clsno like @key or c.item_clsname like @key)";
+            parameters.Add(new SqlParameter("@key", "%" + (srchKey ?? "").Trim() + "%"));
+            List<string> grants = DALCodeList.Parse(clsDataGrant);
+            if (grants != null)
+            {
+                List<string> terms = new List<string>();
+                for (int i = 0; i < grants.Count; i++)
+                {
+                    terms.Add("charindex(c.item_clsno, @grant" + i + ") = 1 or charindex(@grant" + i + ", c.item_clsno) = 1");
+                    parameters.Add(new SqlParameter("@grant" + i, grants[i]));
+                }
+                sql += " and (" + string.Join(" or ", terms) + ")";
+            }
+            return DbHelperSQL.Query(sql + " order by c.item_clsno", parameters.ToArray());
+        }
     }
 }

@@ -723,5 +723,22 @@ namespace EVMETOR.ISHOP4.DAL
         {
             return parameters.Select(p => (SqlParameter)((ICloneable)p).Clone()).ToArray();
         }
+
+        /// <summary>
+        /// 条码列表中的条码（t_bd_item_barcode）及其商品、颜色、尺码、主供应商：item_no、item_name、item_barcode、color_id、color_name、
+        /// size_id、size_name、unit_no、item_size、main_supcusts、main_supcust（供应商名称）、purchase_spec（为 0 时 1）、valid_price（进价）、sale_price
+        /// </summary>
+        public DataTable SelectItemBarcodes(List<string> barcodes)
+        {
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            List<string> codes = barcodes == null || barcodes.Count == 0 ? new List<string> { "" } : barcodes;
+            return DbHelperSQL.Query("select i.item_no, i.item_name, b.item_barcode, b.color_id, c.color_name, b.size_id, z.size_name, i.unit_no, i.item_size, " +
+                "isnull(i.main_supcust, '') as main_supcusts, isnull(s.sup_name, '') as main_supcust, " +
+                "case when isnull(i.purchase_spec, 0) = 0 then 1 else i.purchase_spec end as purchase_spec, isnull(i.price, 0) as valid_price, " +
+                "isnull(i.sale_price, 0) as sale_price from t_bd_item_barcode b inner join t_bd_item_info i on i.item_no = b.item_no " +
+                "left join t_bd_supcust_info s on s.supcust_no = i.main_supcust and s.supcust_flag = 'S' left join t_bd_color_code c on c.color_id = b.color_id " +
+                "left join t_bd_size_code z on z.size_id = b.size_id where b.item_barcode in (" + DALCodeList.InList(codes, "barcode", parameters) + ") " +
+                "order by b.item_no, b.item_barcode", parameters.ToArray());
+        }
     }
 }

@@ -43,5 +43,14 @@ namespace EVMETOR.ISHOP4.DAL
             string names = DALCodeList.InList(codes, "menu", parameters);
             return DbHelperSQL.Query("select menu_id, menu_name from t_sys_menu where menu_id in (" + names + ") order by menu_id", parameters.ToArray());
         }
+
+        /// <summary>
+        /// 菜单号为 menuId 的菜单：menu_id、menu_name、menu_code
+        /// </summary>
+        public DataTable GetMenu(string menuId)
+        {
+            return DbHelperSQL.Query("select menu_id, menu_name, menu_code from t_sys_menu where menu_id = @menu_id",
+                new SqlParameter("@menu_id", (menuId ?? "").Trim()));
+        }
     }
 }

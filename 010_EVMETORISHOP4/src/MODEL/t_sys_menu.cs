@@ -9,5 +9,10 @@ namespace EVMETOR.ISHOP4.MODEL
         /// 菜单号
         /// </summary>
         public string menu_id { get; set; }
+
+        /// <summary>
+        /// 菜单打开的页面（如 ~/ProCode/Pur/PurchaseGuide.aspx）
+        /// </summary>
+        public string menu_code { get; set; }
     }
 }
