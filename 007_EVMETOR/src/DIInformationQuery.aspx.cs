@@ -7,6 +7,7 @@ using System.Web.UI.WebControls;
 using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.ISHOP4.MODEL.Adm;
 using EVMETOR.ISHOP4.BLL.Adm;
+using EVMETOR.WebControl;
 
 public partial class ProCode_Adm_DIInformationQuery : BasePage
 {

@@ -8,6 +8,7 @@ using EVMETOR.ISHOP4.MODEL;
 using System.Data;
 using EVMETOR.ISHOP4.BLL;
 using EVMETOR.WebControlNew;
+using EVMETOR.WebControl;
 
 public partial class ProCode_Dcm_DYGuide : BasePage
 {

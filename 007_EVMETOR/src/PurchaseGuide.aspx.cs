@@ -17,6 +17,9 @@ using EVMETOR.ESHOP5.Infrastructure.Repositories;
 using EVMETOR.ESHOP5.Domain;
 using EVMETOR.ESHOP5.Domain.Core;
 using EVMETOR.WebControl;
+using t_bd_item_info = EVMETOR.ESHOP5.Entity.t_bd_item_info;
+using t_bd_branch_info = EVMETOR.ESHOP5.Entity.t_bd_branch_info;
+using t_sys_menu = EVMETOR.ISHOP4.MODEL.t_sys_menu;
 
 public class ProCode_Pur_PurchaseGuide : BasePage
 {
