@@ -7,11 +7,7 @@ namespace EVMETOR.ESHOP5.Application.Pur
     /// </summary>
     public class PODetailDTO
     {
-        public decimal flow_id { get; set; }
-        public decimal? row_id { get; set; }
-        public string sheet_no { get; set; }
         public string item_no { get; set; }
-        public string item_barcode { get; set; }
         public decimal? real_qty { get; set; }
 
         /// <summary>单价（进价）</summary>
