@@ -52,5 +52,14 @@ namespace EVMETOR.ISHOP4.DAL
             object obj = DbHelperSQL.GetSingle("select count(1) from t_sys_menu where menu_id = @menu_id", new SqlParameter("@menu_id", menuId ?? ""));
             return obj == null ? 0 : System.Convert.ToInt32(obj);
         }
+
+        /// <summary>
+        /// 菜单号为 menuId 的菜单：menu_id、menu_name、menu_code
+        /// </summary>
+        public DataTable GetMenu(string menuId)
+        {
+            return DbHelperSQL.Query("select menu_id, menu_name, menu_code from t_sys_menu where menu_id = @menu_id",
+                new SqlParameter("@menu_id", (menuId ?? "").Trim()));
+        }
     }
 }
