@@ -86,5 +86,13 @@ namespace EVMETOR.ISHOP4.BLL
         {
             return _dal.Select();
         }
+
+        /// <summary>
+        /// 一个会员类型：type_id、type_name、limit_times（限用次数，0 为不限）；不存在时无行
+        /// </summary>
+        public DataTable GetVipTypeById(string typeId)
+        {
+            return _dal.GetVipTypeById(typeId);
+        }
     }
 }

@@ -50,5 +50,14 @@ namespace EVMETOR.ISHOP4.DAL
         {
             return DbHelperSQL.Query("select type_id, type_name from t_rm_vip_type order by type_id");
         }
+
+        /// <summary>
+        /// 一个会员类型：type_id、type_name、limit_times（限用次数，0 为不限）；不存在时无行
+        /// </summary>
+        public DataTable GetVipTypeById(string typeId)
+        {
+            return DbHelperSQL.Query("select type_id, type_name, limit_times from t_rm_vip_type where type_id = @type_id",
+                new SqlParameter("@type_id", (typeId ?? "").Trim()));
+        }
     }
 }
