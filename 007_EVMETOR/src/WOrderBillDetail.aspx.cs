@@ -1,4 +1,6 @@
 using EVMETOR.Common;
+using EVMETOR.ISHOP4.MODEL;
+using EVMETOR.WebControl;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -153,7 +153,7 @@ namespace EVMETOR.ESHOP5.Web
             {
                 //POST的数据包
                 string postDataStr = "";
-                string method = "https://open.youzan.com/oauth/token";            
+                string method = PubClass.GetSystemValue("yz_open_domain", "https://open.youzan.com").TrimEnd('/') + "/oauth/token";            
                 //BuildComplete请求参数，包含应用级参数和系统级参数
                 var completeParam = buildCompleteParams();
                 //BuildParamStr拼接成POST包格式
