@@ -22,6 +22,10 @@
 //   - the NorvoPay payment application service (system value spayapply_domain, default http://apply.norvopay.example):
 //     GET /Operation/CreateQrcode?no=..&product=..&custno=..&shopname=..&type=..&serialno=.. -> {success, message, data}
 //     (JalviNoPayApply); a payment service is not rebuilt here: it approves no application (success false, no data).
+//   - the Youzan open platform (system value yz_open_domain, default https://open.youzan.com), as YZSystemSettingNew.aspx
+//     asks it for a shop's token:
+//     POST /oauth/token client_id=..&client_secret=..&grant_type=silent&kdt_id=.. (form) -> {access_token, expires_in, scope},
+//     the token derived from the app id, secret and shop id; a missing one, or another grant type, is refused (400).
 // Every answer is computed from the request alone; nothing is stored. Listens on 127.0.0.1 only; the port is
 // `--port N`, else the environment variable WEIXIN_PORT, else 8092.
 using System.Net;
@@ -98,6 +102,14 @@ static string Answer(string method, string path, System.Collections.Specialized.
             success = true, error = (string)null, unAuthorizedRequest = false,
             result = new { accessToken = token, encryptedAccessToken = B64(token), simpleEncryptedAccessToken = B64(token), expireInSeconds = 7200 }
         });
+    }
+    if (post && path.EndsWith("/oauth/token", StringComparison.OrdinalIgnoreCase))
+    {
+        var form = System.Web.HttpUtility.ParseQueryString(body);
+        string appId = form["client_id"], secret = form["client_secret"], shopId = form["kdt_id"];
+        if (string.IsNullOrEmpty(appId) || string.IsNullOrEmpty(secret) || string.IsNullOrEmpty(shopId) || form["grant_type"] != "silent")
+            throw new InvalidOperationException("client_id, client_secret, kdt_id and grant_type=silent are required");
+        return JsonSerializer.Serialize(new { access_token = "yz" + Hash(appId + "|" + secret + "|" + shopId)[..30].ToLowerInvariant(), expires_in = 604800, scope = "" });
     }
     if (post && path.EndsWith("/wx/api/ShopReg/bind", StringComparison.OrdinalIgnoreCase))
     {
