@@ -88,32 +88,15 @@ namespace EVMETOR.ISHOP4.DAL
         /// </summary>
         public static int ExecuteSqlTran(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, SqlParameter[]>> commands)
         {
-            using (SqlConnection conn = new SqlConnection(_connectString))
+            int rows = 0;
+            ExecuteTran(trans =>
             {
-                conn.Open();
-                using (SqlTransaction trans = conn.BeginTransaction())
+                foreach (var command in commands)
                 {
-                    try
-                    {
-                        int rows = 0;
-                        foreach (var command in commands)
-                        {
-                            using (SqlCommand cmd = new SqlCommand(command.Key, conn, trans))
-                            {
-                                cmd.Parameters.AddRange(command.Value);
-                                rows += cmd.ExecuteNonQuery();
-                            }
-                        }
-                        trans.Commit();
-                        return rows;
-                    }
-                    catch
-                    {
-                        trans.Rollback();
-                        throw;
-                    }
+                    rows += ExecuteSql(trans, command.Key, command.Value);
                 }
-            }
+            });
+            return rows;
         }
 
         /// <summary>
@@ -129,14 +112,10 @@ namespace EVMETOR.ISHOP4.DAL
                 {
                     foreach (SqlCommandInfo info in commands)
                     {
-                        using (SqlCommand cmd = new SqlCommand(info.Sql, conn, tran))
+                        if (ExecuteSql(tran, info.Sql, info.Parameters) == 0 && info.MustAffect)
                         {
-                            cmd.Parameters.AddRange(info.Parameters);
-                            if (cmd.ExecuteNonQuery() == 0 && info.MustAffect)
-                            {
-                                tran.Rollback();
-                                return false;
-                            }
+                            tran.Rollback();
+                            return false;
                         }
                     }
                     tran.Commit();
