@@ -1,6 +1,6 @@
 -- POS service (PosService.asmx, both halves): the tables and columns its BLL/DAL read and write.
 
--- members: the columns only the POS service uses (the stored-value balance residual_amt, points acc_num, password pass,
+-- members: the columns only the POS service uses (the stored-value balance residual_amt, points now_acc_num, password pass,
 -- validity vip_end_date and the card type's saving_flag are the member pages' columns, db/60_members.sql; the salesman
 -- sale_id is in db/63_certificates_ledger.sql)
 alter table dbo.t_rm_vip_info add column if not exists vip_sex text;
@@ -31,7 +31,8 @@ create table if not exists dbo.t_rm_vip_health (
     primary key (card_id, health_type)
 );
 
--- stored-value flow, amount in save_amt (db/60_members.sql) (oper_type: A 充值, P 扣款, R 退货退回, C 小额兑现, X/Y 存取扣款/作废, I 冲账, GS/GP 购物券送/付, F 返利支付)
+-- stored-value flow, amount in save_amt (db/60_members.sql) (oper_type: CZ 充值, FC 反充值, P 扣款, R 退货退回, C 小额兑现, X/Y 存取扣款/作废,
+-- GS/GP 购物券送/付, F 返利支付; spec_flag '1' marks a special stored value's rows)
 alter table dbo.t_rm_vip_savelist alter column flow_id set default nextval('dbo.identity_seq');
 alter table dbo.t_rm_vip_savelist add column if not exists card_id text;
 alter table dbo.t_rm_vip_savelist add column if not exists card_no text;
@@ -45,7 +46,6 @@ alter table dbo.t_rm_vip_savelist add column if not exists remain_amt numeric(18
 alter table dbo.t_rm_vip_savelist add column if not exists oper_id text;
 alter table dbo.t_rm_vip_savelist add column if not exists oper_date timestamp(3);
 alter table dbo.t_rm_vip_savelist add column if not exists memo text;
-alter table dbo.t_rm_vip_savelist add column if not exists inverse_flag varchar(1) default '0';
 
 -- points flow
 alter table dbo.t_rm_vip_acclist alter column flow_id set default nextval('dbo.identity_seq');
@@ -74,29 +74,6 @@ alter table dbo.t_rm_tend_vip_info add column if not exists oper_id text;
 alter table dbo.t_rm_tend_vip_info add column if not exists oper_date timestamp(3);
 alter table dbo.t_rm_tend_vip_info add column if not exists status varchar(1) default '0';
 alter table dbo.t_rm_tend_vip_info add column if not exists rdm_no text;
-
--- recharge bonus settings
-alter table dbo.t_rm_vip_saveset add column if not exists branch_no text;
-alter table dbo.t_rm_vip_saveset add column if not exists save_amt numeric(18,2);
-alter table dbo.t_rm_vip_saveset add column if not exists send_amt numeric(18,2);
-alter table dbo.t_rm_vip_saveset add column if not exists send_acc numeric(18,2);
-alter table dbo.t_rm_vip_saveset add column if not exists send_cnt numeric(18,2);
-alter table dbo.t_rm_vip_saveset add column if not exists start_date timestamp(3);
-alter table dbo.t_rm_vip_saveset add column if not exists end_date timestamp(3);
-alter table dbo.t_sys_saving_grant add column if not exists send_type text;
-alter table dbo.t_sys_saving_grant add column if not exists send_rate numeric(8,4);
-
--- special (earmarked) stored value
-create table if not exists dbo.t_rm_vip_spec_sav (
-    flow_id numeric(18,0) not null default nextval('dbo.identity_seq') primary key,
-    card_id varchar(40), card_no varchar(40), branch_no varchar(20), flow_no varchar(40),
-    sav_amt numeric(18,2), remain_amt numeric(18,2), pay_flag varchar(1) default '0',
-    oper_id varchar(20), oper_date timestamp(3), memo text
-);
-create table if not exists dbo.t_rm_vip_spec_sav_flow (
-    flow_id numeric(18,0) not null default nextval('dbo.identity_seq') primary key,
-    spec_flow_id numeric(18,0), flow_no varchar(40), pay_amt numeric(18,2), oper_id varchar(20), oper_date timestamp(3)
-);
 
 create table if not exists dbo.t_rm_vip_change_pay (
     flow_id numeric(18,0) not null default nextval('dbo.identity_seq') primary key,
@@ -187,17 +164,7 @@ create table if not exists dbo.t_rm_salecust_send (
     pay_flag varchar(1) default '0', status varchar(1) default '0', oper_id varchar(20), oper_date timestamp(3), memo text
 );
 
--- points exchange goods
-alter table dbo.t_rm_giftgoods alter column flow_id set default nextval('dbo.identity_seq');
-alter table dbo.t_rm_giftgoods add column if not exists branch_no text;
-alter table dbo.t_rm_giftgoods add column if not exists item_no text;
-alter table dbo.t_rm_giftgoods add column if not exists item_name text;
-alter table dbo.t_rm_giftgoods add column if not exists need_acc numeric(18,2);
-alter table dbo.t_rm_giftgoods add column if not exists gift_amt numeric(18,2);
-alter table dbo.t_rm_giftgoods add column if not exists gift_qty numeric(16,4);
-alter table dbo.t_rm_giftgoods add column if not exists sold_qty numeric(16,4) default 0;
-alter table dbo.t_rm_giftgoods add column if not exists start_date timestamp(3);
-alter table dbo.t_rm_giftgoods add column if not exists end_date timestamp(3);
+-- points exchange flow (the gifts are t_rm_vip_good, db/61_member_rules.sql)
 create table if not exists dbo.t_rm_vip_good_flow (
     flow_id numeric(18,0) not null default nextval('dbo.identity_seq') primary key,
     card_id varchar(40), branch_no varchar(20), item_no varchar(40), item_qty numeric(16,4), acc_num numeric(18,2),

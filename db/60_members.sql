@@ -7,8 +7,8 @@ alter table dbo.t_rm_vip_info add column if not exists vip_tel text;            
 alter table dbo.t_rm_vip_info add column if not exists id_card text;                 -- 身份证号
 alter table dbo.t_rm_vip_info add column if not exists residual_amt text;            -- 储值余额（编码后）
 alter table dbo.t_rm_vip_info add column if not exists save_amt numeric(18,2) not null default 0;    -- 累计储值
-alter table dbo.t_rm_vip_info add column if not exists acc_num numeric(18,2) not null default 0;     -- 可用积分
-alter table dbo.t_rm_vip_info add column if not exists now_acc_num numeric(18,2) not null default 0; -- 累计积分
+alter table dbo.t_rm_vip_info add column if not exists acc_num numeric(18,2) not null default 0;     -- 累计积分
+alter table dbo.t_rm_vip_info add column if not exists now_acc_num numeric(18,2) not null default 0; -- 当前积分（acc_num - dec_num）
 alter table dbo.t_rm_vip_info add column if not exists dec_num numeric(18,2) not null default 0;     -- 已扣积分
 alter table dbo.t_rm_vip_info add column if not exists use_num numeric(18,2);        -- 限用次数，空为不限
 alter table dbo.t_rm_vip_info add column if not exists pass text;                    -- 卡密码
@@ -25,7 +25,8 @@ alter table dbo.t_rm_vip_type add column if not exists acc_flag varchar(1) not n
 
 -- Stored-value flow: one row per top-up (CZ), reversal (FC), balance returned with the card (TK) and balance moved by
 -- a card change (HK); save_amt is signed, send_amt the bonus credited, pay_amt the money taken (negative when paid
--- back). A reversal names the top-up it reverses in ref_flow_no; spec_flag '1' marks a special-purpose stored value.
+-- back). A reversal names the top-up it reverses in ref_flow_no; spec_flag '1' marks a special-purpose stored value (the
+-- POS's payments from one name its t_rm_vip_specsav flow_id in ref_flow_no). The POS writes its top-ups and reversals as CZ and FC too.
 alter table dbo.t_rm_vip_savelist alter column flow_id set default nextval('dbo.identity_seq');
 alter table dbo.t_rm_vip_savelist add column if not exists flow_no varchar(40);        -- 单号（PT…）
 alter table dbo.t_rm_vip_savelist add column if not exists card_id varchar(40);
@@ -36,7 +37,7 @@ alter table dbo.t_rm_vip_savelist add column if not exists send_cnt int not null
 alter table dbo.t_rm_vip_savelist add column if not exists pay_amt numeric(18,2) not null default 0;
 alter table dbo.t_rm_vip_savelist add column if not exists pay_way varchar(10);
 alter table dbo.t_rm_vip_savelist add column if not exists trade_no varchar(64);       -- 移动支付交易号
-alter table dbo.t_rm_vip_savelist add column if not exists ref_flow_no varchar(40);    -- 反充值所冲的充值单号
+alter table dbo.t_rm_vip_savelist add column if not exists ref_flow_no varchar(40);    -- 反充值所冲的充值单号（专项扣款：专项储值流水ID）
 alter table dbo.t_rm_vip_savelist add column if not exists spec_flag varchar(1) not null default '0';
 alter table dbo.t_rm_vip_savelist add column if not exists branch_no varchar(20);
 alter table dbo.t_rm_vip_savelist add column if not exists sale_id varchar(20);        -- 营业员

@@ -12,6 +12,7 @@ using System.Text;
 using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Serialization;
+using EVMETOR.ESHOP5.Common;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -229,9 +230,9 @@ namespace EVMETOR.ESHOP5.Tests
         public void An_IC_terminal_reads_a_member_and_posts_a_consumption_and_a_wrong_password_or_balance_changes_nothing()
         {
             string card = "C" + Db.Unique(9);
-            Db.Exec("insert into t_rm_vip_type (type_id, type_name, sav_flag) select 'PS', 'POS stored value', '1' where not exists (select 1 from t_rm_vip_type where type_id = 'PS')");
-            Db.Exec("insert into t_rm_vip_info (card_id, card_no, card_type, vip_name, card_status, branch_no, residual_amt, vip_acc, consume_amt, card_pwd) " +
-                    "values ({0}, {1}, 'PS', 'IC member', '0', '0000', 100, 10, 0, '123')", card, card + "N");
+            Db.Exec("insert into t_rm_vip_type (type_id, type_name, saving_flag) select 'PS', 'POS stored value', '1' where not exists (select 1 from t_rm_vip_type where type_id = 'PS')");
+            Db.Exec("insert into t_rm_vip_info (card_id, card_no, card_type, vip_name, card_status, branch_no, residual_amt, acc_num, now_acc_num, consume_amt, pass) " +
+                    "values ({0}, {1}, 'PS', 'IC member', '0', '0000', {2}, 10, 10, 0, '123')", card, card + "N", SIConverter.Encrypt("100"));
 
             var login = JObject.Parse(Post("ICService.asmx", "GetCheckInfo", "user", "1001", "password", "x"));
             Assert.False((bool)login["Success"]);
@@ -250,13 +251,13 @@ namespace EVMETOR.ESHOP5.Tests
             Assert.Equal(70m, (decimal)done["Data"]["residual_amt"]);
             Assert.Equal(15m, (decimal)done["Data"]["vip_acc"]);
             Assert.Equal(30m, Scalar<decimal>("select consume_amt from t_rm_vip_info where card_id = {0}", card));
-            Assert.Equal(-30m, Scalar<decimal>("select sav_amt from t_rm_vip_savelist where card_id = {0} and oper_type = 'P'", card));
+            Assert.Equal(-30m, Scalar<decimal>("select save_amt from t_rm_vip_savelist where card_id = {0} and oper_type = 'P'", card));
             Assert.Equal(5m, Scalar<decimal>("select acc_num from t_rm_vip_acclist where card_id = {0} and oper_type = 'S'", card));
 
             Assert.Equal("卡密码错误！", (string)consume(10m, "000")["Message"]);
             Assert.StartsWith("卡余额不足", (string)consume(500m, "123")["Message"]);
-            Assert.Equal(70m, Scalar<decimal>("select residual_amt from t_rm_vip_info where card_id = {0}", card));
-            Assert.Equal(15m, Scalar<decimal>("select vip_acc from t_rm_vip_info where card_id = {0}", card));
+            Assert.Equal(70m, decimal.Parse(SIConverter.Decrypt(Scalar<string>("select residual_amt from t_rm_vip_info where card_id = {0}", card)), CultureInfo.InvariantCulture));
+            Assert.Equal(15m, Scalar<decimal>("select now_acc_num from t_rm_vip_info where card_id = {0}", card));
             Assert.Equal(1, Scalar<int>("select count(1)::int from t_rm_vip_acclist where card_id = {0}", card));
         }
 

@@ -13,6 +13,7 @@ using System.Xml.Linq;
 using System.Xml.Serialization;
 using EVMETOR.ESHOP5.Common;
 using EVMETOR.ESHOP5.Infrastructure.Repositories;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace EVMETOR.ESHOP5.Tests
@@ -63,6 +64,7 @@ namespace EVMETOR.ESHOP5.Tests
                     rows.SetAttributeValue("xmlns", "");
                 return string.Concat(root.Nodes().Select(n => n.ToString()));
             }
+            if (value is XElement) return string.Concat(((XElement)value).Elements().Select(e => e.ToString(SaveOptions.DisableFormatting)));
             if (value is bool) return (bool)value ? "true" : "false";
             if (value is DateTime) return ((DateTime)value).ToString("s");
             if (value is IFormattable) return ((IFormattable)value).ToString(null, CultureInfo.InvariantCulture);
@@ -234,6 +236,128 @@ namespace EVMETOR.ESHOP5.Tests
             var unknown = SaveSO("X" + Db.Unique(7), details);
             Assert.Equal("false", unknown.Text("SaveSOSheetResult"));
             Assert.EndsWith("]不存在或无效!", unknown.Text("message"));
+        }
+
+        private static decimal Dec(string text)
+        {
+            return decimal.Parse(text, CultureInfo.InvariantCulture);
+        }
+
+        [Fact]
+        public void A_POS_top_up_and_its_reversal_show_on_the_refund_page_and_in_the_branch_top_up_total()
+        {
+            string card = NewCard("137" + Db.Unique(8)), branch = "S" + Db.Unique(5), sheet = "R" + Db.Unique(9);
+            Func<decimal> branchTotal = () => Dec(Soap.Call(Soap.Ishop4, "GetSavAmt", "BranchNo", branch, "BeginDate", DateTime.Today, "EndDate", DateTime.Today.AddDays(1))
+                .Rows("GetSavAmtResult").Single()["sav_amt"]);
+            var topUp = Soap.Call(Soap.Ishop4, "SavCardAddAmtByRMB", "storeNo", branch, "cashierNO", "1001", "shiftNumber", "1", "sheetNo", sheet, "cardId", card,
+                "cardNo", card + "N", "addAmt", 80m, "addAcc", 0m, "strRemainAmt", "", "payAmt", 80m, "payType", "RMB", "payCardNum", "", "checkdata", "");
+            Assert.Equal("true", topUp.Text("SavCardAddAmtByRMBResult"));
+            Assert.Equal(180m, Balance(card));
+            Assert.Equal(80m, branchTotal());
+            var refund = new PageClient().Open("ProCode/VIP/ValueCardRefund.aspx", "8109").Set("cardid", card).Click("btnQ");
+            var row = Assert.Single(refund.Rows("gvList"));
+            Assert.Equal(sheet, row[2]);
+            Assert.Equal(80m, Dec(row[11]));
+
+            Func<Dictionary<string, string>> recharge = () => Soap.Call(Soap.Root, "GetVipRechargeList", "jsonString", "{\"cardId\":\"" + card + "\"}")
+                .Rows("GetVipRechargeListResult").Single(r => r["oper_type"] == "CZ");
+            Assert.Equal("0", recharge()["inverse_flag"]);
+            Func<JObject> inverse = () => JObject.Parse(Soap.Call(Soap.Root, "InverseRecharge", "jsonString",
+                "{\"flowId\":" + recharge()["flow_id"] + ",\"branchNo\":\"" + branch + "\",\"operId\":\"1001\"}").Text("InverseRechargeResult"));
+            var done = inverse();
+            Assert.True((bool)done["Success"], (string)done["Message"]);
+            Assert.Equal(100m, Balance(card));
+            Assert.Equal(0m, branchTotal());
+            Assert.Equal("1", recharge()["inverse_flag"]);
+            Assert.Empty(refund.Click("btnQ").Rows("gvList"));
+            Assert.Equal("该充值已冲账！", (string)inverse()["Message"]);
+        }
+
+        [Fact]
+        public void The_POS_top_up_bonus_follows_the_rule_the_recharge_bonus_page_wrote()
+        {
+            string branch = "S" + Db.Unique(5);
+            Db.Exec("insert into t_rm_vip_saveset (branch_no, start_amt, end_amt, begin_date, end_date, send_amt, send_acc, send_cnt, memo) " +
+                    "values ({0}, 300, 399.99, {1}, {2}, 30, 6, 3, {0})", branch, DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1));
+            try
+            {
+                Func<decimal, decimal> bonus = amt => Dec(Soap.Call(Soap.Ishop4, "GetRechargeSentAmt", "RechareAmt", amt, "BranchNo", branch).Text("GetRechargeSentAmtResult"));
+                Assert.Equal(30m, bonus(350m));
+                Assert.Equal(0m, bonus(400m));
+                Assert.Equal(0m, bonus(299m));
+                Assert.Equal(6m, Dec(Soap.Call(Soap.Ishop4, "GetRechargeSentAcc", "RechareAmt", 350m, "SendAcc", 30m, "branchNo", branch).Text("GetRechargeSentAccResult")));
+                var set = Soap.Call(Soap.Ishop4, "GetRechargeSet", "RechareAmt", 350m, "SendAmt", 30m, "BranchNo", branch)
+                    .Element(XName.Get("GetRechargeSetResult", "http://tempuri.org/"));
+                Func<string, string> field = name => set.Element(XName.Get(name, "http://tempuri.org/")).Value;
+                Assert.Equal(300m, Dec(field("start_amt")));
+                Assert.Equal("3", field("send_cnt"));
+            }
+            finally
+            {
+                Db.Exec("delete from t_rm_vip_saveset where branch_no = {0}", branch);
+            }
+        }
+
+        [Fact]
+        public void Points_the_POS_takes_and_adds_keep_earned_deducted_and_current_points_and_it_offers_the_points_gifts()
+        {
+            string card = NewCard("136" + Db.Unique(8)), cheap = NewItem(5m), dear = NewItem(5m);
+            // as the redemption page leaves a card that earned 500 points and redeemed 300
+            Db.Exec("update t_rm_vip_info set acc_num = 500, dec_num = 300, now_acc_num = 200 where card_id = {0}", card);
+            foreach (var gift in new[] { Tuple.Create(cheap, 150m), Tuple.Create(dear, 300m) })
+                Db.Exec("insert into t_rm_vip_good (item_no, branch_no, vg_bdate, vg_edate, vg_num, vg_vip_num) values ({0}, 'ALL', {1}, {2}, 1, {3})",
+                    gift.Item1, DateTime.Today, DateTime.Today.AddDays(5), gift.Item2);
+            Func<string> points = () => Soap.Scalar<string>("select acc_num || '|' || dec_num || '|' || now_acc_num from t_rm_vip_info where card_id = {0}", card);
+
+            Assert.Equal(200m, Dec(Soap.Call(Soap.Ishop4, "GetVipPayPoint", "strFlowNo", "", "strStoreNo", "0000", "strCardNo", card + "N").Text("GetVipPayPointResult")));
+            var gifts = Soap.Call(Soap.Ishop4, "GetGoodsByVipForWeight", "branchNo", "0000", "vipNum", 200m).Rows("GetGoodsByVipForWeightResult");
+            Assert.Contains(gifts, g => g["item_no"] == cheap);
+            Assert.DoesNotContain(gifts, g => g["item_no"] == dear);
+
+            Func<decimal, string> redeem = acc => Soap.Call(Soap.Ishop4, "InserGoodsFlowForWeightByJson", "branchNo", "0000", "card_id", card, "operId", "1001", "adAcc", acc)
+                .Text("InserGoodsFlowForWeightByJsonResult");
+            Assert.Equal("1", redeem(150m));
+            Assert.Equal("1", Soap.Call(Soap.Ishop4, "AddScoreByJson", "modelStr", "{\"card_id\":\"" + card + "\",\"branch_no\":\"0000\"}", "add_score", 20m)
+                .Text("AddScoreByJsonResult"));
+            Assert.Equal("520.00|450.00|70.00", points());
+            Assert.Equal("0", redeem(100m));
+            Assert.Equal("520.00|450.00|70.00", points());
+        }
+
+        private static XElement SpecPay(string card, decimal amount, string flowNo)
+        {
+            var dto = new XElement("dto", new XElement("branchNo", "0000"), new XElement("cardId", card), new XElement("cardNo", card + "N"), new XElement("password", ""),
+                new XElement("payNeedPass", "false"), new XElement("payAmt", amount), new XElement("flowNo", flowNo), new XElement("cashierNo", "1001"));
+            return Soap.Call(Soap.Root, "SavCardPlusAmtBySpecial", "savDTO", dto, "mess", "");
+        }
+
+        [Fact]
+        public void A_special_stored_value_topped_up_at_the_member_page_is_listed_and_spent_at_the_POS()
+        {
+            string card = NewCard("135" + Db.Unique(8)), topUp = "PT" + Db.Unique(9), sale = "F" + Db.Unique(9);
+            // as the top-up page stores a special-purpose top-up of 60 for item class 01
+            Db.Exec("insert into t_rm_vip_specsav (flow_no, card_id, value_type, check_flag, check_items, acc_num, real_num, residual_amt, branch_no, oper_date) " +
+                    "values ({0}, {1}, '0', 'C', '01', 60, 60, 60, '0000', {2})", topUp, card, DateTime.Now);
+            Db.Exec("insert into t_rm_vip_savelist (flow_no, card_id, oper_type, save_amt, pay_amt, pay_way, spec_flag, branch_no, oper_date) " +
+                    "values ({0}, {1}, 'CZ', 60, 60, 'RMB', '1', '0000', {2})", topUp, card, DateTime.Now);
+
+            var spec = Soap.Call(Soap.Root, "GetSpecSavList", "cardId", card, "isPay", false).Rows("GetSpecSavListResult").Single();
+            Assert.Equal(topUp, spec["flow_no"]);
+            Assert.Equal(60m, Dec(spec["remain_amt"]));
+
+            var paid = SpecPay(card, 25m, sale);
+            Assert.Equal("1", paid.Text("SavCardPlusAmtBySpecialResult"));
+            var flow = Soap.Call(Soap.Root, "GetSpecSavPayFlow", "flowNo", sale).Rows("GetSpecSavPayFlowResult").Single();
+            Assert.Equal(spec["flow_id"], flow["spec_flow_id"]);
+            Assert.Equal(25m, Dec(flow["pay_amt"]));
+            Assert.Equal(100m, Balance(card));
+            var row = Assert.Single(new PageClient().Open("ProCode/VIP/ValueCardRefund.aspx", "8109").Set("cardid", card).Click("btnQ").Rows("gvList"));
+            Assert.Equal(35m, Dec(row[11]));
+
+            var over = SpecPay(card, 50m, sale + "B");
+            Assert.Equal("0", over.Text("SavCardPlusAmtBySpecialResult"));
+            Assert.Equal("专项储值余额不足！", over.Text("mess"));
+            Assert.Equal(35m, Soap.Scalar<decimal>("select residual_amt from t_rm_vip_specsav where flow_no = {0}", topUp));
         }
     }
 }

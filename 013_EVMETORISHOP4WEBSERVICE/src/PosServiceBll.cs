@@ -826,7 +826,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         }
 
         /// <summary>
-        /// 更新会员消费：积分余额改为 remainAcc，累计消费加 decNum，并记积分流水
+        /// 更新会员消费：当前积分改为 remainAcc（增减计入累计或已扣积分，见 PosServiceDAL.ChangeAccCmds），累计消费加 decNum，并记积分流水
         /// </summary>
         public bool UpdateVipInfo(string cardId, string cardNo, string cardType, decimal remainAcc, decimal decNum, string branchNo, string operId, string memo, string flowNo)
         {
@@ -834,9 +834,9 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
             if (card == null)
                 return false;
             decimal change = remainAcc - Convert.ToDecimal(card["vip_acc"]);
-            List<SqlCommandInfo> cmds = new List<SqlCommandInfo> { _dal.UpdateVipConsumeCmd(CardId(card), remainAcc, decNum) };
+            List<SqlCommandInfo> cmds = new List<SqlCommandInfo> { _dal.UpdateVipConsumeCmd(CardId(card), decNum) };
             if (change != 0)
-                cmds.Add(_dal.InsertAccFlowCmd(CardId(card), branchNo, flowNo, operId, "S", change, memo));
+                cmds.AddRange(_dal.ChangeAccCmds(CardId(card), branchNo, flowNo, operId, "S", change, memo));
             return _dal.ExecuteTran(cmds);
         }
 
@@ -854,7 +854,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
 
         /// <summary>
         /// 余额列变动并记储值流水的语句。储值 residual_amt 在此读出解码，加上 amount 与 sendAmt 后编码写回（余额仍为读出的值时才影响行），
-        /// 余额加 amount 后为负时返回 null；其他余额列见 PosServiceDAL.ChangeBalanceCmds
+        /// 余额加 amount（与为负的 sendAmt）后为负时返回 null；其他余额列见 PosServiceDAL.ChangeBalanceCmds
         /// </summary>
         private List<SqlCommandInfo> ChangeBalanceCmds(string column, string cardId, string branchNo, string flowNo, string operId, string operType,
             decimal amount, decimal sendAmt, decimal payAmt, string payWay, string memo)
@@ -863,7 +863,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
                 return _dal.ChangeBalanceCmds(column, cardId, branchNo, flowNo, operId, operType, amount, sendAmt, payAmt, payWay, memo).ToList();
             string stored = _dal.GetResidualAmt(cardId);
             decimal balance = _vip.Decrypt(stored);
-            if (balance + amount < 0)
+            if (balance + amount + Math.Min(sendAmt, 0) < 0)
                 return null;
             decimal remain = balance + amount + sendAmt;
             return _dal.ChangeResidualCmds(cardId, stored, _vip.Encrypt(remain.ToString()), remain, branchNo, flowNo, operId, operType, amount, sendAmt,
@@ -951,7 +951,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         public decimal SavCardAddAmt(string branchNo, bool isManageByArea, string cardId, string cardNo, decimal addAmt, string flowNo, string cashierNo, int oriPayNum,
             bool bIsStudy, string payCardNum, DataTable dtTendVipInfo, ref string mess)
         {
-            return AddSav(branchNo, isManageByArea, cardId, cardNo, addAmt, flowNo, cashierNo, bIsStudy, dtTendVipInfo, "A", ref mess);
+            return AddSav(branchNo, isManageByArea, cardId, cardNo, addAmt, flowNo, cashierNo, bIsStudy, dtTendVipInfo, "CZ", ref mess);
         }
 
         /// <summary>
@@ -1047,7 +1047,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
             DataRow card = FindCard(cardId, cardNo);
             if (card == null || addAmt <= 0)
                 return false;
-            List<SqlCommandInfo> cmds = ChangeBalanceCmds(SavColumn, CardId(card), storeNo, sheetNo, cashierNo, "A", addAmt, sendAmt, payAmt, payType, memo);
+            List<SqlCommandInfo> cmds = ChangeBalanceCmds(SavColumn, CardId(card), storeNo, sheetNo, cashierNo, "CZ", addAmt, sendAmt, payAmt, payType, memo);
             if (cmds == null)
                 return false;
             if (addAcc != 0)
@@ -1132,37 +1132,31 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
             return _dal.ExecuteTran(_dal.ChangeBalanceCmds("gwq_amt", cardId, branchNo, flowNo, cashierNo, "GP", -GWQAmt, 0, GWQAmt, "GWQ", "").ToList());
         }
 
-        private DataRow GetSaveSetRow(decimal rechargeAmt, string branchNo)
-        {
-            DataTable dt = _dal.GetSaveSet(rechargeAmt, branchNo);
-            return dt.Rows.Count == 0 ? null : dt.Rows[0];
-        }
+        /// <summary>充值赠送规则（会员充值赠送页维护的 t_rm_vip_saveset，按该页的规则匹配，门店的与全部机构的都适用）</summary>
+        private readonly EVMETOR.ISHOP4.BLL.RMVipSaveSetBll _saveSet = new EVMETOR.ISHOP4.BLL.RMVipSaveSetBll();
 
         /// <summary>
         /// 充值金额对应的赠送金额
         /// </summary>
         public decimal GetRechargeSentAmt(decimal rechargeAmt, string branchNo)
         {
-            DataRow row = GetSaveSetRow(rechargeAmt, branchNo);
-            return row == null ? 0 : Convert.ToDecimal(row["send_amt"]);
+            return _saveSet.GetRecharge(rechargeAmt, branchNo, false);
         }
 
         /// <summary>
-        /// 充值金额对应的赠送积分，没有设置时为 sendAcc
+        /// 充值金额与赠送金额 sendAmt 对应的赠送积分
         /// </summary>
-        public decimal GetRechargeSentAcc(decimal rechargeAmt, decimal sendAcc, string branchNo)
+        public decimal GetRechargeSentAcc(decimal rechargeAmt, decimal sendAmt, string branchNo)
         {
-            DataRow row = GetSaveSetRow(rechargeAmt, branchNo);
-            return row == null ? sendAcc : Convert.ToDecimal(row["send_acc"]);
+            return _saveSet.GetSendAcc(rechargeAmt, sendAmt, branchNo, false);
         }
 
         /// <summary>
-        /// 充值金额对应的赠送券张数
+        /// 充值金额与赠送金额 sendAmt 对应的赠送次数
         /// </summary>
-        public decimal GetRechargeSendCnt(decimal rechargeAmt, decimal sendAcc, string branchNo)
+        public decimal GetRechargeSendCnt(decimal rechargeAmt, decimal sendAmt, string branchNo)
         {
-            DataRow row = GetSaveSetRow(rechargeAmt, branchNo);
-            return row == null ? 0 : Convert.ToDecimal(row["send_cnt"]);
+            return Convert.ToDecimal(_saveSet.GetSendCnt(rechargeAmt, sendAmt, branchNo, false));
         }
 
         /// <summary>
@@ -1170,28 +1164,28 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// </summary>
         public DataTable GetRechargeSentAmtAllInfo(decimal rechargeAmt, string branchNo)
         {
-            return _dal.GetSaveSet(rechargeAmt, branchNo);
+            return new RMVipSaveSetDAL().Match(rechargeAmt, null, (branchNo ?? "").Trim(), false);
         }
 
         /// <summary>
-        /// 充值金额适用的充值设置（赠送金额 sendAmt 相同者优先），没有时为 null
+        /// 充值金额与赠送金额 sendAmt 适用的充值设置，没有时为 null
         /// </summary>
         public t_rm_vip_saveset GetRechargeSet(decimal rechargeAmt, decimal sendAmt, string branchNo)
         {
-            DataTable dt = _dal.GetSaveSet(rechargeAmt, branchNo);
-            DataRow row = dt.Rows.Cast<DataRow>().FirstOrDefault(r => Convert.ToDecimal(r["send_amt"]) == sendAmt) ?? dt.Rows.Cast<DataRow>().FirstOrDefault();
-            if (row == null)
+            EVMETOR.ISHOP4.MODEL.t_rm_vip_saveset set = _saveSet.GetRechargeSet(rechargeAmt, sendAmt, branchNo, false);
+            if (set == null)
                 return null;
             return new t_rm_vip_saveset
             {
-                flow_id = Convert.ToInt32(row["flow_id"]),
-                branch_no = PosServiceDAL.Col(row, "branch_no", "").ToString(),
-                save_amt = Convert.ToDecimal(row["save_amt"]),
-                send_amt = Convert.ToDecimal(row["send_amt"]),
-                send_acc = Convert.ToDecimal(row["send_acc"]),
-                send_cnt = Convert.ToDecimal(row["send_cnt"]),
-                start_date = (DateTime?)PosServiceDAL.Col(row, "start_date"),
-                end_date = (DateTime?)PosServiceDAL.Col(row, "end_date")
+                flow_id = set.flow_id,
+                branch_no = set.branch_no,
+                start_amt = set.start_amt,
+                end_amt = set.end_amt,
+                send_amt = set.send_amt,
+                send_acc = set.send_acc,
+                send_cnt = set.send_cnt,
+                begin_date = set.begin_date,
+                end_date = set.end_date
             };
         }
 
@@ -1222,7 +1216,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// </summary>
         public DataTable QueryRechargeRecords(string condition, DateTime beginTime, DateTime endTime)
         {
-            return _dal.GetSaveList(condition, "", "A", beginTime, endTime);
+            return _dal.GetSaveList(condition, "", "CZ", beginTime, endTime);
         }
 
         /// <summary>
@@ -1308,13 +1302,13 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         }
 
         /// <summary>
-        /// 储值冲账：冲回一笔未冲过的充值（充值与赠送金额），卡余额不足时不能冲
+        /// 储值冲账：冲回一笔未冲过的充值（充值与赠送金额），记反充值流水 FC（所冲的充值单号在 ref_flow_no），卡余额不足时不能冲
         /// </summary>
         public WSResponse InverseRecharge(RechargeInfo data)
         {
             WSResponse r = new WSResponse();
             DataTable dt = _dal.GetSaveFlow(data.flowId);
-            if (dt.Rows.Count == 0 || dt.Rows[0]["oper_type"].ToString().Trim() != "A")
+            if (dt.Rows.Count == 0 || dt.Rows[0]["oper_type"].ToString().Trim() != "CZ")
             {
                 r.Message = "充值记录不存在！";
                 return r;
@@ -1325,11 +1319,9 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
                 r.Message = "该充值已冲账！";
                 return r;
             }
-            decimal amt = Convert.ToDecimal(PosServiceDAL.Col(flow, "save_amt", 0)) + Convert.ToDecimal(PosServiceDAL.Col(flow, "send_amt", 0));
-            List<SqlCommandInfo> cmds = ChangeBalanceCmds(SavColumn, flow["card_id"].ToString(), data.branchNo, PosServiceDAL.Col(flow, "flow_no", "").ToString(), data.operId, "I",
-                -amt, 0, -Convert.ToDecimal(PosServiceDAL.Col(flow, "pay_amt", 0)), PosServiceDAL.Col(flow, "pay_way", "").ToString(), data.memo);
-            if (cmds != null)
-                cmds.Insert(0, _dal.MarkInverseCmd(data.flowId));
+            decimal save = Convert.ToDecimal(PosServiceDAL.Col(flow, "save_amt", 0)), send = Convert.ToDecimal(PosServiceDAL.Col(flow, "send_amt", 0));
+            List<SqlCommandInfo> cmds = ChangeBalanceCmds(SavColumn, flow["card_id"].ToString(), data.branchNo, PosServiceDAL.Col(flow, "flow_no", "").ToString(), data.operId, "FC",
+                -save, -send, -Convert.ToDecimal(PosServiceDAL.Col(flow, "pay_amt", 0)), PosServiceDAL.Col(flow, "pay_way", "").ToString(), data.memo);
             if (!Execute(cmds))
             {
                 r.Message = "卡余额不足，不能冲账！";
@@ -1401,7 +1393,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
                 if (rest <= 0) break;
                 decimal use = Math.Min(rest, Convert.ToDecimal(row["remain_amt"]));
                 if (use <= 0) continue;
-                cmds.AddRange(_dal.PaySpecSavCmds(Convert.ToDecimal(row["flow_id"]), use, dto.flowNo, dto.cashierNo));
+                cmds.AddRange(_dal.PaySpecSavCmds(Convert.ToDecimal(row["flow_id"]), use, dto.branchNo, dto.flowNo, dto.cashierNo));
                 rest -= use;
             }
             if (rest > 0 || !_dal.ExecuteTran(cmds))
@@ -1418,7 +1410,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// </summary>
         public decimal SavCardAddAmtBySpecial(SavCardAddAmtBySpecialDTO dto, ref string mess)
         {
-            return AddSpecSav(dto.branchNo, dto.cardId, dto.cardNo, dto.addAmt, dto.flowNo, dto.cashierNo, dto.payWay, ref mess);
+            return AddSpecSav(dto.branchNo, dto.cardId, dto.cardNo, dto.addAmt, dto.flowNo, dto.cashierNo, "CZ", dto.payWay, ref mess);
         }
 
         /// <summary>
@@ -1426,10 +1418,10 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// </summary>
         public decimal SavCardRerutnAddAmtBySpecial(SavCardRerutnAddAmtBySpecialDTO dto, ref string mess)
         {
-            return AddSpecSav(dto.branchNo, dto.cardId, dto.cardNo, dto.addAmt, dto.flowNo, dto.cashierNo, "退货", ref mess);
+            return AddSpecSav(dto.branchNo, dto.cardId, dto.cardNo, dto.addAmt, dto.flowNo, dto.cashierNo, "R", "", ref mess);
         }
 
-        private decimal AddSpecSav(string branchNo, string cardId, string cardNo, decimal amt, string flowNo, string cashierNo, string memo, ref string mess)
+        private decimal AddSpecSav(string branchNo, string cardId, string cardNo, decimal amt, string flowNo, string cashierNo, string operType, string payWay, ref string mess)
         {
             DataRow card = CheckSavCard(branchNo, false, cardId, cardNo, ref mess);
             if (card == null)
@@ -1439,7 +1431,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
                 mess = "金额必须大于0！";
                 return 0;
             }
-            _dal.ExecuteTran(new List<SqlCommandInfo> { _dal.InsertSpecSavCmd(CardId(card), card["card_no"].ToString(), branchNo, flowNo, amt, cashierNo, memo) });
+            _dal.ExecuteTran(_dal.InsertSpecSavCmds(CardId(card), branchNo, flowNo, amt, operType, payWay, cashierNo, operType == "R" ? "退货" : "").ToList());
             mess = "成功！";
             return 1;
         }
@@ -1740,13 +1732,16 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
             return card == null ? 0 : Convert.ToDecimal(card["vip_acc"]);
         }
 
+        /// <summary>积分礼品（积分礼品页维护的 t_rm_vip_good）</summary>
+        private readonly EVMETOR.ISHOP4.BLL.RMVipGoodBll _goods = new EVMETOR.ISHOP4.BLL.RMVipGoodBll();
+
         /// <summary>
-        /// 按金额兑换的礼品
+        /// 会员的积分可兑换的礼品：发卡门店当前的积分礼品中所需积分不超过会员当前积分的；卡不存在时为 null
         /// </summary>
         public DataTable GetValueTendByVipNo(string cardNo)
         {
             DataRow card = FindCard("", cardNo);
-            return _dal.GetScoreGoods(card == null ? "" : card["branch_no"].ToString(), 0, true);
+            return card == null ? null : _goods.GetScoreGoods(card["branch_no"].ToString(), Convert.ToDecimal(card["vip_acc"]));
         }
 
         /// <summary>
@@ -1754,12 +1749,12 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// </summary>
         public DataTable GetGoodsByVipForWeight(string branchNo, decimal vipNum)
         {
-            return _dal.GetScoreGoods(branchNo, vipNum, false);
+            return _goods.GetScoreGoodsForWeight(branchNo, vipNum);
         }
 
         /// <summary>
-        /// 积分兑换礼品：dtVipGood 每行 flow_id（礼品）、item_no、item_qty；扣 adAcc 积分、累加已兑数量、记兑换流水。
-        /// 返回 1 成功，0 失败（积分或礼品数量不足）
+        /// 积分兑换礼品：dtVipGood 每行 item_no、item_qty、acc_num；扣 adAcc 积分、记兑换流水。
+        /// 返回 1 成功，0 失败（积分不足）
         /// </summary>
         public int InserGoodsFlow(DataTable dtVipGood, string branchNo, string cardId, string operId, decimal adAcc)
         {
@@ -1784,9 +1779,6 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
                         qty *= ToDec(mainItems.ContainsKey(itemNo + "#" + main) ? mainItems[itemNo + "#" + main] : "1");
                         itemNo = main;
                     }
-                    object giftId = PosServiceDAL.Col(row, "flow_id");
-                    if (giftId != null)
-                        cmds.Add(_dal.AddSoldQtyCmd(Convert.ToDecimal(giftId), qty));
                     cmds.Add(_dal.InsertGoodFlowCmd(cardId, branchNo, itemNo, qty, Convert.ToDecimal(PosServiceDAL.Col(row, "acc_num", 0)), operId));
                 }
             }
@@ -1794,11 +1786,11 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         }
 
         /// <summary>
-        /// 礼品已兑数量累加
+        /// 礼品已兑数量累加：积分礼品（t_rm_vip_good）不记已兑数量，也没有流水ID，没有可扣减的，返回 false
         /// </summary>
         public bool UpdateSoldqty(decimal newsale, decimal flowno)
         {
-            return _dal.ExecuteTran(new List<SqlCommandInfo> { _dal.AddSoldQtyCmd(flowno, newsale) });
+            return false;
         }
 
         /// <summary>
@@ -2586,13 +2578,13 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
                 return IcAnswer(false, "会员卡不是该类型！");
             if (_dal.GetCardPass(CardId(card)) != (cardPass ?? ""))
                 return IcAnswer(false, "卡密码错误！");
-            List<SqlCommandInfo> cmds = new List<SqlCommandInfo>();
-            if (consumeAmt != 0)
-                cmds.AddRange(_dal.ChangeBalanceCmds(SavColumn, CardId(card), branchNo, flowNo, icuser, "P", -consumeAmt, 0, consumeAmt, "SAV", "IC"));
-            cmds.Add(_dal.UpdateVipConsumeCmd(CardId(card), Convert.ToDecimal(card["vip_acc"]) + consumeNum, consumeAmt));
-            if (consumeNum != 0)
-                cmds.Add(_dal.InsertAccFlowCmd(CardId(card), branchNo, flowNo, icuser, "S", consumeNum, "IC"));
-            if (!_dal.ExecuteTran(cmds))
+            List<SqlCommandInfo> cmds = consumeAmt == 0 ? new List<SqlCommandInfo>()
+                : ChangeBalanceCmds(SavColumn, CardId(card), branchNo, flowNo, icuser, "P", -consumeAmt, 0, consumeAmt, "SAV", "IC");
+            if (cmds != null)
+                cmds.Add(_dal.UpdateVipConsumeCmd(CardId(card), consumeAmt));
+            if (cmds != null && consumeNum != 0)
+                cmds.AddRange(_dal.ChangeAccCmds(CardId(card), branchNo, flowNo, icuser, "S", consumeNum, "IC"));
+            if (!Execute(cmds))
                 return IcAnswer(false, string.Format("卡余额不足！余额：{0:0.00}", card["residual_amt"]));
             DataRow after = FindCard(CardId(card), "");
             return IcAnswer(true, "", new { card_id = CardId(after), residual_amt = after["residual_amt"], vip_acc = after["vip_acc"] });

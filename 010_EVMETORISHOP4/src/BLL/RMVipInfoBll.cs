@@ -378,7 +378,7 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 加积分 accNum（可用与累计积分），以单号 flowNo 记账户流水（备注 model.memo）；失败时 errJalvonor 为原因
+        /// 加积分 accNum（累计与当前积分），以单号 flowNo 记账户流水（备注 model.memo）；失败时 errJalvonor 为原因
         /// </summary>
         public bool AddScore(t_rm_vip_info model, decimal accNum, ref string errJalvonor, string flowNo)
         {

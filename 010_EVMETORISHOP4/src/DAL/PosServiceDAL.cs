@@ -514,12 +514,12 @@ namespace EVMETOR.ISHOP4.DAL
         #region 会员
 
         private const string VipColumns = "v.card_id, v.card_no, v.card_type, t.type_name, v.vip_name, v.vip_sex, v.mobile, v.card_status, v.branch_no, " +
-            "v.residual_amt, isnull(v.acc_num, 0) as vip_acc, isnull(v.consume_amt, 0) as consume_amt, isnull(v.gwq_amt, 0) as gwq_amt, " +
+            "v.residual_amt, isnull(v.now_acc_num, 0) as vip_acc, isnull(v.consume_amt, 0) as consume_amt, isnull(v.gwq_amt, 0) as gwq_amt, " +
             "isnull(v.rebate_amt, 0) as rebate_amt, v.birthday, v.vip_end_date as end_date, v.oper_date, isnull(t.saving_flag, '0') as sav_flag, isnull(t.discount, 1) as discount, " +
             "isnull(t.acc_rate, 1) as acc_rate";
 
         /// <summary>
-        /// 会员查询（储值余额 residual_amt 为存储格式，即 RMVipInfoBll.Encrypt 后的文本；积分 acc_num 列名 vip_acc，储值标志 saving_flag 列名 sav_flag）。fields 为匹配的列（card_id、card_no、mobile、vip_name），like 为模糊匹配；onlyNormal 只查正常卡（card_status=0）；
+        /// 会员查询（储值余额 residual_amt 为存储格式，即 RMVipInfoBll.Encrypt 后的文本；当前积分 now_acc_num 列名 vip_acc，储值标志 saving_flag 列名 sav_flag）。fields 为匹配的列（card_id、card_no、mobile、vip_name），like 为模糊匹配；onlyNormal 只查正常卡（card_status=0）；
         /// byArea 只查在 branchNo 可用的卡类型；onlySav 只查储值卡类型
         /// </summary>
         public DataTable QueryVip(string key, string[] fields, bool like, bool onlyNormal, bool byArea, string branchNo, bool onlySav)
@@ -727,7 +727,7 @@ namespace EVMETOR.ISHOP4.DAL
 
         /// <summary>
         /// 储值余额 residual_amt 的变动语句：余额仍为读出时的存储值 oldAmt 才改为 newAmt（都是编码后的文本），否则不影响行；
-        /// 同时写一条储值流水 t_rm_vip_savelist，remain_amt 为变动后余额 remainAmt
+        /// 同时写一条储值流水 t_rm_vip_savelist，remain_amt 为变动后余额 remainAmt；反充值（FC）的 ref_flow_no 为所冲的充值单号 flowNo
         /// </summary>
         public SqlCommandInfo[] ChangeResidualCmds(string cardId, string oldAmt, string newAmt, decimal remainAmt, string branchNo, string flowNo,
             string operId, string operType, decimal amount, decimal sendAmt, decimal payAmt, string payWay, string memo)
@@ -736,8 +736,8 @@ namespace EVMETOR.ISHOP4.DAL
             {
                 Cmd("update t_rm_vip_info set residual_amt = @new where card_id = @card and isnull(residual_amt, '') = @old", true,
                     P("@new", newAmt), P("@card", cardId), P("@old", oldAmt ?? "")),
-                Cmd("insert into t_rm_vip_savelist (card_id, card_no, branch_no, flow_no, oper_type, save_amt, send_amt, pay_amt, pay_way, remain_amt, oper_id, oper_date, memo) " +
-                    "select card_id, card_no, @branch, @flow, @type, @amt, @send, @pay, @way, @remain, @oper, getdate(), @memo " +
+                Cmd("insert into t_rm_vip_savelist (card_id, card_no, branch_no, flow_no, oper_type, save_amt, send_amt, pay_amt, pay_way, remain_amt, ref_flow_no, oper_id, oper_date, memo) " +
+                    "select card_id, card_no, @branch, @flow, @type, @amt, @send, @pay, @way, @remain, case when @type = 'FC' then @flow else '' end, @oper, getdate(), @memo " +
                     "from t_rm_vip_info where card_id = @card", true,
                     P("@branch", branchNo), P("@flow", flowNo), P("@type", operType), P("@amt", amount), P("@send", sendAmt), P("@pay", payAmt),
                     P("@way", payWay), P("@remain", remainAmt), P("@oper", operId), P("@memo", memo), P("@card", cardId))
@@ -745,16 +745,17 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 积分变动语句：amount 为负时积分不足则不影响行；同时写积分流水 t_rm_vip_acclist
+        /// 积分变动语句：当前积分 now_acc_num 加 amount，amount 为正时计入累计积分 acc_num，为负时计入已扣积分 dec_num；
+        /// 当前积分不足则不影响行；同时写积分流水 t_rm_vip_acclist（remain_acc 为变动后的当前积分）
         /// </summary>
         public SqlCommandInfo[] ChangeAccCmds(string cardId, string branchNo, string flowNo, string operId, string operType, decimal amount, string memo)
         {
             return new[]
             {
-                Cmd("update t_rm_vip_info set acc_num = isnull(acc_num, 0) + @acc where card_id = @card and isnull(acc_num, 0) + @acc >= 0", true,
-                    P("@acc", amount), P("@card", cardId)),
+                Cmd("update t_rm_vip_info set acc_num = isnull(acc_num, 0) + @earn, dec_num = isnull(dec_num, 0) + @earn - @acc, now_acc_num = isnull(now_acc_num, 0) + @acc " +
+                    "where card_id = @card and isnull(now_acc_num, 0) + @acc >= 0", true, P("@earn", Math.Max(amount, 0)), P("@acc", amount), P("@card", cardId)),
                 Cmd("insert into t_rm_vip_acclist (card_id, card_no, branch_no, flow_no, oper_type, acc_num, remain_acc, oper_id, oper_date, memo) " +
-                    "select card_id, card_no, @branch, @flow, @type, @acc, acc_num, @oper, getdate(), @memo from t_rm_vip_info where card_id = @card", true,
+                    "select card_id, card_no, @branch, @flow, @type, @acc, now_acc_num, @oper, getdate(), @memo from t_rm_vip_info where card_id = @card", true,
                     P("@branch", branchNo), P("@flow", flowNo), P("@type", operType), P("@acc", amount), P("@oper", operId), P("@memo", memo), P("@card", cardId))
             };
         }
@@ -774,8 +775,14 @@ namespace EVMETOR.ISHOP4.DAL
         {
             List<SqlParameter> ps = new List<SqlParameter> { P("@flow", flowNo) };
             string cards = string.IsNullOrEmpty(cardNos) ? "" : " and card_no in (" + InList(cardNos, "c", ps) + ")";
-            return -Dec(DbHelperSQL.GetSingle("select sum(save_amt) from t_rm_vip_savelist where flow_no = @flow and oper_type in ('P', 'X')" + cards, ps.ToArray()));
+            return -Dec(DbHelperSQL.GetSingle("select sum(save_amt) from t_rm_vip_savelist where flow_no = @flow and oper_type in ('P', 'X') and spec_flag = '0'" + cards, ps.ToArray()));
         }
+
+        /// <summary>
+        /// 充值（CZ）已被反充值（FC 的 ref_flow_no 为其单号）时为 '1'，否则为 '0'
+        /// </summary>
+        private const string InverseFlag = "case when exists (select 1 from t_rm_vip_savelist r where r.card_id = s.card_id and r.ref_flow_no = s.flow_no " +
+            "and r.oper_type = 'FC') then '1' else '0' end as inverse_flag";
 
         /// <summary>
         /// 储值流水；operTypes 逗号分隔（为空不限）
@@ -785,7 +792,7 @@ namespace EVMETOR.ISHOP4.DAL
             List<SqlParameter> ps = new List<SqlParameter> { P("@key", cardKey ?? ""), P("@branch", branchNo ?? ""), P("@begin", begin), P("@end", end) };
             string types = string.IsNullOrEmpty(operTypes) ? "" : " and s.oper_type in (" + InList(operTypes, "t", ps) + ")";
             return DbHelperSQL.Query("select s.flow_id, s.card_id, s.card_no, v.vip_name, v.mobile, s.branch_no, s.flow_no, s.oper_type, s.save_amt as sav_amt, s.send_amt, s.pay_amt, s.pay_way, " +
-                "s.remain_amt, s.oper_id, s.oper_date, s.memo, isnull(s.inverse_flag, '0') as inverse_flag from t_rm_vip_savelist s left join t_rm_vip_info v on v.card_id = s.card_id " +
+                "s.remain_amt, s.oper_id, s.oper_date, s.memo, " + InverseFlag + " from t_rm_vip_savelist s left join t_rm_vip_info v on v.card_id = s.card_id " +
                 "where (@key = '' or s.card_id = @key or s.card_no = @key or v.mobile = @key) and (@branch = '' or s.branch_no = @branch) " +
                 "and s.oper_date >= @begin and s.oper_date <= @end" + types + " order by s.oper_date", ps.ToArray());
         }
@@ -795,16 +802,8 @@ namespace EVMETOR.ISHOP4.DAL
         /// </summary>
         public DataTable GetSaveFlow(decimal flowId)
         {
-            return DbHelperSQL.Query("select flow_id, card_id, card_no, branch_no, flow_no, oper_type, save_amt, send_amt, pay_amt, pay_way, isnull(inverse_flag, '0') as inverse_flag " +
-                "from t_rm_vip_savelist where flow_id = @id", P("@id", flowId));
-        }
-
-        /// <summary>
-        /// 标记储值流水已冲账（未冲过才影响行）
-        /// </summary>
-        public SqlCommandInfo MarkInverseCmd(decimal flowId)
-        {
-            return Cmd("update t_rm_vip_savelist set inverse_flag = '1' where flow_id = @id and isnull(inverse_flag, '0') = '0'", true, P("@id", flowId));
+            return DbHelperSQL.Query("select s.flow_id, s.card_id, s.card_no, s.branch_no, s.flow_no, s.oper_type, s.save_amt, s.send_amt, s.pay_amt, s.pay_way, " + InverseFlag +
+                " from t_rm_vip_savelist s where s.flow_id = @id", P("@id", flowId));
         }
 
         /// <summary>
@@ -817,20 +816,12 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 累计消费、积分余额更新
+        /// 累计消费更新
         /// </summary>
-        public SqlCommandInfo UpdateVipConsumeCmd(string cardId, decimal remainAcc, decimal consume)
+        public SqlCommandInfo UpdateVipConsumeCmd(string cardId, decimal consume)
         {
-            return Cmd("update t_rm_vip_info set acc_num = @acc, consume_amt = isnull(consume_amt, 0) + @consume where card_id = @card", true,
-                P("@acc", remainAcc), P("@consume", consume), P("@card", cardId));
-        }
-
-        /// <summary>
-        /// 积分流水（不改余额）
-        /// </summary>
-        public SqlCommandInfo InsertAccFlowCmd(string cardId, string branchNo, string flowNo, string operId, string operType, decimal amount, string memo)
-        {
-            return ChangeAccCmds(cardId, branchNo, flowNo, operId, operType, amount, memo)[1];
+            return Cmd("update t_rm_vip_info set consume_amt = isnull(consume_amt, 0) + @consume where card_id = @card", true,
+                P("@consume", consume), P("@card", cardId));
         }
 
         /// <summary>
@@ -841,28 +832,22 @@ namespace EVMETOR.ISHOP4.DAL
             return Cmd("update t_rm_vip_info set card_type = @type where card_id = @card", true, P("@type", cardType), P("@card", cardId));
         }
 
-        /// <summary>
-        /// 充值赠送设置：门店（或 ALL）有效期内、充值金额不超过 amt 的设置，金额大的在前
-        /// </summary>
-        public DataTable GetSaveSet(decimal amt, string branchNo)
-        {
-            return DbHelperSQL.Query("select flow_id, branch_no, save_amt, isnull(send_amt, 0) as send_amt, isnull(send_acc, 0) as send_acc, isnull(send_cnt, 0) as send_cnt, start_date, end_date " +
-                "from t_rm_vip_saveset where save_amt <= @amt and (branch_no = @branch or isnull(branch_no, 'ALL') = 'ALL') " +
-                "and (start_date is null or start_date <= @today) and (end_date is null or end_date >= @today) order by save_amt desc",
-                P("@amt", amt), P("@branch", branchNo ?? ""), P("@today", DateTime.Today));
-        }
-
         #endregion
 
         #region 专项储值
+
+        /// <summary>
+        /// 专项储值（t_rm_vip_specsav）的列：金额 acc_num 列名 sav_amt，余额 residual_amt 列名 remain_amt，用完（余额为 0）时 pay_flag 为 1
+        /// </summary>
+        private const string SpecSavSelect = "select s.flow_id, s.card_id, v.card_no, s.branch_no, s.flow_no, s.acc_num as sav_amt, s.residual_amt as remain_amt, " +
+            "case when s.residual_amt > 0 then '0' else '1' end as pay_flag, s.oper_id, s.oper_date, s.memo from t_rm_vip_specsav s left join t_rm_vip_info v on v.card_id = s.card_id ";
 
         /// <summary>
         /// 卡的专项储值记录；isPay 为 false 时只要未用完的
         /// </summary>
         public DataTable GetSpecSavList(string cardId, bool isPay)
         {
-            return DbHelperSQL.Query("select flow_id, card_id, card_no, branch_no, flow_no, sav_amt, remain_amt, pay_flag, oper_id, oper_date, memo from t_rm_vip_spec_sav " +
-                "where card_id = @card" + (isPay ? "" : " and isnull(pay_flag, '0') = '0'") + " order by flow_id", P("@card", cardId));
+            return DbHelperSQL.Query(SpecSavSelect + "where s.card_id = @card" + (isPay ? "" : " and s.residual_amt > 0") + " order by s.flow_id", P("@card", cardId));
         }
 
         /// <summary>
@@ -871,41 +856,56 @@ namespace EVMETOR.ISHOP4.DAL
         public DataTable GetSpecSavByIds(string flowIds)
         {
             List<SqlParameter> ps = new List<SqlParameter>();
-            return DbHelperSQL.Query("select flow_id, card_id, card_no, branch_no, flow_no, sav_amt, remain_amt, pay_flag, oper_id, oper_date, memo from t_rm_vip_spec_sav " +
-                "where flow_id in (" + InList(flowIds, "f", ps) + ") order by flow_id", ps.ToArray());
+            return DbHelperSQL.Query(SpecSavSelect + "where s.flow_id in (" + InList(flowIds, "f", ps) + ") order by s.flow_id", ps.ToArray());
         }
 
         /// <summary>
-        /// 单据的专项储值扣款流水
+        /// 单据的专项储值扣款流水（储值流水中的专项扣款，ref_flow_no 为所扣专项储值的流水ID）
         /// </summary>
         public DataTable GetSpecSavPayFlow(string flowNo)
         {
-            return DbHelperSQL.Query("select f.spec_flow_id, s.card_id, s.card_no, f.flow_no, f.pay_amt, f.oper_id, f.oper_date from t_rm_vip_spec_sav_flow f " +
-                "join t_rm_vip_spec_sav s on s.flow_id = f.spec_flow_id where f.flow_no = @flow order by f.spec_flow_id", P("@flow", flowNo));
+            return DbHelperSQL.Query("select cast(ref_flow_no as numeric(18, 0)) as spec_flow_id, card_id, card_no, flow_no, pay_amt, oper_id, oper_date from t_rm_vip_savelist " +
+                "where flow_no = @flow and spec_flag = '1' and oper_type = 'P' order by flow_id", P("@flow", flowNo));
         }
 
         /// <summary>
-        /// 新增一条专项储值记录
+        /// 新增一条专项储值（不限商品；充值时实收为 amt），并记一条专项储值流水（operType：CZ 充值，R 退货退回）
         /// </summary>
-        public SqlCommandInfo InsertSpecSavCmd(string cardId, string cardNo, string branchNo, string flowNo, decimal amt, string operId, string memo)
+        public SqlCommandInfo[] InsertSpecSavCmds(string cardId, string branchNo, string flowNo, decimal amt, string operType, string payWay, string operId, string memo)
         {
-            return Cmd("insert into t_rm_vip_spec_sav (card_id, card_no, branch_no, flow_no, sav_amt, remain_amt, pay_flag, oper_id, oper_date, memo) " +
-                "values (@card, @no, @branch, @flow, @amt, @amt, '0', @oper, getdate(), @memo)", true,
-                P("@card", cardId), P("@no", cardNo), P("@branch", branchNo), P("@flow", flowNo), P("@amt", amt), P("@oper", operId), P("@memo", memo));
+            decimal real = operType == "CZ" ? amt : 0;
+            return new[]
+            {
+                Cmd("insert into t_rm_vip_specsav (flow_no, card_id, value_type, check_flag, check_items, acc_num, real_num, residual_amt, branch_no, oper_id, oper_date, memo) " +
+                    "values (@flow, @card, '0', '', '', @amt, @real, @amt, @branch, @oper, getdate(), @memo)", true,
+                    P("@card", cardId), P("@branch", branchNo), P("@flow", flowNo), P("@amt", amt), P("@real", real), P("@oper", operId), P("@memo", memo)),
+                SpecSaveFlowCmd("(select max(flow_id) from t_rm_vip_specsav where card_id = @card and flow_no = @flow)", branchNo, flowNo, operType, amt, real,
+                    payWay, operId, memo, P("@card", cardId))
+            };
         }
 
         /// <summary>
-        /// 从一条专项储值记录扣款并记扣款流水（余额不足不影响行）
+        /// 从一条专项储值扣款并记一条专项储值流水 P（余额不足不影响行）
         /// </summary>
-        public SqlCommandInfo[] PaySpecSavCmds(decimal specFlowId, decimal amt, string flowNo, string operId)
+        public SqlCommandInfo[] PaySpecSavCmds(decimal specFlowId, decimal amt, string branchNo, string flowNo, string operId)
         {
             return new[]
             {
-                Cmd("update t_rm_vip_spec_sav set remain_amt = remain_amt - @amt, pay_flag = case when remain_amt - @amt = 0 then '1' else '0' end " +
-                    "where flow_id = @id and remain_amt >= @amt", true, P("@amt", amt), P("@id", specFlowId)),
-                Cmd("insert into t_rm_vip_spec_sav_flow (spec_flow_id, flow_no, pay_amt, oper_id, oper_date) values (@id, @flow, @amt, @oper, getdate())", true,
-                    P("@id", specFlowId), P("@flow", flowNo), P("@amt", amt), P("@oper", operId))
+                Cmd("update t_rm_vip_specsav set residual_amt = residual_amt - @amt where flow_id = @id and residual_amt >= @amt", true, P("@amt", amt), P("@id", specFlowId)),
+                SpecSaveFlowCmd("@id", branchNo, flowNo, "P", -amt, amt, "SAV", operId, "", P("@id", specFlowId))
             };
+        }
+
+        /// <summary>
+        /// 专项储值流水（t_rm_vip_savelist 中 spec_flag 为 1 的行）：specId 为专项储值流水ID的表达式（参数在 extra），ref_flow_no 记该ID，remain_amt 为其余额
+        /// </summary>
+        private static SqlCommandInfo SpecSaveFlowCmd(string specId, string branchNo, string flowNo, string operType, decimal amt, decimal payAmt, string payWay,
+            string operId, string memo, SqlParameter extra)
+        {
+            return Cmd("insert into t_rm_vip_savelist (card_id, card_no, branch_no, flow_no, oper_type, save_amt, pay_amt, pay_way, remain_amt, ref_flow_no, spec_flag, oper_id, oper_date, memo) " +
+                "select sp.card_id, v.card_no, @branch, @flow, @type, @save, @pay, @way, sp.residual_amt, cast(sp.flow_id as varchar(40)), '1', @oper, getdate(), @memo " +
+                "from t_rm_vip_specsav sp left join t_rm_vip_info v on v.card_id = sp.card_id where sp.flow_id = " + specId, true,
+                extra, P("@branch", branchNo), P("@flow", flowNo), P("@type", operType), P("@save", amt), P("@pay", payAmt), P("@way", payWay), P("@oper", operId), P("@memo", memo));
         }
 
         #endregion
@@ -1390,27 +1390,6 @@ namespace EVMETOR.ISHOP4.DAL
         #endregion
 
         #region 积分兑换商品
-
-        /// <summary>
-        /// 门店可兑换的礼品（所需积分不超过 vipNum、有剩余数量、在有效期内）；amountOnly 只要按金额兑换的
-        /// </summary>
-        public DataTable GetScoreGoods(string branchNo, decimal vipNum, bool amountOnly)
-        {
-            return DbHelperSQL.Query("select flow_id, branch_no, item_no, item_name, need_acc, gift_amt, gift_qty, isnull(sold_qty, 0) as sold_qty from t_rm_giftgoods " +
-                "where (isnull(branch_no, '') = '' or branch_no = @branch) and isnull(gift_qty, 0) > isnull(sold_qty, 0) " +
-                "and (start_date is null or start_date <= @today) and (end_date is null or end_date >= @today)" +
-                (amountOnly ? " and isnull(gift_amt, 0) > 0" : " and isnull(need_acc, 0) <= @acc") + " order by need_acc",
-                P("@branch", branchNo ?? ""), P("@today", DateTime.Today), P("@acc", vipNum));
-        }
-
-        /// <summary>
-        /// 礼品已兑数量累加（剩余不足不影响行）
-        /// </summary>
-        public SqlCommandInfo AddSoldQtyCmd(decimal flowId, decimal qty)
-        {
-            return Cmd("update t_rm_giftgoods set sold_qty = isnull(sold_qty, 0) + @qty where flow_id = @id and isnull(gift_qty, 0) >= isnull(sold_qty, 0) + @qty", true,
-                P("@qty", qty), P("@id", flowId));
-        }
 
         /// <summary>
         /// 积分兑换流水

@@ -363,7 +363,7 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 加积分：可用积分与累计积分加 accNum，记一行账户流水（JF）
+        /// 加积分：累计积分 acc_num 与当前积分 now_acc_num 加 accNum，记一行账户流水（JF）
         /// </summary>
         public void AddScore(t_rm_vip_info model, decimal accNum, string flowNo)
         {

@@ -37,7 +37,7 @@
             <td>余额</td><td><asp:TextBox ID="residual_amt" runat="server" ReadOnly="true" /></td>
         </tr>
         <tr>
-            <td>累计积分</td><td><asp:TextBox ID="acc_num" runat="server" ReadOnly="true" /></td>
+            <td>当前积分</td><td><asp:TextBox ID="acc_num" runat="server" ReadOnly="true" /></td>
             <td></td><td></td>
         </tr>
     </table>

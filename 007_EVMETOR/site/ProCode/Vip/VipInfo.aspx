@@ -81,8 +81,8 @@
                                     <evm:BoundFieldEx DataField="id_card" ColName="id_card" HeaderText="身份证号" SortExpression="id_card" />
                                     <evm:BoundFieldEx DataField="card_status_name" ColName="card_status_name" HeaderText="卡状态" SortExpression="card_status_name" />
                                     <evm:BoundFieldEx DataField="residual_amt" ColName="residual_amt" HeaderText="储值余额" GlobalFormat="Amount" SortExpression="residual_amt" />
-                                    <evm:BoundFieldEx DataField="acc_num" ColName="acc_num" HeaderText="可用积分" GlobalFormat="Amount" SortExpression="acc_num" />
-                                    <evm:BoundFieldEx DataField="now_acc_num" ColName="now_acc_num" HeaderText="累计积分" GlobalFormat="Amount" SortExpression="now_acc_num" />
+                                    <evm:BoundFieldEx DataField="acc_num" ColName="acc_num" HeaderText="累计积分" GlobalFormat="Amount" SortExpression="acc_num" />
+                                    <evm:BoundFieldEx DataField="now_acc_num" ColName="now_acc_num" HeaderText="当前积分" GlobalFormat="Amount" SortExpression="now_acc_num" />
                                     <evm:BoundFieldEx DataField="branch_name" ColName="branch_name" HeaderText="发卡门店" SortExpression="branch_name" />
                                     <evm:BoundFieldEx DataField="vip_start_date" ColName="vip_start_date" HeaderText="生效日期" GlobalFormat="Date" SortExpression="vip_start_date" />
                                     <evm:BoundFieldEx DataField="vip_end_date" ColName="vip_end_date" HeaderText="到期日期" GlobalFormat="Date" SortExpression="vip_end_date" />
