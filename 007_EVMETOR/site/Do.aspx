@@ -11,7 +11,7 @@
     <form id="form1" runat="server">
     <%-- RightModule's "back to the login" script, for a user who comes without an operator, needs a ScriptManager on
          Mono --%>
-    <asp:ScriptManager ID="ScriptManager1" runat="server" />
+    <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
     </form>
 </body>
 </html>

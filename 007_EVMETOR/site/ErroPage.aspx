@@ -14,7 +14,7 @@
     <form id="form1" runat="server">
     <%-- Mono's ScriptManager.RegisterStartupScript drops the script on a page without a ScriptManager (.NET falls
          back to ClientScript): RightModule's "back to the login" script needs one here. --%>
-    <asp:ScriptManager ID="ScriptManager1" runat="server" />
+    <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
     <h2>系统错误</h2>
     <table>
         <tr><th>错误</th><td><asp:Literal ID="ltlErrorSummary" runat="server" /></td></tr>

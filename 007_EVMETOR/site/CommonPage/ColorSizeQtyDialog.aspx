@@ -7,7 +7,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:ScriptManager runat="server" />
+        <asp:ScriptManager runat="server" EnablePartialRendering="false" />
         <div>
             <asp:RadioButton ID="radRowColor" runat="server" GroupName="rowType" Text="行为颜色" Checked="true" AutoPostBack="true" OnCheckedChanged="radRowColor_CheckedChanged" />
             <asp:RadioButton ID="radRowSize" runat="server" GroupName="rowType" Text="行为尺码" AutoPostBack="true" OnCheckedChanged="radRowSize_CheckedChanged" />

@@ -8,7 +8,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:ScriptManager runat="server" />
+        <asp:ScriptManager runat="server" EnablePartialRendering="false" />
         <asp:UpdatePanel runat="server">
             <ContentTemplate>
                 <div>

@@ -23,7 +23,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePageMethods="true" />
+        <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" EnablePageMethods="true" />
         <div>
             <asp:TextBox ID="txtQuery" runat="server" Text="关键字可输入机构编码、名称进行查询" Width="260px"
                 onfocus="if(this.value==this.defaultValue){this.value='';this.style.color='black';}" />

@@ -10,14 +10,10 @@
         body { font-size: 12px; }
         #gvBaseCode tr { cursor: pointer; }
     </style>
-    <script type="text/javascript">
-        // The window that opened this popup: a clicked row writes the code, the name and "[code]name" into its boxes.
-        var Doc = { parentModalDialog: function () { return window.opener || window.parent; } };
-    </script>
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
         <div id="divDetail" runat="server">
             <div>
                 <asp:Label ID="lblQuery" runat="server" Text="查询：" />

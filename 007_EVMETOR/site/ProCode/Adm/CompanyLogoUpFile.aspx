@@ -7,7 +7,7 @@
 </head>
 <body>
     <form id="form1" runat="server" enctype="multipart/form-data">
-        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
         <asp:TextBox ID="hidUpType" runat="server" style="display:none" />
         <asp:FileUpload ID="FileUpload1" runat="server" />
         <input type="submit" id="btnUpload" runat="server" value="上传" onserverclick="btnUpload_ServerClick" />

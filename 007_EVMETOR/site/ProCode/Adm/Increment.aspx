@@ -14,7 +14,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
         <asp:Label ID="lblTitle" runat="server" Text="增值功能注册" />
         <asp:TextBox ID="hidClsNo" runat="server" style="display:none" />
         <asp:TextBox ID="hidParentCls" runat="server" style="display:none" />

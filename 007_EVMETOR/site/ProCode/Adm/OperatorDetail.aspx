@@ -8,7 +8,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
         <h3><asp:Label ID="lblTitle" runat="server" Text="新增操作员" /></h3>
         <div>
             <asp:Button ID="btnOperatorInfo" runat="server" Text="基本信息" OnClick="btnOperatorInfo_Click" />

@@ -8,7 +8,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
         <h3>系统公告 - <asp:Label ID="lblTitle" runat="server" Text="新增" /></h3>
         <table>
             <tr><td>发布人</td><td><asp:TextBox ID="oper_name" runat="server" /></td>

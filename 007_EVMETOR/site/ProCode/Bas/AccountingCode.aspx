@@ -7,9 +7,6 @@
             var el = document.querySelector(sel);
             return { click: function () { if (el) el.click(); }, focus: function () { if (el) el.focus(); } };
         };
-        function SetDivHegith() { }
-        function SetDivTreeHeightIn5() { }
-        function SetHeader() { }
         // The edit form (divForm) of a new or changed code.
         function OpenFrom() { document.getElementById('divForm').style.display = 'block'; }
         function CloseFrom() { document.getElementById('divForm').style.display = 'none'; }

@@ -35,7 +35,7 @@
         function ComparisonValue() { }
         function gvNext(info, btnId) { if (confirm(info)) window.close(); }
     </script>
-    <asp:ScriptManager ID="ScriptManager1" runat="server" />
+    <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
     <asp:UpdatePanel ID="UpdatePanel1" runat="server">
         <ContentTemplate>
             <div id="divTools">

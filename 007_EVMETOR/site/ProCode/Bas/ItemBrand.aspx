@@ -7,9 +7,6 @@
             var el = document.querySelector(sel);
             return { click: function () { if (el) el.click(); }, remove: function () { if (el) el.parentNode.removeChild(el); }, focus: function () { if (el) el.focus(); } };
         };
-        function SetDivHegith() { }
-        function SetDivTreeHeightIn5() { }
-        function SetHeader() { }
         function selectText() { }
         // The edit panel (pnlInsert) of a new or changed brand.
         function openDiv(id) { document.getElementById(id).style.display = 'block'; }

@@ -5,8 +5,6 @@
     <meta charset="utf-8" />
     <title></title>
     <script type="text/javascript">
-        // Opened with window.open, the calling page is the opener; the results are written as into a modal dialog's caller.
-        if (!window.dialogArguments && window.opener) { window.dialogArguments = window.opener; }
         // Shows one step of the dialog (the location type, or the criteria of the chosen type).
         function TabShowDiv(divId) {
             var ids = ['divBlock1', 'divBlock2', 'divBlock4'];
@@ -18,7 +16,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
         <h4><asp:Label ID="lblTitle" runat="server" /></h4>
         <div id="divBlock1">
             <asp:RadioButtonList ID="rblLocation" runat="server">

@@ -5,7 +5,6 @@
 <%@ Register Src="~/Controls/UCCalendar.ascx" TagName="UCCalendar" TagPrefix="uc1" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <script type="text/javascript">
-        function SetDivHegith(rows, headerId, divId) { }
         function byId(id) { return document.getElementById(id); }
         // The rows ticked in the detail: their 1-based numbers (for the delete) and item numbers (only they become the requisition).
         function SelectRows() {

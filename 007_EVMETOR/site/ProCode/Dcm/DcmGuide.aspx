@@ -3,7 +3,6 @@
 <%@ Register Src="~/Controls/UCCalendar.ascx" TagName="UCCalendar" TagPrefix="uc1" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <script type="text/javascript">
-        function SetDivHegith(rows, headerId, divId) { }
         function byId(id) { return document.getElementById(id); }
         // A click on a detail row chooses it for the delete button: its 1-based number and its barcode.
         document.addEventListener('click', function (e) {

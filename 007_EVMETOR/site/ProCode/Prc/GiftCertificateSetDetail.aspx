@@ -13,7 +13,6 @@
                 if (tabs[i] == id) document.getElementById('<%= hidDivIndex.ClientID %>').value = i + 1;
             }
         }
-        function SetHeader(headerId, gridId, divId) { }
         function focusBack() { }
         // Discount certificates (type 2) take a rate instead of an amount.
         function TypeChangEven() {

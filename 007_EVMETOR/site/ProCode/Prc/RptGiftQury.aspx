@@ -3,9 +3,6 @@
 <%@ Register Src="~/Controls/UCBaseCode.ascx" TagName="UCBaseCode" TagPrefix="uc1" %>
 <%@ Register Src="~/Controls/UCTime.ascx" TagName="UCTime" TagPrefix="uc1" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
-    <script type="text/javascript">
-        function SetDivHegith(rows, headerId, divId) { }
-    </script>
     <table>
         <tr>
             <td>发券日期</td>

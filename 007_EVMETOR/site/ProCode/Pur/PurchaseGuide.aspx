@@ -4,8 +4,6 @@
 <%@ Register Src="~/Controls/UCCalendar.ascx" TagName="UCCalendar" TagPrefix="uc1" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <script type="text/javascript">
-        function SetDivHegith(rows, headerId, divId) { }
-        function SetHeader(headerId, gridId, divId) { }
         function byId(id) { return document.getElementById(id); }
         // The rows ticked in the detail grids (1-based, comma separated) go to hidGiftNo for the delete and supplier buttons.
         function SelectRows() {

@@ -7,13 +7,12 @@
     <meta charset="utf-8" />
     <title>门店库存分布</title>
     <script type="text/javascript">
-        function SetDivHegith(rows, headerId, divId) { }
         function OpenPicker(url) { window.open(url, 'stockpicker', 'width=780,height=480,resizable=yes,scrollbars=yes'); return false; }
     </script>
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
         <div class="toolbar">
             <button id="btnQuery" runat="server" type="button" onserverclick="btnQuery_Click">导出</button>
             <button id="btnReturn" runat="server" type="button" onclick="history.back();">返回</button>

@@ -18,21 +18,11 @@
             alert(opened ? '请会员用微信扫描微店的会员二维码开卡' : '微店未开通，不能扫码开卡');
             return false;
         }
-        // Receipt printing: the code hands the receipt to $('<div></div>').html(...).jqprint(); it prints in a window of its own.
-        if (typeof $ == 'undefined') {
-            var $ = function () {
-                var content = '';
-                return {
-                    html: function (h) { content = h; return this; },
-                    jqprint: function () { var w = window.open('', 'receipt'); w.document.write(content.replace(/\r\n/g, '<br/>')); w.document.close(); w.print(); }
-                };
-            };
-        }
     </script>
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server">
             <ContentTemplate>
                 <table>

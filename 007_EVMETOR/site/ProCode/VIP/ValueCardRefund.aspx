@@ -14,23 +14,11 @@
         }
         // The member picker (CommonPage/VipSelect.aspx) when the card typed is not found.
         function PopWindow(url, features) { window.open(url, 'vipselect', 'width=600,height=460,resizable=yes'); }
-        // The list's header row stays in the table.
-        function SetHeader(headerId, gridId, divId) { }
-        // Receipt printing: the code hands the receipt to $('<div></div>').html(...).jqprint(); it prints in a window of its own.
-        if (typeof $ == 'undefined') {
-            var $ = function () {
-                var content = '';
-                return {
-                    html: function (h) { content = h; return this; },
-                    jqprint: function () { var w = window.open('', 'receipt'); w.document.write(content.replace(/\r\n/g, '<br/>')); w.document.close(); w.print(); }
-                };
-            };
-        }
     </script>
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server">
             <ContentTemplate>
                 <table>

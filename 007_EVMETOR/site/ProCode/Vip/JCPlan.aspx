@@ -2,9 +2,6 @@
 <%@ Register Assembly="EVMETOR.WebControl" Namespace="EVMETOR.WebControl" TagPrefix="evm" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <script type="text/javascript">
-        function SetDivHegith() { }
-        function SetDivTreeHeightIn5() { }
-        function SetHeader() { }
         function tree_cilck() { }
         // Modify and delete need a plan chosen in the list (a click on a row puts "server_no|branch_no" into hidClsNo).
         function RunCheck(id) {

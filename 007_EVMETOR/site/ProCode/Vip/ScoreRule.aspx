@@ -3,7 +3,6 @@
 <%@ Register Src="~/Controls/UCBaseCode.ascx" TagName="UCBaseCode" TagPrefix="uc1" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <script type="text/javascript">
-        function SetDivHegith() { }
         function byId(id) { return document.getElementById(id); }
         // The earning type (1-9) chosen by the rd1..rd9 radios: hidRDSel holds it, and the grid of types 4, 5-8 and 9 shows.
         function ChangeUI(t) {

@@ -3,8 +3,6 @@
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <style type="text/css">.hideCol { display: none; }</style>
     <script type="text/javascript">
-        function SetDivHegith() { }
-        function SetHeader() { }
         // Modify and delete need a gift chosen in the list (a click on a row fills hidVgNo, hidBranchNo and the dates).
         function RunCheck(id) {
             if (document.getElementById(id).value == '') {

@@ -5,7 +5,6 @@
         // Layout helpers the page's code calls after each answer: the list and the tree fill the window.
         function SetDivHegith(n, x, divId) { var d = document.getElementById(divId); if (d) d.style.maxHeight = (window.innerHeight - 40) + 'px'; }
         function SetDivTreeHeightIn5() { var t = document.getElementById('divTree'); if (t) t.style.height = (window.innerHeight - 60) + 'px'; }
-        function SetHeader(headerId, gridId, divId) { }
         // The buttons' checks read the chosen card with $('#id').val().
         if (typeof $ == 'undefined') {
             var $ = function (selector) { var e = document.querySelector(selector); return { val: function () { return e ? e.value : ''; } }; };

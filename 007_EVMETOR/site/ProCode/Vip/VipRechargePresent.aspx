@@ -9,7 +9,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
         <script type="text/javascript">
             // The rule's boxes; AddRecharegBranch / UpRecharegBranch / DelRechareg / GetRechareg are the page's
             // [AjaxMethod]s. Each answers "0" when done, else the message to show.

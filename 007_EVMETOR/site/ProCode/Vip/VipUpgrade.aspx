@@ -2,7 +2,6 @@
 <%@ Register Assembly="EVMETOR.WebControl" Namespace="EVMETOR.WebControl" TagPrefix="evm" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <script type="text/javascript">
-        function SetHeader() { }
         // A threshold must be a number not below 0; anything else is cleared.
         function checkObject(box, kind) {
             var v = box.value.replace(/^\s+|\s+$/g, '');

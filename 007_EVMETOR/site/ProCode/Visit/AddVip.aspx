@@ -7,8 +7,6 @@
     <meta charset="utf-8" />
     <title>会员回访</title>
     <script type="text/javascript">
-        var Doc = { parentModalDialog: function () { return window.opener || window.parent; } };
-        function SetHeader() { }
         // Delete needs a member chosen in the list (a click on a row fills hidCardId and its 1-based row number).
         function CheckDeleteVip() {
             if (document.getElementById('hidCardId').value == '') {
@@ -34,7 +32,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
         <table>
             <tr>
                 <td>回访主题</td><td><uc1:UCBaseCode ID="ucVisitSubject" runat="server" UCBaseType="VipBackVisitSubject" /></td>

@@ -8,7 +8,6 @@
     <meta charset="utf-8" />
     <title>会员回访-会员选择</title>
     <script type="text/javascript">
-        var Doc = { parentModalDialog: function () { return window.opener || window.parent; } };
         // The three ways to choose members, one tab each.
         function TabShowDiv(div, btn) {
             for (var i = 1; i <= 3; i++) document.getElementById('divBlock' + i).style.display = 'divBlock' + i == div ? '' : 'none';
@@ -22,7 +21,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server">
             <ContentTemplate>
                 <asp:Button ID="btnAllVip" runat="server" Text="全部会员" />

@@ -19,7 +19,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
         <asp:Button ID="btnVisitReg" runat="server" Text="回访登记" OnClick="btnVisitReg_Click" />
         <asp:Button ID="btnVipSale" runat="server" Text="会员消费" OnClick="btnVipSale_Click" />
         <div id="divBlock1">

@@ -2,7 +2,6 @@
 <%@ Register Assembly="EVMETOR.WebControl" Namespace="EVMETOR.WebControl" TagPrefix="evm" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <script type="text/javascript">
-        function SetDivHegith(rows, headerId, divId) { }
         // Stand-in for the LODOP print control (a receipt printer plug-in, not part of this program): the receipt
         // HTML opens in a window of its own and is printed by the browser; there is no till port to write to.
         function getLodop(ob, em) {

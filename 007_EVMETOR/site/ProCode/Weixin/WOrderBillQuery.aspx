@@ -5,8 +5,6 @@
 <%@ Register Src="~/Controls/UCBaseCode.ascx" TagName="UCBaseCode" TagPrefix="uc1" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <script type="text/javascript">
-        function SetDivHegith(rows, headerId, divId) { }
-        function SetHeader(headerId, gridId, divId) { }
         // The exported workbook is downloaded from the export folder.
         function Export(path) { window.open(path); }
         // A chosen order's number goes to hidSheetNo; the cancel button asks for the reason in pnlInsert.

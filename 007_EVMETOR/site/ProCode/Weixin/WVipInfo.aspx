@@ -2,8 +2,6 @@
 <%@ Register Assembly="EVMETOR.WebControl" Namespace="EVMETOR.WebControl" TagPrefix="evm" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <script type="text/javascript">
-        function SetDivHegith(rows, headerId, divId) { }
-        function SetHeader(headerId, gridId, divId) { }
         // The checked registrations' card numbers, comma separated, go to hidSheetNo.
         function SelectVip() {
             var boxes = document.getElementsByName('chkVip'), nos = [];

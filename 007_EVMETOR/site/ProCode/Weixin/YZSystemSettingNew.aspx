@@ -1,8 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="EVMETOR.ESHOP5.Web.ProCode_Weixin_YZSystemSettingNew" MasterPageFile="~/MasterPage.master" Title="有赞设置" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
-    <script type="text/javascript">
-        function SetDivHegith(rows, headerId, divId) { }
-    </script>
     <div id="divQuery">
         <table class="setting">
             <tr><td>有赞APP应用ID</td><td><asp:TextBox ID="txtAppID" runat="server" Width="300" /></td></tr>

@@ -2,13 +2,6 @@
 <%@ Register Assembly="EVMETOR.WebControl" Namespace="EVMETOR.WebControl" TagPrefix="evm" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <script type="text/javascript">
-        function SetDivHegith() { }
-        function SetDivTreeHeightIn5() { }
-        function SetHeader() { }
-        // The form (SupplierInput.aspx) opens in its own window where the browser has no modal dialogs.
-        if (!window.showModalDialog) window.showModalDialog = function (url) {
-            window.open(url, 'supcustform', 'width=760,height=560,resizable=yes,scrollbars=yes');
-        };
         // Modify, copy and delete act on the 客户 chosen in the list.
         function Chosen(hidId) {
             if (document.getElementById(hidId).value == '') {
