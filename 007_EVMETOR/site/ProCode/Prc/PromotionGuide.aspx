@@ -27,6 +27,23 @@
         }
         function SaveAndClose() { byId('<%= HIsClose.ClientID %>').value = '1'; return true; }
         function PopWindow(url, features, targetId) { window.open(url, 'promotionpop', 'width=780,height=460,resizable=yes,scrollbars=yes'); }
+        // The import reads the chosen file's name from hideFileName.
+        function SetFileName(box) { byId('<%= hideFileName.ClientID %>').value = box.value; }
+        // Clicking a detail row chooses it (its row number) for the gift, brand and class grids, which btnSelectRow shows for it
+        // (not while a cell's change is being posted back).
+        function SelectDetailRow(e) {
+            if (byId('__EVENTTARGET') && byId('__EVENTTARGET').value) return;
+            var row = e.target.closest ? e.target.closest('tr') : null;
+            var no = row && row.cells.length ? trim(row.cells[0].innerText) : '';
+            var hid = byId('<%= hidtxtSelectsGvlistRowID.ClientID %>');
+            if (!/^\d+$/.test(no) || hid.value == no) return;
+            hid.value = no;
+            byId('<%= btnSelectRow.ClientID %>').click();
+        }
+        // The branch picker (type Branch, or BranchNoZB without the head office) puts the branches chosen, separated by "|", into txtBranchList.
+        function SelectBranches() {
+            showModalDialog('../../CommonPage/BrandSelect.aspx?type_no=<%= _BranchDis %>&txtNO=<%= txtBranchList.ClientID %>', window, 'dialogWidth=600px;dialogHeight=480px');
+        }
         function initFileds() { }
         function PreRender() { }
         function focusBack() { }
@@ -96,7 +113,7 @@
                 <td>年份/季节</td><td><asp:TextBox ID="txtYear" runat="server" Width="60px" /> <asp:DropDownList ID="ddlSeason" runat="server" /></td>
             </tr>
             <tr>
-                <td>促销门店</td><td colspan="3"><asp:TextBox ID="txtBranchList" runat="server" Width="500px" /></td>
+                <td>促销门店</td><td colspan="3"><asp:TextBox ID="txtBranchList" runat="server" Width="500px" /> <input type="button" value="选择门店" onclick="SelectBranches()" /></td>
             </tr>
             <tr>
                 <td>备注</td><td colspan="3"><asp:TextBox ID="txtPlanMemo" runat="server" Width="500px" /></td>
@@ -183,11 +200,13 @@
         <div>
             <asp:Button ID="ImgGridInsert" runat="server" Text="增行" CommandName="gvList" OnClick="btnRowAdd_Click" />
             <asp:Button ID="ImgGridDelete" runat="server" Text="删行" CommandName="gvList" OnClick="btnRowDelete_Click" />
-            <input type="file" id="fileUploadItemNo" runat="server" onchange="byId('<%= hideFileName.ClientID %>').value=this.value" />
+            <input type="file" id="fileUploadItemNo" runat="server" onchange="SetFileName(this)" />
             <asp:Button ID="btnUploadItemNo" runat="server" Text="导入商品" OnClick="btnUploadItemNo_Click" />
         </div>
+        <div onclick="SelectDetailRow(event)">
         <evm:GridViewEx ID="gvList" runat="server" OnBindData="gvList_Bind" OnCellEdit="gvList_CellEdit" OnRowDataBound="gvList_RowDataBound"
             AllowPaging="true" PageSize="13" />
+        </div>
         <div>
             <asp:Button ID="ImgGridBrandInsert" runat="server" Text="增行" CommandName="gvBrand" OnClick="btnRowAdd_Click" />
             <asp:Button ID="ImgGridBrandDelete" runat="server" Text="删行" CommandName="gvBrand" OnClick="btnRowDelete_Click" />
@@ -207,7 +226,7 @@
         <div>
             <asp:Button ID="ImgSendInsert" runat="server" Text="增行" CommandName="gvSend" OnClick="btnRowAdd_Click" />
             <asp:Button ID="ImgSendDelete" runat="server" Text="删行" CommandName="gvSend" OnClick="btnRowDelete_Click" />
-            <input type="file" id="fileUploadSendItemNo" runat="server" onchange="byId('<%= hideFileName.ClientID %>').value=this.value" />
+            <input type="file" id="fileUploadSendItemNo" runat="server" onchange="SetFileName(this)" />
             <asp:Button ID="btnUploadSendItemNo" runat="server" Text="导入赠品" OnClick="btnUploadSendItemNo_Click" />
         </div>
         <evm:GridViewEx ID="gvSend" runat="server" OnBindData="gvSend_Bind" OnCellEdit="gvSend_CellEdit" OnRowDataBound="gvSend_RowDataBound"
