@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using System.Text.RegularExpressions;
 using EVMETOR.ESHOP5.Infrastructure.Repositories;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -332,6 +333,25 @@ namespace EVMETOR.ESHOP5.Tests
             Assert.Contains("已月结，确定重新月结吗？", c.Html);
             Assert.StartsWith("{typevalue:1", (string)Ajax("ProCode_Rpt_MonthBalance", "MonthSum", close));
             Assert.Equal(1, Scalar<int>("select count(1)::int from t_da_jxc_month where branch_no = {0}", Branch(1)));
+        }
+
+        [Fact]
+        public void Batch_page_from_the_menu_opens_and_certificates_end_on_the_type_s_end_date()
+        {
+            var menu = new PageClient().Open("MainPage/MainFrame.aspx");
+            string link = System.Net.WebUtility.HtmlDecode(Regex.Match(menu.Html, "href=\"\\.\\./([^\"]*GiftCertificateBatch[^\"]*)\"").Groups[1].Value);
+            Assert.Contains("礼券批量生成", menu.Open(link).Text);
+
+            AddCertType(0);
+            var c = new PageClient().Open("ProCode/Prc/GiftCertificateBatch.aspx?giftType=" + CertCode, "3203");
+            Assert.Equal(DateTime.Today.AddDays(30), DateTime.Parse(c.Value("txtValidDateAll$txtEndTime")));
+        }
+
+        [Fact]
+        public void Sales_target_year_box_hands_a_typed_year_to_the_field_the_save_reads()
+        {
+            var c = new PageClient().Open("ProCode/Rpt/AddTarget.aspx?action=0&plantype=0&targettype=0&timetype=1&yearmonth=&codeid=");
+            Assert.Contains("onchange=\"setYearMonthText()\"", Regex.Match(c.Html, "<input[^>]*txtYearMonth[^>]*>").Value);
         }
     }
 }

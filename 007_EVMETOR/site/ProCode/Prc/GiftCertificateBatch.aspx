@@ -4,6 +4,8 @@
 <%@ Register Src="~/Controls/UCBranchNo.ascx" TagName="UCBranchNo" TagPrefix="uc1" %>
 <%@ Register Src="~/Controls/UCCalendar.ascx" TagName="UCCalendar" TagPrefix="uc1" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
+    <%-- The code registers the page's AjaxPro proxy (CreateData) on the first request only; the search and the import post back. --%>
+    <script type="text/javascript" src="<%= ResolveUrl("~/ajaxpro/ProCode_Prc_GiftCertificateBatch,EVMETOR.ESHOP5.Web.ashx") %>"></script>
     <script type="text/javascript">
         function BtnTabClick(id) { }
         // Discount certificates (type 2) take a rate instead of an amount.
@@ -89,7 +91,7 @@
                     <td>操作时间</td>
                     <td><asp:TextBox ID="txtOperDateAll" runat="server" ReadOnly="true" /></td>
                     <td>有效期</td>
-                    <td><uc1:UCCalendar ID="txtValidDateAll" runat="server" /></td>
+                    <td><uc1:UCCalendar ID="txtValidDateAll" runat="server" TwoDate="true" /></td>
                 </tr>
             </table>
             <div id="divVipInfo">

@@ -3,7 +3,7 @@
 <%@ Register Src="~/Controls/UCBranchNo.ascx" TagName="UCBranchNo" TagPrefix="uc1" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <script type="text/javascript">
-        // The year or month picked in txtYearMonth is what the save reads (hidYearMonth).
+        // The year or month picked or typed in txtYearMonth is what the save reads (hidYearMonth).
         function setYearMonthText() {
             document.getElementById('<%= hidYearMonth.ClientID %>').value = document.getElementById('<%= txtYearMonth.ClientID %>').value;
         }
@@ -51,7 +51,7 @@
                 </tr>
                 <tr>
                     <td><asp:Label ID="lblYearMonth" runat="server" Text="年/月" /></td>
-                    <td><asp:TextBox ID="txtYearMonth" runat="server" /><asp:HiddenField ID="hidYearMonth" runat="server" /></td>
+                    <td><asp:TextBox ID="txtYearMonth" runat="server" onchange="setYearMonthText()" /><asp:HiddenField ID="hidYearMonth" runat="server" /></td>
                 </tr>
                 <tr>
                     <td><asp:Label ID="lblAim" runat="server" Text="销售目标" /></td>

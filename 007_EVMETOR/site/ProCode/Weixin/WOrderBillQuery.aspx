@@ -6,7 +6,7 @@
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <script type="text/javascript">
         // The exported workbook is downloaded from the export folder.
-        function Export(path) { window.open(path); }
+        function Export(path) { window.location.href = '<%= ResolveUrl("~/") %>' + path; }
         // A chosen order's number goes to hidSheetNo; the cancel button asks for the reason in pnlInsert.
         function SelectOrder(sheetNo) { document.getElementById('<%= hidSheetNo.ClientID %>').value = sheetNo; }
         function ShowCancel() { document.getElementById('<%= pnlInsert.ClientID %>').style.display = ''; }
