@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using EVMETOR.ESHOP5.Domain.Bas.Implement;
 using EVMETOR.ESHOP5.Domain.Core;
 using EVMETOR.ESHOP5.Domain.DCM.Implement;
@@ -395,6 +396,19 @@ namespace EVMETOR.ESHOP5.Tests
                     else if (now[row.Key] != row.Value)
                         update(row.Key, row.Value);
                 }
+            }
+        }
+
+        [Fact]
+        public void Sale_settings_save_each_deposit_limit_typed_in_its_own_row()
+        {
+            using (new SavedSettings())
+            {
+                var c = new PageClient().Open("ProCode/Rtm/SaleSetting.aspx", "6104");
+                Func<string, string> box = label => Regex.Match(Regex.Match(c.Html, "<tr><td>" + label + "</td>.*?</tr>").Value, "<input[^>]*type=\"text\"[^>]*name=\"([^\"]*)\"").Groups[1].Value;
+                c.Set(box("缴款金额低于下限时提示"), "80").Set(box("缴款金额高于上限时提示"), "900").Click("btnSave");
+                Assert.Equal("80.00", SystemValue("jk_down_amt"));
+                Assert.Equal("900.00", SystemValue("jk_up_amt"));
             }
         }
     }

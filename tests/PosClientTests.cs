@@ -286,5 +286,21 @@ namespace EVMETOR.ESHOP5.Tests
                 Db.Exec("delete from t_sys_posprint_info where print_id = {0}", branch);
             }
         }
+
+        [Fact]
+        public void The_first_POS_print_setting_of_a_branch_saves_the_printer_the_page_opens_with()
+        {
+            string branch = "P" + Db.Unique(5);
+            try
+            {
+                var c = new PageClient("1001", branch).Open("ProCode/DCM/PosPrintSet.aspx", "6105").Click("btnSave");
+                Assert.Contains("保存成功！", c.Alerts);
+                Assert.Equal("1", Scalar<string>("select print_type from t_sys_posprint_info where print_id = {0}", branch));
+            }
+            finally
+            {
+                Db.Exec("delete from t_sys_posprint_info where print_id = {0}", branch);
+            }
+        }
     }
 }

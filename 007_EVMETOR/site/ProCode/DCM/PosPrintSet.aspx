@@ -2,7 +2,7 @@
 <asp:Content ID="Content1" ContentPlaceHolderID="CPHSettingDetail" runat="server">
 <div id="divQuery">
 <table class="setting">
-    <tr><td>打印方式</td><td><asp:RadioButton ID="radWindowsPrinter" runat="server" GroupName="radPrinter" Text="Windows打印机" /> <asp:RadioButton ID="radComPrinter" runat="server" GroupName="radPrinter" Text="端口打印" /></td></tr>
+    <tr><td>打印方式</td><td><asp:RadioButton ID="radWindowsPrinter" runat="server" GroupName="radPrinter" Text="Windows打印机" Checked="true" /> <asp:RadioButton ID="radComPrinter" runat="server" GroupName="radPrinter" Text="端口打印" /></td></tr>
     <tr><td>打印端口</td><td><asp:DropDownList ID="ddlCom" runat="server">
         <asp:ListItem Value="NONE" Text="无" />
         <asp:ListItem Value="COM1" Text="COM1" />
