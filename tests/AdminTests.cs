@@ -239,5 +239,18 @@ namespace EVMETOR.ESHOP5.Tests
             Assert.Contains("删除成功！", list.Alerts);
             Assert.Equal(0, Scalar<int>("select count(1) from t_sys_mailmsg_info where flow_id = {0}", flowId));
         }
+
+        [Fact]
+        public void A_computer_without_a_branch_shows_no_branch_and_is_approved_without_one()
+        {
+            string mac = "AB-" + u;
+            Db.Exec("insert into t_sys_mac (mac_id, mac_name, mac_addr, approve_flag) values ({0}, {1}, {0}, false)", mac, "PC" + u);
+            var c = new PageClient().Open("ProCode/Adm/macApproval.aspx", "E305");
+            c.Set("txtKeyword", mac).Click("btnQuery");
+            string check = Regex.Match(c.Html, "name=\"([^\"]*chkMacGrant)\"[^>]*value=\"" + mac + "\"").Groups[1].Value;
+            Assert.Equal("", c.Value(check.Replace("chkMacGrant", "") + "txtbranch_no"));
+            c.Set(check, mac).Click("btnPass");
+            Assert.Equal("", Scalar<string>("select coalesce(branch_no, '') from t_sys_mac where mac_addr = {0} and approve_flag = {1}", mac, true));
+        }
     }
 }

@@ -39,7 +39,8 @@ namespace EVMETOR.WebControl
             box.DataBinding += (sender, e) =>
             {
                 GridViewRow gridRow = (GridViewRow)box.NamingContainer;
-                box.Text = FormatDataValue(System.Web.UI.DataBinder.GetPropertyValue(gridRow.DataItem, DataField), false);
+                object value = System.Web.UI.DataBinder.GetPropertyValue(gridRow.DataItem, DataField);
+                box.Text = value == null || value == System.DBNull.Value ? "" : FormatDataValue(value, false);
             };
         }
 
