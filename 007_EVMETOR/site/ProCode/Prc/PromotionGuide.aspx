@@ -40,7 +40,7 @@
             hid.value = no;
             byId('<%= btnSelectRow.ClientID %>').click();
         }
-        // The branch picker (type Branch, or BranchNoZB without the head office) puts the branches chosen, separated by "|", into txtBranchList.
+        // The branch picker (of the type the code sets in _BranchDis) puts the branches chosen, separated by "|", into the box named txtNO.
         function SelectBranches() {
             showModalDialog('../../CommonPage/BrandSelect.aspx?type_no=<%= _BranchDis %>&txtNO=<%= txtBranchList.ClientID %>', window, 'dialogWidth=600px;dialogHeight=480px');
         }
