@@ -77,6 +77,8 @@ create table if not exists dbo.t_rm_vip_good (
     vg_vip_num numeric(16,4),
     branch_flag varchar(20),                       -- 登记机构
     oper_date timestamp(3),
+    flow_no numeric(18,0) not null default nextval('dbo.identity_seq') unique,   -- 礼品行的编号（POS 从 GetScoreGoods 取得）
+    sold_qty numeric(16,4) not null default 0,     -- 已兑数量（POS 兑换成功后 UpdateSoldqty 累加）
     primary key (item_no, branch_no, vg_bdate)
 );
 

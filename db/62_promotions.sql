@@ -42,6 +42,14 @@ create table if not exists dbo.t_rm_plan_detail (
     rule_val varchar(100)                          -- 参数值
 );
 create index if not exists ix_t_rm_plan_detail_plan on dbo.t_rm_plan_detail (plan_no);
+-- The POS downloads the rule parameters with the plans (DownloadService GetZipPromotionInfo): they carry the change stamp
+-- that db/58_pos.sql gives the other promotion tables, and a deleted row is recorded in t_pos_cm_data.
+alter table dbo.t_rm_plan_detail add column if not exists ts bigint;
+alter table dbo.t_rm_plan_detail add column if not exists ts_date timestamp(3);
+update dbo.t_rm_plan_detail set ts = nextval('dbo.pos_ts_seq'), ts_date = clock_timestamp() where ts is null;
+drop trigger if exists t_rm_plan_detail_pos_stamp on dbo.t_rm_plan_detail;
+create trigger t_rm_plan_detail_pos_stamp before insert or update or delete on dbo.t_rm_plan_detail
+    for each row execute function dbo.pos_stamp();
 
 -- Gift certificates that a plan gives (RMGiftCertificateDAL): a certificate type's send status ('0' stopped) and the
 -- branches that may issue it.

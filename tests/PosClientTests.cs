@@ -262,6 +262,42 @@ namespace EVMETOR.ESHOP5.Tests
         }
 
         [Fact]
+        public void A_cashier_password_set_from_the_POS_is_the_one_the_IC_login_takes()
+        {
+            string oper = "9" + Db.Unique(3);
+            Db.Exec("insert into t_sys_operator (oper_id, oper_name, oper_pw, branch_no, oper_status) values ({0}, 'cashier', '', '0000', '正常')", oper);
+            try
+            {
+                Assert.Equal("1", Soap.Call(Soap.Ishop4, "SetCashierPwd", "cashierId", oper, "nPwd", "zz9").Text("SetCashierPwdResult"));
+                var login = JObject.Parse(Post("ICService.asmx", "GetCheckInfo", "user", oper, "password", "zz9"));
+                Assert.True((bool)login["Success"], (string)login["Message"]);
+            }
+            finally
+            {
+                Db.Exec("delete from t_sys_operator where oper_id = {0}", oper);
+            }
+        }
+
+        [Fact]
+        public void A_promotion_download_after_a_break_point_leaves_out_the_rule_rows_written_before_it()
+        {
+            string plan = "PD" + Db.Unique(8), pos = Db.Unique(4);
+            try
+            {
+                Db.Exec("insert into t_rm_plan_detail (plan_no, row_id, rule_para, rule_val) values ({0}, 1, 'R1', '0.8')", plan);
+                string after = Post("DownloadService.asmx", "GetMaxTS", "tableName", "t_rm_plan_detail");
+                Db.Exec("insert into t_rm_plan_detail (plan_no, row_id, rule_para, rule_val) values ({0}, 2, 'R1', '0.7')", plan);
+                var rows = Unzip(Post("DownloadService.asmx", "GetZipPromotionInfo", "branchNo", "0000", "posId", pos, "isGetAll", false, "minFlowId", after),
+                    "t_rm_plan_detail").Rows.Cast<DataRow>().ToList();
+                Assert.Equal("2", Assert.Single(rows)["row_id"].ToString());
+            }
+            finally
+            {
+                Db.Exec("delete from t_rm_plan_detail where plan_no = {0}", plan);
+            }
+        }
+
+        [Fact]
         public void The_POS_print_port_is_saved_and_read_back_and_port_printing_needs_a_port()
         {
             string branch = "P" + Db.Unique(5);

@@ -324,6 +324,50 @@ namespace EVMETOR.ESHOP5.Tests
             Assert.Equal("520.00|450.00|70.00", points());
         }
 
+        [Fact]
+        public void A_redemption_adds_its_quantity_to_the_gift_row_the_POS_was_offered()
+        {
+            string item = NewItem(5m);
+            Db.Exec("insert into t_rm_vip_good (item_no, branch_no, vg_bdate, vg_edate, vg_num, vg_vip_num) values ({0}, 'ALL', {1}, {2}, 1, 40)",
+                item, DateTime.Today, DateTime.Today.AddDays(5));
+            string gift = Soap.Call(Soap.Ishop4, "GetGoodsByVip", "branchNo", "0000", "vipNum", 40m).Rows("GetGoodsByVipResult").Single(g => g["item_no"] == item)["flow_no"];
+            Func<string, string> sold = flowNo => Soap.Call(Soap.Ishop4, "UpdateSoldqty", "newsale", 2m, "flowno", flowNo).Text("UpdateSoldqtyResult");
+            Assert.Equal("true", sold(gift));
+            Assert.Equal("true", sold(gift));
+            Assert.Equal(4m, Soap.Scalar<decimal>("select sold_qty from t_rm_vip_good where item_no = {0}", item));
+            Assert.Equal("false", sold("0"));
+        }
+
+        [Fact]
+        public void Top_ups_sent_at_once_answer_success_only_for_those_that_landed()
+        {
+            string card = NewCard("");
+            var answers = System.Threading.Tasks.Task.WhenAll(Enumerable.Range(0, 8).Select(i => System.Threading.Tasks.Task.Run(() => Soap.Call(Soap.Root, "SavCardAddAmt",
+                "branchNo", "0000", "isManageByArea", false, "cardId", card, "cardNo", card + "N", "addAmt", 10m, "flowNO", "A" + i + card, "cashierN0", "1001",
+                "oriPayNum", 0, "bIsStudy", false, "payCardNum", "", "mess", "")))).Result;
+            int landed = answers.Count(a => a.Text("SavCardAddAmtResult") == "1");
+            Assert.Equal(landed, Soap.Scalar<int>("select count(1) from t_rm_vip_savelist where card_id = {0} and oper_type = 'CZ'", card));
+            Assert.Equal(100m + 10 * landed, Balance(card));
+        }
+
+        [Fact]
+        public void Front_of_shop_payment_methods_are_valid_at_the_POS_and_other_accounting_codes_are_not()
+        {
+            string code = "Y" + Db.Unique(5);
+            Db.Exec("insert into t_bd_payment_info (pay_way, pay_flag, pay_name, rate) values ({0}, '4', '运费', 1)", code);
+            try
+            {
+                var valid = JArray.Parse(Soap.Call(Soap.Root, "GetPayMethodValidity").Text("GetPayMethodValidityResult"))
+                    .ToDictionary(m => (string)m["pay_way"], m => (bool)m["valid"]);
+                Assert.True(valid["RMB"] && valid["CRD"] && valid["WXF"] && valid["SPY"]);
+                Assert.False(valid[code]);
+            }
+            finally
+            {
+                Db.Exec("delete from t_bd_payment_info where pay_way = {0}", code);
+            }
+        }
+
         private static XElement SpecPay(string card, decimal amount, string flowNo)
         {
             var dto = new XElement("dto", new XElement("branchNo", "0000"), new XElement("cardId", card), new XElement("cardNo", card + "N"), new XElement("password", ""),

@@ -249,16 +249,28 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         }
 
         /// <summary>
-        /// 各付款方式是否可用（JSON：pay_way、pay_name、valid）
+        /// 各付款方式是否可用（JSON：pay_way、pay_name、valid）：pay_flag 是账务代码的种类，前台付款方式（0）是 POS 可用的，
+        /// 其他种类（非交易收入、后台付款方式、往来费用等）不可用；同一编码有几种时列一次，有前台付款方式的一种即可用
         /// </summary>
         public string GetPayMethodValidity()
         {
-            List<object> list = new List<object>();
+            List<string> ways = new List<string>();
+            Dictionary<string, object> names = new Dictionary<string, object>();
+            Dictionary<string, bool> valid = new Dictionary<string, bool>();
             foreach (DataRow row in _dal.GetPaymentInfo().Rows)
             {
-                list.Add(new { pay_way = row["pay_way"].ToString().Trim(), pay_name = PosServiceDAL.Col(row, "pay_name", ""), valid = PosServiceDAL.Col(row, "pay_flag", "1").ToString() != "0" });
+                string way = row["pay_way"].ToString().Trim();
+                bool front = PosServiceDAL.Col(row, "pay_flag", "").ToString().Trim() == "0";
+                if (!valid.ContainsKey(way))
+                {
+                    ways.Add(way);
+                    valid[way] = false;
+                }
+                if (front || !names.ContainsKey(way))
+                    names[way] = PosServiceDAL.Col(row, "pay_name", "");
+                valid[way] |= front;
             }
-            return JsonConvert.SerializeObject(list);
+            return JsonConvert.SerializeObject(ways.Select(w => new { pay_way = w, pay_name = names[w], valid = valid[w] }).ToList());
         }
 
         /// <summary>
@@ -982,7 +994,12 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
             List<SqlCommandInfo> cmds = ChangeBalanceCmds(SavColumn, CardId(card), branchNo, flowNo, cashierNo, operType, addAmt, 0, 0, "", "");
             if (cmds != null && dtTendVipInfo != null)
                 foreach (DataRow row in dtTendVipInfo.Rows) cmds.Add(_dal.InsertTendCmd(CardId(card), card["card_no"].ToString(), branchNo, flowNo, row, cashierNo));
-            Execute(cmds);
+            if (!Execute(cmds))
+            {
+                // 余额在读出后被同时的另一笔改过（或卡已不在）：本笔未入账
+                mess = "卡余额已变动，未入账，请重试！";
+                return 0;
+            }
             mess = string.Format("成功！余额：{0:0.00}", GetBalance(SavColumn, CardId(card)));
             return 1;
         }
@@ -1295,7 +1312,12 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
                 r.Message = "该单没有可作废的储值扣款！";
                 return r;
             }
-            Execute(ChangeBalanceCmds(SavColumn, CardId(card), data.branchNo, data.flowNo, data.operId, "Y", paid, 0, 0, data.payWay, data.memo));
+            if (!Execute(ChangeBalanceCmds(SavColumn, CardId(card), data.branchNo, data.flowNo, data.operId, "Y", paid, 0, 0, data.payWay, data.memo)))
+            {
+                r.IsError = true;
+                r.Message = "卡余额已变动，未作废，请重试！";
+                return r;
+            }
             r.Success = true;
             r.Data = GetBalance(SavColumn, CardId(card));
             return r;
@@ -1786,11 +1808,11 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         }
 
         /// <summary>
-        /// 礼品已兑数量累加：积分礼品（t_rm_vip_good）不记已兑数量，也没有流水ID，没有可扣减的，返回 false
+        /// 积分兑换成功后，积分礼品行 flowno（GetScoreGoods 等给出的 flow_no）的已兑数量 sold_qty 加 newsale；改到一行时返回 true
         /// </summary>
         public bool UpdateSoldqty(decimal newsale, decimal flowno)
         {
-            return false;
+            return _goods.AddSoldQty(flowno, newsale);
         }
 
         /// <summary>

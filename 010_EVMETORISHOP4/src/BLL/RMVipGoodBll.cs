@@ -77,6 +77,14 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
+        /// 礼品行（GetScoreGoods 的 flow_no）已兑数量加 qty；有这一行时返回 true
+        /// </summary>
+        public bool AddSoldQty(decimal flowNo, decimal qty)
+        {
+            return _dal.AddSoldQty(flowNo, qty) > 0;
+        }
+
+        /// <summary>
         /// 仓库中商品一个批次条码的库存、生产日期与效期
         /// </summary>
         public DataTable GetBatchItemForWeight(string branchNo, string itemNo, string itemBarcode)

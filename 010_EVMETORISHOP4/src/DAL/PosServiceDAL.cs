@@ -287,11 +287,12 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 改收银员密码，返回影响行数
+        /// 改收银员密码（pwd 为明文，按登录比对的存储格式 SIString.Encrypt 存放），返回影响行数
         /// </summary>
         public int SetCashierPwd(string cashierId, string pwd)
         {
-            return DbHelperSQL.ExecuteSql("update t_sys_operator set oper_pw = @pwd where oper_id = @oper", P("@pwd", pwd), P("@oper", cashierId));
+            return DbHelperSQL.ExecuteSql("update t_sys_operator set oper_pw = @pwd where oper_id = @oper",
+                P("@pwd", EVMETOR.Common.SIString.Encrypt((pwd ?? "").Trim())), P("@oper", cashierId));
         }
 
         /// <summary>

@@ -8,7 +8,8 @@ using EVMETOR.ISHOP4.MODEL;
 namespace EVMETOR.ISHOP4.DAL
 {
     /// <summary>
-    /// 积分礼品（t_rm_vip_good）：一种礼品商品在一个门店（或 ALL 所有门店）的一段有效期内，兑换 vg_num 件需 vg_vip_num 积分
+    /// 积分礼品（t_rm_vip_good）：一种礼品商品在一个门店（或 ALL 所有门店）的一段有效期内，兑换 vg_num 件需 vg_vip_num 积分；
+    /// 每行有编号 flow_no，已兑数量记在 sold_qty
     /// </summary>
     public class RMVipGoodDAL
     {
@@ -102,16 +103,26 @@ namespace EVMETOR.ISHOP4.DAL
 
         /// <summary>
         /// 当前可兑换的礼品：今天在有效期内、适用于登录门店（或 ALL）、所需积分不超过会员当前积分；
-        /// 列 item_no、item_name、item_barcode（空）、vg_num、vg_vip_num、branch_no、stock_type、produce_date、valid_date
+        /// 列 item_no、item_name、item_barcode（空）、vg_num、vg_vip_num、branch_no、stock_type、produce_date、valid_date，
+        /// 礼品行编号 flow_no 与已兑数量 sold_qty
         /// </summary>
         public DataTable GetScoreGoods(string branchNo, decimal nowScore, bool weightVersion)
         {
             string stockType = weightVersion ? "isnull(i.measure_flag, '')" : "''";
             return DbHelperSQL.Query("select g.item_no, i.item_name, '' as item_barcode, g.vg_num, g.vg_vip_num, g.branch_no, " + stockType + " as stock_type, " +
-                "'' as produce_date, '' as valid_date from t_rm_vip_good g inner join t_bd_item_info i on i.item_no = g.item_no " +
+                "'' as produce_date, '' as valid_date, g.flow_no, g.sold_qty from t_rm_vip_good g inner join t_bd_item_info i on i.item_no = g.item_no " +
                 "where g.branch_no in ('ALL', @branch_no) and g.vg_bdate <= @today and g.vg_edate >= @today and g.vg_vip_num <= @now_score " +
                 "order by g.vg_vip_num, g.item_no",
                 new SqlParameter("@branch_no", (branchNo ?? "").Trim()), new SqlParameter("@today", DateTime.Today), new SqlParameter("@now_score", nowScore));
+        }
+
+        /// <summary>
+        /// 编号为 flowNo 的礼品行已兑数量加 qty，返回影响的行数
+        /// </summary>
+        public int AddSoldQty(decimal flowNo, decimal qty)
+        {
+            return DbHelperSQL.ExecuteSql("update t_rm_vip_good set sold_qty = isnull(sold_qty, 0) + @qty where flow_no = @flow_no",
+                new SqlParameter("@qty", qty), new SqlParameter("@flow_no", flowNo));
         }
 
         /// <summary>
