@@ -104,9 +104,10 @@ alter table dbo.t_sys_saving_grant add column if not exists grant_type varchar(1
 -- Coupons given by a top-up carry the top-up's number.
 alter table dbo.t_rm_gift_certificate add column if not exists send_flow_no varchar(40);
 
--- Count-card plans: their names, which a special-purpose stored value of type J lists.
+-- Count-card plans: their names, which a special-purpose stored value of type J lists; their branches are ALL or a
+-- comma list of branches (db/61_member_rules.sql).
 alter table dbo.t_rm_vip_storedinfo add column if not exists server_name text;
-alter table dbo.t_rm_vip_storedinfo add column if not exists branch_no varchar(20);
+alter table dbo.t_rm_vip_storedinfo add column if not exists branch_no text;
 
 -- Goods a member left in deposit (written at the POS); a card with goods still deposited is neither returned nor voided.
 create table if not exists dbo.t_rm_vip_luggage (

@@ -101,10 +101,10 @@ namespace EVMETOR.ESHOP5.Tests
             Db.Exec("insert into t_bd_base_code (type_no, code_id, code_name) values ('JC', {0}, {1})", Code("T"), "计次" + u);
             var d = new PageClient().Open("ProCode/Vip/JCPlanDetail.aspx?server_id=" + Code("T") + "&Refreshid=x", "8111");
             Assert.Equal(HttpStatusCode.OK, d.Status);
-            d.Set("txtplan_no", Code("P")).Set("txtplan_name", "洗车十次").Set("txtBranchList$txtNO", "0001,0002,")
+            d.Set("txtplan_no", Code("P")).Set("txtplan_name", "洗车十次").Set("txtBranchList$txtNO", "ZFB1,ZFB2,ZFB3,ZFB4,ZFB5,")
              .Set("comsum_amt", "100").Set("txtcomsum_count", "10").Set("ddlValidDays", "30").Set("txtMemo", "m").Click("btnSave");
             Assert.Contains("保存成功！", d.Alerts);
-            Assert.Equal("0001,0002|10|30|100.0000", Scalar<string>("select branch_no || '|' || consum_count || '|' || valid_days || '|' || consum_amt " +
+            Assert.Equal("ZFB1,ZFB2,ZFB3,ZFB4,ZFB5|10|30|100.0000", Scalar<string>("select branch_no || '|' || consum_count || '|' || valid_days || '|' || consum_amt " +
                 "from t_rm_vip_storedinfo where server_no = {0} and server_id = {1} and stored_flag = '0'", Code("P"), Code("T")));
 
             // The same number again is refused; the head office may not hold a plan while its POS is off.
@@ -116,13 +116,13 @@ namespace EVMETOR.ESHOP5.Tests
 
             var c = new PageClient().Open("ProCode/Vip/JCPlan.aspx", "8111");
             var row = c.Rows("gvItemFabric").Single(r => r.Length > 1 && r[1] == Code("P"));
-            Assert.Equal(new[] { "洗车十次", "计次" + u, "0001,0002", "普通卡" }, row.Skip(2).Take(4).ToArray());
+            Assert.Equal(new[] { "洗车十次", "计次" + u, "ZFB1,ZFB2,ZFB3,ZFB4,ZFB5", "普通卡" }, row.Skip(2).Take(4).ToArray());
 
             Db.Exec("insert into t_rm_vip_stored (card_id, server_no, branch_no, consum_count) values ({0}, {1}, '0001', 10)", Code("V"), Code("P"));
-            c.Set("hidClsNo", Code("P") + "|0001,0002").PostBack("ctl00$MPContent$btnDelete");
+            c.Set("hidClsNo", Code("P") + "|ZFB1,ZFB2,ZFB3,ZFB4,ZFB5").PostBack("ctl00$MPContent$btnDelete");
             Assert.Contains("该方案存在计次充值信息无法删除！", c.Alerts);
             Db.Exec("delete from t_rm_vip_stored where server_no = {0}", Code("P"));
-            c.Set("hidClsNo", Code("P") + "|0001,0002").PostBack("ctl00$MPContent$btnDelete");
+            c.Set("hidClsNo", Code("P") + "|ZFB1,ZFB2,ZFB3,ZFB4,ZFB5").PostBack("ctl00$MPContent$btnDelete");
             Assert.Contains("删除成功！", c.Alerts);
             Assert.Equal(0, Scalar<int>("select count(1) from t_rm_vip_storedinfo where server_no = {0}", Code("P")));
         }

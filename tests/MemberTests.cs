@@ -123,6 +123,16 @@ namespace EVMETOR.ESHOP5.Tests
         }
 
         [Fact]
+        public void Member_list_sorted_by_balance_orders_the_amounts()
+        {
+            decimal[] balances = { 3569, 3031, 31, 3282 };
+            for (int i = 0; i < balances.Length; i++) AddCard(i + 1, "0", balances[i]);
+            var c = new PageClient().Open("ProCode/Vip/VipInfo.aspx", "8101").Set("txtCardID", "会员" + u).Click("btnQuery");
+            c.PostBack("gvVipInfoList", "Sort$residual_amt");
+            Assert.Equal(new[] { 31m, 3031m, 3282m, 3569m }, c.Rows("gvVipInfoList").Select(r => decimal.Parse(r[9])).ToArray());
+        }
+
+        [Fact]
         public void Member_list_refuses_to_delete_a_card_with_business()
         {
             AddCard(1, "0", 0);
@@ -251,6 +261,21 @@ namespace EVMETOR.ESHOP5.Tests
             Assert.Contains("卡内余额: 130", c.Html);
             // Below the rule's range there is no bonus.
             Assert.Equal("0.00", Recharge(Card(1), "99").Value("txtSendAmt"));
+        }
+
+        [Fact]
+        public void Special_top_up_shows_and_prints_the_stored_balance_its_bonus_made()
+        {
+            AddCard(1, "0", 0);
+            Db.Exec("insert into t_rm_vip_saveset (branch_no, start_amt, end_amt, begin_date, end_date, send_amt, send_cnt, memo) " +
+                    "values ('ALL', 3100, 3199.99, {0}, {1}, 31, 1, {2})", DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1), u);
+            var c = Recharge(Card(1), "3120").Set("chkIsSpecial", "on").PostBack("chkIsSpecial");
+            c.Set("ddlSaleItems", "C").Set("txtClass$txtNO", "01").Set("txtSpecialStartDate", DateTime.Today.ToString("yyyy-MM-dd"))
+             .Set("txtSpecialEndDate", DateTime.Today.AddDays(30).ToString("yyyy-MM-dd")).Click("btnAdd");
+            Assert.Contains("充值成功！", c.Alerts);
+            Assert.Equal(31m, Balance(1));
+            Assert.Equal(31m, decimal.Parse(c.Value("residual_amt")));
+            Assert.Contains("卡内余额: 31", c.Click("btnPosCardPrint").Html);
         }
 
         [Fact]

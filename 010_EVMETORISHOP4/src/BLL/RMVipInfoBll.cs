@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Text.RegularExpressions;
 using EVMETOR.Common;
 using EVMETOR.ISHOP4.DAL;
 using System.Data.SqlClient;
@@ -50,7 +51,7 @@ namespace EVMETOR.ISHOP4.BLL
             parames.TryGetValue("cardType", out cardType);
             parames.TryGetValue("cardID", out keyword);
             parames.TryGetValue("isPreciseMatch", out precise);
-            return DecodeBalance(_dal.SelectList(page, parames, cardType, (keyword ?? "").Trim(), "true".Equals(precise, StringComparison.OrdinalIgnoreCase)));
+            return SelectList(page, p => _dal.SelectList(p, parames, cardType, (keyword ?? "").Trim(), "true".Equals(precise, StringComparison.OrdinalIgnoreCase)));
         }
 
         /// <summary>
@@ -58,7 +59,7 @@ namespace EVMETOR.ISHOP4.BLL
         /// </summary>
         public PagingBase SelectAll(PagingBase page, Dictionary<string, string> parames)
         {
-            return DecodeBalance(_dal.SelectList(page, parames, "", "", false));
+            return SelectList(page, p => _dal.SelectList(p, parames, "", "", false));
         }
 
         /// <summary>
@@ -68,7 +69,51 @@ namespace EVMETOR.ISHOP4.BLL
         {
             string cardType;
             parames.TryGetValue("cardType", out cardType);
-            return DecodeBalance(_dal.SelectList(page, parames, cardType, "", false));
+            return SelectList(page, p => _dal.SelectList(p, parames, cardType, "", false));
+        }
+
+        /// <summary>
+        /// 会员列表的一页，余额 residual_amt 为金额。按余额排序时（库中存的是编码后的文本，库里排不出金额的大小）
+        /// 取出全部行、解码后按金额排序，再取该页
+        /// </summary>
+        private PagingBase SelectList(PagingBase page, Func<PagingBase, PagingBase> query)
+        {
+            string order = (page.OrderStr ?? "").Trim();
+            if (!Regex.IsMatch(order, @"\bresidual_amt\b", RegexOptions.IgnoreCase))
+            {
+                return DecodeBalance(query(page));
+            }
+            bool all = page.GeAllData;
+            page.OrderStr = "";
+            page.GeAllData = true;
+            try
+            {
+                DecodeBalance(query(page));
+            }
+            finally
+            {
+                page.OrderStr = order;
+                page.GeAllData = all;
+            }
+            DataView view = page.ResultDt.DefaultView;
+            view.Sort = order + (Regex.IsMatch(order, @"\bcard_id\b", RegexOptions.IgnoreCase) ? "" : ", card_id ASC");
+            DataTable sorted = view.ToTable();
+            if (!all && page.PageSize > 0)
+            {
+                if (page.PageIndex * page.PageSize >= page.RowCount)
+                {
+                    page.PageIndex = page.RowCount == 0 ? 0 : (page.RowCount - 1) / page.PageSize;
+                }
+                DataTable rows = sorted.Clone();
+                for (int i = page.PageIndex * page.PageSize; i < sorted.Rows.Count && i < (page.PageIndex + 1) * page.PageSize; i++)
+                {
+                    rows.ImportRow(sorted.Rows[i]);
+                }
+                sorted = rows;
+            }
+            sorted.AcceptChanges();
+            page.ResultDt = sorted;
+            return page;
         }
 
         /// <summary>
@@ -308,7 +353,8 @@ namespace EVMETOR.ISHOP4.BLL
         /// <summary>
         /// 储值充值。dto.model.residual_amt 为界面算出的余额（专项充值时为充值前余额），dto.model.save_amt 为计入基础储值的金额
         /// （充值额与一次赠送的赠送额），dto.model.consum_amt 为实收。赠送分 sendCnt 次时本次先赠送一次（赠送额 / 次数，截至分）。
-        /// 专项储值、专项赠送、赠券与券包一并记入；失败时 dto.errJalvonor 为原因。operGuid 为操作员的登录标识
+        /// 专项储值、专项赠送、赠券与券包一并记入；成功时 dto.model.residual_amt 改为充值后的基础储值余额（存储格式；分次赠送的
+        /// 本次一次不在内，界面自己加上），失败时 dto.errJalvonor 为原因。operGuid 为操作员的登录标识
         /// </summary>
         public bool UpdateResidualAmt(UpdateResidualAmtDTO dto, string operGuid)
         {
@@ -343,6 +389,8 @@ namespace EVMETOR.ISHOP4.BLL
                     }
                 }
                 _dal.Recharge(dto, Encrypt(residual.ToString()), rechargeAmt, sendCnt, specSendAmt, coupons);
+                // 界面读回 dto.model.residual_amt 显示并打印卡内余额（分次赠送时它自己再加上本次赠送的一次）
+                model.residual_amt = Encrypt((dto.specsavsend == null ? residual - installment : residual).ToString());
                 return true;
             }
             catch (Exception ex)
