@@ -275,11 +275,15 @@ namespace EVMETOR.ESHOP5.Tests
                 Assert.Contains("许可证服务拒绝：本系统未取得使用授权！", c.Alerts);
                 Assert.Null(SystemValue("vafunc_2"));
 
-                // Bestpay's number is checked against the licence lock's serial number, which no refused licence gives
+                // the connection string names a database other than the standard one: Bestpay and 众融 then ask for special
+                // registration information, which no key here decodes
                 c.Set("ddlItem", "16").Set("txtValidateCode", "1234567890123456").PostBack("btnValidate");
-                Assert.Contains("许可证号无效！", c.Alerts);
+                Assert.Contains("特殊注册信息不能为空，请重新输入！", c.Alerts);
                 Assert.Null(SystemValue("vafunc_16"));
                 Assert.Null(Scalar("select pay_way from t_bd_payment_info where pay_way = 'YZF'"));
+                c.Set("ddlItem", "20").Set("txtSpecialRegInfo", "1234567890123456").PostBack("btnValidate");
+                Assert.Equal(new[] { "特殊注册信息不正确，请重新输入！" }, c.Alerts);
+                Assert.Null(SystemValue("specialreg_20"));
             }
         }
 
