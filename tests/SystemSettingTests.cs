@@ -33,7 +33,8 @@ namespace EVMETOR.ESHOP5.Tests
                 var c = new PageClient().Open("ProCode/Adm/SystemSetting.aspx", "E201");
                 Assert.DoesNotContain("数据展示出错!", c.Alerts);
                 Assert.Equal("yyyy/MM/dd", Chosen(c, "ddlDateFormt"));
-                c.Set("txtSheetDate", "45").Set("rdoForceLogin", "rdoForceLoginY").Set("txtPartnerID", "2088" + u).Click("btnSave");
+                c.Set("txtSheetDate", "45").Set("rdoForceLogin", "rdoForceLoginY").Set("txtPartnerID", "2088" + u).Set("txtWGZH", "wx" + u)
+                 .Set("txtWSHH", "19" + u).Set("txtWAPI", "key" + u).Set("txtWAddr", "10.0.0.9").Click("btnSave");
                 Assert.Contains("保存成功！", c.Alerts);
                 Assert.Equal("45", SystemValue("Query_Day"));
                 Assert.Equal("1", SystemValue("isForceLogin"));
@@ -47,6 +48,7 @@ namespace EVMETOR.ESHOP5.Tests
                 Assert.Equal("45", c.Value("txtSheetDate"));
                 Assert.Equal("rdoForceLoginY", Chosen(c, "rdoForceLogin"));
                 Assert.Equal("rdoZfb1", Chosen(c, "rdoZfb"));
+                Assert.Equal("wx" + u + "|19" + u + "|key" + u + "|10.0.0.9", string.Join("|", new[] { "txtWGZH", "txtWSHH", "txtWAPI", "txtWAddr" }.Select(c.Value)));
             }
         }
 
@@ -228,6 +230,10 @@ namespace EVMETOR.ESHOP5.Tests
                 Assert.NotEqual("2088" + u, SystemValue("zfb_partner"));
                 c.Open("ProCode/Adm/BranchPaySetting.aspx", "E203");
                 Assert.Equal("2088" + u, c.Value("txtPartnerID"));
+                // saved again with another partner, the WeChat keys shown stay
+                c.Set("txtPartnerID", "2089" + u).Click("btnSave");
+                Assert.Equal("19" + u + "|key" + u, string.Join("|", new[] { "wzf_mch_id", "wzf_paternerkey" }
+                    .Select(id => Scalar("select sys_var_value from t_wx_alipay_set where branch_no = '0000' and sys_var_id = {0}", id))));
 
                 c.Open("ProCode/Adm/BranchZfb.aspx", "E204");
                 var rows = c.Rows("gvTendItemList");

@@ -295,7 +295,11 @@ public partial class ProCode_Adm_BranchPaySetting : BasePage
             this.txtPrivateKey.Text = GetBranchPaySystemValue("alipay_key");
             this.txtPublicKey.Text = GetBranchPaySystemValue("alipay_public_key");
 
+            this.txtWGZH.Text = GetBranchPaySystemValue("wzf_appid");
+            this.txtWSHH.Text = GetBranchPaySystemValue("wzf_mch_id");
             this.txtWZSHH.Text = GetBranchPaySystemValue("wzf_sub_mch_id");
+            this.txtWAPI.Text = GetBranchPaySystemValue("wzf_paternerkey");
+            this.txtWAddr.Text = GetBranchPaySystemValue("wzf_wxpay_serverip");
         }
         catch
         {

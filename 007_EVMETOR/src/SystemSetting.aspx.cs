@@ -884,8 +884,12 @@ public class ProCode_Adm_SystemSetting : BasePage
             #endregion 支付宝参数
 
             #region 微信参数
+            this.txtWGZH.Text = PubClass.GetSystemValue("wzf_appid", "");
+            this.txtWSHH.Text = PubClass.GetSystemValue("wzf_mch_id", "");
             this.txtWZSHH.Text = PubClass.GetSystemValue("wzf_sub_mch_id", "");
             this.txtSubAppId.Text = PubClass.GetSystemValue("wzf_sub_app_id", "");
+            this.txtWAPI.Text = PubClass.GetSystemValue("wzf_paternerkey", "");
+            this.txtWAddr.Text = PubClass.GetSystemValue("wzf_wxpay_serverip", "");
             #endregion 微信参数
 
             // A blank stored value shows as 31.
