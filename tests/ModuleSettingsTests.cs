@@ -190,14 +190,16 @@ namespace EVMETOR.ESHOP5.Tests
             using (new SavedSettings())
             {
                 var c = new PageClient().Open("ProCode/Wsm/WholesaleSetting.aspx", "7104");
-                c.Set("txtSheetDate", "40").Set("rdoWMusevip", "rdoWMusevipY").Click("btnSave");
+                c.Set("txtSheetDate", "40").Set("rdoWMusevip", "rdoWMusevipY").Set("rdoNum1", "rdoNum1Y").Click("btnSave");
                 Assert.Contains("保存成功！", c.Alerts);
                 Assert.Equal("40", SystemValue("ws_order_validity"));
                 Assert.Equal("1", SystemValue("wmusevip"));
+                Assert.Equal("1", SystemValue("sh_sellprc_with_amt"));
 
                 c.Open("ProCode/Wsm/WholesaleSetting.aspx", "7104");
                 Assert.Equal("40", c.Value("txtSheetDate"));
                 Assert.Equal("rdoWMusevipY", Chosen(c, "rdoWMusevip"));
+                Assert.Equal("rdoNum1Y", Chosen(c, "rdoNum1"));
                 ConfigManager.ClearDBConfigCache();
                 Assert.Equal(40, new SSSetting().SSValidDay());
                 Assert.True(new SSSetting().Iswmusevip());

@@ -411,6 +411,19 @@ public class ProCode_Wsm_WholesaleSetting : BasePage
             strOperState = rdoShopCard2Y.Checked ? "启用" : "不启用";
             PubClass.GetOperLog(strOper, strOperObj, strOperDate, strOperState, strOperObjType);
 
+            //批发销售按金额计算售价
+            if (rdoNum1N.Checked)
+            {
+                PubClass.SetSystemValue("sh_sellprc_with_amt", "0");
+            }
+            else if (rdoNum1Y.Checked)
+            {
+                PubClass.SetSystemValue("sh_sellprc_with_amt", "1");
+            }
+            strOperObj = "批发销售按金额计算售价：" + (rdoNum1Y.Checked ? "启用" : "不启用");
+            strOperState = rdoNum1Y.Checked ? "启用" : "不启用";
+            PubClass.GetOperLog(strOper, strOperObj, strOperDate, strOperState, strOperObjType);
+
             //销售库存不足时不允许审核
             if (rdoStockNumN.Checked)
             {
