@@ -131,6 +131,11 @@ namespace EVMETOR.ESHOP5.Tests
             AddOrder(2);
             var own = OpenOrders(Branch(1)).Set("txtOrderNo", "W" + u).PostBack("btnQuery");
             Assert.Equal(new[] { Order(1) }, Lines(own, "gvOrder", 2).Select(r => r[2]));
+            // the running site's order service reads the setting as well, from the moment it is saved
+            Func<string> served = () => string.Join("|", Site.PostJson("api/WOrderPage/Query", new { page = 1, rows = 20, sheet_no = "W" + u,
+                start_date = DateTime.Today.ToString("yyyy-MM-dd"), end_date = DateTime.Today.ToString("yyyy-MM-dd") }, Site.OperatorCookie("1001", "Z" + u))["rows"]
+                .Select(r => (string)r["sheet_no"]).OrderBy(s => s));
+            Assert.Equal("", served());
 
             var setting = new PageClient().Open("ProCode/Weixin/WShopSetting.aspx", "4504");
             setting.Set("WOrderCrossBranchQuery", "rdoWOrderCrossBranchQueryY").Click("btnSave");
@@ -141,6 +146,9 @@ namespace EVMETOR.ESHOP5.Tests
 
             var all = OpenOrders(Branch(1)).Set("txtOrderNo", "W" + u).PostBack("btnQuery");
             Assert.Equal(new[] { Order(1), Order(2) }, Lines(all, "gvOrder", 2).Select(r => r[2]).OrderBy(s => s));
+            Assert.Equal(Order(1) + "|" + Order(2), served());
+            again.Set("WOrderCrossBranchQuery", "rdoWOrderCrossBranchQueryN").Click("btnSave");
+            Assert.Equal("", served());
         }
 
         private void AddRegistrations()

@@ -24,7 +24,7 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 保存系统参数：有则修改，无则新增
+        /// 保存系统参数：有则修改，无则新增；之后重新载入业务层缓存的系统参数（ConfigManager），其读取即取新值
         /// </summary>
         public static bool SetSystemValue(string varId, string value)
         {
@@ -35,6 +35,7 @@ namespace EVMETOR.ISHOP4.DAL
                 rows = DbHelperSQL.ExecuteSql("insert into t_sys_system (sys_var_id, sys_var_value) values (@sys_var_id, @sys_var_value)",
                     new SqlParameter("@sys_var_id", varId), new SqlParameter("@sys_var_value", value));
             }
+            EVMETOR.ESHOP5.Domain.Core.ConfigManager.ClearDBConfigCache();
             return rows > 0;
         }
 
