@@ -14,6 +14,7 @@
                 <div>
                     <asp:TextBox ID="txtQuery" runat="server" Width="260px" />
                     <asp:Button ID="hidQuery" runat="server" Text="查询" OnClick="hidQuery_OnClick" />
+                    <input type="button" value="确定" onclick="ReturnCheckedToParent('chkSelect')" />
                     <asp:TextBox ID="hidTypeNo" runat="server" style="display:none" />
                     <asp:HiddenField ID="hidMutilSelectFlag" runat="server" />
                     <asp:HiddenField ID="hidShowColorCol" runat="server" />

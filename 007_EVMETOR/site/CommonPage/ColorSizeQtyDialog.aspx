@@ -4,6 +4,24 @@
 <head runat="server">
     <meta charset="utf-8" />
     <title>颜色尺码数量</title>
+    <script type="text/javascript">
+        // A quantity left: the totals of its row, its column and the item follow it.
+        function setSumValue(box) {
+            var sum = function (sel) { var t = 0; $(sel).each(function () { t += Number(this.value) || 0; }); return t; };
+            var r = box.getAttribute('rownum'), c = box.getAttribute('colnum'), total = sum('input[rownum]');
+            $(document.getElementById('lbl_row_sum_' + r)).text(sum('input[rownum=' + r + ']'));
+            $(document.getElementById('lbl_col_sum_' + c)).text(sum('input[colnum=' + c + ']'));
+            $('span[id^=lbl_col_sum_]').last().text(total);
+            document.getElementById('hidTotalQty').value = total;
+        }
+        // A quantity box clicked marks its barcode in the list below.
+        function selectBarcodeRow(box) {
+            $('#tblItemBarcode tr').css('background', '');
+            $(document.getElementById(box.id.replace(/^txt_/, 'tr_').replace(/_\d+$/, ''))).css('background', '#cde');
+        }
+        // Saved: the item's total quantity is the dialog's answer, and it closes.
+        function ReturnToParent() { window.returnValue = document.getElementById('hidTotalQty').value; window.close(); }
+    </script>
 </head>
 <body>
     <form id="form1" runat="server">

@@ -12,6 +12,7 @@
             <asp:TextBox ID="txtQuery" runat="server" Text="关键字可输入分类名称进行查询" Width="260px"
                 onfocus="if(this.value==this.defaultValue){this.value='';this.style.color='black';}" />
             <asp:Button ID="hidQuery" runat="server" Text="查询" OnClick="hidQuery_OnClick" />
+            <input type="button" value="确定" onclick="ReturnCheckedToParent('chkSelect')" />
             <asp:HiddenField ID="HidSelIdStr" runat="server" />
         </div>
         <evm:GridViewEx ID="gvItemList" runat="server" OnBindData="gvItemList_Bind">

@@ -19,6 +19,7 @@
             <asp:TextBox ID="txtQuery" runat="server" Text="关键字可输入机构编码、名称进行查询" Width="260px"
                 onfocus="if(this.value==this.defaultValue){this.value='';this.style.color='black';}" />
             <asp:Button ID="hidQuery" runat="server" Text="查询" OnClick="hidQuery_OnClick" />
+            <input type="button" value="确定" onclick="ReturnCheckedToParent('chkSelect')" />
         </div>
         <table style="width:100%">
             <tr>

@@ -28,3 +28,91 @@ function SetDivTreeHeightIn5() { }
 function SetHeader() { }
 function resizeAllGoodsHeight() { }
 function resizeHeight() { }
+
+// Pickers and the code+name lookup
+// A click on a grid row of a picker marks that row (the grid's selected-row class, or a tint where it has none); in a
+// picker with ticks (mutilFlag) it ticks or unticks the row, and a double click or the select-all button hands back.
+function yy_SetRowSelectedAttribute(gridId, cssClass, rowId, allowPaging) {
+    var grid = document.getElementById(gridId), rows = grid ? grid.getElementsByTagName('tr') : [];
+    for (var i = 0; i < rows.length; i++) yy_ChangeRowClassName(rows[i], cssClass, false);
+}
+function yy_ChangeRowClassName(row, cssClass, selected) {
+    if (typeof row == 'string') row = document.getElementById(row) || (window.event && window.event.currentTarget);
+    if (!row) return;
+    if (cssClass) $(row).toggleClass(cssClass, selected); else row.style.background = selected ? '#cde' : '';
+}
+function onRowClicked(code, rowIndex) {
+    var e = window.event, box = e && $(e.currentTarget).find('input:checkbox')[0];
+    if (box && e.target != box) box.checked = !box.checked;
+}
+// The row script of a picker opened with ?callback=F&callbackArgs=A asks for F in the picker's own window and calls
+// the opener's F(A, code); F here is the opener's.
+document.addEventListener('DOMContentLoaded', function () {
+    var cb = (document.getElementById('hidCallback') || {}).value, p = Doc.parentModalDialog();
+    if (cb && p != window && typeof window[cb] == 'undefined' && typeof p[cb] == 'function') window[cb] = p[cb];
+});
+// Select all: the codes, comma separated, go to the opener's callback.
+function SelAllReturnToParent(noList) {
+    var cb = document.getElementById('hidCallback').value, p = Doc.parentModalDialog();
+    if (cb && typeof p[cb] == 'function') eval('p[cb](' + (document.getElementById('hidCallbackArgs').value || 'null') + ', noList)');
+    window.close();
+}
+// With returnRowData the row script runs parent.close(function(){parent.SetValue(rows)}): the function runs before the
+// picker closes, and the rows go to the opener's SetValue.
+if (window.opener) {
+    var closeDialog = window.close;
+    window.close = function (fn) { if (typeof fn == 'function') fn(); closeDialog.call(window); };
+}
+function SetValue(rows) {
+    var p = Doc.parentModalDialog();
+    if (p != window && typeof p.SetValue == 'function') p.SetValue(rows);
+}
+// The tick pickers (branches, brands, classes): the ticked codes go '|' separated into the opener's box named by
+// ?txtShow= (their names into ?txtName=), and the opener's ?HidButtonID= button is clicked.
+function ReturnCheckedToParent(name) {
+    var q = function (k) { var m = new RegExp('[?&]' + k + '=([^&]*)').exec(location.search); return m ? decodeURIComponent(m[1]) : ''; };
+    var codes = [], names = [], p = Doc.parentModalDialog().document, box;
+    $('input[name=' + name + ']:checked').each(function () {
+        codes.push(this.value);
+        names.push(trim($(this).closest('tr').children('td').eq(3).text()));
+    });
+    if ((box = p.getElementById(q('txtShow')))) box.value = codes.join('|');
+    if ((box = p.getElementById(q('txtName')))) box.value = names.join('|');
+    if ((box = p.getElementById(q('HidButtonID')))) box.click();
+    window.close();
+}
+// The insert forms a picker opens (their Refreshid button is clicked on the picker when they save).
+function OpenInsertWindow(url) { if (url) showModalDialog(url, window, ''); }
+function OpenInsertWindow2(url, width, height) { showModalDialog(url, window, 'dialogWidth:' + width + 'px;dialogHeight:' + height + 'px'); }
+function OpenInsertWindow3(title, url, width, height) { OpenInsertWindow2(url, width, height); }
+// The lookup's button opens its popup, which writes the chosen row into this page's boxes.
+function OpenQueryWindow(txtId, url) { showModalDialog(url, window, 'dialogWidth:620px;dialogHeight:480px'); }
+var OpenQueryWindow2 = OpenQueryWindow, OpenQueryWindow4 = OpenQueryWindow, OpenQueryWindow5 = OpenQueryWindow;
+// Enter in the lookup's code box: the server finds the code (Controls_UCBaseCode.SelectNoWin) and answers the script
+// that fills the code and name boxes, or clicks the button that opens the popup when there is not exactly one match.
+function BaseCodeHidQuery(txtId, nameId, btnId, ucType, pageName, hidButtonId, filter) {
+    var res = Controls_UCBaseCode.SelectNoWin(document.getElementById(txtId).value, txtId, nameId, btnId, ucType, pageName, hidButtonId);
+    if (res.error) { alert(res.error.Message); return; }
+    if (res.value) eval(res.value);
+}
+// Enter in the item lookup: true when the code names one item (its code and name are filled in); false opens the picker.
+function GetItemInfo(code, txtId, nameId) {
+    if (trim(code) == '') return false;
+    var res = Controls_UCBaseCode.SelectNoWin(code, txtId, nameId, '', 'ItemWholeSale', 'Default', '');
+    if (res.error || !res.value || res.value.indexOf('.click()') >= 0) return false;
+    eval(res.value);
+    return true;
+}
+// The name box gets the name of the item with this code.
+function SetItemName(code, nameId) { GetItemInfo(code, nameId, nameId); }
+function limitLength(box, len) { if (box.value.length > len) box.value = box.value.substring(0, len); }
+// A number box left: kinds 1 and 5 take a number >= 0, 2 a whole number >= 0, 15 any number; other kinds take any text.
+// A wrong value is said and cleared, and the answer is true.
+function checkObject(box, kind) {
+    var v = trim(box.value), re = { 1: /^(\d+\.?\d*|\.\d+)$/, 5: /^(\d+\.?\d*|\.\d+)$/, 2: /^\d+$/, 15: /^-?(\d+\.?\d*|\.\d+)$/ }[kind];
+    if (v == '' || !re || re.test(v)) return false;
+    alert(kind == 2 ? '请输入大于等于0的整数！' : kind == 15 ? '请输入数值！' : '请输入大于等于0的数值！');
+    box.value = '';
+    return true;
+}
+function selectText() { var box = document.activeElement; if (box && box.select) box.select(); }

@@ -29,7 +29,6 @@
         // The code box takes letters and digits, in upper case, up to the length of one level.
         function validateInputValue(box) { box.value = box.value.replace(/[^0-9A-Za-z]/g, ''); }
         function toUpperCase(box) { box.value = box.value.toUpperCase(); }
-        function limitLength(box, len) { if (box.value.length > len) box.value = box.value.substring(0, len); }
         // A click on a row of the list chooses its brand (modify and delete act on it).
         document.addEventListener('click', function (e) {
             var row = e.target.closest ? e.target.closest('tr') : null;

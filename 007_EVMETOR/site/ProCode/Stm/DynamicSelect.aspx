@@ -6,12 +6,7 @@
     <meta charset="utf-8" />
     <title></title>
     <script type="text/javascript">
-        // One click marks the row; a double click hands the row's code and name to the stock-count page and closes.
-        function yy_SetRowSelectedAttribute(gridId, cssClass, rowId, allowPaging) { }
-        function yy_ChangeRowClassName(rowId, cssClass, selected) {
-            var rows = document.getElementById(rowId).parentNode.getElementsByTagName('tr');
-            for (var i = 0; i < rows.length; i++) rows[i].style.background = rows[i].id == rowId ? '#cde' : '';
-        }
+        // A double click hands the row's code and name to the stock-count page and closes.
         function ShowSelectValue(value, type) {
             var rows = eval(value);
             if (window.opener && window.opener.SetClsBrand && rows.length > 0) window.opener.SetClsBrand(rows[0].code_no, rows[0].code_name);

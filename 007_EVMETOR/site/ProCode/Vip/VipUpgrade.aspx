@@ -2,14 +2,6 @@
 <%@ Register Assembly="EVMETOR.WebControl" Namespace="EVMETOR.WebControl" TagPrefix="evm" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <script type="text/javascript">
-        // A threshold must be a number not below 0; anything else is cleared.
-        function checkObject(box, kind) {
-            var v = box.value.replace(/^\s+|\s+$/g, '');
-            if (v != '' && (isNaN(v) || Number(v) < 0)) {
-                alert('请输入大于等于0的数值！');
-                box.value = '';
-            }
-        }
         // A click on a member type row fills the type, its area and its current thresholds.
         document.addEventListener('click', function (e) {
             var row = e.target.closest ? e.target.closest('tr') : null;
