@@ -169,6 +169,18 @@ namespace EVMETOR.ESHOP5.Tests
         }
 
         [Fact]
+        public void Item_renumbering_opens_the_item_picker_on_its_number_and_name_boxes()
+        {
+            var rows = new PickerRows();
+            var renumber = new PageClient().Open("ProCode/Bas/ItemNoUpdate.aspx", "1305");
+            var url = Regex.Match(renumber.Html, @"window\.open\('/(CommonPage/ItemSelect\.aspx\?[^']*)'");
+            Assert.True(url.Success, "no picker call");
+            string click = RowScript(new PageClient().Open(url.Groups[1].Value + "&item_no=" + rows.ItemA), "onclick", rows.ItemA);
+            Assert.Contains("getElementById('ctl00_MPContent_txtItemNo').value='" + rows.ItemA + "'", click);
+            Assert.Contains("getElementById('ctl00_MPContent_txtItemName').value='Shirt A'", click);
+        }
+
+        [Fact]
         public void Barcode_dialog_shows_the_colours_sizes_and_branch_stock_of_an_item()
         {
             var rows = new PickerRows();

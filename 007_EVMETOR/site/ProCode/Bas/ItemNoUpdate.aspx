@@ -2,9 +2,9 @@
 <%@ Register Src="~/Controls/UCBaseCode.ascx" TagName="UCBaseCode" TagPrefix="uc1" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <script type="text/javascript">
-        // The item picker writes the chosen item number into the original number box.
+        // The item picker writes the chosen item's number, name and [number]name into the boxes (MasterSel=1).
         function SelectItem() {
-            window.open('<%= ResolveUrl("~/CommonPage/ItemSelect.aspx") %>?mutilFlag=0&txtNo=<%= txtItemNo.ClientID %>', 'itemselect',
+            window.open('<%= ResolveUrl("~/CommonPage/ItemSelect.aspx") %>?mutilFlag=0&MasterSel=1&txtNo=<%= txtItemNo.ClientID %>&txtName=<%= txtItemName.ClientID %>&txtShow=<%= txtShowItem.ClientID %>', 'itemselect',
                 'width=780,height=520,resizable=yes,scrollbars=yes');
         }
     </script>
