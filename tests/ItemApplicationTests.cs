@@ -29,7 +29,7 @@ namespace EVMETOR.ESHOP5.Tests
 
         public void Dispose()
         {
-            foreach (string table in new[] { "t_bd_appitem_info", "t_bd_item_barcode_request", "t_bd_item_info", "t_bd_item_barcode" })
+            foreach (string table in new[] { "t_bd_appitem_info", "t_bd_item_barcode_request", "t_bd_item_info", "t_bd_item_barcode", "t_bd_supcust_item", "t_pc_branch_price" })
                 Db.Exec("delete from " + table + " where item_no like {0}", "A" + u + "%");
             Db.Exec("delete from t_sys_operator_log where oper_value like {0}", "A" + u + "%");
             Db.Exec("delete from t_bd_item_cls where item_clsno = {0}", "K" + u);
@@ -88,18 +88,23 @@ namespace EVMETOR.ESHOP5.Tests
                 "A" + u + "2", "S" + u, "品牌" + u));
             Assert.Equal(20m, Scalar<decimal>("select sale_price from t_bd_item_info where item_no = {0}", "A" + u + "2"));
             Assert.Equal(1, Scalar<int>("select count(*) from t_bd_item_barcode where item_no = {0} and item_barcode = {0}", "A" + u + "2"));
+            // As an item added on the item form: its main supplier and the branch prices.
+            Assert.Equal("1", Scalar<string>("select default_flag from t_bd_supcust_item where item_no = {0} and supcust_no = {1}", "A" + u + "2", "S" + u));
+            Assert.Equal(20m, Scalar<decimal>("select sale_price from t_pc_branch_price where branch_no = '0000' and item_no = {0}", "A" + u + "2"));
             Assert.Equal("1", Scalar<string>("select approve_flag from t_bd_appitem_info where item_no = {0}", "A" + u + "2"));
         }
 
         [Fact]
-        public void Rejected_application_is_removed_and_never_becomes_an_item()
+        public void Rejected_applications_are_removed_and_never_become_items()
         {
             Apply("A" + u + "3", "新品" + u);
+            Apply("A" + u + "6", "新品" + u);
 
-            var c = Search("A" + u + "3").Set("hidItemN0", "A" + u + "3").PostBack("btnDelete");
+            // Two applications chosen with Ctrl+click.
+            var c = Search("A" + u).Set("hidItemN0", "A" + u + "3,A" + u + "6").PostBack("btnDelete");
             Assert.Contains("删除成功！", c.Alerts);
-            Assert.Empty(c.Rows("gvOrderList").Where(r => r.Length > 1 && r[1] == "A" + u + "3"));
-            Assert.Equal(0, Scalar<int>("select count(*) from t_bd_appitem_info where item_no = {0}", "A" + u + "3"));
+            Assert.Empty(c.Rows("gvOrderList").Where(r => r.Length > 1 && r[1].StartsWith("A" + u)));
+            Assert.Equal(0, Scalar<int>("select count(*) from t_bd_appitem_info where item_no like {0}", "A" + u + "%"));
             Assert.Equal(0, Scalar<int>("select count(*) from t_bd_item_barcode_request where item_no = {0}", "A" + u + "3"));
             Assert.Equal(0, Scalar<int>("select count(*) from t_bd_item_info where item_no = {0}", "A" + u + "3"));
         }

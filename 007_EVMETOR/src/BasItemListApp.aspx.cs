@@ -215,7 +215,14 @@ public partial class ProCode_Bas_BasItemListApp : BasePage
     {
         if (!string.IsNullOrEmpty(hidItemN0.Text))
         {
-            Alert(DeleteJalvonor(RefuteDelete(hidItemN0.Text.Trim()).ToString()), this.Page);
+            // 可多选（以逗号分隔）：逐个删除，提示第一个未能删除的原因，全部删除时为成功
+            int result = 2;
+            foreach (string itemNo in hidItemN0.Text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                int one = RefuteDelete(itemNo.Trim());
+                result = result == 2 ? one : result;
+            }
+            Alert(DeleteJalvonor(result.ToString()), this.Page);
             hidItemN0.Text = "";
             gvOrderList.DataTableBing();
         }

@@ -148,7 +148,8 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 审核一张未审核的申请单：写入商品档案（品牌名取品牌表），申请的子码写入商品条码，申请单置为已审核。
+        /// 审核一张未审核的申请单：写入商品档案（品牌名取品牌表），申请的子码写入商品条码，主供应商写入商品的供应商，
+        /// 各机构的分店价格同新增商品，申请单置为已审核。
         /// 返回写入商品档案的行数（申请单不存在、已审核或款号已是商品时为 0，什么也不写）
         /// </summary>
         public int Approve(string itemNo)
@@ -170,6 +171,9 @@ namespace EVMETOR.ISHOP4.DAL
                     "select r.item_no, r.item_barcode, r.color_id, r.size_id, r.modify_date from t_bd_item_barcode_request r " +
                     "where r.item_no = @item_no and not exists (select 1 from t_bd_item_barcode x where x.item_no = r.item_no and x.item_barcode = r.item_barcode)",
                     new SqlParameter("@item_no", itemNo.Trim()));
+                object mainSup = DbHelperSQL.GetSingle("select main_supcust from t_bd_item_info where item_no = @item_no", new SqlParameter("@item_no", itemNo.Trim()));
+                new BDSupcustItemDAL().SaveItemSups(itemNo.Trim(), mainSup == null ? null : mainSup.ToString(), null);
+                new BDItemInfoDAL().InsertBranchPrice(new t_bd_item_info { item_no = itemNo.Trim() });
                 DbHelperSQL.ExecuteSql("update t_bd_appitem_info set approve_flag = '1' where item_no = @item_no", new SqlParameter("@item_no", itemNo.Trim()));
             }
             return rows;
