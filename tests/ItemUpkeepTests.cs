@@ -116,6 +116,7 @@ namespace EVMETOR.ESHOP5.Tests
         {
             var r = new ItemRows();
             string oldNo = r.AddItem("R"), newNo = "M" + r.U;
+            Db.Exec("insert into t_bd_item_combsplit (comb_item_no, item_no, item_qty) values ({0}, {1}, 2)", oldNo, "P" + r.U);
 
             var page = new PageClient().Open("ProCode/Bas/ItemNoUpdate.aspx", "1305");
             page.Set("txtItemNo", oldNo).Set("txtItemNew", newNo).Set("txtMemo", "renumbered").Click("btnModify");
@@ -124,8 +125,23 @@ namespace EVMETOR.ESHOP5.Tests
             Assert.Equal("Shirt " + r.U + "R", ItemRows.Value("select item_name from t_bd_item_info where item_no = {0}", newNo));
             Assert.Equal("25.00", ItemRows.Value("select cast(sale_price as varchar) from t_pc_branch_price where branch_no = '0000' and item_no = {0}", newNo));
             Assert.Equal(newNo, ItemRows.Value("select item_no from t_bd_item_barcode where item_barcode = {0}", oldNo));
+            Assert.Equal(newNo, ItemRows.Value("select comb_item_no from t_bd_item_combsplit where item_no = {0}", "P" + r.U));
             Assert.Equal(newNo + " 1 2 renumbered", ItemRows.Value("select new_itemno || ' ' || type || ' ' || flag || ' ' || memo from t_bd_item_update_flow " +
                 "where old_itemno = {0}", oldNo));
+        }
+
+        [Fact]
+        public void RenumberingASupplierMovesItsItemsMainSupplier()
+        {
+            var r = new ItemRows();
+            string itemNo = r.AddItem("S"), newNo = "N" + r.U;
+
+            var page = new PageClient().Open("ProCode/Bas/ItemNoUpdate.aspx", "1305");
+            page.Set("rblUpdType", "2").PostBack("rblUpdType$1");
+            page.Set("txtSupcustNo$txtNO", r.Supplier).Set("txtItemNew", newNo).Click("btnModify");
+            Assert.Contains(page.Alerts, a => a.StartsWith("供应商/客户/客户编码[" + r.Supplier + "] 更新为[" + newNo + "]成功！"));
+            Assert.Equal(newNo, ItemRows.Value("select main_supcust from t_bd_item_info where item_no = {0}", itemNo));
+            Assert.Equal(newNo, ItemRows.Value("select supcust_no from t_bd_supcust_item where item_no = {0}", itemNo));
         }
 
         [Fact]

@@ -931,7 +931,7 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 更号：各表中列 column（item_no 款号、item_barcode 子码、supcust_no 往来单位）为 oldValue 的行改为 newValue，返回改动的行数
+        /// 更号：各表中列 column（item_no 款号、item_barcode 子码、supcust_no 往来单位）及存同一编码的别名列为 oldValue 的行改为 newValue，返回改动的行数
         /// </summary>
         public int UpdateRefTableData(string column, string oldValue, string newValue)
         {

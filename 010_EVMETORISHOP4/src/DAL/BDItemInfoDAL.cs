@@ -765,24 +765,32 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 把各表（dbo 下的表）中文字列 column 的值 oldValue 改为 newValue，在一个事务中完成，返回改动的行数；
-        /// column 只能是 item_no、item_barcode 或 supcust_no
+        /// 把各表（dbo 下的表）中文字列 column 及以别名存同一编码的列（款号：组合商品的 comb_item_no；往来单位：主供应商 main_supcust、
+        /// 结算单的 sup_no）的值 oldValue 改为 newValue，在一个事务中完成，返回改动的行数；column 只能是 item_no、item_barcode 或 supcust_no
         /// </summary>
         public int UpdateRefTableData(string column, string oldValue, string newValue)
         {
-            if (Array.IndexOf(new[] { "item_no", "item_barcode", "supcust_no" }, column) < 0)
+            Dictionary<string, string[]> names = new Dictionary<string, string[]>
+            {
+                { "item_no", new[] { "item_no", "comb_item_no" } }, { "item_barcode", new[] { "item_barcode" } },
+                { "supcust_no", new[] { "supcust_no", "main_supcust", "sup_no" } }
+            };
+            if (!names.ContainsKey(column))
             {
                 return 0;
             }
-            DataTable tables = DbHelperSQL.Query("select c.table_name from information_schema.columns c join information_schema.tables t " +
-                "on t.table_schema = c.table_schema and t.table_name = c.table_name where c.table_schema = 'dbo' and c.column_name = @column " +
+            List<SqlParameter> parameters = new List<SqlParameter>();
+            DataTable tables = DbHelperSQL.Query("select c.table_name, c.column_name from information_schema.columns c join information_schema.tables t " +
+                "on t.table_schema = c.table_schema and t.table_name = c.table_name where c.table_schema = 'dbo' and c.column_name in (" +
+                DALCodeList.InList(names[column].ToList(), "column", parameters) + ") " +
                 "and t.table_type = 'BASE TABLE' and c.data_type in ('character varying', 'text', 'character', 'varchar', 'nvarchar', 'char', 'nchar') " +
-                "order by c.table_name", new SqlParameter("@column", column));
+                "order by c.table_name, c.column_name", parameters.ToArray());
             List<KeyValuePair<string, SqlParameter[]>> commands = new List<KeyValuePair<string, SqlParameter[]>>();
             foreach (DataRow row in tables.Rows)
             {
-                commands.Add(new KeyValuePair<string, SqlParameter[]>("update " + row["table_name"].ToString().Trim() + " set " + column + " = @new_value where " +
-                    column + " = @old_value", new[] { new SqlParameter("@new_value", (newValue ?? "").Trim()), new SqlParameter("@old_value", (oldValue ?? "").Trim()) }));
+                string name = row["column_name"].ToString().Trim();
+                commands.Add(new KeyValuePair<string, SqlParameter[]>("update " + row["table_name"].ToString().Trim() + " set " + name + " = @new_value where " +
+                    name + " = @old_value", new[] { new SqlParameter("@new_value", (newValue ?? "").Trim()), new SqlParameter("@old_value", (oldValue ?? "").Trim()) }));
             }
             return commands.Count == 0 ? 0 : DbHelperSQL.ExecuteSqlTran(commands);
         }
