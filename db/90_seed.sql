@@ -150,9 +150,10 @@ insert into dbo.t_sys_system (sys_var_id, sys_var_value) values
     ('wxd_shopid', ''),
     ('yp_one_ref', '0');
 
--- The head office: branch 0000 (trade type 0, its own header, open).
+-- The head office: branch 0000 (trade type 0, its own header, open), and its warehouse 000001 (trade type 5).
 insert into dbo.t_bd_branch_info (branch_no, branch_name, branch_header, trade_type, "IsClose") values
-    ('0000', '总部', '0000', '0', '0');
+    ('0000', '总部', '0000', '0', '0'),
+    ('000001', '总部仓库', '0000', '5', '0');
 
 -- Operator 1001, the super user of branch 0000: password "1001" as the login stores it (SIConverter.Encrypt),
 -- status 正常 (the login refuses 停用), all data, price and stock rights.

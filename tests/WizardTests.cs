@@ -34,7 +34,7 @@ namespace EVMETOR.ESHOP5.Tests
             foreach (string table in new[] { "t_pm_sheet_detail", "t_im_sheet_detail" })
                 Db.Exec("delete from " + table + " where item_no like {0}", "I" + u + "%");
             Db.Exec("delete from t_im_sheet_barcode_qty where item_no like {0}", "I" + u + "%");
-            Db.Exec("delete from t_pm_sheet_master where supcust_no = {0} or branch_no like {1} or d_branch_no like {1}", Sup, Branch + "%");
+            Db.Exec("delete from t_pm_sheet_master where supcust_no = {0} or branch_no like {1} or d_branch_no like {1} or branch_no like {2}", Sup, Branch + "%", Other + "%");
             Db.Exec("delete from t_im_sheet_master where d_branch_no like {0} or branch_no like {0} or d_branch_no like {1} or branch_no like {1}", Branch + "%", Other + "%");
             Db.Exec("delete from t_im_check_bak where branch_no like {0}", Branch + "%");
             Db.Exec("delete from t_im_check_init where branch_flag like {0}", Branch + "%");
@@ -128,28 +128,56 @@ namespace EVMETOR.ESHOP5.Tests
             Assert.Single(RowsWith(c, "gvOrderList", 1, sheetNo));
         }
 
+        /// <summary>An approved requisition of a branch's warehouse for 7 of item 1, sent to the head office.</summary>
+        private string Requisition(string branch)
+        {
+            string dy = "DY" + branch;
+            Db.Exec("insert into t_pm_sheet_master (sheet_no, trans_no, branch_no, d_branch_no, approve_flag, oper_date) values ({0}, 'DY', {1}, '0000', '1', {2})", dy, branch + "01", DateTime.Now);
+            Db.Exec("insert into t_pm_sheet_detail (sheet_no, row_id, item_no, item_barcode, real_qty) values ({0}, 1, {1}, {2}, 7)", dy, Item(1), Barcode(1));
+            return dy;
+        }
+
+        private PageClient OrderRequisitions()
+        {
+            var c = new PageClient().Open("ProCode/Pur/PurchaseGuide.aspx", "3103");
+            return c.Set("txtBranchList", Branch + "|" + Other).Set("txtClassList", Cls).Set("rdoCheck", "按分店要货量采购").Click("btnNext");
+        }
+
         [Fact]
         public void Purchase_wizard_orders_approved_requisitions_once()
         {
             AddBranch(Branch);
+            AddBranch(Other);
             AddSupplier();
             AddItem(1, 4m);
-            // An approved requisition of the branch's warehouse, sent by the head office.
-            string dy = "DY" + u + "T1";
-            Db.Exec("insert into t_pm_sheet_master (sheet_no, trans_no, branch_no, d_branch_no, approve_flag, oper_date) values ({0}, 'DY', {1}, {2}, '1', {3})", dy, Store, Store, DateTime.Now);
-            Db.Exec("insert into t_pm_sheet_detail (sheet_no, row_id, item_no, item_barcode, real_qty) values ({0}, 1, {1}, {2}, 7)", dy, Item(1), Barcode(1));
+            string[] dy = { Requisition(Branch), Requisition(Other) };
 
-            var c = new PageClient().Open("ProCode/Pur/PurchaseGuide.aspx", "3103");
-            c.Set("txtBranchList", Branch).Set("txtClassList", Cls).Set("rdoCheck", "按分店要货量采购").Click("btnNext");
-            Assert.Equal(7m, Num(RowsWith(c, "gvDetail", 3, Item(1)).Single()[16]));
+            var c = OrderRequisitions();
+            var row = RowsWith(c, "gvDetail", 3, Item(1)).Single();
+            Assert.Equal("000001", row[2]);
+            Assert.Equal(14m, Num(row[16]));
             c.Click("btnNextEnd");
             Assert.Contains("自动生成订单1张!", c.Alerts);
-            Assert.Equal(7m, Scalar<decimal>("select d.real_qty from t_pm_sheet_detail d join t_pm_sheet_master m on m.sheet_no = d.sheet_no where m.supcust_no = {0}", Sup));
-            // The requisition is marked as ordered: the same choice finds nothing the second time.
-            Assert.Equal("1", Scalar<string>("select com_flag from t_pm_sheet_master where sheet_no = {0}", dy));
-            var again = new PageClient().Open("ProCode/Pur/PurchaseGuide.aspx", "3103");
-            again.Set("txtBranchList", Branch).Set("txtClassList", Cls).Set("rdoCheck", "按分店要货量采购").Click("btnNext");
-            Assert.Contains("此向导无数据，请重新选择", again.Alerts);
+            // One order of the head office's warehouse; both requisitions are marked as ordered and not offered again.
+            Assert.Equal(14m, Scalar<decimal>("select d.real_qty from t_pm_sheet_detail d join t_pm_sheet_master m on m.sheet_no = d.sheet_no where m.supcust_no = {0} and m.branch_no = '000001'", Sup));
+            Assert.Equal(2, Scalar<int>("select count(*) from t_pm_sheet_master where sheet_no in ({0}, {1}) and com_flag = '1'", dy[0], dy[1]));
+            Assert.Contains("此向导无数据，请重新选择", OrderRequisitions().Alerts);
+        }
+
+        [Fact]
+        public void Purchase_wizard_leaves_the_requisitions_open_when_no_order_is_made()
+        {
+            AddBranch(Branch);
+            AddBranch(Other);
+            AddSupplier();
+            AddItem(1, 4m);
+            string dy = Requisition(Branch);
+
+            // 7 is no multiple of the item's package ratio 5: the order is refused.
+            Db.Exec("update t_bd_item_info set package_ratio = 5 where item_no = {0}", Item(1));
+            var c = OrderRequisitions().Click("btnNextEnd");
+            Assert.Contains(c.Alerts, a => a.StartsWith("生成订单失败。错误原因：保存失败，商品" + Item(1)));
+            Assert.Equal("0", Scalar<string>("select isnull(com_flag, '0') from t_pm_sheet_master where sheet_no = {0}", dy));
         }
 
         [Fact]

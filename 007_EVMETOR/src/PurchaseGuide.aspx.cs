@@ -315,8 +315,8 @@ public class ProCode_Pur_PurchaseGuide : BasePage
             if (dtOrder.Rows.Count > 0)
             {
                 // 保存查询条件
-                hidInfo.Value = strDate + "|" + strDate2 + "|" + strSalesDate + "|" + strSalesDate2 + "|" + strItemCls1 + "|" + strBrand + "|"
-                + strBranch + "|" + strSup + "|" + strYear + "|" + strSeason;
+                hidInfo.Value = strDate + "\t" + strDate2 + "\t" + strSalesDate + "\t" + strSalesDate2 + "\t" + strItemCls1 + "\t" + strBrand + "\t"
+                + strBranch + "\t" + strSup + "\t" + strYear + "\t" + strSeason;
             }
 
         }
@@ -601,7 +601,7 @@ public class ProCode_Pur_PurchaseGuide : BasePage
         //清空临时表
         if (this.hidInfo.Value != "")
         {
-            string[] values = this.hidInfo.Value.Split('|');
+            string[] values = this.hidInfo.Value.Split('\t');
 
             string strDate = values[0];
             string strDate2 = values[1];
@@ -617,7 +617,7 @@ public class ProCode_Pur_PurchaseGuide : BasePage
 
             this._sheetMasterBll.BuildSheetDetailForPurchaseGuide("UpdateDYComflag", BasePage.GVar.OperId,
                                                    strDate, strDate2, strSalesDate, strSalesDate2, strBranchNo, strItemCls,
-                                                   strBrand, strSup, sesason, strYear, loginBranchNo);
+                                                   strBrand, strSup, sesason, strYear, loginBranchNo, this.hidSHEET_NO.Text);
         }
     }
 

@@ -23,7 +23,7 @@ namespace EVMETOR.ISHOP4.BLL
 
         /// <summary>
         /// 采购向导第二步的商品采购列表（每个仓库、条码一行；按分店要货量生成分店订单之后 type 为 UpdateDYComflag 时，
-        /// 把这些要货单标为已生成订单，返回 null）。
+        /// 把这些要货单中商品已进了生成的订单 orderNos 的标为已生成订单，返回 null）。
         /// 采购仓库 branch_no 是业务类型 5 的仓库：机构（门店）换成它的第一个仓库（BDBranchInfoBll.GetStoreByBranch），没有仓库时为机构本身。
         /// 数量 qty（与参考数量 real_qty 相同，可修改）按方式：
         /// OrderDetailByStoreTarget 仓库库存低于存量指标下限的商品补到上限（上限减库存）；
@@ -46,12 +46,13 @@ namespace EVMETOR.ISHOP4.BLL
         /// <param name="season">季节，空为全部</param>
         /// <param name="year">年份，空为全部</param>
         /// <param name="loginBranchNo">登录机构</param>
+        /// <param name="orderNos">UpdateDYComflag 时生成的订单单号列表（如 'PO1','PO2'），空为没有生成订单</param>
         /// <returns>列 branch_no、item_no、item_name、item_barcode、color_id、color_name、size_id、size_name、unit_no、item_size、
         /// main_supcusts、main_supcust、sup_name、po_cycle、purchase_spec、valid_price（进价）、sale_price、qty、real_qty、large_qty（件数）、
         /// stock_qty（仓库库存）、sale_qnty（机构在销售日期内的销量）、allstock_qty（全部仓库库存）、sub_amt（qty × valid_price）。
         /// 补货分析时 main_supcust、main_supcusts 为供应商编码、sup_name 为供应商名称，其余方式 main_supcusts 为供应商编码、main_supcust 为名称</returns>
         public DataTable BuildSheetDetailForPurchaseGuide(string type, string operId, string beginDate, string endDate, string beginSaleDate, string endSaleDate,
-            string branches, string itemClses, string brands, string supNo, string season, string year, string loginBranchNo)
+            string branches, string itemClses, string brands, string supNo, string season, string year, string loginBranchNo, string orderNos = "")
         {
             List<string> branchList = ParseList(branches);
             List<string> clsList = ParseList(itemClses);
@@ -117,7 +118,7 @@ namespace EVMETOR.ISHOP4.BLL
                     }
                     break;
                 case "UpdateDYComflag":
-                    _dal.UpdateRequestsDone(branchList, clsList, brandList, supNo, season, year, begin, end);
+                    _dal.UpdateRequestsDone(branchList, clsList, brandList, supNo, season, year, begin, end, DALCodeList.Parse(orderNos));
                     return null;
                 default:
                     return null;

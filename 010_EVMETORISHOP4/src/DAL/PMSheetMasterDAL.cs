@@ -46,14 +46,21 @@ namespace EVMETOR.ISHOP4.DAL
         }
 
         /// <summary>
-        /// 把与 GetBranchRequests 条件相同的分店要货单标为已生成采购订单（com_flag = 1），返回标记的单据数
+        /// 把与 GetBranchRequests 条件相同、有商品进了采购订单 orders（发货机构的仓库的订单：仓库编码前四位为机构编码）的分店要货单
+        /// 标为已生成采购订单（com_flag = 1），返回标记的单据数；orders 为 null 时不标记
         /// </summary>
         public int UpdateRequestsDone(List<string> branches, List<string> classes, List<string> brands, string supNo, string season, string year,
-            DateTime begin, DateTime end)
+            DateTime begin, DateTime end, List<string> orders)
         {
+            if (orders == null)
+            {
+                return 0;
+            }
             List<SqlParameter> parameters = new List<SqlParameter>();
             DataTable sheets = DbHelperSQL.Query("select distinct m.sheet_no from t_pm_sheet_master m inner join t_pm_sheet_detail d on d.sheet_no = m.sheet_no " +
-                "inner join t_bd_item_info i on i.item_no = d.item_no " + RequestWhere(branches, classes, brands, supNo, season, year, begin, end, parameters),
+                "inner join t_bd_item_info i on i.item_no = d.item_no " + RequestWhere(branches, classes, brands, supNo, season, year, begin, end, parameters) +
+                " and exists (select 1 from t_pm_sheet_master o inner join t_pm_sheet_detail od on od.sheet_no = o.sheet_no where o.sheet_no in (" +
+                DALCodeList.InList(orders, "order", parameters) + ") and od.item_no = d.item_no and left(o.branch_no, 4) = left(m.d_branch_no, 4))",
                 parameters.ToArray());
             List<string> sheetNos = new List<string>();
             foreach (DataRow row in sheets.Rows)
