@@ -42,6 +42,7 @@ namespace EVMETOR.ESHOP5.Tests
                 Db.Exec("delete from " + table + " where item_no like {0}", "I" + u + "%");
             Db.Exec("delete from t_bd_item_cls where item_clsno like {0}", Cls + "%");
             Db.Exec("delete from t_bd_supcust_info where supcust_no = {0}", Sup);
+            Db.Exec("delete from t_bd_item_brand where item_brand = {0}", Cls);
             Db.Exec("delete from t_sys_sheetno_flow where branch_no like {0}", Branch + "%");
             Db.Exec("delete from t_bd_branch_info where branch_no like {0} or branch_no like {1}", Branch + "%", Other + "%");
         }
@@ -301,6 +302,8 @@ namespace EVMETOR.ESHOP5.Tests
             AddBranch(Other);
             AddSupplier();
             AddItem(1, 2.5m);
+            Db.Exec("insert into t_bd_item_brand (item_brand, item_brandname) values ({0}, {1})", Cls, "向导品牌" + u);
+            Db.Exec("update t_bd_item_info set item_brand = {0} where item_no = {1}", Cls, Item(1));
             Stock(Store, 1, 6);
             Stock(Other + "01", 1, 9);
 
@@ -322,6 +325,7 @@ namespace EVMETOR.ESHOP5.Tests
             Func<string, string> value = name => sheet.GetRow(1).GetCell(header.IndexOf(name)).ToString();
             Assert.Equal(Item(1), value("货号"));
             Assert.Equal("2.50", value("进价"));
+            Assert.Equal("向导品牌" + u, value("品牌"));
             Assert.Equal("6", value("[" + Store + "]向导仓" + Branch + "库存数量"));
             Assert.Equal("9", value("[" + Other + "01]向导仓" + Other + "库存数量"));
             Assert.Equal("15", value("合计库存数量"));

@@ -241,8 +241,9 @@ namespace EVMETOR.ISHOP4.DAL
                 return report;
             }
             List<SqlParameter> itemParameters = new List<SqlParameter>();
-            System.Data.DataTable items = DbHelperSQL.Query("select i.item_no, i.item_subno, i.item_name, c.item_clsname, i.item_brandname, i.unit_no, " +
+            System.Data.DataTable items = DbHelperSQL.Query("select i.item_no, i.item_subno, i.item_name, c.item_clsname, r.item_brandname, i.unit_no, " +
                 "isnull(i.price, 0) as price, isnull(i.sale_price, 0) as sale_price from t_bd_item_info i left join t_bd_item_cls c on c.item_clsno = i.item_clsno " +
+                "left join t_bd_item_brand r on r.item_brand = i.item_brand " +
                 "where i.item_no in (" + DALCodeList.InList(itemNos, "item", itemParameters) + ")", itemParameters.ToArray());
             Dictionary<string, System.Data.DataRow> rows = new Dictionary<string, System.Data.DataRow>();
             foreach (System.Data.DataRow item in items.Rows)
