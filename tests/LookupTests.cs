@@ -26,6 +26,7 @@ namespace EVMETOR.ESHOP5.Tests
         {
             Db.Exec("delete from t_sys_operator_log where oper_id like {0}", "L" + u + "%");
             Db.Exec("delete from t_sys_operator where oper_id like {0}", "L" + u + "%");
+            Db.Exec("delete from t_im_sheet_master where sheet_no = {0}", "DO" + u);
         }
 
         private void AddOperator(int n, string name)
@@ -92,6 +93,17 @@ namespace EVMETOR.ESHOP5.Tests
 
             c.Set("txtQuery", Oper(2)).Click("hidQuery");
             Assert.Equal(new[] { Oper(2), "其他" + u }, c.Rows("gvBaseCode").Single().Skip(1).Take(2).ToArray());
+        }
+
+        [Fact]
+        public void Sheet_popup_takes_a_mistyped_date_as_no_date()
+        {
+            Db.Exec("insert into t_im_sheet_master (sheet_no, trans_no, branch_no, oper_date) values ({0}, 'DO', '0000', {1})", "DO" + u, DateTime.Now);
+            var c = new PageClient().Open("CommonPage/UCBaseCode.aspx?UCBaseType=BillNO&BtnID=x_hidQuery&PageName=Default&HidButtonID=" +
+                                          "&FilterCondition=&txtShow=x_txtShow&txtNO=x_txtNO&txtOtherID=&txtName=x_txtName", null, Site.Url + "/" + Page);
+            c.Set("txtQuery", "DO" + u).Set("txtBeginDate", "2026-13-45").Click("hidQuery");
+            Assert.Equal(HttpStatusCode.OK, c.Status);
+            Assert.Equal("DO" + u, c.Rows("gvBaseCode").Single()[1]);
         }
 
         [Fact]

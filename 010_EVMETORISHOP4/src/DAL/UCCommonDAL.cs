@@ -199,16 +199,17 @@ namespace EVMETOR.ISHOP4.DAL
             }
             if (src.Extras.Contains("t.oper_date as"))
             {
-                string begin = Value(condition, "begionDate"), end = Value(condition, "endDate");
-                if (begin != "")
+                // 读不成日期的日期同空日期：不限
+                System.DateTime begin, end;
+                if (System.DateTime.TryParse(Value(condition, "begionDate"), out begin))
                 {
                     where += " and t.oper_date >= @begin_date";
-                    parameters.Add(new SqlParameter("@begin_date", System.Convert.ToDateTime(begin).Date));
+                    parameters.Add(new SqlParameter("@begin_date", begin.Date));
                 }
-                if (end != "")
+                if (System.DateTime.TryParse(Value(condition, "endDate"), out end))
                 {
                     where += " and t.oper_date < @end_date";
-                    parameters.Add(new SqlParameter("@end_date", System.Convert.ToDateTime(end).Date.AddDays(1)));
+                    parameters.Add(new SqlParameter("@end_date", end.Date.AddDays(1)));
                 }
             }
             if (src.From.StartsWith("t_rm_saleman ") && Value(condition, "sale_flag").ToLower() == "true")
