@@ -40,9 +40,9 @@
             hid.value = no;
             byId('<%= btnSelectRow.ClientID %>').click();
         }
-        // The branch picker (of the type the code sets in _BranchDis) puts the branches chosen, separated by "|", into the box named txtNO.
+        // The branch picker (of the type the code sets in _BranchDis) puts the branches chosen, separated by "|", into the box named txtShow.
         function SelectBranches() {
-            showModalDialog('../../CommonPage/BrandSelect.aspx?type_no=<%= _BranchDis %>&txtNO=<%= txtBranchList.ClientID %>', window, 'dialogWidth=600px;dialogHeight=480px');
+            showModalDialog('../../CommonPage/BrandSelect.aspx?type_no=<%= _BranchDis %>&txtShow=<%= txtBranchList.ClientID %>', window, 'dialogWidth=600px;dialogHeight=480px');
         }
         function initFileds() { }
         function PreRender() { }
