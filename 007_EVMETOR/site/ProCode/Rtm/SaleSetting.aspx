@@ -1,5 +1,9 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="ProCode_Rtm_SaleSetting" MasterPageFile="~/ProCode/SettingPage.Master" Title="销售设置" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="CPHSettingDetail" runat="server">
+<script type="text/javascript">
+    // Called after a save: the post-back brings every radio button back as saved, so nothing is left to set.
+    function SetRadio() { }
+</script>
 <div id="divQuery">
 <table class="setting">
     <tr><td>优惠过的商品允许单笔折扣/议价</td><td><asp:RadioButton ID="rdoSpePriceSingleY" runat="server" GroupName="rdoSpePriceSingle" Text="启用" /> <asp:RadioButton ID="rdoSpePriceSingleN" runat="server" GroupName="rdoSpePriceSingle" Text="不启用" /></td></tr>
