@@ -4,8 +4,6 @@
 <%@ Register Src="~/Controls/UCBranchNo.ascx" TagName="UCBranchNo" TagPrefix="uc1" %>
 <%@ Register Src="~/Controls/UCCalendar.ascx" TagName="UCCalendar" TagPrefix="uc1" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
-    <%-- The code registers the page's AjaxPro proxy (CreateData) on the first request only; the search and the import post back. --%>
-    <script type="text/javascript" src="<%= ResolveUrl("~/ajaxpro/ProCode_Prc_GiftCertificateBatch,EVMETOR.ESHOP5.Web.ashx") %>"></script>
     <script type="text/javascript">
         function BtnTabClick(id) { }
         // Discount certificates (type 2) take a rate instead of an amount.
