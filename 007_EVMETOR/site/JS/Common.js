@@ -28,3 +28,17 @@ function SetDivTreeHeightIn5() { }
 function SetHeader() { }
 function resizeAllGoodsHeight() { }
 function resizeHeight() { }
+
+// Pages of jobs 6-42
+// Tabs: the divBlockN of a page are its tab pages; TabShowDiv shows one of them and hides the others, ShowIsDiv does
+// it from a tab button's click (false: no post-back). A page whose tabs do more keeps its own.
+if (!window.TabShowDiv) window.TabShowDiv = function (divId, btnId) {
+    var divs = document.querySelectorAll('[id^=divBlock]');
+    for (var i = 0; i < divs.length; i++) if (/^divBlock\d+$/.test(divs[i].id)) divs[i].style.display = divs[i].id == divId ? '' : 'none';
+};
+if (!window.ShowIsDiv) window.ShowIsDiv = function (n, btnId) { TabShowDiv('divBlock' + n, btnId); return false; };
+// The add and copy panels of a list page (hidden until the code opens them).
+function openDiv(id) { document.getElementById(id).style.display = 'block'; }
+function Alert(msg) { alert(msg); }
+// After a settings page restores its defaults.
+function SheetSettingLog() { if (window.console) console.log('默认设置已还原: ' + document.title); }

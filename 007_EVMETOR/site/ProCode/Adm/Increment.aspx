@@ -4,6 +4,8 @@
 <head runat="server">
     <meta charset="utf-8" />
     <title>增值功能注册</title>
+</head>
+<body>
     <script type="text/javascript">
         // The special registration row is where the special registration information is typed in.
         function showValidateCode() {
@@ -11,8 +13,6 @@
             if (box) box.focus();
         }
     </script>
-</head>
-<body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
         <asp:Label ID="lblTitle" runat="server" Text="增值功能注册" />

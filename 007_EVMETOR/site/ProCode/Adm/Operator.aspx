@@ -74,7 +74,7 @@
                     </td>
                 </tr>
             </table>
-            <asp:Panel ID="pnlCopy" runat="server">
+            <asp:Panel ID="pnlCopy" runat="server" style="display: none">
                 <asp:Label ID="lblPnlTitle" runat="server" Text="复制到操作员" />
                 <asp:TextBox ID="keyWord" runat="server" />
                 <asp:Button ID="select" runat="server" Text="查找" OnClick="select_OnClick" />

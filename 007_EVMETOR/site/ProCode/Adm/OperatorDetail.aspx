@@ -7,6 +7,16 @@
     <title>操作员</title>
 </head>
 <body>
+    <script type="text/javascript">
+        // After a post-back the basic data tab shows, unless the button that posted shows another one after it.
+        function activeThisTab() { TabShowDiv('divBlock1', 'btnOperatorInfo'); }
+        // "Save and go on adding": the next operator starts with the flags cleared; keepStatusType 1 keeps the cashier flag.
+        function SetCheckedStatus(opt) {
+            var boxes = document.querySelectorAll('#divBlock1 input[type=checkbox]');
+            for (var i = 0; i < boxes.length; i++)
+                if (!(opt && opt.keepStatusType == 1 && boxes[i].id == '<%= cbCashierFlag.ClientID %>')) boxes[i].checked = false;
+        }
+    </script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
         <h3><asp:Label ID="lblTitle" runat="server" Text="新增操作员" /></h3>

@@ -31,6 +31,17 @@
             document.getElementById('<%= IDSNO.ClientID %>').value = no.join(',');
             return true;
         }
+        function CloseDiv() {
+            document.getElementById('<%= pnlInsert.ClientID %>').style.display = 'none';
+            document.getElementById('<%= pnlCopy.ClientID %>').style.display = 'none';
+        }
+        // The tree shows the chosen role (getSel, after a click on it) or the one just saved (SelectLastRole) in bold.
+        function markRole(id) {
+            var links = document.querySelectorAll('#<%= TVRoles.ClientID %> a');
+            for (var i = 0; i < links.length; i++) links[i].style.fontWeight = id != '' && links[i].innerText.indexOf('[' + id + ']') == 0 ? 'bold' : '';
+        }
+        function getSel() { markRole(document.getElementById('<%= hidRolesNo.ClientID %>').value); }
+        function SelectLastRole() { CloseDiv(); markRole(document.getElementById('<%= hidLastRoleId.ClientID %>').value); }
         function checkOpen(box) { return true; }
         function ShowMoudle(row, menu) {
             var rows = document.getElementsByName(menu);
@@ -75,7 +86,7 @@
                     </td>
                 </tr>
             </table>
-            <asp:Panel ID="pnlInsert" runat="server">
+            <asp:Panel ID="pnlInsert" runat="server" style="display: none">
                 <h4><asp:Label ID="lblRolesTitle" runat="server" Text="角色新增" /></h4>
                 <table>
                     <tr><td>编码</td><td><asp:TextBox ID="txtRoleNO" runat="server" /></td></tr>
@@ -98,7 +109,7 @@
                 <asp:Button ID="btnSave1" runat="server" Text="保存" OnClick="btnSave_Click" />
                 <asp:Button ID="btnBack" runat="server" Text="关闭" OnClick="btnBack_Click" />
             </asp:Panel>
-            <asp:Panel ID="pnlCopy" runat="server">
+            <asp:Panel ID="pnlCopy" runat="server" style="display: none">
                 <asp:Label ID="Label1" runat="server" Text="从以下角色复制权限" />
                 <evm:GridViewEx ID="gvRoleGrant" runat="server">
                     <Columns>

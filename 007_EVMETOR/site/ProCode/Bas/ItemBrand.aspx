@@ -9,7 +9,6 @@
         };
         function selectText() { }
         // The edit panel (pnlInsert) of a new or changed brand.
-        function openDiv(id) { document.getElementById(id).style.display = 'block'; }
         function closeDiv(id) { document.getElementById(id).style.display = 'none'; }
         // Modify and delete act on the brand chosen in the list.
         function RunCheck(hidId) {

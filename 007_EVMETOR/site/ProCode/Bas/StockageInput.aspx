@@ -8,6 +8,8 @@
 <head runat="server">
     <meta charset="utf-8" />
     <title>存量指标</title>
+</head>
+<body>
     <script type="text/javascript">
         // The picker of an editable cell (EditClickCellField): the chosen item number is written into the cell's box.
         function PopWindow(url, features, txtId) {
@@ -60,8 +62,6 @@
             document.getElementById('hidDetailData').value = JSON.stringify(detail);
         }
     </script>
-</head>
-<body>
     <form id="fmSheetMaster" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server">

@@ -8,12 +8,6 @@
         function selectText() { }
         function bindTxtKeyDown() { }
         function setDialogTitle() { }
-        // The two tabs: basic data (divBlock1) and the items and their agreed prices (divBlock2).
-        function TabShowDiv(divId, btnId) {
-            document.getElementById('divBlock1').style.display = divId == 'divBlock1' ? 'block' : 'none';
-            document.getElementById('divBlock2').style.display = divId == 'divBlock2' ? 'block' : 'none';
-        }
-        function ShowIsDiv(n, btnId) { TabShowDiv('divBlock' + n, btnId); return false; }
         // The name gives the mnemonic code (ChineseCap) while that box is empty.
         function NameChanged(name) {
             var sub = document.getElementById('<%= txtSubNo.ClientID %>');
