@@ -42,3 +42,26 @@ function openDiv(id) { document.getElementById(id).style.display = 'block'; }
 function Alert(msg) { alert(msg); }
 // After a settings page restores its defaults.
 function SheetSettingLog() { if (window.console) console.log('默认设置已还原: ' + document.title); }
+// The colour/size sub-code editor of the item forms: here the sub codes are plain boxes posted with the form, so its
+// hooks have nothing to do.
+function rebindSubcodeEventsHandle() { }
+function reloadSubcodeEventsHandle(itemNo) { }
+function clearCurrentSubcodes() { }
+function loadsubcodes(itemNo, readOnly, sizeGroupId, colorGroupId) { }
+function reSubcode() { }
+// The item form at the edge of the list's page: on yes the list that opened it loads the page before (btnUp) or after.
+function gvNext(info, btnId) {
+    if (!confirm(info)) return;
+    var btn = Doc.parentModalDialog().document.querySelector(btnId == 'btnUp' ? '[id$=hidbtnOn]' : '[id$=hidbtnNext]');
+    if (btn) btn.click();
+}
+// A detail form that the list opened with its refresh button (Refreshid): when it closes (parent.close() or
+// window.close()), the list refreshes through that button.
+(function () {
+    var m = /[?&]Refreshid=([^&#]*)/.exec(location.search), list = window.opener, closeWindow = window.close;
+    if (!m || !list) return;
+    window.close = function () {
+        try { list.document.getElementById(decodeURIComponent(m[1])).click(); } catch (e) { }
+        closeWindow.call(window);
+    };
+})();

@@ -22,6 +22,8 @@
         <asp:Button ID="btnSave" runat="server" Text="发布" OnClick="btnSave_Click" />
         <asp:Button ID="btnClose" runat="server" Text="关闭" OnClick="btnClose_Click" />
         <asp:TextBox ID="hidItem" runat="server" style="display:none" />
+        <%-- Closing clicks the list's refresh button through parent, which in a dialog window is this page: this one passes the click on to the list that opened it. --%>
+        <input type="button" id="ctl00_MPContent_btnRefresh" style="display:none" onclick="Doc.parentModalDialog().document.getElementById(this.id).click();" />
     </form>
 </body>
 </html>

@@ -17,14 +17,14 @@
     </div>
     <asp:Panel ID="pnlData" runat="server">
         <div id="divTabs">
-            <input type="button" id="btn1ItemInfo" value="基本信息" />
-            <input type="button" id="btn1Attribute" value="属性" />
-            <input type="button" id="btn1PriceAttribute" value="价格" />
-            <asp:Button ID="btn1ZdyAttribute" runat="server" Text="自定义属性" OnClientClick="return false;" />
-            <input type="button" id="btn1AuxiliaryAttributes" value="附加条码" />
-            <input type="button" id="btn1Picture" value="图片" />
-            <asp:Button ID="btn1Supcust" runat="server" Text="供应商" OnClientClick="return false;" />
-            <input type="button" id="btn1Component" value="成分" />
+            <input type="button" id="btn1ItemInfo" onclick="ShowIsDiv(1,'btn1ItemInfo')" value="基本信息" />
+            <input type="button" id="btn1Attribute" onclick="ShowIsDiv(2,'btn1Attribute')" value="属性" />
+            <input type="button" id="btn1PriceAttribute" onclick="ShowIsDiv(3,'btn1PriceAttribute')" value="价格" />
+            <asp:Button ID="btn1ZdyAttribute" runat="server" Text="自定义属性" OnClientClick="return ShowIsDiv(4,'btn1ZdyAttribute');" />
+            <input type="button" id="btn1AuxiliaryAttributes" onclick="ShowIsDiv(5,'btn1AuxiliaryAttributes')" value="附加条码" />
+            <input type="button" id="btn1Picture" onclick="ShowIsDiv(6,'btn1Picture')" value="图片" />
+            <asp:Button ID="btn1Supcust" runat="server" Text="供应商" OnClientClick="return ShowIsDiv(7,'btn1Supcust');" />
+            <input type="button" id="btn1Component" onclick="ShowIsDiv(13,'btn1Component')" value="成分" />
         </div>
         <div id="divBlock1">
             <table>

@@ -24,16 +24,11 @@
         }
         function ShowIsDiv(n, btnId) { return TabShowDiv('divBlock' + n, btnId); }
         // The colour/size sub-code editor of the item form: here the sub codes are typed into the box "subcodes"
-        // (comma separated), so its hooks have nothing to do.
-        function rebindSubcodeEventsHandle() { }
-        function reloadSubcodeEventsHandle(itemNo) { }
-        function clearCurrentSubcodes() { }
+        // (comma separated), so its hooks have nothing to do (the others are in JS/Common.js).
         function clearCurrentSubcodes2(options) { }
-        function loadsubcodes(itemNo, readOnly, sizeGroupId, colorGroupId) { }
         function selectText() { }
         function bindTxtKeyDown() { }
         function ComparisonValue() { }
-        function gvNext(info, btnId) { if (confirm(info)) window.close(); }
     </script>
     <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
     <asp:UpdatePanel ID="UpdatePanel1" runat="server">
