@@ -55,13 +55,13 @@ function gvNext(info, btnId) {
     var btn = Doc.parentModalDialog().document.querySelector(btnId == 'btnUp' ? '[id$=hidbtnOn]' : '[id$=hidbtnNext]');
     if (btn) btn.click();
 }
-// A detail form that the list opened with its refresh button (Refreshid): when it closes (parent.close() or
-// window.close()), the list refreshes through that button.
+// A detail form that the list opened with its refresh button (Refreshid): once it is closed (by the code or by the
+// user), the list refreshes through that button, as the list's code would go on after a modal dialog.
 (function () {
-    var m = /[?&]Refreshid=([^&#]*)/.exec(location.search), list = window.opener, closeWindow = window.close;
+    var m = /[?&]Refreshid=([^&#]*)/.exec(location.search), list = window.opener;
     if (!m || !list) return;
-    window.close = function () {
-        try { list.document.getElementById(decodeURIComponent(m[1])).click(); } catch (e) { }
-        closeWindow.call(window);
-    };
+    window.addEventListener('pagehide', function () {
+        var btn = window.closed && list.document.getElementById(decodeURIComponent(m[1]));
+        if (btn) btn.click();
+    });
 })();
