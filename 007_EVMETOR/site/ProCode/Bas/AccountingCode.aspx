@@ -2,11 +2,6 @@
 <%@ Register Assembly="EVMETOR.WebControl" Namespace="EVMETOR.WebControl" TagPrefix="evm" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <script type="text/javascript">
-        // The few calls of jQuery that the page's scripts make: $('#id').click(), .focus().
-        if (!window.$) window.$ = function (sel) {
-            var el = document.querySelector(sel);
-            return { click: function () { if (el) el.click(); }, focus: function () { if (el) el.focus(); } };
-        };
         // The edit form (divForm) of a new or changed code.
         function OpenFrom() { document.getElementById('divForm').style.display = 'block'; }
         function CloseFrom() { document.getElementById('divForm').style.display = 'none'; }

@@ -2,11 +2,6 @@
 <%@ Register Assembly="EVMETOR.WebControl" Namespace="EVMETOR.WebControl" TagPrefix="evm" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <script type="text/javascript">
-        // The few calls of jQuery that the page's scripts make: $('#id').click(), .remove(), .focus().
-        if (!window.$) window.$ = function (sel) {
-            var el = document.querySelector(sel);
-            return { click: function () { if (el) el.click(); }, remove: function () { if (el) el.parentNode.removeChild(el); }, focus: function () { if (el) el.focus(); } };
-        };
         function selectText() { }
         // The edit panel (pnlInsert) of a new or changed brand.
         function closeDiv(id) { document.getElementById(id).style.display = 'none'; }
