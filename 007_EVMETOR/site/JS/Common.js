@@ -42,8 +42,7 @@ function openDiv(id) { document.getElementById(id).style.display = 'block'; }
 function Alert(msg) { alert(msg); }
 // After a settings page restores its defaults.
 function SheetSettingLog() { if (window.console) console.log('默认设置已还原: ' + document.title); }
-// The colour/size sub-code editor of the item forms: here the sub codes are plain boxes posted with the form, so its
-// hooks have nothing to do.
+// The colour/size sub-code editor of the item forms has no client part here, so its hooks have nothing to do.
 function rebindSubcodeEventsHandle() { }
 function reloadSubcodeEventsHandle(itemNo) { }
 function clearCurrentSubcodes() { }

@@ -4,15 +4,6 @@
 <head runat="server">
     <meta charset="utf-8" />
     <title></title>
-    <script type="text/javascript">
-        // Shows one step of the dialog (the location type, or the criteria of the chosen type).
-        function TabShowDiv(divId) {
-            var ids = ['divBlock1', 'divBlock2', 'divBlock4'];
-            for (var i = 0; i < ids.length; i++) {
-                document.getElementById(ids[i]).style.display = ids[i] == divId ? '' : 'none';
-            }
-        }
-    </script>
 </head>
 <body>
     <form id="form1" runat="server">
