@@ -1,5 +1,10 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="ProCode_Bas_ItemLicenceTypeInput" MasterPageFile="~/MasterPage.master" Title="证照类型" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
+    <script type="text/javascript">
+        // After a save or a new entry the code refreshes the list of licence types through parent.Refresh(); the form
+        // here is a page of its own (there is no such list to refresh), so parent is this page.
+        function Refresh() { }
+    </script>
     <div id="divTools">
         <asp:Button ID="btnInsert" runat="server" Text="新增" OnClick="btnInsert_Click" />
         <asp:Button ID="btnSave" runat="server" Text="保存" OnClick="btnSave_Click" />
