@@ -22,7 +22,6 @@
             if (name) name.value = btnId;
             return false;
         }
-        function ShowIsDiv(n, btnId) { return TabShowDiv('divBlock' + n, btnId); }
         // The colour/size sub-code editor of the item form: here the sub codes are typed into the box "subcodes"
         // (comma separated), so its hooks have nothing to do (the others are in JS/Common.js).
         function clearCurrentSubcodes2(options) { }
