@@ -19,6 +19,18 @@ if (!window.showModalDialog) {
 }
 if (window.opener && window.dialogArguments === undefined) window.dialogArguments = window.opener;
 var Doc = { parentModalDialog: function () { return window.dialogArguments || window.opener || window.parent; } };
+// In a dialog window, close(fn) runs fn first (a picker's parent.close(function () {...}) hands its rows back so). A
+// detail form that a list opened with its refresh button (Refreshid) refreshes that list through the button once it is
+// closed, by the code or by the user, as the list's code went on after a modal dialog returned.
+if (window.opener) {
+    var closeDialog = window.close;
+    window.close = function (fn) { if (typeof fn == 'function') fn(); closeDialog.call(window); };
+    window.addEventListener('pagehide', function () {
+        var m = /[?&]Refreshid=([^&#]*)/i.exec(location.search);
+        var btn = m && window.closed && window.opener.document.getElementById(decodeURIComponent(m[1]));
+        if (btn) btn.click();
+    });
+}
 
 function trim(s) { return (s == null ? '' : String(s)).replace(/^\s+|\s+$/g, ''); }
 
@@ -57,12 +69,8 @@ function SelAllReturnToParent(noList) {
     if (cb && typeof p[cb] == 'function') eval('p[cb](' + (document.getElementById('hidCallbackArgs').value || 'null') + ', noList)');
     window.close();
 }
-// With returnRowData the row script runs parent.close(function(){parent.SetValue(rows)}): the function runs before the
-// picker closes, and the rows go to the opener's SetValue.
-if (window.opener) {
-    var closeDialog = window.close;
-    window.close = function (fn) { if (typeof fn == 'function') fn(); closeDialog.call(window); };
-}
+// With returnRowData the row script runs parent.close(function(){parent.SetValue(rows)}): the rows go to the opener's
+// SetValue.
 function SetValue(rows) {
     var p = Doc.parentModalDialog();
     if (p != window && typeof p.SetValue == 'function') p.SetValue(rows);
@@ -116,3 +124,29 @@ function checkObject(box, kind) {
     return true;
 }
 function selectText() { var box = document.activeElement; if (box && box.select) box.select(); }
+
+// Pages of jobs 6-42
+// Tabs: the divBlockN of a page are its tab pages; TabShowDiv shows one of them and hides the others, ShowIsDiv does
+// it from a tab button's click (false: no post-back). A page whose tabs do more keeps its own.
+if (!window.TabShowDiv) window.TabShowDiv = function (divId, btnId) {
+    var divs = document.querySelectorAll('[id^=divBlock]');
+    for (var i = 0; i < divs.length; i++) if (/^divBlock\d+$/.test(divs[i].id)) divs[i].style.display = divs[i].id == divId ? '' : 'none';
+};
+if (!window.ShowIsDiv) window.ShowIsDiv = function (n, btnId) { TabShowDiv('divBlock' + n, btnId); return false; };
+// The add and copy panels of a list page (hidden until the code opens them).
+function openDiv(id) { document.getElementById(id).style.display = 'block'; }
+function Alert(msg) { alert(msg); }
+// Called after a settings page restores its defaults; the page shows the restored values itself.
+function SheetSettingLog() { }
+// The colour/size sub-code editor of the item forms has no client part here, so its hooks have nothing to do.
+function rebindSubcodeEventsHandle() { }
+function reloadSubcodeEventsHandle(itemNo) { }
+function clearCurrentSubcodes() { }
+function loadsubcodes(itemNo, readOnly, sizeGroupId, colorGroupId) { }
+function reSubcode() { }
+// The item form at the edge of the list's page: on yes the list that opened it loads the page before (btnUp) or after.
+function gvNext(info, btnId) {
+    if (!confirm(info)) return;
+    var btn = Doc.parentModalDialog().document.querySelector(btnId == 'btnUp' ? '[id$=hidbtnOn]' : '[id$=hidbtnNext]');
+    if (btn) btn.click();
+}
