@@ -154,6 +154,14 @@
             for (var i = 0; i < links.length; i++) links[i].className = '';
             t.className = 'on';
         }
+        // A page in the frame opens another menu's page (the wizards' sheet links): it opens in a window of its own, one a
+        // menu, as the frame shows one page at a time; false when that menu's window is open already.
+        var menuWindows = {};
+        function AddMenu(menuId, text, url, mode) {
+            if (menuWindows[menuId] && !menuWindows[menuId].closed) return false;
+            menuWindows[menuId] = window.open(url, 'menu' + menuId);
+            return true;
+        }
     </script>
 </body>
 </html>
