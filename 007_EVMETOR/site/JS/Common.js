@@ -28,3 +28,19 @@ function SetDivTreeHeightIn5() { }
 function SetHeader() { }
 function resizeAllGoodsHeight() { }
 function resizeHeight() { }
+
+// Pages of jobs 43-88
+// A detail window closes with parent.close() and then clicks its list's refresh button (the Refreshid of its address) on
+// parent.document, which in a window of its own is the window itself: closing it clicks that button on the page that opened it.
+(function () {
+    var id = /[?&]refreshid=([^&]*)/i.exec(location.search), close = window.close;
+    if (!id || !window.opener) return;
+    window.close = function () {
+        try { window.opener.document.getElementById(decodeURIComponent(id[1])).click(); } catch (e) { }
+        close.call(window);
+    };
+})();
+// The message the code shows after a failed delete (ScoreRule).
+function Alert(msg) { alert(msg); }
+// Called after a settings page restores its defaults (DeliverySetting); the page reloads its values itself.
+function SheetSettingLog() { }

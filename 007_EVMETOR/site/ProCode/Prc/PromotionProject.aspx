@@ -56,7 +56,7 @@
                     <asp:CheckBox ID="IsValidPeriod" runat="server" Text="促销期内" />
                 </td>
                 <td colspan="2">
-                    <asp:Button ID="btnQuery" runat="server" Text="查询" OnClick="btnQuery_Click" />
+                    <asp:Button ID="btnQuery" runat="server" ClientIDMode="Static" Text="查询" OnClick="btnQuery_Click" />
                 </td>
             </tr>
         </table>
