@@ -32,6 +32,9 @@ if (window.opener) {
     });
 }
 
+// A dialog the code opens with PopWindow(url, features): the member picker, the branch lookup, the quantity dialogs.
+function PopWindow(url, features) { showModalDialog(url, window, features); }
+
 function trim(s) { return (s == null ? '' : String(s)).replace(/^\s+|\s+$/g, ''); }
 
 // Layout helpers: the pages are laid out by their markup alone, so these fit nothing.
@@ -89,6 +92,16 @@ function ReturnCheckedToParent(name) {
     if ((box = p.getElementById(q('HidButtonID')))) box.click();
     window.close();
 }
+// A page's own picker button: boxes maps the picker's query keys (txtShow, txtName, txtNo, HidButtonID) to the ends of the
+// ids of this page's boxes and button, which the picker fills and clicks (the tick pickers write their codes '|' separated).
+function OpenPicker(url, boxes) {
+    for (var key in boxes) {
+        var box = document.querySelector('[id$=' + boxes[key] + ']');
+        url += (url.indexOf('?') < 0 ? '?' : '&') + key + '=' + (box ? box.id : '');
+    }
+    showModalDialog(url, window, 'dialogWidth:780px;dialogHeight:480px');
+    return false;
+}
 // The insert forms a picker opens (their Refreshid button is clicked on the picker when they save).
 function OpenInsertWindow(url) { if (url) showModalDialog(url, window, ''); }
 function OpenInsertWindow2(url, width, height) { showModalDialog(url, window, 'dialogWidth:' + width + 'px;dialogHeight:' + height + 'px'); }
@@ -125,7 +138,7 @@ function checkObject(box, kind) {
 }
 function selectText() { var box = document.activeElement; if (box && box.select) box.select(); }
 
-// Pages of jobs 6-42
+// List pages, detail forms and settings pages
 // Tabs: the divBlockN of a page are its tab pages; TabShowDiv shows one of them and hides the others, ShowIsDiv does
 // it from a tab button's click (false: no post-back). A page whose tabs do more keeps its own.
 if (!window.TabShowDiv) window.TabShowDiv = function (divId, btnId) {

@@ -21,7 +21,6 @@
             if (byId('<%= hidSelectIndexStr.ClientID %>').value == '') { alert('请先选择要删除的商品！'); return false; }
             return confirm('确定删除选中的商品吗？');
         }
-        function OpenPicker(url) { window.open(url, 'guidepicker', 'width=780,height=480,resizable=yes,scrollbars=yes'); return false; }
     </script>
     <asp:UpdatePanel ID="UpdatePanel1" runat="server" UpdateMode="Conditional">
         <ContentTemplate>
@@ -45,10 +44,10 @@
                     <tr>
                         <td>类别</td>
                         <td><asp:TextBox ID="txtClassList" runat="server" ToolTip="类别编码，以 | 分隔；空为全部" />
-                            <input type="button" value="..." onclick="OpenPicker('../../CommonPage/ItemClsBatchSelected.aspx')" /></td>
+                            <input type="button" value="..." onclick="OpenPicker('../../CommonPage/ItemClsBatchSelected.aspx', { txtShow: 'txtClassList' })" /></td>
                         <td>品牌</td>
                         <td><asp:TextBox ID="txtBrandList" runat="server" ToolTip="品牌编码，以 | 分隔；空为全部" />
-                            <input type="button" value="..." onclick="OpenPicker('../../CommonPage/BrandSelect.aspx')" /></td>
+                            <input type="button" value="..." onclick="OpenPicker('../../CommonPage/BrandSelect.aspx', { txtShow: 'txtBrandList' })" /></td>
                     </tr>
                     <tr>
                         <td>供应商</td>

@@ -19,7 +19,6 @@
             if (byId('<%= hidSelectedRowId.ClientID %>').value == '') { alert('请先选择要删除的商品！'); return false; }
             return confirm('确定删除选中的商品吗？');
         }
-        function OpenPicker(url) { window.open(url, 'guidepicker', 'width=780,height=480,resizable=yes,scrollbars=yes'); return false; }
     </script>
     <asp:UpdatePanel ID="UpdatePanel1" runat="server" UpdateMode="Conditional">
         <ContentTemplate>
@@ -46,10 +45,10 @@
                     <tr>
                         <td>类别</td>
                         <td><asp:TextBox ID="txtClassList" runat="server" ToolTip="类别编码，以 | 分隔；空为全部" />
-                            <asp:ImageButton ID="ImgGridMore" runat="server" ImageUrl="data:," AlternateText="..." OnClientClick="return OpenPicker('../../CommonPage/ItemClsBatchSelected.aspx');" /></td>
+                            <asp:ImageButton ID="ImgGridMore" runat="server" ImageUrl="data:," AlternateText="..." OnClientClick="return OpenPicker('../../CommonPage/ItemClsBatchSelected.aspx', { txtShow: 'txtClassList' });" /></td>
                         <td>品牌</td>
                         <td><asp:TextBox ID="txtBrandList" runat="server" ToolTip="品牌编码，以 | 分隔；空为全部" />
-                            <asp:ImageButton ID="ImageButton1" runat="server" ImageUrl="data:," AlternateText="..." OnClientClick="return OpenPicker('../../CommonPage/BrandSelect.aspx');" /></td>
+                            <asp:ImageButton ID="ImageButton1" runat="server" ImageUrl="data:," AlternateText="..." OnClientClick="return OpenPicker('../../CommonPage/BrandSelect.aspx', { txtShow: 'txtBrandList' });" /></td>
                     </tr>
                     <tr>
                         <td>配送数量默认参考值</td>

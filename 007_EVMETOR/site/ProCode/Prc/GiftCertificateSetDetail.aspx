@@ -36,7 +36,11 @@
             if (nameId) document.getElementById(nameId).value = names;
             document.getElementById(btnId).click();
         }
-        function OpenPicker(url) { window.open(url, 'picker', 'width=760,height=520,resizable=yes,scrollbars=yes'); }
+        // The item picker hands the clicked item to PickGoods, which adds it to the goods grid.
+        function PickGoods(args, code) {
+            document.getElementById('<%= hidNewGoodsNo.ClientID %>').value = code;
+            document.getElementById('<%= hidGoodsBtnSelectNew.ClientID %>').click();
+        }
     </script>
     <div class="toolbar">
         <input type="submit" id="btnInsert" runat="server" value="新增" onserverclick="btnInsert_ServerClick" />
@@ -133,7 +137,7 @@
                     <asp:CheckBox ID="chkLimitSendBranch" runat="server" Text="限定发放门店" />
                     <asp:Button ID="btnSBAdd" runat="server" Text="增行" OnClick="btnSBAdd_Click" />
                     <asp:Button ID="btnSBDelete" runat="server" Text="删行" OnClick="btnSBDelete_Click" />
-                    <input type="button" value="选择门店" onclick="OpenPicker('../../CommonPage/TreeBranchSelected.aspx')" />
+                    <input type="button" value="选择门店" onclick="OpenPicker('../../CommonPage/TreeBranchSelected.aspx', { txtShow: 'hidNewSelBranchNo', txtName: 'hidNewSelBranchName', HidButtonID: 'hidSBBtnSelectNewBranch' })" />
                     <asp:Button ID="hidSBBtnSelectNewBranch" runat="server" OnClick="hidSBBtnSelectNewBranch_Click" style="display:none" />
                     <asp:HiddenField ID="hidSBSelectRowID" runat="server" />
                     <div id="div_RootHeaderSB"></div>
@@ -151,7 +155,7 @@
                     <asp:CheckBox ID="chkLimitUseBranch" runat="server" Text="限定使用门店" />
                     <asp:Button ID="btnUBAdd" runat="server" Text="增行" OnClick="btnUBAdd_Click" />
                     <asp:Button ID="btnUBDelete" runat="server" Text="删行" OnClick="btnUBDelete_Click" />
-                    <input type="button" value="选择门店" onclick="OpenPicker('../../CommonPage/TreeBranchSelected.aspx')" />
+                    <input type="button" value="选择门店" onclick="OpenPicker('../../CommonPage/TreeBranchSelected.aspx', { txtShow: 'hidNewSelBranchNo', txtName: 'hidNewSelBranchName', HidButtonID: 'hidUBBtnSelectNewBranch' })" />
                     <asp:Button ID="hidUBBtnSelectNewBranch" runat="server" OnClick="hidUBBtnSelectNewBranch_Click" style="display:none" />
                     <asp:HiddenField ID="hidUBSelectRowID" runat="server" />
                     <div id="div_RootHeaderUB"></div>
@@ -178,9 +182,9 @@
         </asp:RadioButtonList>
         <asp:Button ID="btnGoodsAdd" runat="server" Text="增行" OnClick="btnGoodsAdd_Click" />
         <asp:Button ID="btnGoodsDelete" runat="server" Text="删行" OnClick="btnGoodsDelete_Click" />
-        <input type="button" value="选择商品" onclick="OpenPicker('../../CommonPage/ItemSelect.aspx')" />
-        <input type="button" value="选择类别" onclick="OpenPicker('../../CommonPage/ItemClsBatchSelected.aspx')" />
-        <input type="button" value="选择品牌" onclick="OpenPicker('../../CommonPage/BrandSelect.aspx')" />
+        <input type="button" value="选择商品" onclick="OpenPicker('../../CommonPage/ItemSelect.aspx?mutilFlag=0&callback=PickGoods&callbackArgs=0')" />
+        <input type="button" value="选择类别" onclick="OpenPicker('../../CommonPage/ItemClsBatchSelected.aspx', { txtShow: 'hidNewSelClsBrandNo', txtName: 'hidNewSelClsBrandName', HidButtonID: 'hidGoodsBtnSelectNew' })" />
+        <input type="button" value="选择品牌" onclick="OpenPicker('../../CommonPage/BrandSelect.aspx', { txtShow: 'hidNewSelClsBrandNo', txtName: 'hidNewSelClsBrandName', HidButtonID: 'hidGoodsBtnSelectNew' })" />
         <asp:Button ID="hidGoodsBtnSelectNew" runat="server" OnClick="hidGoodsBtnSelectNew_Click" style="display:none" />
         <asp:HiddenField ID="hidGoodsSelectRowID" runat="server" />
         <asp:Label ID="importJalvonor" runat="server" />

@@ -26,7 +26,6 @@
             byId('<%= hidbtnResetDetail.ClientID %>').click();
         }
         function SaveAndClose() { byId('<%= HIsClose.ClientID %>').value = '1'; return true; }
-        function PopWindow(url, features, targetId) { window.open(url, 'promotionpop', 'width=780,height=460,resizable=yes,scrollbars=yes'); }
         // The import reads the chosen file's name from hideFileName.
         function SetFileName(box) { byId('<%= hideFileName.ClientID %>').value = box.value; }
         // Clicking a detail row chooses it (its row number) for the gift, brand and class grids, which btnSelectRow shows for it

@@ -28,11 +28,6 @@
             byId('<%= hidBtnSelItembarcodes.ClientID %>').click();
             return false;
         }
-        // The class and brand pickers write the ticked codes, | separated, into the box beside their button.
-        function OpenPicker(url, boxId) {
-            window.open(url + '?txtShow=' + document.querySelector('[id$=' + boxId + ']').id, 'guidepicker', 'width=780,height=480,resizable=yes,scrollbars=yes');
-            return false;
-        }
     </script>
     <asp:UpdatePanel ID="UpdatePanel1" runat="server" UpdateMode="Conditional">
         <ContentTemplate>
@@ -68,10 +63,10 @@
                     <tr>
                         <td>类别</td>
                         <td><asp:TextBox ID="txtClassList" runat="server" ToolTip="类别编码，以 | 分隔；空为全部" />
-                            <asp:ImageButton ID="ImgGridMore" runat="server" ImageUrl="data:," AlternateText="..." OnClientClick="return OpenPicker('../../CommonPage/ItemClsBatchSelected.aspx', 'txtClassList');" /></td>
+                            <asp:ImageButton ID="ImgGridMore" runat="server" ImageUrl="data:," AlternateText="..." OnClientClick="return OpenPicker('../../CommonPage/ItemClsBatchSelected.aspx', { txtShow: 'txtClassList' });" /></td>
                         <td>品牌</td>
                         <td><asp:TextBox ID="txtBrandList" runat="server" ToolTip="品牌编码，以 | 分隔；空为全部" />
-                            <asp:ImageButton ID="ImageButton1" runat="server" ImageUrl="data:," AlternateText="..." OnClientClick="return OpenPicker('../../CommonPage/BrandSelect.aspx', 'txtBrandList');" /></td>
+                            <asp:ImageButton ID="ImageButton1" runat="server" ImageUrl="data:," AlternateText="..." OnClientClick="return OpenPicker('../../CommonPage/BrandSelect.aspx', { txtShow: 'txtBrandList' });" /></td>
                     </tr>
                     <tr>
                         <td>季节</td>

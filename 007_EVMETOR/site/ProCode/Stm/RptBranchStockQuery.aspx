@@ -6,9 +6,6 @@
 <head id="Head1" runat="server">
     <meta charset="utf-8" />
     <title>门店库存分布</title>
-    <script type="text/javascript">
-        function OpenPicker(url) { window.open(url, 'stockpicker', 'width=780,height=480,resizable=yes,scrollbars=yes'); return false; }
-    </script>
 </head>
 <body>
     <form id="form1" runat="server">
@@ -40,7 +37,7 @@
                             <asp:TextBox ID="txtShowItem" runat="server" style="display:none" />
                             <asp:Button ID="btnNO" runat="server" style="display:none" UseSubmitBehavior="false" />
                             <asp:TextBox ID="txtItemNo" runat="server" />
-                            <asp:ImageButton ID="imgBtnItem" runat="server" ImageUrl="data:," AlternateText="..." OnClientClick="return OpenPicker('../../CommonPage/ItemSelect.aspx');" />
+                            <asp:ImageButton ID="imgBtnItem" runat="server" ImageUrl="data:," AlternateText="..." OnClientClick="return OpenPicker('../../CommonPage/ItemSelect.aspx?mutilFlag=0&MasterSel=1', { txtNo: 'txtItemNo', txtName: 'txtItemName', txtShow: 'txtShowItem' });" />
                             <asp:TextBox ID="txtItemName" runat="server" ReadOnly="true" />
                         </td>
                         <td>自编码</td>
@@ -48,7 +45,7 @@
                             <asp:TextBox ID="txtShowItemSubNo" runat="server" style="display:none" />
                             <asp:Button ID="btnSubNO" runat="server" style="display:none" UseSubmitBehavior="false" />
                             <asp:TextBox ID="txtItemSubno" runat="server" />
-                            <asp:ImageButton ID="ImageButton1" runat="server" ImageUrl="data:," AlternateText="..." OnClientClick="return OpenPicker('../../CommonPage/ItemSubcodeSelect.aspx');" />
+                            <asp:ImageButton ID="ImageButton1" runat="server" ImageUrl="data:," AlternateText="..." OnClientClick="return OpenPicker('../../CommonPage/ItemSubcodeSelect.aspx?mutilFlag=0&MasterSel=1', { txtNo: 'txtItemSubno', txtName: 'txtItemSubName', txtShow: 'txtShowItemSubNo' });" />
                             <asp:TextBox ID="txtItemSubName" runat="server" ReadOnly="true" />
                         </td>
                     </tr>

@@ -11,8 +11,6 @@
             document.getElementById(showId).style.display = '';
             document.getElementById(hideId).style.display = 'none';
         }
-        // The member picker (CommonPage/VipSelect.aspx) when the card typed is not found.
-        function PopWindow(url, features) { window.open(url, 'vipselect', 'width=600,height=460,resizable=yes'); }
         // Opening a card by the micro-shop's QR code needs the micro-shop (wxd_shopid).
         function ShowWxdQrCode(opened) {
             alert(opened ? '请会员用微信扫描微店的会员二维码开卡' : '微店未开通，不能扫码开卡');

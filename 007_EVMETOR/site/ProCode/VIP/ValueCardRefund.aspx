@@ -12,8 +12,6 @@
             document.getElementById(showId).style.display = '';
             document.getElementById(hideId).style.display = 'none';
         }
-        // The member picker (CommonPage/VipSelect.aspx) when the card typed is not found.
-        function PopWindow(url, features) { window.open(url, 'vipselect', 'width=600,height=460,resizable=yes'); }
     </script>
 </head>
 <body>

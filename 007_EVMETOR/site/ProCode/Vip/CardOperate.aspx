@@ -7,8 +7,6 @@
             document.getElementById(showId).style.display = '';
             document.getElementById(hideId).style.display = 'none';
         }
-        // The member picker (CommonPage/VipSelect.aspx) when the code typed finds no card.
-        function PopWindow(url, features) { window.open(url, 'vipselect', 'width=600,height=460,resizable=yes'); }
     </script>
     <table>
         <tr>

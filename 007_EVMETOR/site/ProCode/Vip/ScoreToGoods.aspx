@@ -4,7 +4,6 @@
     <style type="text/css">.hideCol { display: none; }</style>
     <script type="text/javascript">
         function byId(id) { return document.getElementById(id); }
-        function PopWindow(url, features) { window.open(url, '_blank'); }
         function showhidden_name(show, hide) { }
         function OpenSelectItemBarcode(itemNo, rowId, gridId) { }
         // The ticked gifts: SelItem "item_no,item_barcode,qty,points|..." and their points in tbScore.
