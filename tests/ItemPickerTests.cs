@@ -169,6 +169,14 @@ namespace EVMETOR.ESHOP5.Tests
         }
 
         [Fact]
+        public void Item_picker_with_ticks_hands_a_double_clicked_item_to_its_callback()
+        {
+            var rows = new PickerRows();
+            var page = new PageClient().Open("CommonPage/ItemSubcodeSelect.aspx?mutilFlag=1&callback=Pick&callbackArgs=0&item_no=I" + rows.U);
+            Assert.Contains("Pick(0,returnVal)", RowScript(page, "ondblclick", rows.ItemA));
+        }
+
+        [Fact]
         public void Item_renumbering_opens_the_item_picker_on_its_number_and_name_boxes()
         {
             var rows = new PickerRows();

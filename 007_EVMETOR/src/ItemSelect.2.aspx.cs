@@ -1050,7 +1050,7 @@ public partial class CommonPage_ItemSelect : BasePage
             else
             {
                 //双击事件
-                e.Row.Attributes.Add("ondbclick", "try{var returnVal='" + Utils.Escape(e.Row.Cells[2].Text.Trim()) + "'" +
+                e.Row.Attributes.Add("ondblclick", "try{var returnVal='" + Utils.Escape(e.Row.Cells[2].Text.Trim()) + "'" +
                                                 ";" + "if (typeof " + this.hidCallback.Value + " === 'function') Doc.parentModalDialog()." +
                                                 this.hidCallback.Value + "(" + this.hidCallbackArgs.Value + ",returnVal);" +
                                                 "if(trim(returnVal)!='')parent.close();}catch(e){alert(e);}");
