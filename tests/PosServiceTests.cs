@@ -53,11 +53,11 @@ namespace EVMETOR.ESHOP5.Tests
 
         private static string Value(object value)
         {
-            if (value is DataTable)
+            if (value is DataTable || value is DataSet)
             {
                 var sb = new StringBuilder();
                 using (var writer = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
-                    new XmlSerializer(typeof(DataTable)).Serialize(writer, value);
+                    new XmlSerializer(value.GetType()).Serialize(writer, value);
                 var root = XElement.Parse(sb.ToString());
                 // the rows sit in no namespace: keep them out of the envelope's default one
                 foreach (var rows in root.Descendants().Where(e => e.Name.LocalName == "diffgram").Elements())
@@ -351,21 +351,46 @@ namespace EVMETOR.ESHOP5.Tests
         }
 
         [Fact]
-        public void Front_of_shop_payment_methods_are_valid_at_the_POS_and_other_accounting_codes_are_not()
+        public void Front_of_shop_payment_methods_are_valid_at_the_POS_and_stopped_ones_and_other_accounting_codes_are_not()
         {
-            string code = "Y" + Db.Unique(5);
+            string code = "Y" + Db.Unique(5), stopped = "Z" + Db.Unique(5);
             Db.Exec("insert into t_bd_payment_info (pay_way, pay_flag, pay_name, rate) values ({0}, '4', '运费', 1)", code);
+            // as the accounting code page stores a front-of-shop payment method set 停用
+            Db.Exec("insert into t_bd_payment_info (pay_way, pay_flag, pay_name, rate, acc_flag) values ({0}, '0', '停用的付款', 1, '1')", stopped);
             try
             {
                 var valid = JArray.Parse(Soap.Call(Soap.Root, "GetPayMethodValidity").Text("GetPayMethodValidityResult"))
                     .ToDictionary(m => (string)m["pay_way"], m => (bool)m["valid"]);
                 Assert.True(valid["RMB"] && valid["CRD"] && valid["WXF"] && valid["SPY"]);
                 Assert.False(valid[code]);
+                Assert.False(valid[stopped]);
             }
             finally
             {
-                Db.Exec("delete from t_bd_payment_info where pay_way = {0}", code);
+                Db.Exec("delete from t_bd_payment_info where pay_way in ({0}, {1})", code, stopped);
             }
+        }
+
+        [Fact]
+        public void Payments_on_a_reservation_add_up_and_their_pay_flows_are_numbered_one_after_another()
+        {
+            string flow = "CO" + Db.Unique(9);
+            var order = new DataSet("order");
+            var master = order.Tables.Add("master");
+            foreach (var column in new[] { "flow_no", "branch_no", "oper_id" }) master.Columns.Add(column);
+            master.Columns.Add("order_amt", typeof(decimal));
+            master.Rows.Add(flow, "0000", "1001", 100m);
+            Assert.Equal("true", Soap.Call(Soap.Root, "SavePosCusOrder", "ds", order).Text("SavePosCusOrderResult"));
+
+            var pay = new DataSet("pay");
+            var lines = pay.Tables.Add("pay");
+            foreach (var column in new[] { "flow_no", "branch_no", "pay_way", "oper_id" }) lines.Columns.Add(column);
+            lines.Columns.Add("pay_amount", typeof(decimal));
+            lines.Rows.Add(flow, "0000", "RMB", "1001", 20m);
+            lines.Rows.Add(flow, "0000", "ZFB", "1001", 30m);
+            Assert.Equal("true", Soap.Call(Soap.Root, "SavePosCusAmt", "ds", pay).Text("SavePosCusAmtResult"));
+            Assert.Equal(50m, Soap.Scalar<decimal>("select pay_amt from t_rm_cus_order where flow_no = {0}", flow));
+            Assert.Equal("1 RMB,2 ZFB", Soap.Scalar<string>("select string_agg(flow_id || ' ' || pay_way, ',' order by flow_id) from t_rm_payflow where flow_no = {0}", flow));
         }
 
         private static XElement SpecPay(string card, decimal amount, string flowNo)

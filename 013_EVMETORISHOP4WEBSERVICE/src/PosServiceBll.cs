@@ -249,7 +249,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         }
 
         /// <summary>
-        /// 各付款方式是否可用（JSON：pay_way、pay_name、valid）：pay_flag 是账务代码的种类，前台付款方式（0）是 POS 可用的，
+        /// 各付款方式是否可用（JSON：pay_way、pay_name、valid）：pay_flag 是账务代码的种类，前台付款方式（0）未停用（acc_flag 1）的是 POS 可用的，
         /// 其他种类（非交易收入、后台付款方式、往来费用等）不可用；同一编码有几种时列一次，有前台付款方式的一种即可用
         /// </summary>
         public string GetPayMethodValidity()
@@ -260,7 +260,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
             foreach (DataRow row in _dal.GetPaymentInfo().Rows)
             {
                 string way = row["pay_way"].ToString().Trim();
-                bool front = PosServiceDAL.Col(row, "pay_flag", "").ToString().Trim() == "0";
+                bool front = PosServiceDAL.Col(row, "pay_flag", "").ToString().Trim() == "0" && PosServiceDAL.Col(row, "acc_flag", "").ToString().Trim() != "1";
                 if (!valid.ContainsKey(way))
                 {
                     ways.Add(way);
@@ -1677,12 +1677,14 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
                 return false;
             List<SqlCommandInfo> cmds = new List<SqlCommandInfo>();
+            Dictionary<string, int> ids = new Dictionary<string, int>();
             foreach (DataRow row in ds.Tables[0].Rows)
             {
                 string flowNo = row["flow_no"].ToString();
                 decimal amt = Convert.ToDecimal(PosServiceDAL.Col(row, "pay_amount", 0));
+                ids[flowNo] = (ids.ContainsKey(flowNo) ? ids[flowNo] : _dal.GetPayFlowCount(flowNo)) + 1;
                 cmds.Add(_dal.AddCusOrderPayCmd(flowNo, amt));
-                cmds.Add(_dal.InsertPayFlowCmd(flowNo, _dal.GetPayFlowCount(flowNo) + cmds.Count, PosServiceDAL.Col(row, "branch_no", "").ToString(),
+                cmds.Add(_dal.InsertPayFlowCmd(flowNo, ids[flowNo], PosServiceDAL.Col(row, "branch_no", "").ToString(),
                     PosServiceDAL.Col(row, "pay_way", "RMB").ToString(), amt, "A", "", "", PosServiceDAL.Col(row, "oper_id", "").ToString(), ""));
             }
             return _dal.ExecuteTran(cmds);

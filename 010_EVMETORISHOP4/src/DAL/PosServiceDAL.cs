@@ -309,7 +309,7 @@ namespace EVMETOR.ISHOP4.DAL
         /// </summary>
         public DataTable GetPaymentInfo()
         {
-            return DbHelperSQL.Query("select pay_way, pay_name, pay_flag, rate from t_bd_payment_info order by pay_way");
+            return DbHelperSQL.Query("select pay_way, pay_name, pay_flag, acc_flag, rate from t_bd_payment_info order by pay_way");
         }
 
         /// <summary>
