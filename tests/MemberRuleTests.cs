@@ -221,12 +221,12 @@ namespace EVMETOR.ESHOP5.Tests
 
         // Job 68: redeeming points for a gift.
         [Fact]
-        public void Redemption_lowers_the_points_by_the_gift_cost_writes_the_flow_and_is_refused_when_points_are_short()
+        public void Redemption_lowers_the_points_by_the_gift_cost_writes_the_flow_counts_it_on_the_gift_and_is_refused_when_points_are_short()
         {
             AddType("A");
             AddMember("V", "A", 500);
             AddItem("G");
-            Db.Exec("insert into t_rm_vip_good (item_no, branch_no, vg_bdate, vg_edate, vg_num, vg_vip_num) values ({0}, 'ALL', {1}, {2}, 1, 300)",
+            Db.Exec("insert into t_rm_vip_good (item_no, branch_no, vg_bdate, vg_edate, vg_num, vg_vip_num) values ({0}, 'ALL', {1}, {2}, 5, 300)",
                 Code("G"), DateTime.Today, DateTime.Today.AddDays(5));
 
             var c = new PageClient().Open("ProCode/Vip/ScoreToGoods.aspx", "8113");
@@ -244,6 +244,7 @@ namespace EVMETOR.ESHOP5.Tests
                 Code("V")).Split('|').Select(decimal.Parse).ToArray());
             Assert.Equal(new[] { -300m, 200m, 1m }, Scalar<string>("select acc_num || '|' || remain_acc || '|' || item_qty from t_rm_vip_acclist where card_id = {0} and item_no = {1}",
                 Code("V"), Code("G")).Split('|').Select(decimal.Parse).ToArray());
+            Assert.Equal(1m, Scalar<decimal>("select sold_qty from t_rm_vip_good where item_no = {0}", Code("G")));
 
             var shortOf = redeem("300", Code("G") + ",,1,300|");
             Assert.Equal(5, (int)shortOf["Statues"]);

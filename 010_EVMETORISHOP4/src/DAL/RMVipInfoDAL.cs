@@ -23,7 +23,8 @@ namespace EVMETOR.ISHOP4.DAL
 
         /// <summary>
         /// 积分冲减：会员 dec_num 加 thisScore、now_acc_num 随之减少，并写积分流水 t_rm_vip_acclist（积分冲减一行；兑换礼品时每种礼品一行，
-        /// 积分为该礼品的兑换积分；oper_type 为冲减方式，remain_acc 为冲减后积分），同一事务内完成。成功返回 0，失败返回 -1 与原因
+        /// 积分为该礼品的兑换积分；oper_type 为冲减方式，remain_acc 为冲减后积分），兑换的数量加到该门店（或 ALL）今天有效的礼品行的已兑数量 sold_qty，
+        /// 同一事务内完成。成功返回 0，失败返回 -1 与原因
         /// </summary>
         public int ScoreDec(t_rm_vip_info model, List<t_rm_vip_good> vipGoods, decimal thisScore, ref string ret, int decType,
             string flowNo, SqlTransaction trans, string operGuid)
@@ -53,6 +54,10 @@ namespace EVMETOR.ISHOP4.DAL
                 foreach (t_rm_vip_good good in vipGoods)
                 {
                     commands.Add(new KeyValuePair<string, SqlParameter[]>(flowSql, flow(good.vg_vip_num, good)));
+                    commands.Add(new KeyValuePair<string, SqlParameter[]>("update t_rm_vip_good set sold_qty = isnull(sold_qty, 0) + @qty where flow_no = " +
+                        "(select min(flow_no) from t_rm_vip_good where item_no = @item_no and branch_no in ('ALL', @branch_no) and vg_bdate <= @today and vg_edate >= @today)",
+                        new[] { new SqlParameter("@qty", good.vg_num), new SqlParameter("@item_no", good.item_no ?? ""),
+                            new SqlParameter("@branch_no", model.branch_no ?? ""), new SqlParameter("@today", DateTime.Today) }));
                 }
             }
             try

@@ -6,7 +6,7 @@
         function byId(id) { return document.getElementById(id); }
         function showhidden_name(show, hide) { }
         function OpenSelectItemBarcode(itemNo, rowId, gridId) { }
-        // The ticked gifts: SelItem "item_no,item_barcode,qty,points|..." and their points in tbScore.
+        // The ticked gifts, one of each: SelItem "item_no,item_barcode,1,points|..." and their points in tbScore.
         function SumGoods() {
             var table = byId('<%= gvList.ClientID %>'), items = '', total = 0, any = false;
             if (table) {
@@ -17,7 +17,7 @@
                     var box = c[0].getElementsByTagName('input')[0];
                     if (!box || !box.checked) continue;
                     var points = Number(c[5].innerText.trim()) || 0;
-                    items += c[1].innerText.trim() + ',' + c[3].innerText.trim() + ',' + c[4].innerText.trim() + ',' + points + '|';
+                    items += c[1].innerText.trim() + ',' + c[3].innerText.trim() + ',1,' + points + '|';
                     total += points;
                     any = true;
                 }
