@@ -85,7 +85,7 @@
         <table>
             <tr>
                 <td>充值金额</td>
-                <td><asp:TextBox ID="txtStartAmt" runat="server" Width="80px" /> 至 <input id="txtEndAmt" type="text" style="width:80px" /></td>
+                <td><asp:TextBox ID="txtStartAmt" runat="server" Width="80px" /> 至 <input id="txtEndAmt" runat="server" type="text" style="width:80px" /></td>
                 <td>赠送金额</td>
                 <td><asp:TextBox ID="txtSendAmt" runat="server" Width="80px" /></td>
                 <td>赠送积分</td>
