@@ -113,7 +113,7 @@ public partial class Controls_UCTime : System.Web.UI.UserControl
     }
 
     /// <summary>
-    /// 点击日期框时弹出浏览器的日期选择（日期框在获得焦点时转为日期输入框）
+    /// 点击日期框时选中框中的日期，便于改写（日期框仍是文本框，所示的日期与键入的日期原样保存）
     /// </summary>
     public bool IsUseClickEvent
     {
@@ -124,7 +124,7 @@ public partial class Controls_UCTime : System.Web.UI.UserControl
             {
                 if (value)
                 {
-                    box.Attributes["onfocus"] = "this.type='date';";
+                    box.Attributes["onfocus"] = "this.select();";
                 }
                 else
                 {
