@@ -8,7 +8,7 @@ using EVMETOR.ISHOP4.MODEL;
 namespace EVMETOR.ISHOP4.DAL
 {
     /// <summary>
-    /// 积分礼品（t_rm_vip_good）：一种礼品商品在一个门店（或 ALL 所有门店）的一段有效期内，兑换 vg_num 件需 vg_vip_num 积分；
+    /// 积分礼品（t_rm_vip_good）：一种礼品商品在一个门店（或 ALL 所有门店）的一段有效期内可兑 vg_num 件，每件需 vg_vip_num 积分；
     /// 每行有编号 flow_no，已兑数量记在 sold_qty
     /// </summary>
     public class RMVipGoodDAL
