@@ -11,11 +11,13 @@
 </head>
 <body>
     <script type="text/javascript">
-        // The picker of an editable cell (EditClickCellField): the chosen item number is written into the cell's box.
+        // The picker of an editable cell (EditClickCellField): a row click hands the item number to SetCellItem, which
+        // writes it into the cell's box and posts the change as typing it would.
         function PopWindow(url, features, txtId) {
-            window.open(url + (url.indexOf('?') < 0 ? '?' : '&') + 'txtNo=' + encodeURIComponent(txtId), 'stockagepop',
+            window.open(url + (url.indexOf('?') < 0 ? '?' : '&') + 'callback=SetCellItem&callbackArgs=' + encodeURIComponent("'" + txtId + "'"), 'stockagepop',
                 'width=780,height=520,resizable=yes,scrollbars=yes');
         }
+        function SetCellItem(txtId, code) { var box = document.getElementById(txtId); box.value = code; box.onchange(); }
         function Print() {
             window.open('<%= ResolveUrl("~/RdlcDoc/ReportShow.aspx") %>?ReportName=StockageInput&menuId=<%= HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request.QueryString["menuId"] ?? "")) %>',
                 'newwindow', 'resizable=yes,scrollbars=yes');
