@@ -45,9 +45,10 @@
             var type = '1', radios = document.getElementsByName('rdoCheck');
             for (var r = 0; r < radios.length; r++) if (radios[r].checked) type = radios[r].value;
             var flag = document.getElementById('stockFlag').value;
+            // A box that the chosen way leaves off the page counts 0.
+            var num = function (id) { var box = document.getElementById(id); return box ? parseFloat(box.value) || 0 : 0; };
             var res = ProCode_Bas_StockageInput.GetItemQty(items.join('/'), document.getElementById('txtBranchNo_txtNO').value,
-                parseFloat(document.getElementById('saleDay').value) || 0, parseFloat(document.getElementById('probDay').value) || 0,
-                parseFloat(document.getElementById('txtNum').value) || 0, flag, type);
+                num('saleDay'), num('probDay'), num('txtNum'), flag, type);
             if (res.error) { alert(res.error.Message); return; }
             var answer = eval('(' + res.value + ')');
             if (answer.jalvonor) { alert(answer.jalvonor); return; }
