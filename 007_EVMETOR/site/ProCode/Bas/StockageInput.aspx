@@ -71,6 +71,7 @@
             <ContentTemplate>
                 <div id="SheetBasic">
                     <button id="btnSave" runat="server" type="button" onserverclick="btnSave_Click">保存</button>
+                    <button id="btnLeft" runat="server" type="button" onserverclick="btnLeft_Click">新增行</button>
                     <button id="btnDeleteRow" runat="server" type="button" onserverclick="btnDeleteRow_Click">删除行</button>
                     <button id="btnPrint" runat="server" type="button" onserverclick="btnPrint_Click">打印</button>
                     <button id="btnReturn" runat="server" type="button" onclick="GoBack();">返回</button>
