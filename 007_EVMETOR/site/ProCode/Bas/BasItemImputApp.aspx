@@ -27,7 +27,22 @@
         function clearCurrentSubcodes2(options) { }
         function selectText() { }
         function bindTxtKeyDown() { }
-        function ComparisonValue() { }
+        // 保存 first gives each price still at 0 its default from the price ratios of the item settings: hidPriceRate is
+        // base (0 cost, else retail)|wholesale ×|+|member ×|+|retail ×|+|delivery ×|+|lowest retail ×|+|round to whole,
+        // and a price is base × ratio + addend (this form has no delivery price).
+        function ComparisonValue() {
+            var r = document.getElementById('<%= hidPriceRate.ClientID %>').value.split('|');
+            var base = parseFloat(document.getElementById(r[0] == '0' ? '<%= txtPrice.ClientID %>' : '<%= txtSalePrice.ClientID %>').value) || 0;
+            var set = function (id, i) {
+                var box = document.getElementById(id), k = parseFloat(r[i]) || 0, a = parseFloat(r[i + 1]) || 0;
+                if (!box || base == 0 || (k == 0 && a == 0) || (parseFloat(box.value) || 0) != 0) return;
+                box.value = r[11] == '1' ? Math.round(base * k + a) : (base * k + a).toFixed(2);
+            };
+            set('<%= txtBasePrice.ClientID %>', 1);
+            set('<%= txtVipPrice.ClientID %>', 3);
+            set('<%= txtSalePrice.ClientID %>', 5);
+            set('<%= txtSaleMinPrice.ClientID %>', 9);
+        }
     </script>
     <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
     <asp:UpdatePanel ID="UpdatePanel1" runat="server">
