@@ -8,6 +8,13 @@
     <title>门店库存分布</title>
 </head>
 <body>
+    <script type="text/javascript">
+        // The 自编码 picker hands back the clicked row (returnRowData): its sub-code goes into the 自编码 box, its name beside it.
+        function SetValue(rows) {
+            document.getElementById('<%= txtItemSubno.ClientID %>').value = rows[0].item_subno;
+            document.getElementById('<%= txtItemSubName.ClientID %>').value = rows[0].item_name;
+        }
+    </script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" EnablePartialRendering="false" />
         <div class="toolbar">
@@ -45,7 +52,7 @@
                             <asp:TextBox ID="txtShowItemSubNo" runat="server" style="display:none" />
                             <asp:Button ID="btnSubNO" runat="server" style="display:none" UseSubmitBehavior="false" />
                             <asp:TextBox ID="txtItemSubno" runat="server" />
-                            <asp:ImageButton ID="ImageButton1" runat="server" ImageUrl="data:," AlternateText="..." OnClientClick="return OpenPicker('../../CommonPage/ItemSubcodeSelect.aspx?mutilFlag=0&MasterSel=1', { txtNo: 'txtItemSubno', txtName: 'txtItemSubName', txtShow: 'txtShowItemSubNo' });" />
+                            <asp:ImageButton ID="ImageButton1" runat="server" ImageUrl="data:," AlternateText="..." OnClientClick="return OpenPicker('../../CommonPage/ItemSubcodeSelect.aspx?mutilFlag=0&returnRowData=1');" />
                             <asp:TextBox ID="txtItemSubName" runat="server" ReadOnly="true" />
                         </td>
                     </tr>
