@@ -11,11 +11,13 @@
 </head>
 <body>
     <script type="text/javascript">
-        // The picker of an editable cell (EditClickCellField): the chosen item number is written into the cell's box.
+        // The picker of an editable cell (EditClickCellField): a row click hands the item number to SetCellItem, which
+        // writes it into the cell's box and posts the change as typing it would.
         function PopWindow(url, features, txtId) {
-            window.open(url + (url.indexOf('?') < 0 ? '?' : '&') + 'txtNo=' + encodeURIComponent(txtId), 'stockagepop',
+            window.open(url + (url.indexOf('?') < 0 ? '?' : '&') + 'callback=SetCellItem&callbackArgs=' + encodeURIComponent("'" + txtId + "'"), 'stockagepop',
                 'width=780,height=520,resizable=yes,scrollbars=yes');
         }
+        function SetCellItem(txtId, code) { var box = document.getElementById(txtId); box.value = code; box.onchange(); }
         function Print() {
             window.open('<%= ResolveUrl("~/RdlcDoc/ReportShow.aspx") %>?ReportName=StockageInput&menuId=<%= HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request.QueryString["menuId"] ?? "")) %>',
                 'newwindow', 'resizable=yes,scrollbars=yes');
@@ -43,9 +45,10 @@
             var type = '1', radios = document.getElementsByName('rdoCheck');
             for (var r = 0; r < radios.length; r++) if (radios[r].checked) type = radios[r].value;
             var flag = document.getElementById('stockFlag').value;
+            // A box that the chosen way leaves off the page counts 0.
+            var num = function (id) { var box = document.getElementById(id); return box ? parseFloat(box.value) || 0 : 0; };
             var res = ProCode_Bas_StockageInput.GetItemQty(items.join('/'), document.getElementById('txtBranchNo_txtNO').value,
-                parseFloat(document.getElementById('saleDay').value) || 0, parseFloat(document.getElementById('probDay').value) || 0,
-                parseFloat(document.getElementById('txtNum').value) || 0, flag, type);
+                num('saleDay'), num('probDay'), num('txtNum'), flag, type);
             if (res.error) { alert(res.error.Message); return; }
             var answer = eval('(' + res.value + ')');
             if (answer.jalvonor) { alert(answer.jalvonor); return; }
@@ -68,6 +71,7 @@
             <ContentTemplate>
                 <div id="SheetBasic">
                     <button id="btnSave" runat="server" type="button" onserverclick="btnSave_Click">保存</button>
+                    <button id="btnLeft" runat="server" type="button" onserverclick="btnLeft_Click">新增行</button>
                     <button id="btnDeleteRow" runat="server" type="button" onserverclick="btnDeleteRow_Click">删除行</button>
                     <button id="btnPrint" runat="server" type="button" onserverclick="btnPrint_Click">打印</button>
                     <button id="btnReturn" runat="server" type="button" onclick="GoBack();">返回</button>
