@@ -936,10 +936,10 @@ public partial class ProCode_Bas_StockageInput : BasePage
 
     protected void dpTotalDate_TextChanged(object sender, EventArgs e)
     {
-        if (rdoCheck.SelectedValue != "2")
+        if (rdoCheck.SelectedValue != "3")
         {
-            divbm2.Visible = true;
-            divbm1.Visible = false;
+            divbm2.Visible = false;
+            divbm1.Visible = true;
         }
         else
         {
