@@ -140,10 +140,13 @@ function selectText() { var box = document.activeElement; if (box && box.select)
 
 // List pages, detail forms and settings pages
 // Tabs: the divBlockN of a page are its tab pages; TabShowDiv shows one of them and hides the others, ShowIsDiv does
-// it from a tab button's click (false: no post-back). A page whose tabs do more keeps its own.
+// it from a tab button's click (false: no post-back). The tab shown is kept in the page's HLastID (its number) and
+// HLastName (its button), which the code shows again after a post-back. A page whose tabs do more keeps its own.
 if (!window.TabShowDiv) window.TabShowDiv = function (divId, btnId) {
-    var divs = document.querySelectorAll('[id^=divBlock]');
+    var divs = document.querySelectorAll('[id^=divBlock]'), last = document.querySelector('[id$=HLastID]'), name = document.querySelector('[id$=HLastName]');
     for (var i = 0; i < divs.length; i++) if (/^divBlock\d+$/.test(divs[i].id)) divs[i].style.display = divs[i].id == divId ? '' : 'none';
+    if (last) last.value = divId.replace('divBlock', '');
+    if (name) name.value = btnId;
 };
 if (!window.ShowIsDiv) window.ShowIsDiv = function (n, btnId) { TabShowDiv('divBlock' + n, btnId); return false; };
 // The add and copy panels of a list page (hidden until the code opens them).

@@ -264,8 +264,8 @@
     <asp:HiddenField ID="hidItemNoValid" runat="server" />
     <asp:HiddenField ID="txtSize" runat="server" />
     <asp:HiddenField ID="HLSubCodeIsRead" runat="server" />
-    <asp:HiddenField ID="HLastID" runat="server" />
-    <asp:HiddenField ID="HLastName" runat="server" />
+    <asp:HiddenField ID="HLastID" runat="server" Value="1" />
+    <asp:HiddenField ID="HLastName" runat="server" Value="btn1ItemInfo" />
     <asp:HiddenField ID="HisSave" runat="server" />
     <asp:TextBox ID="txtItemNoSet" runat="server" style="display: none" />
     <asp:TextBox ID="hidSupNo" runat="server" style="display: none" />
