@@ -20,16 +20,23 @@ if (!window.showModalDialog) {
 if (window.opener && window.dialogArguments === undefined) window.dialogArguments = window.opener;
 var Doc = { parentModalDialog: function () { return window.dialogArguments || window.opener || window.parent; } };
 // In a dialog window, close(fn) runs fn first (a picker's parent.close(function () {...}) hands its rows back so). A
-// detail form that a list opened with its refresh button (Refreshid) refreshes that list through the button once it is
-// closed, by the code or by the user, as the list's code went on after a modal dialog returned.
+// detail form that a list opened with its refresh button (Refreshid) refreshes that list through the button once its
+// window is closed, by the page's button, the code or the browser's own close, as the list's code went on after a
+// modal dialog returned: as the form's page hides, the list checks a moment later whether the window is closed (a
+// post-back of the form leaves it open).
 if (window.opener) {
     var closeDialog = window.close;
     window.close = function (fn) { if (typeof fn == 'function') fn(); closeDialog.call(window); };
     window.addEventListener('pagehide', function () {
         var m = /[?&]Refreshid=([^&#]*)/i.exec(location.search);
-        var btn = m && window.closed && window.opener.document.getElementById(decodeURIComponent(m[1]));
-        if (btn) btn.click();
+        if (m && !window.opener.closed && window.opener.DialogHidden) window.opener.DialogHidden(window, decodeURIComponent(m[1]));
     });
+}
+function DialogHidden(win, btnId) {
+    setTimeout(function () {
+        var btn = win.closed && document.getElementById(btnId);
+        if (btn) btn.click();
+    }, 300);
 }
 
 // A dialog the code opens with PopWindow(url, features): the member picker, the branch lookup, the quantity dialogs.

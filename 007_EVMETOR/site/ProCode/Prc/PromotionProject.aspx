@@ -4,9 +4,10 @@
 <%@ Register Src="~/Controls/UCTime.ascx" TagName="UCTime" TagPrefix="uc1" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <script type="text/javascript">
-        // The wizard for a new plan (btnInsert), as the list opens it for a plan (PromotionGuide.aspx).
+        // The wizard for a new plan (btnInsert), as the list opens it for a plan (PromotionGuide.aspx); the list is queried
+        // again once its window closes.
         function OpenPromotionGuide(menuId) {
-            window.open('PromotionGuide.aspx?operType=1&menuId=' + encodeURIComponent(menuId), 'promotionguide', 'width=1000,height=700,resizable=yes,scrollbars=yes');
+            window.open('PromotionGuide.aspx?operType=1&menuId=' + encodeURIComponent(menuId) + '&Refreshid=<%= btnQuery.ClientID %>', 'promotionguide', 'width=1000,height=700,resizable=yes,scrollbars=yes');
             return false;
         }
         // A click on a row chooses its plan (copy, delete, approve, stop and postpone act on it).
