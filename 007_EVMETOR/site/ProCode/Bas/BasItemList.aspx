@@ -42,7 +42,7 @@
     </script>
     <div id="divQuery">
         <asp:TextBox ID="txtItemNo" runat="server" Width="320px" Text="关键字可输入款号、品名、自编码、助记码进行查询"
-            onfocus="if(this.value==this.defaultValue){this.value='';this.style.color='black';}" />
+            onfocus="if(this.value=='关键字可输入款号、品名、自编码、助记码进行查询'){this.value='';this.style.color='black';}" />
         <asp:Button ID="btnQuery" runat="server" Text="查询" OnClick="btnQuery_Click" />
         <asp:CheckBox ID="chkItemOut" runat="server" Text="含淘汰商品" />
         <asp:CheckBox ID="chkPreciseMatch" runat="server" Text="品牌精确匹配" />
@@ -71,7 +71,7 @@
                 </asp:DropDownList>
                 <br />
                 <asp:TextBox ID="txtKeys" runat="server" Width="130px" Text="关键字检索" OnTextChanged="txtKeys_TextChanged"
-                    onfocus="if(this.value==this.defaultValue){this.value='';}" />
+                    onfocus="if(this.value=='关键字检索'){this.value='';}" />
                 <asp:Button ID="btnSrch" runat="server" Text="检索" OnClick="btnSrch_Click" />
                 <div id="divTree">
                     <asp:TreeView ID="TVItemType" runat="server" PopulateNodesFromClient="false"

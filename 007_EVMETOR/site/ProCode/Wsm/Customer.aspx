@@ -38,7 +38,7 @@
         <button id="btnSet" runat="server" type="button" onserverclick="btnSet_Click">列设置</button>
         <button id="btnReturn" runat="server" type="button" onclick="window.close();">返回</button>
         <asp:TextBox ID="txtItemNo" runat="server" Width="360px" Text="关键字可输入编码、名称、助记码进行查询"
-            onfocus="if(this.value==this.defaultValue){this.value='';}" />
+            onfocus="if(this.value=='关键字可输入编码、名称、助记码进行查询'){this.value='';}" />
         <asp:Button ID="btnQuery" runat="server" Text="查询" OnClick="btnQuery_Click" />
     </div>
     <table style="width: 100%">
