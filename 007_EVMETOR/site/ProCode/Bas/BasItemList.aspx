@@ -2,7 +2,8 @@
 <%@ Register Assembly="EVMETOR.WebControl" Namespace="EVMETOR.WebControl" TagPrefix="evm" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <script type="text/javascript">
-        // A click on a row of the list puts its item number into hidItemN0 (modify, copy and delete act on it).
+        // A click on a row of the list puts its item number into hidItemN0 (modify, copy and delete act on it); drawn
+        // again, the list keeps that choice only while the row is shown.
         document.addEventListener('click', function (e) {
             var row = e.target.closest ? e.target.closest('tr') : null;
             var table = row ? row.closest('table') : null;
@@ -10,6 +11,14 @@
             document.getElementById('<%= hidItemN0.ClientID %>').value = row.getElementsByTagName('td')[1].innerText.trim();
             var rows = table.getElementsByTagName('tr');
             for (var i = 0; i < rows.length; i++) rows[i].style.background = rows[i] == row ? '#cde' : '';
+        });
+        document.addEventListener('DOMContentLoaded', function () {
+            var hid = document.getElementById('<%= hidItemN0.ClientID %>'), rows = document.querySelectorAll('table[id$=gvOrderList] tr'), shown = false;
+            for (var i = 0; i < rows.length; i++) {
+                var td = rows[i].getElementsByTagName('td');
+                if (td.length >= 2 && hid.value != '' && td[1].innerText.trim() == hid.value) { rows[i].style.background = '#cde'; shown = true; }
+            }
+            if (!shown) hid.value = '';
         });
         function ItemChosen(hidId) {
             if (document.getElementById(hidId).value == '') {

@@ -13,7 +13,7 @@
         function RunCheck(hidId) { return Chosen(hidId) && confirm('确定删除选中的供应商吗？'); }
         function ModifyCheck(hidId) { return Chosen(hidId); }
         function CopyCheckS(hidId) { return Chosen(hidId); }
-        // A click on a row of the list chooses its 供应商.
+        // A click on a row of the list chooses its 供应商; drawn again, the list keeps that choice only while the row is shown.
         document.addEventListener('click', function (e) {
             var row = e.target.closest ? e.target.closest('tr') : null;
             var table = row ? row.closest('table') : null;
@@ -21,6 +21,14 @@
             document.getElementById('<%= hidItemN0.ClientID %>').value = row.getElementsByTagName('td')[1].innerText.trim();
             var rows = table.getElementsByTagName('tr');
             for (var i = 0; i < rows.length; i++) rows[i].style.background = rows[i] == row ? '#cde' : '';
+        });
+        document.addEventListener('DOMContentLoaded', function () {
+            var hid = document.getElementById('<%= hidItemN0.ClientID %>'), rows = document.querySelectorAll('table[id$=gvOrderList] tr'), shown = false;
+            for (var i = 0; i < rows.length; i++) {
+                var td = rows[i].getElementsByTagName('td');
+                if (td.length >= 2 && hid.value != '' && td[1].innerText.trim() == hid.value) { rows[i].style.background = '#cde'; shown = true; }
+            }
+            if (!shown) hid.value = '';
         });
         function Print() {
             window.open('<%= ResolveUrl("~/RdlcDoc/ReportShow.aspx") %>?ReportName=Supplier&menuId='
