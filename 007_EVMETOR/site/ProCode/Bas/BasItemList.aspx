@@ -2,7 +2,8 @@
 <%@ Register Assembly="EVMETOR.WebControl" Namespace="EVMETOR.WebControl" TagPrefix="evm" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="MPContent" runat="server">
     <script type="text/javascript">
-        // A click on a row of the list puts its item number into hidItemN0 (modify, copy and delete act on it).
+        // A click on a row of the list puts its item number into hidItemN0 (modify, copy and delete act on it); drawn
+        // again, the list keeps that choice only while the row is shown.
         document.addEventListener('click', function (e) {
             var row = e.target.closest ? e.target.closest('tr') : null;
             var table = row ? row.closest('table') : null;
@@ -10,6 +11,14 @@
             document.getElementById('<%= hidItemN0.ClientID %>').value = row.getElementsByTagName('td')[1].innerText.trim();
             var rows = table.getElementsByTagName('tr');
             for (var i = 0; i < rows.length; i++) rows[i].style.background = rows[i] == row ? '#cde' : '';
+        });
+        document.addEventListener('DOMContentLoaded', function () {
+            var hid = document.getElementById('<%= hidItemN0.ClientID %>'), rows = document.querySelectorAll('table[id$=gvOrderList] tr'), shown = false;
+            for (var i = 0; i < rows.length; i++) {
+                var td = rows[i].getElementsByTagName('td');
+                if (td.length >= 2 && hid.value != '' && td[1].innerText.trim() == hid.value) { rows[i].style.background = '#cde'; shown = true; }
+            }
+            if (!shown) hid.value = '';
         });
         function ItemChosen(hidId) {
             if (document.getElementById(hidId).value == '') {
@@ -42,7 +51,7 @@
     </script>
     <div id="divQuery">
         <asp:TextBox ID="txtItemNo" runat="server" Width="320px" Text="关键字可输入款号、品名、自编码、助记码进行查询"
-            onfocus="if(this.value==this.defaultValue){this.value='';this.style.color='black';}" />
+            onfocus="if(this.value=='关键字可输入款号、品名、自编码、助记码进行查询'){this.value='';this.style.color='black';}" />
         <asp:Button ID="btnQuery" runat="server" Text="查询" OnClick="btnQuery_Click" />
         <asp:CheckBox ID="chkItemOut" runat="server" Text="含淘汰商品" />
         <asp:CheckBox ID="chkPreciseMatch" runat="server" Text="品牌精确匹配" />
@@ -71,7 +80,7 @@
                 </asp:DropDownList>
                 <br />
                 <asp:TextBox ID="txtKeys" runat="server" Width="130px" Text="关键字检索" OnTextChanged="txtKeys_TextChanged"
-                    onfocus="if(this.value==this.defaultValue){this.value='';}" />
+                    onfocus="if(this.value=='关键字检索'){this.value='';}" />
                 <asp:Button ID="btnSrch" runat="server" Text="检索" OnClick="btnSrch_Click" />
                 <div id="divTree">
                     <asp:TreeView ID="TVItemType" runat="server" PopulateNodesFromClient="false"
