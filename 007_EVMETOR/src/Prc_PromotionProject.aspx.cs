@@ -100,7 +100,7 @@ public partial class ProCode_Prc_PromotionProject : BasePage
         if (e.Row.RowType == DataControlRowType.DataRow)
         {
             string script = " var iWidth=800;var iHeight=450;var iTop = (window.screen.availHeight-30-iHeight)/2;var iLeft = (window.screen.availWidth-10-iWidth)/2;\r\n                        window.showModalDialog('PromotionGuide.aspx?operType=3&filter=" + DateTime.Now.Ticks.ToString() +
-                         "&menuId=" + ScriptText(Request.QueryString["menuId"].ToString()) + "&plan_no=" + ScriptText((e.Row.DataItem as DataRowView)["plan_no"].ToString().Trim()) + "&Refreshid=" + btnQuery.ClientID + "',window, 'dialogHeight='+iHeight+'px; " +
+                         "&menuId=" + ScriptText(Request.QueryString["menuId"].ToString()) + "&plan_no=" + ScriptText((e.Row.DataItem as DataRowView)["plan_no"].ToString().Trim()) + "',window, 'dialogHeight='+iHeight+'px; " +
                                         "dialogWidth='+iWidth+'px; " +
                                         "title=促销方案维护;center=yes; scroll=no; resizable=no; status=no');";
 
