@@ -241,7 +241,7 @@ namespace EVMETOR.ESHOP5.Tests
         }
 
         [Fact]
-        public void A_computer_without_a_branch_shows_no_branch_and_is_approved_without_one()
+        public void A_computer_without_a_branch_shows_no_branch_and_is_approved_and_stopped_without_one()
         {
             string mac = "AB-" + u;
             Db.Exec("insert into t_sys_mac (mac_id, mac_name, mac_addr, approve_flag) values ({0}, {1}, {0}, false)", mac, "PC" + u);
@@ -251,6 +251,12 @@ namespace EVMETOR.ESHOP5.Tests
             Assert.Equal("", c.Value(check.Replace("chkMacGrant", "") + "txtbranch_no"));
             c.Set(check, mac).Click("btnPass");
             Assert.Equal("", Scalar<string>("select coalesce(branch_no, '') from t_sys_mac where mac_addr = {0} and approve_flag = {1}", mac, true));
+
+            // Approved, its branch is an empty string: listed again it shows no branch, and stopped it keeps none.
+            c.Click("btnQuery");
+            Assert.Equal("", c.Value(check.Replace("chkMacGrant", "") + "txtbranch_no"));
+            c.Set(check, mac).Click("btnStop");
+            Assert.Equal("", Scalar<string>("select branch_no from t_sys_mac where mac_addr = {0} and approve_flag = {1}", mac, false));
         }
     }
 }

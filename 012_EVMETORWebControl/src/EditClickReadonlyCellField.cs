@@ -40,7 +40,7 @@ namespace EVMETOR.WebControl
             {
                 GridViewRow gridRow = (GridViewRow)box.NamingContainer;
                 object value = System.Web.UI.DataBinder.GetPropertyValue(gridRow.DataItem, DataField);
-                box.Text = value == null || value == System.DBNull.Value ? "" : FormatDataValue(value, false);
+                box.Text = value == null || value == System.DBNull.Value || value.ToString() == "" ? "" : FormatDataValue(value, false);
             };
         }
 
