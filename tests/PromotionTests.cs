@@ -152,6 +152,27 @@ namespace EVMETOR.ESHOP5.Tests
         }
 
         [Fact]
+        public void An_approved_gift_plan_opens_with_its_item_and_gift_rows()
+        {
+            string item = "I" + u, gift = "G" + u;
+            Db.Exec("insert into t_bd_item_info (item_no, item_name, item_subno, price, base_price, sale_price, sale_flag) values ({0}, {1}, 'S1', 30, 30, 59, '0'), " +
+                    "({2}, {3}, 'S2', 3, 3, 5, '0')", item, "衬衫" + u, gift, "袜子" + u);
+            try
+            {
+                string planNo = AddPlan("买二送袜" + u, "FG", "I", "1", new[] { Branch(1) }, "ITEM1=" + item + ";T1=2;BARCODE1=" + gift + ";R1=1");
+
+                // The list opens an approved plan with operType=3, its grids read-only.
+                var c = new PageClient().Open("ProCode/Prc/PromotionGuide.aspx?operType=3&plan_no=" + planNo, "3301", Site.Url + "/" + ListPage);
+                Assert.Equal(new[] { item, "衬衫" + u }, c.Rows("gvList").Single().Skip(1).Take(2));
+                Assert.Equal(new[] { gift, "袜子" + u }, c.Rows("gvSend").Single().Skip(1).Take(2));
+            }
+            finally
+            {
+                Db.Exec("delete from t_bd_item_info where item_no in ({0}, {1})", item, gift);
+            }
+        }
+
+        [Fact]
         public void Draft_plans_are_deleted_approved_ones_postponed_until_stopped()
         {
             string name = "延期" + u;

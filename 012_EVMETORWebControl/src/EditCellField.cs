@@ -28,9 +28,21 @@ namespace EVMETOR.WebControl
         public override void InitializeCell(DataControlFieldCell cell, DataControlCellType cellType, DataControlRowState rowState, int rowIndex)
         {
             GridViewEx grid = Control as GridViewEx;
-            if (cellType != DataControlCellType.DataCell || ReadOnly || grid == null || !grid.IsEidt)
+            if (cellType != DataControlCellType.DataCell)
             {
                 base.InitializeCell(cell, cellType, rowState, rowIndex);
+                return;
+            }
+            if (ReadOnly || grid == null || !grid.IsEidt)
+            {
+                // 只读时单元格也放一个控件（界面按 Controls[0] 取单元格），显示与只读列相同的文本
+                Label label = new Label();
+                cell.Controls.Add(label);
+                label.DataBinding += (sender, e) =>
+                {
+                    GridViewRow row = (GridViewRow)label.NamingContainer;
+                    label.Text = FormatDataValue(System.Web.UI.DataBinder.GetPropertyValue(row.DataItem, DataField), HtmlEncode);
+                };
                 return;
             }
             TextBox box = new TextBox();
