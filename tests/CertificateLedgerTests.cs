@@ -336,15 +336,27 @@ namespace EVMETOR.ESHOP5.Tests
         }
 
         [Fact]
-        public void Batch_page_from_the_menu_opens_and_certificates_end_on_the_type_s_end_date()
+        public void Batch_page_of_the_menu_opens_for_no_type_and_issues_certificates_of_a_named_type_ending_on_its_end_date()
         {
-            var menu = new PageClient().Open("MainPage/MainFrame.aspx");
-            string link = System.Net.WebUtility.HtmlDecode(Regex.Match(menu.Html, "href=\"\\.\\./([^\"]*GiftCertificateBatch[^\"]*)\"").Groups[1].Value);
-            Assert.Contains("礼券批量生成", menu.Open(link).Text);
+            // The menu row (as the main frame links it) names the page with no type: the page answers with no type.
+            string page = Scalar<string>("select menu_code from t_sys_menu where menu_id = '3203'").TrimStart('~', '/');
+            var menu = new PageClient().Open(page, "3203");
+            Assert.Equal(System.Net.HttpStatusCode.OK, menu.Status);
+            Assert.Equal("", menu.Value("txtCertCodeAll"));
 
+            // Opened for the type the user names, it issues certificates of that type with the values it shows.
             AddCertType(0);
-            var c = new PageClient().Open("ProCode/Prc/GiftCertificateBatch.aspx?giftType=" + CertCode, "3203");
+            var c = new PageClient().Open(page + "?giftType=" + CertCode, "3203");
             Assert.Equal(DateTime.Today.AddDays(30), DateTime.Parse(c.Value("txtValidDateAll$txtEndTime")));
+            Assert.Equal("生成成功！", (string)Ajax("ProCode_Prc_GiftCertificateBatch", "CreateData", new JObject
+            {
+                ["certCode"] = c.Value("txtCertCodeAll"), ["certAmt"] = c.Value("txtCertValAll"), ["certDescirbe"] = c.Value("txtDescribleAll"),
+                ["strPre"] = "G" + u, ["strBeginNo"] = "1", ["selCardIDs"] = "", ["strStep"] = "1", ["strQty"] = "1", ["strRandom"] = "0",
+                ["strbeginDt"] = c.Value("txtValidDateAll$txtBeginTime"), ["strendDt"] = c.Value("txtValidDateAll$txtEndTime"),
+                ["giftStatus"] = "0", ["giftType"] = "", ["perVipNums"] = "", ["ucBranchNo"] = ""
+            }));
+            Assert.Equal(CertCode + "|" + Day(DateTime.Today.AddDays(30)), Scalar<string>(
+                "select cert_code + '|' + convert(varchar(10), end_date, 120) from t_rm_gift_certificate where giftcert_no = {0}", "G" + u + "1"));
         }
 
         [Fact]

@@ -75,7 +75,7 @@ public partial class ProCode_Prc_GiftCertificateBatch : BasePage
             //页面可用此脚本ajax
             Utility.RegisterTypeForAjax(typeof(ProCode_Prc_GiftCertificateBatch), Page);
             this.ViewState["vip_manage_by_area"] = PubClass.GetSystemValue("vip_manage_by_area", "0");
-            string giftType = Request["giftType"].Trim();
+            string giftType = (Request["giftType"] ?? "").Trim();
             this.hidGiftType.Text = giftType;
             InitInfo(giftType);
             //增加这个是因为导入时，要判断导入的卡号的类型和查询时的是否是一个类型

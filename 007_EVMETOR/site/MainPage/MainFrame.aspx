@@ -124,7 +124,7 @@
                 <summary>促销管理</summary>
                 <a href="../ProCode/Prc/PromotionProject.aspx?menuId=3301" target="main">促销方案</a>
                 <a href="../ProCode/Prc/RptGiftQury.aspx?menuId=3202" target="main">礼券查询</a>
-                <a href="../ProCode/Prc/GiftCertificateBatch.aspx?menuId=3203&amp;giftType=1" target="main">礼券批量生成</a>
+                <a href="../ProCode/Prc/GiftCertificateBatch.aspx?menuId=3203" target="main">礼券批量生成</a>
             </details>
             <details open>
                 <summary>财务管理</summary>

@@ -36,6 +36,14 @@
             alert(createMessages[res.value] || res.value);
             return false;
         }
+        // The page issues certificates of the type its giftType names (the type list that hands it on is not in the code):
+        // opened for no known type, it asks for the type code and opens again for it; without one it issues nothing.
+        window.addEventListener('load', function () {
+            if (val('<%= txtCertCodeAll.ClientID %>')) return;
+            var code = prompt(/[?&]giftType=[^&]/.test(location.search) ? '没有此券套编码，请重新输入：' : '请输入券套编码：', '');
+            if (code) location.search = '?menuId=3203&giftType=' + encodeURIComponent(code.trim());
+            else document.getElementById('<%= btnSaveCreate.ClientID %>').disabled = true;
+        });
     </script>
     <asp:UpdatePanel ID="UpdatePanel1" runat="server">
         <ContentTemplate>
