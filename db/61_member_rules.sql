@@ -235,8 +235,8 @@ insert into dbo.t_vip_baby_section (section_id, section_name, section_start, sec
     ('04', '3-6岁', 3, 6, 'Y', '0')
 on conflict (section_id) do nothing;
 
--- Menus of the plan and visit pages that the menu frame does not link (opened from list pages the first commit
--- lacks): their menu ids carry the grids' column settings and the marketing plan's edit right.
+-- Menus of the plan and visit pages (their list pages are not in the first commit; the menu frame links the two
+-- plans): their menu ids carry the grids' column settings and the marketing plan's edit right.
 insert into dbo.t_sys_menu (menu_id, menu_name, menu_type, menu_code, net_flag) values
     ('8114', '会员累积买满赠', 'EDIT', '~/ProCode/Vip/VipCumalativeFullGiftSet.aspx', '0'),
     ('8115', '会员营销方案', 'EDIT', '~/ProCode/Vip/VipMarkPlanInfo.aspx', '0'),

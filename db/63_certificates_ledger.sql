@@ -75,8 +75,8 @@ create table if not exists dbo.t_da_jxc_rerun_log (
     oper_date timestamp(3)
 );
 
--- The certificate type detail's menu id (its list page GiftCertificateSet.aspx is not in the code); 90_seed.sql grants
--- it to role 0001 with the other menus.
+-- The certificate type detail's menu id, which opens the detail (its list page GiftCertificateSet.aspx is not in the
+-- code); 90_seed.sql grants it to role 0001 with the other menus.
 insert into dbo.t_sys_menu (menu_id, menu_name, menu_type, menu_code, net_flag) values
-    ('3201', '礼券设置', 'EDIT', '~/ProCode/Prc/GiftCertificateSet.aspx', '0')
+    ('3201', '礼券设置', 'EDIT', '~/ProCode/Prc/GiftCertificateSetDetail.aspx', '0')
 on conflict (menu_id) do nothing;

@@ -111,8 +111,10 @@ namespace EVMETOR.ESHOP5.Tests
                 {
                     Assert.True(menus.ContainsKey(link.MenuId), "no t_sys_menu row for " + link.MenuId);
                     t_sys_menu menu = menus[link.MenuId];
-                    // several links may share a menu id (pageType variants): the row holds the first one's page
-                    Assert.Equal(links.First(l => l.MenuId == link.MenuId).Page, menu.menu_code);
+                    // several links may share a menu id (pageType variants): the row holds the first one's page; a module
+                    // (its business navigation) has none
+                    if (menu.menu_type != "MODU")
+                        Assert.Equal(links.First(l => l.MenuId == link.MenuId).Page, menu.menu_code);
                     Assert.Contains(menus.Values, m => m.menu_type == "MODU" && m.menu_id[0] == link.MenuId[0]);
                 }
             }

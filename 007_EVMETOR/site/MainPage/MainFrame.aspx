@@ -22,7 +22,7 @@
         <div id="top">后台管理 <a href="../Login.aspx" target="_top">退出</a></div>
         <div id="body">
         <!-- Module pages, each with the menuId that RightModule checks and t_sys_menu holds; they open in the
-             frame below so that they get the Referer that BasePage asks for. -->
+             frame below so that they get the Referer that BasePage asks for; the dialog pages (OpenDialog) in a window. -->
         <nav id="menu" onclick="menuClick(event);">
             <a href="Home.aspx" target="main">首页</a>
             <details open>
@@ -53,11 +53,13 @@
                 <a href="../ProCode/Adm/InitialSetting.aspx?menuId=E408" target="main">POS安装设置</a>
                 <a href="../ProCode/Adm/ResourceDownload.aspx?menuId=E409" target="main">资源下载</a>
                 <a href="../ProCode/Adm/About.aspx?menuId=E410" target="main">关于</a>
+                <a href="../ProCode/Adm/BusinessNavigation.aspx?menuId=E000&amp;tradeType=trade_0" target="main">业务导航</a>
             </details>
             <details open>
                 <summary>基础资料</summary>
                 <a href="../ProCode/Bas/BasItemList.aspx?menuId=1301" target="main">商品档案</a>
                 <a href="../ProCode/Bas/ItemBrand.aspx?menuId=1105" target="main">商品品牌</a>
+                <a href="../ProCode/Bas/ItemLicenceTypeInput.aspx?menuId=1105&amp;type=0" onclick="return OpenDialog(this);">证照类型</a>
                 <a href="../ProCode/Bas/AccountingCode.aspx?menuId=1102" target="main">收支代码</a>
                 <a href="../ProCode/Bas/AdjustPriceFormula.aspx?menuId=1106" target="main">调价公式</a>
                 <a href="../ProCode/Bas/ItemSetting.aspx?menuId=1110" target="main">商品设置</a>
@@ -116,6 +118,8 @@
                 <a href="../ProCode/Vip/JCPlan.aspx?menuId=8111" target="main">计次方案</a>
                 <a href="../ProCode/Vip/VipGoods.aspx?menuId=8112" target="main">积分礼品</a>
                 <a href="../ProCode/Vip/ScoreToGoods.aspx?menuId=8113" target="main">积分冲减/兑换</a>
+                <a href="../ProCode/Vip/VipCumalativeFullGiftSet.aspx?menuId=8114" onclick="return OpenDialog(this);">会员累积买满赠</a>
+                <a href="../ProCode/Vip/VipMarkPlanInfo.aspx?menuId=8115" onclick="return OpenDialog(this);">会员营销方案</a>
                 <a href="../ProCode/Visit/AddVisit.aspx?menuId=8201" target="main">会员回访任务</a>
                 <a href="../ProCode/Visit/AddVip.aspx?menuId=8202" target="main">会员回访</a>
                 <a href="../ProCode/Sms/SendOne.aspx?menuId=8601" target="main">发送短信</a>
@@ -123,6 +127,8 @@
             <details open>
                 <summary>促销管理</summary>
                 <a href="../ProCode/Prc/PromotionProject.aspx?menuId=3301" target="main">促销方案</a>
+                <a href="../CommonPage/PromotionBranchSelected.aspx?menuId=3301" onclick="return OpenDialog(this);">促销门店复制</a>
+                <a href="../ProCode/Prc/GiftCertificateSetDetail.aspx?menuId=3201&amp;parCertCode=" target="main">礼券设置</a>
                 <a href="../ProCode/Prc/RptGiftQury.aspx?menuId=3202" target="main">礼券查询</a>
                 <a href="../ProCode/Prc/GiftCertificateBatch.aspx?menuId=3203" target="main">礼券批量生成</a>
             </details>
@@ -153,6 +159,12 @@
             var links = document.getElementById('menu').getElementsByTagName('a');
             for (var i = 0; i < links.length; i++) links[i].className = '';
             t.className = 'on';
+        }
+        // A dialog page (its buttons close its window through parent.close() or call on parent, which in the frame would be
+        // this page) opens in a window of its own, one a page, that its script may close.
+        function OpenDialog(link) {
+            window.open(link.href, link.pathname.replace(/\W/g, '')).focus();
+            return false;
         }
         // A page in the frame opens another menu's page (the wizards' sheet links): it opens in a window of its own, one a
         // menu, as the frame shows one page at a time; false when that menu's window is open already.
