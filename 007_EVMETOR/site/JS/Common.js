@@ -156,6 +156,16 @@ if (!window.TabShowDiv) window.TabShowDiv = function (divId, btnId) {
     if (name) name.value = btnId;
 };
 if (!window.ShowIsDiv) window.ShowIsDiv = function (n, btnId) { TabShowDiv('divBlock' + n, btnId); return false; };
+// A list page drawn again keeps the row chosen into its hidden box only while the row is shown in its grid (gvOrderList):
+// the row is marked again, else the box is cleared, so modify, copy and delete act only on a row the user sees.
+function KeepShownChoice(hidId) {
+    var hid = document.getElementById(hidId), rows = document.querySelectorAll('table[id$=gvOrderList] tr'), shown = false;
+    for (var i = 0; i < rows.length; i++) {
+        var td = rows[i].getElementsByTagName('td');
+        if (td.length >= 2 && hid.value != '' && td[1].innerText.trim() == hid.value) { rows[i].style.background = '#cde'; shown = true; }
+    }
+    if (!shown) hid.value = '';
+}
 // The add and copy panels of a list page (hidden until the code opens them).
 function openDiv(id) { document.getElementById(id).style.display = 'block'; }
 function Alert(msg) { alert(msg); }

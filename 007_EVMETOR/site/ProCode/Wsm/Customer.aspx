@@ -22,14 +22,7 @@
             var rows = table.getElementsByTagName('tr');
             for (var i = 0; i < rows.length; i++) rows[i].style.background = rows[i] == row ? '#cde' : '';
         });
-        document.addEventListener('DOMContentLoaded', function () {
-            var hid = document.getElementById('<%= hidItemN0.ClientID %>'), rows = document.querySelectorAll('table[id$=gvOrderList] tr'), shown = false;
-            for (var i = 0; i < rows.length; i++) {
-                var td = rows[i].getElementsByTagName('td');
-                if (td.length >= 2 && hid.value != '' && td[1].innerText.trim() == hid.value) { rows[i].style.background = '#cde'; shown = true; }
-            }
-            if (!shown) hid.value = '';
-        });
+        document.addEventListener('DOMContentLoaded', function () { KeepShownChoice('<%= hidItemN0.ClientID %>'); });
         function Print() {
             window.open('<%= ResolveUrl("~/RdlcDoc/ReportShow.aspx") %>?ReportName=Customer&menuId='
                 + encodeURIComponent('<%= HttpUtility.JavaScriptStringEncode(Request.QueryString["menuId"] ?? "") %>'), 'newwindow', 'resizable=yes,scrollbars=yes');
