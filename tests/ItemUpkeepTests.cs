@@ -183,6 +183,27 @@ namespace EVMETOR.ESHOP5.Tests
         }
 
         [Fact]
+        public void ComputedTargetsStayThroughACellEditAndAreSavedAsShown()
+        {
+            var r = new ItemRows();
+            string first = r.AddItem("C"), second = r.AddItem("D"), place = "R" + r.U;
+            Db.Exec("insert into t_bd_item_place (place_no, place_name, branch_no) values ({0}, {1}, '0000')", place, "Bin " + r.U);
+
+            var page = new PageClient().Open("ProCode/Bas/StockageInput.aspx", "1501");
+            page.Set("txtBranchNo$txtNO", "0000").Set("txtItemPlace$txtNO", place).PostBack("gvStandard", "CellEdit$0$1$" + first)
+                .PostBack("btnLeft").PostBack("gvStandard", "CellEdit$1$1$" + second);
+            // 计算 gave both upper limits 30, then 35 is typed into the first: the second still shows 30
+            page.Set("hidDetailData", "[{\"rowIndex\":0,\"colName\":\"max_qty\",\"value\":\"30\"},{\"rowIndex\":1,\"colName\":\"max_qty\",\"value\":\"30\"}]")
+                .PostBack("gvStandard", "CellEdit$0$3$35");
+            Assert.Equal(new[] { "35", "30" }, page.Rows("gvStandard").Select(x => x[3]).ToArray());
+            page.PostBack("btnSave");
+            Assert.Contains("保存成功！", page.Alerts);
+            string target = "select cast(max_qty as varchar) from t_bd_place_item_info where place_no = {0} and item_no = {1}";
+            Assert.Equal("35.00", ItemRows.Value(target, place, first));
+            Assert.Equal("30.00", ItemRows.Value(target, place, second));
+        }
+
+        [Fact]
         public void ThePriceFormulaPageOpens()
         {
             var page = new PageClient().Open("ProCode/Bas/AdjustPriceFormula.aspx", "1106");

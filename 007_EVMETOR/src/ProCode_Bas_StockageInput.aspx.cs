@@ -69,6 +69,12 @@ public partial class ProCode_Bas_StockageInput : BasePage
         }
         txtItemPlace.objTextShow.Attributes.Add("readonly", "readonly");
 
+        if (IsPostBack)
+        {
+            // 计算出的值在每次回发时写入 DtSource，之后的单元格修改和保存都以表格所示为准
+            PrepareDetailDataBeforeSave();
+            hidDetailData.Value = string.Empty;
+        }
         RegisterJs2("divHegith", "SetDivHegith(4,'SheetBasic','SheetDetailDiv');", Page);
         RegisterJs2("", "SetHeader('div_RootHeader','gvStandard', 'SheetDetailDiv')", Page);
 

@@ -33,8 +33,8 @@
             for (var i = 0; i < rows.length; i++) rows[i].style.background = rows[i] == row ? '#cde' : '';
         });
         // Calculates the upper (stockFlag 0) or lower (1) limit of every item in the list on the server
-        // (GetItemQty: by sales, by deliveries, or a fixed number) and puts the results into the cells; the save
-        // takes them from hidDetailData.
+        // (GetItemQty: by sales, by deliveries, or a fixed number) and puts the results into the cells; hidDetailData
+        // holds the latest result of each cell, which the next post-back writes into the grid's data.
         function CalcQty() {
             var grid = document.getElementById('gvStandard'), boxes = [], items = [];
             var rows = grid.getElementsByTagName('tr');
@@ -59,6 +59,7 @@
                     if (boxes[b].item != answer.data[k].item_no) continue;
                     var box = boxes[b].inputs[flag == '1' ? 1 : 2];
                     if (box) box.value = answer.data[k].qty;
+                    detail = detail.filter(function (d) { return d.rowIndex != boxes[b].row || d.colName != col; });
                     detail.push({ rowIndex: boxes[b].row, colName: col, value: String(answer.data[k].qty) });
                 }
             }
