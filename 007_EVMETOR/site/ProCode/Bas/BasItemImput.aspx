@@ -266,6 +266,8 @@
     <asp:HiddenField ID="HLSubCodeIsRead" runat="server" />
     <asp:HiddenField ID="HLastID" runat="server" Value="1" />
     <asp:HiddenField ID="HLastName" runat="server" Value="btn1ItemInfo" />
+    <%-- The form opens on its first tab and shows after a post-back the tab last shown. --%>
+    <script type="text/javascript">ShowIsDiv(document.getElementById('<%= HLastID.ClientID %>').value, document.getElementById('<%= HLastName.ClientID %>').value);</script>
     <asp:HiddenField ID="HisSave" runat="server" />
     <asp:TextBox ID="txtItemNoSet" runat="server" style="display: none" />
     <asp:TextBox ID="hidSupNo" runat="server" style="display: none" />
