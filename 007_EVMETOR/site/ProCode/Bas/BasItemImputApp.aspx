@@ -10,18 +10,6 @@
 <body>
 <form id="form1" runat="server">
     <script type="text/javascript">
-        // The tabs: one block of fields shown at a time; the last tab is kept in HLastID/HLastName across post-backs.
-        function TabShowDiv(divId, btnId) {
-            for (var i = 1; i <= 4; i++) {
-                var div = document.getElementById('divBlock' + i);
-                if (div) div.style.display = ('divBlock' + i) == divId ? '' : 'none';
-            }
-            var last = document.getElementById('<%= HLastID.ClientID %>');
-            if (last) last.value = divId.replace('divBlock', '');
-            var name = document.getElementById('<%= HLastName.ClientID %>');
-            if (name) name.value = btnId;
-            return false;
-        }
         // The colour/size sub-code editor of the item form: here the sub codes are typed into the box "subcodes"
         // (comma separated), so its hooks have nothing to do (the others are in JS/Common.js).
         function clearCurrentSubcodes2(options) { }
