@@ -85,7 +85,7 @@ namespace EVMETOR.ESHOP5.Common.Extensions
                     {
                         strData.DigitCount = strData.DigitCount + 1;
                     }
-                    else if (Char.ConvertToUtf32(str, i) >= Convert.ToInt32("4e00", 16) && Char.ConvertToUtf32(str, i) <= Convert.ToInt32("9fff", 16))//中文
+                    else if (str[i] >= Convert.ToInt32("4e00", 16) && str[i] <= Convert.ToInt32("9fff", 16))//中文
                     {
                         strData.LeterCount = strData.LeterCount + 1;
                     }
