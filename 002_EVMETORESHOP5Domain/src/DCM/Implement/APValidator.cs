@@ -278,7 +278,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         bool CheckOrderMan(string manNo, ref string jalvonor)
         {
             // An empty or blank applicant is allowed and is not looked up.
-            if (string.IsNullOrEmpty(manNo.Trim()))
+            if (string.IsNullOrEmpty(manNo) || string.IsNullOrEmpty(manNo.Trim()))
             {
                 return true;
             }
