@@ -101,7 +101,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                 // Compares the leading characters of branch_clsno, as many as the trimmed area
                 // number is long. A class number shorter than that throws
                 // ArgumentOutOfRangeException instead of returning a message.
-                if (stock.branch_clsno.Trim().Substring(0, cBranchAearNo.Trim().Length) != cBranchAearNo)
+                if (stock.branch_clsno.Trim().Substring(0, cBranchAearNo.Trim().Length) != cBranchAearNo.Trim())
                 {
                     jalvonor = string.Format("仓库【{0}】不存在或没有权限！", branchNo);
                     return false;
