@@ -315,8 +315,8 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                 return false;
             }
             // mOnlyBranch may be null when the receiving number does not resolve through
-            // GetOnlyBranch. The head-office and franchise rules below read its fields without a
-            // null test.
+            // GetOnlyBranch. The head-office and franchise rules below are reached only when it
+            // resolves; otherwise a message is returned.
             var mOnlyBranch = _branchSrv.GetOnlyBranch(dBranchNo.Trim());//获取 门店
             bool trans_in_chainstores = _sysSet.GetSystemValByVarId("trans_in_chainstores") == "1";
             // Trade type "8" on both sides is refused unless trans_in_chainstores is on. This test
@@ -343,6 +343,11 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             if (_branchSrv.CheckIsSampleBranch(warehouse))
             {
                 jalvonor = string.Format("调入仓库【{0}】所在分店是试用品分店，禁止发生业务!", warehouse.branch_no);
+                return false;
+            }
+            if (mOnlyBranch == null)
+            {
+                jalvonor = string.Format("调入仓库【{0}】所在分店不存在!", dBranchNo.Trim());
                 return false;
             }
             //总部调总部时， 跨总部调货的时候  网报
