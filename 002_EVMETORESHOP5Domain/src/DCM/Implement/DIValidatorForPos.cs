@@ -168,7 +168,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             {
                 // Vouchers starting with "MD" always skip the quantity and membership check,
                 // whatever the produce-difference setting says.
-                if (master.voucher_no.StartsWith("MD")) withMoreProduce = false; //超送单关联的单据允许超收
+                if (master.voucher_no.StartsWith("MD")) withMoreProduce = true; //超送单关联的单据允许超收
                 // This check runs only when produce difference is off, receiving by sheet is off
                 // and receiving by send is on; the by-sheet case is covered by ValidateItemBarcode
                 // instead.
@@ -178,7 +178,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                     // null outbound batch counting as empty; rows with no match, or with real_qty
                     // above the matched row's, are kept, and the flags split them into
                     // over-quantity and not-in-order.
-                    var query_product = details.GroupJoin(_rep.t_im_sheet_detail.Where(p => p.sheet_no == master.voucher_no), d => new { key1 = d.item_no, key2 = d.item_barcode }, o => new { key1 = o.item_no.Trim(), key2 = o.item_barcode == null ? "" : o.item_barcode }, (d, left) => new { d = d, left = left }).SelectMany(a => a.left.DefaultIfEmpty(), (a, o1) => new { d = a.d, o1 = o1 }).Where(a => a.o1 == null || (a.o1 != null && a.d.real_qty > a.o1.real_qty)).Select(a => new { item_no = a.d.item_no, item_barcode = a.d.item_barcode, dLaPiao_have = a.o1 == null ? false : true, qtyErr = a.o1 == null ? false : (a.d.real_qty > a.o1.real_qty ? true : false) }).ToList();
+                    var query_product = details.GroupJoin(_rep.t_im_sheet_detail.Where(p => p.sheet_no == master.voucher_no), d => new { key1 = d.item_no, key2 = d.item_barcode == null ? "" : d.item_barcode }, o => new { key1 = o.item_no.Trim(), key2 = o.item_barcode == null ? "" : o.item_barcode }, (d, left) => new { d = d, left = left }).SelectMany(a => a.left.DefaultIfEmpty(), (a, o1) => new { d = a.d, o1 = o1 }).Where(a => a.o1 == null || (a.o1 != null && a.d.real_qty > a.o1.real_qty)).Select(a => new { item_no = a.d.item_no, item_barcode = a.d.item_barcode, dLaPiao_have = a.o1 == null ? false : true, qtyErr = a.o1 == null ? false : (a.d.real_qty > a.o1.real_qty ? true : false) }).ToList();
                     var qtyErr_product = query_product.Where(p => p.qtyErr);
                     // Except compares the anonymous objects by value, so this leaves exactly the
                     // unmatched rows; the over-quantity error is reported first and hides the
