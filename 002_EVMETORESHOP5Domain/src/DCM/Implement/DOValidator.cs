@@ -481,8 +481,8 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
 
         private bool CheckOrderMan(string manNo, ref string jalvonor)
         {
-            // An empty shipper passes; a null one throws on Trim.
-            if (string.IsNullOrEmpty(manNo.Trim()))
+            // An empty or null shipper passes.
+            if (manNo == null || string.IsNullOrEmpty(manNo.Trim()))
             {
                 return true;
             }
