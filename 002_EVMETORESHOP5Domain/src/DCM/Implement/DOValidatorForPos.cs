@@ -158,10 +158,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             var stockNo = master.branch_no;
             var toBranchNo = master.d_branch_no;
 
-            // Trim is called before the null check, so a null branch_no or d_branch_no throws
-            // instead of returning a message.
-            if (string.IsNullOrEmpty(stockNo.Trim())) { jalvonor = "调出仓库编号为空!"; return false; }
-            if (string.IsNullOrEmpty(toBranchNo.Trim())) { jalvonor = "收货分店编号为空!"; return false; }
+            // A null or blank branch_no or d_branch_no returns a message.
+            if (string.IsNullOrWhiteSpace(stockNo)) { jalvonor = "调出仓库编号为空!"; return false; }
+            if (string.IsNullOrWhiteSpace(toBranchNo)) { jalvonor = "收货分店编号为空!"; return false; }
             // Receiving store numbers are at most four characters, the same width as the store
             // prefix taken from the warehouse number.
             if (toBranchNo.Trim().Length > 4) { jalvonor = "收货分店不对!"; return false; }
@@ -200,8 +199,8 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             if (_branchSrv.CheckIsClose(dBranch)) { jalvonor = string.Format("分店【{0}】已关闭，禁止发生业务!", dBranch.branch_no); return false; }
             if (_branchSrv.CheckIsSampleBranch(dBranch)) { jalvonor = string.Format("分店【{0}】是试用品分店，禁止发生业务!", dBranch.branch_no); return false; }
 
-            // sBranch is used from here on without a null check, although the check above allows
-            // it to be null.
+            // sBranch is used from here on, so a missing store is reported first.
+            if (sBranch == null) { jalvonor = string.Format("分店【{0}】不存在!", stockNo.Trim().Substring(0, 4)); return false; }
             if (sBranch.trade_type == "1")
             {
                 // && binds tighter than ||. The store is rejected either if it is type "3" or "8"
@@ -281,8 +280,8 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// <returns></returns>
         private bool CheckOrderMan(string manNo, ref string jalvonor)
         {
-            // An empty shipper passes, because the shipper is optional; a null one throws on Trim.
-            if (string.IsNullOrEmpty(manNo.Trim())) { return true; }
+            // An empty or null shipper passes, because the shipper is optional.
+            if (string.IsNullOrWhiteSpace(manNo)) { return true; }
             var oper = _operSrv.GetOperator(manNo.Trim());
             if (oper == null) { jalvonor = string.Format("发货人【{0}】不存在!", manNo.Trim()); return false; }
             if (_operSrv.CheckIsBlockUp(oper)) { jalvonor = string.Format("发货人【{0}】已停用！", manNo.Trim()); return false; }
