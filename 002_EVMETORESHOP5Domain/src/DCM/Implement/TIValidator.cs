@@ -170,14 +170,13 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         {
             var outBranch = master.branch_no;
             var inBranch = master.d_branch_no;
-            // Trim is called before the emptiness test, so a null branch_no throws instead of
-            // producing the message; only empty or whitespace-only values get the message.
-            if (string.IsNullOrEmpty(outBranch.Trim()))
+            // A null, empty or whitespace-only branch number gets the message.
+            if (string.IsNullOrEmpty(outBranch) || string.IsNullOrEmpty(outBranch.Trim()))
             {
                 jalvonor = "调出仓库编号为空!";
                 return false;
             }
-            if (string.IsNullOrEmpty(inBranch.Trim()))
+            if (string.IsNullOrEmpty(inBranch) || string.IsNullOrEmpty(inBranch.Trim()))
             {
                 jalvonor = "收货分店编号为空!";
                 return false;
