@@ -146,14 +146,13 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         {
             string stockNo = master.branch_no;
             string branchNo = master.d_branch_no;
-            // Trim runs before the empty check, so a null branch number throws rather than being
-            // reported; an all-space number counts as empty.
-            if (string.IsNullOrEmpty(stockNo.Trim()))
+            // A null branch number is reported as empty; an all-space number also counts as empty.
+            if (string.IsNullOrWhiteSpace(stockNo))
             {
                 jalvonor = "发放仓库编号为空!";
                 return false;
             }
-            if (string.IsNullOrEmpty(branchNo.Trim()))
+            if (string.IsNullOrWhiteSpace(branchNo))
             {
                 jalvonor = "领用分店编号为空!";
                 return false;
@@ -196,9 +195,8 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// <returns></returns>
         private bool CheckOrderMan(string manNo, ref string jalvonor)
         {
-            // The dispatcher is optional: an empty or all-space number passes, but a null one
-            // throws on Trim.
-            if (string.IsNullOrEmpty(manNo.Trim()))
+            // The dispatcher is optional: a null, empty or all-space number passes.
+            if (string.IsNullOrWhiteSpace(manNo))
                 return true;
 
             //发货人
