@@ -88,9 +88,8 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
         private bool CheckPayWay(string payway, ref string jalvonor)
         {
             jalvonor = string.Empty;
-            // Trim is called before the null test, so a null pay_way throws instead of producing
-            // the empty-method message.
-            if (string.IsNullOrEmpty(payway.Trim()))
+            // A null or whitespace-only pay_way produces the empty-method message.
+            if (string.IsNullOrEmpty((payway ?? string.Empty).Trim()))
             {
                 jalvonor = "付款方式为空！";
                 return false;
@@ -108,9 +107,9 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
 
         private bool CheckSupply(string supplyNo, ref string jalvonor)
         {
-            // A null supplier number throws here for the same reason; whitespace-only numbers are
+            // A null supplier number is reported as empty; whitespace-only numbers are
             // treated as empty.
-            if (string.IsNullOrEmpty(supplyNo.Trim()))
+            if (string.IsNullOrEmpty((supplyNo ?? string.Empty).Trim()))
             {
                 jalvonor = "供应商编号为空!";
                 return false;
