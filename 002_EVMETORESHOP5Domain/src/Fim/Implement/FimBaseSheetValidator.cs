@@ -56,7 +56,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
                 }
                 else
                 {
-                   if (branch.branch_no.StartsWith(gvar.LoginBranchNo))
+                   if (!branch.branch_no.StartsWith(gvar.LoginBranchNo))
                     {
                         err = string.Format("分店【{0}】不存在或没有权限！", branch.branch_no);
                         return false;
