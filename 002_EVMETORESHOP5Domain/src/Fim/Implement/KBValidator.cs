@@ -100,7 +100,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
         /// <summary>
         /// branch_list is a comma-separated list; the branch matches when its first four characters
         /// appear exactly in it, so "0101001" matches "0101,0202". A branch number shorter than
-        /// four characters throws, and a missing promotion sheet gives an empty list that matches
+        /// four characters is compared whole, and a missing promotion sheet gives an empty list that matches
         /// nothing.
         /// </summary>
         private bool CheckBranchByPF(string voucher_no, string stockNo, ref string jalvonor)
@@ -110,7 +110,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
             var branch_list = _rep.t_pf_sheet_master.Where(mt => mt.sheet_no == voucher_no).Select(mt => mt.branch_list).FirstOrDefault();
             var list = (branch_list ?? "").Split(',');
 
-            if (list.Contains(stockNo.Substring(0, 4)))
+            if (list.Contains(stockNo.Substring(0, Math.Min(4, stockNo.Length))))
             {
                 return true;
             }
