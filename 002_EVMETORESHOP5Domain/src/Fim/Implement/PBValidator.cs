@@ -88,7 +88,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
         /// </summary>
         private bool CheckSupply(string supplyNo, ref string jalvonor)
         {
-            if (string.IsNullOrEmpty(supplyNo.Trim()))
+            if (supplyNo == null || string.IsNullOrEmpty(supplyNo.Trim()))
             {
                 jalvonor = "供应商编号为空!";
                 return false;
