@@ -173,12 +173,13 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
                 var query =
                     from p in details
                     join i in validPriceList on p.item_no equals i.item_no
-                    join a in inAvgCostList on p.item_no equals a.item_no
+                    join a0 in inAvgCostList on p.item_no equals a0.item_no into ac
+                    from a in ac.DefaultIfEmpty()
                     select new
                     {
                         item_no = p.item_no,
                         item_price = i.price,
-                        cost_price = a.price,
+                        cost_price = a != null ? (decimal?)a.price : null,
                         price = p.valid_price
                     };
                 //档案进价和先进先出成本价 比较，单价 > 档案进价，则提示，不允许作单，
@@ -587,7 +588,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         private bool CheckOrderMan(string manNo, ref string jalvonor)
         {
             // A blank buyer is allowed. A buyer who is named must exist and must not be blocked.
-            if (string.IsNullOrEmpty(manNo.Trim()))
+            if (string.IsNullOrEmpty(manNo) || string.IsNullOrEmpty(manNo.Trim()))
             {
                 return true;
             }
