@@ -495,7 +495,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         /// </summary>
         private bool CheckOrderMan(string manNo, ref string jalvonor)
         {
-            if (string.IsNullOrEmpty(manNo.Trim()))
+            if (string.IsNullOrEmpty(manNo) || string.IsNullOrEmpty(manNo.Trim()))
             {
                 return true;
         }
