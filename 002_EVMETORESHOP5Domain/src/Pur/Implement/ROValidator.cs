@@ -635,8 +635,8 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         /// <returns></returns>
         private bool CheckOrderMan(string manNo, ref string jalvonor)
         {
-            // The buyer is optional. A blank value passes, but a null value throws on Trim.
-            if (string.IsNullOrEmpty(manNo.Trim()))
+            // The buyer is optional. A null or blank value passes.
+            if (manNo == null || string.IsNullOrEmpty(manNo.Trim()))
             {
                 return true;
             }
