@@ -221,7 +221,7 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
             var itemBarcode = master.item_barcode;
             if (itemBatch)
             {
-                var itemNo = master.item_no.Trim(); //取传入的商品编码
+                var itemNo = (master.item_no ?? "").Trim(); //取传入的商品编码
 
                 if (!string.IsNullOrEmpty(itemNo))
                 {
