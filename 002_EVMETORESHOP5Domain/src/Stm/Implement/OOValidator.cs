@@ -74,10 +74,10 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
                 bool err3 = false;//存在库存不足的商品
                 var IPSED = _rep.t_im_sheet_barcode_qty.Where(t => t.sheet_no == master.sheet_no);
                 var branStk = _rep.t_im_barcode_stock.Where(p => p.branch_no == master.branch_no);
-                // The join is an inner join, so barcodes with no stock row in this branch drop
-                // out; the null check on s never matches and those lines are not reported as
-                // short.
-                var res = IPSED.Join(branStk, d => d.item_barcode, s => s.item_barcode, (d, s) => new { d, s })
+                // The join is a left join, so barcodes with no stock row in this branch are kept
+                // with a null s and count as zero stock.
+                var res = IPSED.GroupJoin(branStk, d => d.item_barcode, s => s.item_barcode, (d, ss) => new { d, ss })
+                    .SelectMany(g => g.ss.DefaultIfEmpty(), (g, s) => new { g.d, s })
                     .Where(a => (a.d.qty ?? 0) > (a.s == null ? 0 : a.s.stock_qty ?? 0))
                     .Select(p => new { item_barcode = p.d.item_barcode, qty = p.d.qty })
                     .ToList();
