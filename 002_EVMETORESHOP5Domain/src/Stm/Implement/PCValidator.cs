@@ -139,8 +139,8 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement {
             // number, e.g. area "03" allows class "0301".
             if (isAreaOper && !string.IsNullOrEmpty(areaNo)) {
                 // Substring throws if the trimmed class number is shorter than the area number;
-                // the comparison is against the untrimmed areaNo.
-                if (customerMap.branch_clsno.Trim().Substring(0, areaNo.Trim().Length) != areaNo) {
+                // the comparison is against the trimmed areaNo.
+                if (customerMap.branch_clsno.Trim().Substring(0, areaNo.Trim().Length) != areaNo.Trim()) {
                     err = string.Format("分店【{0}】不存在或没有权限！", customerMap.branch_no);
                     return false;
                 }
