@@ -70,7 +70,7 @@ namespace EVMETOR.ESHOP5.Domain.Wsm.Implement
                 return false;
             }
             // 验证会员
-            if (!string.IsNullOrEmpty(master.car_id.Trim()))
+            if (!string.IsNullOrWhiteSpace(master.car_id))
             {
                 var vip = new VipMemberValidator().IsExisits(master.car_id.Trim());
                 if (!vip)
@@ -178,7 +178,7 @@ namespace EVMETOR.ESHOP5.Domain.Wsm.Implement
                 return false;
             }
             // 验证会员
-            if (!string.IsNullOrEmpty(master.car_id.Trim()))
+            if (!string.IsNullOrWhiteSpace(master.car_id))
             {
                 var vip = new VipMemberValidator().IsExisits(master.car_id.Trim());
                 if (!vip)
