@@ -88,13 +88,13 @@ namespace EVMETOR.ESHOP5.Domain.Wsm.Implement
         }
 
         /// <summary>
-        /// A package ratio of 1 is exempt; with real_qty 7 and ratio 6 the remainder is 1, so the
-        /// save fails. A ratio of 0 on a row that reaches the modulo throws DivideByZeroException.
+        /// A package ratio of 1, or 0 (not set), is exempt; with real_qty 7 and ratio 6 the
+        /// remainder is 1, so the save fails.
         /// </summary>
         private bool CheckPackageRatio(IList<t_wm_sheet_detail> details,ref string err)
         {
             t_wm_sheet_detail detail = details.FirstOrDefault(p =>
-                p.real_qty %p.package_ratio != 0 && p.package_ratio != 1);
+                p.package_ratio != 0 && p.real_qty %p.package_ratio != 0 && p.package_ratio != 1);
 
             if (detail!=null)
             {
