@@ -64,7 +64,7 @@ namespace EVMETOR.ESHOP5.Domain.Wsm.Implement
                 return false;
             }
             //Vip验证 null or empty
-            if (!string.IsNullOrEmpty(master.car_id.Trim()))
+            if (!string.IsNullOrWhiteSpace(master.car_id))
             {
                 bool result = new EVMETOR.ESHOP5.Domain.Vip.Implement.VipMemberValidator().IsExisits(master.car_id.Trim());
                 if (!result)
@@ -115,7 +115,7 @@ namespace EVMETOR.ESHOP5.Domain.Wsm.Implement
                 return false;
             }
             //Vip验证 null or empty
-            if (!string.IsNullOrEmpty(master.car_id.Trim()))
+            if (!string.IsNullOrWhiteSpace(master.car_id))
             {
                 bool result = new EVMETOR.ESHOP5.Domain.Vip.Implement.VipMemberValidator().IsExisits(master.car_id.Trim());
                 if (!result)
