@@ -113,6 +113,12 @@ namespace EVMETOR.ESHOP5.PublicComponent
                     gvar.ServerIP = HttpUtility.UrlDecode(Cookie.Values["ServerIP"], encoding);
                     gvar.LockKey = HttpUtility.UrlDecode(Cookie.Values["LockKey"], encoding);
                     gvar.DynamicKey = HttpUtility.UrlEncode(Cookie.Values["DynamicKey"], encoding);
+                    gvar.IsVipOnly = HttpUtility.UrlDecode(Cookie.Values["IsVipOnly"], encoding) ?? gvar.IsVipOnly;
+                    gvar.DataGrantType = HttpUtility.UrlDecode(Cookie.Values["DataGrantType"], encoding) ?? gvar.DataGrantType;
+                    gvar.ConType = HttpUtility.UrlDecode(Cookie.Values["ConType"], encoding) ?? gvar.ConType;
+                    gvar.TradeVersion = HttpUtility.UrlDecode(Cookie.Values["TradeVersion"], encoding) ?? gvar.TradeVersion;
+                    gvar.MobileRight = HttpUtility.UrlDecode(Cookie.Values["MobileRight"], encoding) ?? gvar.MobileRight;
+                    gvar.IsAppLogin = HttpUtility.UrlDecode(Cookie.Values["IsAppLogin"], encoding) == "1";
 
                     gvar.WxSysCode = HttpUtility.UrlDecode(Cookie.Values["WxSysCode"], encoding);
                     var key = Cookie.Values["WxUserCode"]; gvar.WxUserCode = string.IsNullOrEmpty(key) ? null : HttpUtility.UrlDecode(key, encoding);
