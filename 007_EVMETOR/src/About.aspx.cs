@@ -34,7 +34,7 @@ public partial class ProCode_Adm_About : BasePage
     protected void InitInfo()
     {
 
-        FileInfo fp = new FileInfo(Server.MapPath(_dicPath + _posName));
+        FileInfo fp = new FileInfo(Server.MapPath(_dicPath + "POSUpdate//" + _posVersion));
         if (fp.Exists)
         {
             lblPOSVersion.Text = "获取版本号出错!";
