@@ -208,8 +208,8 @@ public partial class ProCode_Visit_AddVisit : BasePage
     protected void btnSelectOK_Click(object sender, EventArgs e)
     {
         // Reads the query string again rather than the static Refreshid field; a missing
-        // "Refreshid" parameter throws here on ToString().
-        string Refreshid = Request.QueryString["Refreshid"].ToString();
+        // "Refreshid" parameter gives an empty string here.
+        string Refreshid = Request.QueryString["Refreshid"] ?? string.Empty;
         DataTable dt = new DataTable();
         DataColumn dc0 = new DataColumn();
         DataColumn dc1 = new DataColumn();
