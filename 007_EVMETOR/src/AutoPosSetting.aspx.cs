@@ -127,16 +127,22 @@ public partial class ProCode_Adm_AutoPosSetting : BasePage
     }
 
     /// <summary>
-    /// Resets the scan-to-pay shop number, shop name and API host in the global system settings. It
-    /// does not touch the receipt texts this page shows.
+    /// Restores the receipt texts this page shows to their built-in defaults and reloads the
+    /// fields.
     /// </summary>
     public void SetDefault()
     {
         try
         {
-            PubClass.SetSystemValue("sisspay_shopno", "");
-            PubClass.SetSystemValue("sisspay_sisspayapi", "payapi.example");
-            PubClass.SetSystemValue("sisspay_shopname", "");
+            PubClass.SetSystemValue("autopos_prn_title", "示例ESHOP5");
+            PubClass.SetSystemValue("autopos_prn_title1", "");
+            PubClass.SetSystemValue("autopos_prn_footer", "谢谢惠顾！");
+            PubClass.SetSystemValue("autopos_prn_footer2", "欢迎下次光临！");
+            PubClass.SetSystemValue("autopos_prn_footer3", "");
+            PubClass.SetSystemValue("autopos_prn_footer4", "");
+            PubClass.SetSystemValue("autopos_prn_footer5", "");
+            PubClass.SetSystemValue("autopos_prn_footer6", "");
+            Show();
             BasePage.Alert("还原默认成功！", this.Page);
         }
         catch (Exception es)
