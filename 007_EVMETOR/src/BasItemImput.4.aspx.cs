@@ -184,7 +184,7 @@ public partial class ProCode_Bas_BasItemImput : BasePage
                     args["cls_no"].SubLeft(val, bit);
                 }
 
-                bit = SIString.TryInt(vals[5]);
+                bit = vals.Length > 5 ? SIString.TryInt(vals[5]) : 0;
                 if (bit > 0)
                 {
                     val = txtSupNo.objNo.Text.Trim();
