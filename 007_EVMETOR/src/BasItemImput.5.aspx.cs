@@ -607,7 +607,7 @@ public partial class ProCode_Bas_BasItemImput : BasePage
         
         // Removal happens only when the index is within the table, and the hidden selection fields
         // are cleared only then.
-        if (gvSupList.DtSource.Rows.Count > m)
+        if (m >= 0 && gvSupList.DtSource.Rows.Count > m)
         {
             gvSupList.DtSource.Rows.RemoveAt(m);
             gvSupList.DataTableBing();
@@ -631,7 +631,7 @@ public partial class ProCode_Bas_BasItemImput : BasePage
             return;
         }
 
-        if (gvFabricList.DtSource.Rows.Count > m)
+        if (m >= 0 && gvFabricList.DtSource.Rows.Count > m)
         {
             gvFabricList.DtSource.Rows.RemoveAt(m);
             gvFabricList.DataTableBing();
@@ -654,7 +654,7 @@ public partial class ProCode_Bas_BasItemImput : BasePage
             return;
         }
 
-        if (gvLiningList.DtSource.Rows.Count > m)
+        if (m >= 0 && gvLiningList.DtSource.Rows.Count > m)
         {
             gvLiningList.DtSource.Rows.RemoveAt(m);
             gvLiningList.DataTableBing();
