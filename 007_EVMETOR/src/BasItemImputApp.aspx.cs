@@ -22,7 +22,7 @@ public partial class ProCode_Bas_BasItemImputApp : BasePage
 {
     #region 变量定义
     private ItemOutDal _iso = new ItemOutDal();
-    private static string strTitle;
+    private string strTitle { get { return ViewState["strTitle"] as string; } set { ViewState["strTitle"] = value; } }
     private BDItemClsBll _objItemClsBll = new BDItemClsBll();
     private BDItemInfoBll _objItemInfoBll = new BDItemInfoBll();
     private BDSupcustInfoBll _objSupcustBll = new BDSupcustInfoBll();
@@ -1670,7 +1670,7 @@ public partial class ProCode_Bas_BasItemImputApp : BasePage
                 model.item_sup_flag = "D";
                 break;
             case "扣率代销":
-                model.item_sup_flag = "B";
+                model.item_sup_flag = "F";
                 break;
             default:
                 model.item_sup_flag = "A";
@@ -1728,11 +1728,11 @@ public partial class ProCode_Bas_BasItemImputApp : BasePage
         if (!string.IsNullOrWhiteSpace(Request.Form["subcodes"]))
         {
             int counter = 0;
-            string[] customcodes = Request.Form["customcodes"] == null ? new string[0] : Request.Form["customcodes"].Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] customcodes = Request.Form["customcodes"] == null ? new string[0] : Request.Form["customcodes"].Split(new char[] { ',' }, StringSplitOptions.None);
             string[] subcodes = Request.Form["subcodes"].Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string subcode in subcodes)
             {
-                string code = customcodes.Length == 0 || string.IsNullOrEmpty(customcodes[counter]) ? subcode : customcodes[counter];
+                string code = customcodes.Length <= counter || string.IsNullOrEmpty(customcodes[counter]) ? subcode : customcodes[counter];
                 string color = Request.Form[string.Format("color{0}", subcode)];
                 string size = Request.Form[string.Format("size{0}", subcode)];
                 if (autoGen != "0" && !string.IsNullOrEmpty(autoGen) && isAdd)//款号自动生成的新增商品,子码中的款号占位符替换为实际款号
@@ -2127,7 +2127,7 @@ public partial class ProCode_Bas_BasItemImputApp : BasePage
        //==========联营或扣率，消息提示，但是不阻断==========//
        if (txtSupFlag.Text.Trim() == "联营" || txtSupFlag.Text.Trim() == "扣率代销")
         {
-            if (Convert.ToDecimal(txtCombRate.Text.Trim()) == 0)
+            if (SIString.TryDec(txtCombRate.Text.Trim(), 0) == 0)
             {
                 System.Web.UI.ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "popscript1", "<script>alert('联营或扣率代销的商品,扣率等于0');rebindSubcodeEventsHandle();</script>", false);
             }
