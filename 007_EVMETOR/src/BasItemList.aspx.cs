@@ -38,7 +38,11 @@ public partial class ProCode_Bas_BasItemList : BasePage
     private BDItemBrandBll _objItembrandBll = new BDItemBrandBll();
     private SYSColumnsBll _objColumnBll = new SYSColumnsBll();
     private CommReport objprint = new CommReport();
-    private static object PrintObj;
+    private static object PrintObj
+    {
+        get { return HttpContext.Current.Session["BasItemList_PrintObj"]; }
+        set { HttpContext.Current.Session["BasItemList_PrintObj"] = value; }
+    }
     /// <summary>
     /// 关键字文本
     /// </summary>
@@ -46,7 +50,11 @@ public partial class ProCode_Bas_BasItemList : BasePage
     /// <summary>
     /// 是否进行查询 1是
     /// </summary>
-    private static string strQurey = string.Empty;
+    private string strQurey
+    {
+        get { return (ViewState["strQurey"] as string) ?? string.Empty; }
+        set { ViewState["strQurey"] = value; }
+    }
     /// <summary>
     /// 界面刷新第几页
     /// </summary>
@@ -809,7 +817,7 @@ public partial class ProCode_Bas_BasItemList : BasePage
         return result;
     }
 
-    [WebMethod]
+    [WebMethod(EnableSession = true)]
     public static object GetPrintObj()
     {
         return PrintObj;
