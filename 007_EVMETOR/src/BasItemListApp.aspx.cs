@@ -40,9 +40,13 @@ public partial class ProCode_Bas_BasItemListApp : BasePage
     /// </summary>
     static object PrintObj;
     //查询条件字符，用于区分翻页是否是查询引起的
-    private static string strQurey = string.Empty;
+    private string strQurey
+    {
+        get { return (ViewState["strQurey"] as string) ?? string.Empty; }
+        set { ViewState["strQurey"] = value; }
+    }
     //导出。导入刷新记录索引
-    private static int index = 0;
+    private int index = 0;
     #endregion
 
     #region 事件
@@ -333,14 +337,14 @@ public partial class ProCode_Bas_BasItemListApp : BasePage
 
         Session["pintQryData"] = objprint;
 
-        PrintObj = objprint.dtdata.ToJson();
+        Session["PrintObj"] = objprint.dtdata.ToJson();
         ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "onrptprint", "<script>Print()</script>", false);
     }
 
-    [WebMethod]
+    [WebMethod(EnableSession = true)]
     public static object GetPrintObj()
     {
-        return PrintObj;
+        return HttpContext.Current.Session["PrintObj"];
     }
 
     //树控件重用方法
