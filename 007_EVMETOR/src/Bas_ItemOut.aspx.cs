@@ -37,10 +37,10 @@ public partial class ProCode_Bas_ItemOut : BasePage
     BDItemSeasonBll _objItemSeasonBll = new BDItemSeasonBll();
     ItemOutDal _sio = new ItemOutDal();
 
-    [WebMethod]
+    [WebMethod(EnableSession = true)]
     public static object GetPrintObj()
     {
-        return PrintObj;
+        return HttpContext.Current.Session["PrintObj"];
     }
     private static object PrintObj;
 
@@ -302,7 +302,7 @@ public partial class ProCode_Bas_ItemOut : BasePage
             foreach (DataControlField fld in formatCols)
             {
                 BoundFieldEx bfld = fld as BoundFieldEx;
-                if (bfld != null && PriceGrant(fld) && (bfld.GlobalFormat != GlobalFormatType.None) && string.IsNullOrEmpty(row[fld.HeaderText].ToString()) == false)
+                if (bfld != null && PriceGrant(fld) && (bfld.GlobalFormat != GlobalFormatType.None) && targetDt.Columns.Contains(fld.HeaderText) && string.IsNullOrEmpty(row[fld.HeaderText].ToString()) == false)
                 {
                     drNew[bfld.HeaderText] = formatter(row[bfld.HeaderText].ToString(), bfld.GlobalFormat, bfld.GlobalFormatString);
                 }
@@ -310,7 +310,7 @@ public partial class ProCode_Bas_ItemOut : BasePage
                 {
 
                     HyperLinkFieldEx hfld = fld as HyperLinkFieldEx;
-                    if (hfld != null && PriceGrant(fld) && (hfld.GlobalFormat != GlobalFormatType.None) && string.IsNullOrEmpty(row[fld.HeaderText].ToString()) == false)
+                    if (hfld != null && PriceGrant(fld) && (hfld.GlobalFormat != GlobalFormatType.None) && targetDt.Columns.Contains(fld.HeaderText) && string.IsNullOrEmpty(row[fld.HeaderText].ToString()) == false)
                     {
                         drNew[hfld.HeaderText] = formatter(row[hfld.HeaderText].ToString(), hfld.GlobalFormat, hfld.GlobalFormatString);
                     }
@@ -318,7 +318,7 @@ public partial class ProCode_Bas_ItemOut : BasePage
                     {
                         TemplateFieldEx hTempFld = fld as TemplateFieldEx;
 
-                        if (hTempFld != null && PriceGrant(fld) && (hTempFld.GlobalFormat != GlobalFormatType.None) && string.IsNullOrEmpty(row[fld.HeaderText].ToString()) == false)
+                        if (hTempFld != null && PriceGrant(fld) && (hTempFld.GlobalFormat != GlobalFormatType.None) && targetDt.Columns.Contains(fld.HeaderText) && string.IsNullOrEmpty(row[fld.HeaderText].ToString()) == false)
                         {
                             drNew[hTempFld.HeaderText] = formatter(row[hTempFld.HeaderText].ToString(), hTempFld.GlobalFormat, hTempFld.GlobalFormatString);
                         }
@@ -411,7 +411,7 @@ public partial class ProCode_Bas_ItemOut : BasePage
         #endregion
         #region 打印部分代码
         Session.Add("pintQryData", _commReport);
-        PrintObj = ExtensonMethod.ToJson(_commReport.dtdata);
+        Session["PrintObj"] = ExtensonMethod.ToJson(_commReport.dtdata);
         //打印
         ScriptManager.RegisterStartupScript(Page, Page.GetType(), "onrptprint", "<script>Print()</script>", false);
 
@@ -514,7 +514,7 @@ public partial class ProCode_Bas_ItemOut : BasePage
                             if (dtStopCombine.Rows.Count > 0)
                             {
                                 string combstaList = dtStopCombine.Rows[0]["combine_sta"].ToString();
-                                if (combstaList == "4")
+                                if (combstaList == "4" && string.IsNullOrEmpty(objItemCompon.itemCombExists(pItemNoCombine)))
                                 {
                                     itemNoListCombine.Append(pItemNoCombine + ",");
                                 }
@@ -1024,7 +1024,7 @@ public partial class ProCode_Bas_ItemOut : BasePage
             }
             else
             {
-                _sio.GetAll(pageModel, itemNoname, Sup, Brand, itemCls, season, year, parentCls, stockNotNil);
+                _sio.GetAll(pageModel, itemNoname, Sup, Brand, itemCls, season, year, branchNo, stockNotNil);
             }
         }
         return pageModel;
