@@ -727,11 +727,11 @@ public class BasePage : System.Web.UI.Page
     {
         get
         {
-            _DataGrantEntity = new DataGrantEntity();
-            _DataGrantEntity.ItemDataGrantType = GVar.DataGrantType == "0" ? DataGrantType.ClassType : (GVar.DataGrantType == "1" ? DataGrantType.BrandType : DataGrantType.AllType);
-            _DataGrantEntity.ItemClsDataGrant = GVar.ItemClsDataGrant;
-            _DataGrantEntity.ItemBrandDataGrant = GVar.ItemBrandDataGrant;
-            return _DataGrantEntity;
+            DataGrantEntity oDataGrantEntity = new DataGrantEntity();
+            oDataGrantEntity.ItemDataGrantType = GVar.DataGrantType == "0" ? DataGrantType.ClassType : (GVar.DataGrantType == "1" ? DataGrantType.BrandType : DataGrantType.AllType);
+            oDataGrantEntity.ItemClsDataGrant = GVar.ItemClsDataGrant;
+            oDataGrantEntity.ItemBrandDataGrant = GVar.ItemBrandDataGrant;
+            return oDataGrantEntity;
         }
     }
 
@@ -1095,6 +1095,7 @@ public class BasePage : System.Web.UI.Page
     protected string CreateFiltrateWhere(string strJson)
     {
         StringBuilder strBuilder = new StringBuilder();
+        string lastCondition = "";
 
         List<FiltrateWhereModel> lstModel = JsonConvert.DeserializeObject<List<FiltrateWhereModel>>(strJson);
 
@@ -1246,9 +1247,16 @@ public class BasePage : System.Web.UI.Page
                         }
                     }
                 }
+                lastCondition = itemModel._condition;
                 #endregion
             }
         }
-        return strBuilder.ToString();
+        string strWhere = strBuilder.ToString();
+        if (!string.IsNullOrEmpty(lastCondition) && !string.IsNullOrEmpty(lastCondition.Trim()) && strWhere.TrimEnd().EndsWith(lastCondition.Trim()))
+        {
+            strWhere = strWhere.TrimEnd();
+            strWhere = strWhere.Substring(0, strWhere.Length - lastCondition.Trim().Length);
+        }
+        return strWhere;
     }
 }
