@@ -276,6 +276,7 @@ public partial class ProCode_Vip_CardOperate : BasePage
                 }
                 catch (Exception ex)
                 {
+                    isSuccess = false;
                     Error = ex.Message;
                 }
                 break;
