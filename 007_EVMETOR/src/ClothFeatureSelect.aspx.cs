@@ -15,6 +15,7 @@ using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.ISHOP4.BLL;
 using EVMETOR.WebControl;
 using System.Text;
+using System.Text.RegularExpressions;
 
 public partial class CommonPage_ClothFeatureSelect : BasePage
 {
@@ -84,13 +85,13 @@ public partial class CommonPage_ClothFeatureSelect : BasePage
             //读取多选框弹出界面的每页显示条数
             this.gvItemList.PageSize = SIString.TryInt(PubClass.GetSystemValue("pop_pagesize_set", "12"));
             //回调函数名
-            if (!string.IsNullOrEmpty(Request.QueryString["callback"]))
+            if (!string.IsNullOrEmpty(Request.QueryString["callback"]) && Regex.IsMatch(Request.QueryString["callback"], @"^[A-Za-z_$][\w$]*(\.[A-Za-z_$][\w$]*)*$"))
             {
                 hidCallback.Value = Request.QueryString["callback"];
             }
 
             //回调函数参数
-            if (!string.IsNullOrEmpty(Request.QueryString["callbackArgs"]))
+            if (!string.IsNullOrEmpty(Request.QueryString["callbackArgs"]) && Regex.IsMatch(Request.QueryString["callbackArgs"], @"^\s*(-?[\w.$]+|'[^'\\]*'|""[^""\\]*"")(\s*,\s*(-?[\w.$]+|'[^'\\]*'|""[^""\\]*""))*\s*$"))
             {
                 hidCallbackArgs.Value = Request.QueryString["callbackArgs"];
             }
@@ -223,7 +224,7 @@ public partial class CommonPage_ClothFeatureSelect : BasePage
                     {
                         if (!gvItemList.DtSource.Columns[i].ColumnName.Equals("item_color_json"))
                         {
-                            json.Append(string.Format("{0}:'{1}',", gvItemList.DtSource.Columns[i].ColumnName, gvItemList.DtSource.Rows[e.Row.RowIndex][i].ToString().Trim()));
+                            json.Append(string.Format("{0}:'{1}',", gvItemList.DtSource.Columns[i].ColumnName, HttpUtility.JavaScriptStringEncode(gvItemList.DtSource.Rows[e.Row.RowIndex][i].ToString().Trim())));
 
                         }
                     }
@@ -242,7 +243,7 @@ public partial class CommonPage_ClothFeatureSelect : BasePage
                     {
                         if (!gvItemList.DtSource.Columns[i].ColumnName.Equals("item_color_json"))
                         {
-                            json.Append(string.Format("{0}:'{1}',", gvItemList.DtSource.Columns[i].ColumnName, gvItemList.DtSource.Rows[e.Row.RowIndex][i].ToString().Trim()));
+                            json.Append(string.Format("{0}:'{1}',", gvItemList.DtSource.Columns[i].ColumnName, HttpUtility.JavaScriptStringEncode(gvItemList.DtSource.Rows[e.Row.RowIndex][i].ToString().Trim())));
                         }
                     }
                     if (json.Length > 0)
