@@ -456,6 +456,17 @@ public partial class CommonPage_ColorSizeQtyDialog : BasePage
                         cellBox.Attributes.Add("onblur", "checkObject(this,5);setSumValue(this);");
                     }
                 }
+                else if (hidTransNo.Text == "CR")
+                {
+                    if (PubClass.GetSystemValue("cr_sheet_realqty").Trim() == "1")
+                    {
+                        cellBox.Attributes.Add("onblur", "checkObject(this,15);setSumValue(this);");
+                    }
+                    else
+                    {
+                        cellBox.Attributes.Add("onblur", "checkObject(this,5);setSumValue(this);");
+                    }
+                }
                 else
                 {
                     cellBox.Attributes.Add("onblur", "checkObject(this,5);setSumValue(this);");
@@ -658,7 +669,9 @@ public partial class CommonPage_ColorSizeQtyDialog : BasePage
     /// </summary>
     private void RemoveTableRows()
     {
-        foreach (TableRow row in this.tblColorSize.Rows)
+        TableRow[] rows = new TableRow[this.tblColorSize.Rows.Count];
+        this.tblColorSize.Rows.CopyTo(rows, 0);
+        foreach (TableRow row in rows)
         {
             this.tblColorSize.Rows.Remove(row);
         }
