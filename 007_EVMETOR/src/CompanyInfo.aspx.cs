@@ -131,13 +131,13 @@ public partial class ProCode_Adm_CompanyInfo : BasePage
         string sysLoginPageLogo = PubClass.GetSystemValue("SysLoginPageLogo", "");
         if (sysLoginPageLogo != "")
         {
-            RegisterJs2("1", "document.getElementById('imgUpPic1').src = '" + sysLoginPageLogo.Replace("~", "../..") + "';", this.Page);
+            RegisterJs2("1", "document.getElementById('imgUpPic1').src = '" + System.Web.HttpUtility.JavaScriptStringEncode(sysLoginPageLogo.Replace("~", "../..")) + "';", this.Page);
         }
 
         string sysMainPageLogo = PubClass.GetSystemValue("SysMainPageLogo", "");
         if (sysMainPageLogo != "")
         {
-            RegisterJs2("2", "document.getElementById('imgUpPic2').src = '" + sysMainPageLogo.Replace("~", "../..") + "';", this.Page);
+            RegisterJs2("2", "document.getElementById('imgUpPic2').src = '" + System.Web.HttpUtility.JavaScriptStringEncode(sysMainPageLogo.Replace("~", "../..")) + "';", this.Page);
         }
     }
 
