@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
+using System.Web;
 
 public partial class ProCode_Adm_CompanyLogoUpFile : BasePage
 {
@@ -58,6 +59,14 @@ public partial class ProCode_Adm_CompanyLogoUpFile : BasePage
                             return;
                         }
 
+                        string changeExt = Path.GetExtension(fileName.Split(':')[0].TrimEnd('.', ' ')).ToUpper();
+                        List<string> blockedExt = new List<string> { ".ASPX", ".ASP", ".ASHX", ".ASMX", ".ASAX", ".ASCX", ".AXD", ".CONFIG", ".CSHTML", ".VBHTML", ".SVC", ".MASTER", ".CS", ".VB", ".CER", ".SHTML", ".STM", ".SOAP", ".REM", ".EXE", ".DLL", ".BAT", ".CMD", ".PHP", ".JSP" };
+                        if (blockedExt.Contains(changeExt))
+                        {
+                            Alert(string.Format("不允许上传该类型的文件，当前上传的文件为{0}，请检查！", HttpUtility.JavaScriptStringEncode(fileName)), this.Page);
+                            return;
+                        }
+
                         FileUpload1.SaveAs(strSavePath + "/" + fileName);
                         Alert("上传成功！", this.Page);
                     }
@@ -99,7 +108,7 @@ public partial class ProCode_Adm_CompanyLogoUpFile : BasePage
         {
             if (!audioFormat.Contains(endFileName))
             {
-                Alert(string.Format("请选择正确的文件格式，如{0}等。当前上传的文件为{1}，请检查！", string.Join("|", audioFormat), fileName), this.Page);
+                Alert(string.Format("请选择正确的文件格式，如{0}等。当前上传的文件为{1}，请检查！", string.Join("|", audioFormat), HttpUtility.JavaScriptStringEncode(fileName)), this.Page);
                 return false;
             }
         }
@@ -107,7 +116,7 @@ public partial class ProCode_Adm_CompanyLogoUpFile : BasePage
         {
             if (!iconType.Contains(endFileName))
             {
-                Alert(string.Format("请选择正确的文件格式，如{0}等。当前上传的文件为{1}，请检查！", string.Join("|", iconType), fileName), this.Page);
+                Alert(string.Format("请选择正确的文件格式，如{0}等。当前上传的文件为{1}，请检查！", string.Join("|", iconType), HttpUtility.JavaScriptStringEncode(fileName)), this.Page);
                 return false;
             }
 
@@ -151,6 +160,6 @@ public partial class ProCode_Adm_CompanyLogoUpFile : BasePage
         string absolutePath = rootPath + "/" + fileName;
         string relativePath = GetRootPathByType(type, false) + fileName;
 
-        RegisterJs("parent.close();" + "parent.refreshimg('" + this.hidUpType.Text.ToString() + "','" + relativePath + "','" + absolutePath + "');", this.Page);
+        RegisterJs("parent.close();" + "parent.refreshimg('" + HttpUtility.JavaScriptStringEncode(this.hidUpType.Text.ToString()) + "','" + HttpUtility.JavaScriptStringEncode(relativePath) + "','" + HttpUtility.JavaScriptStringEncode(absolutePath) + "');", this.Page);
     }
 }
