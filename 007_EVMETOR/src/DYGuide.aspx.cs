@@ -419,7 +419,7 @@ public partial class ProCode_Dcm_DYGuide : BasePage
                 subamt = copyData.Rows[0]["sub_amt"].ToString().Trim() == "" ? "0" : copyData.Rows[0]["sub_amt"].ToString().Trim();
                 item_no = copyData.Rows[0]["item_no"].ToString().Trim();
                 string qtyitem = copyData.Rows[0]["real_qty"].ToString().Trim() == "" ? "0" : copyData.Rows[0]["real_qty"].ToString().Trim();
-                string packageQty = copyData.Rows[0]["item_spec"].ToString() == "" ? "0" : (Convert.ToDecimal(copyData.Rows[0]["real_qty"].ToString().Trim()) / Convert.ToDecimal(copyData.Rows[0]["item_spec"].ToString())).ToString();
+                string packageQty = copyData.Rows[0]["item_spec"].ToString() == "" ? "0" : (Convert.ToDecimal(qtyitem) / Convert.ToDecimal(copyData.Rows[0]["item_spec"].ToString())).ToString();
                 itemQty = Convert.ToDecimal(qtyitem);
                 item_barcode = copyData.Rows[0]["item_barcode"].ToString().Trim();
                 itemBranch = copyData.Rows[0]["branch_no"].ToString().Trim();
@@ -437,7 +437,7 @@ public partial class ProCode_Dcm_DYGuide : BasePage
                 {
                     colAdd++;
                     main_supcust = copyData.Rows[i]["main_supcust"].ToString().Trim();
-                    suppcust2 = copyData.Rows[0]["main_supcusts"].ToString().Trim();
+                    suppcust2 = copyData.Rows[i]["main_supcusts"].ToString().Trim();
                     qty = copyData.Rows[i]["real_qty"].ToString().Trim() == "" ? "0" : copyData.Rows[i]["real_qty"].ToString().Trim();
                     price = copyData.Rows[i]["valid_price"].ToString().Trim() == "" ? "0" : copyData.Rows[i]["valid_price"].ToString().Trim();
                     tax = copyData.Rows[i]["tax"].ToString().Trim() == "" ? "1" : copyData.Rows[i]["tax"].ToString().Trim();
@@ -445,7 +445,7 @@ public partial class ProCode_Dcm_DYGuide : BasePage
                     subamt = copyData.Rows[i]["sub_amt"].ToString().Trim() == "" ? "0" : copyData.Rows[i]["sub_amt"].ToString().Trim();
                     item_no = copyData.Rows[i]["item_no"].ToString().Trim();
                     string qtyitem = copyData.Rows[i]["real_qty"].ToString().Trim() == "" ? "0" : copyData.Rows[i]["real_qty"].ToString().Trim();
-                    string packageQty = copyData.Rows[i]["item_spec"].ToString() == "" ? "0" : (Convert.ToDecimal(copyData.Rows[i]["real_qty"].ToString().Trim()) / Convert.ToDecimal(copyData.Rows[i]["item_spec"].ToString())).ToString();
+                    string packageQty = copyData.Rows[i]["item_spec"].ToString() == "" ? "0" : (Convert.ToDecimal(qtyitem) / Convert.ToDecimal(copyData.Rows[i]["item_spec"].ToString())).ToString();
                     itemQty = Convert.ToDecimal(qtyitem);
                     item_barcode = copyData.Rows[i]["item_barcode"].ToString().Trim();
                     itemBranch = copyData.Rows[i]["branch_no"].ToString().Trim();
