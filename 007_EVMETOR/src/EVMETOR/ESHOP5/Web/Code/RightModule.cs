@@ -47,7 +47,7 @@ namespace EVMETOR.ESHOP5.Web.Code
         void newPage_PreLoad(object sender, EventArgs e)
         {
             Page currentPage = sender as Page;
-            String path = currentPage.Page.Request.Path;
+            String path = currentPage.Page.Request.FilePath;
 
             if (path.ToLower().IndexOf("phoneweb2") >= 0)
             {
