@@ -192,6 +192,10 @@ namespace EVMETOR.ESHOP5.Web
                 request = JsonConvert.DeserializeObject<DataTransCmd>(requestJson);
                 //获取webService服务器上zip文件所在的物理路径
                 string serverPath = Server.MapPath(string.Format("~/webservice/auto/{0}_{1}", request.branch_no, request.pos_id));
+                if (!IsInFolder(Server.MapPath("~/webservice/auto"), serverPath))
+                {
+                    throw new ArgumentException("Invalid branch_no or pos_id");
+                }
                 downloadBll.GetTableData(request, serverPath);
             }
             catch (Exception ex)
