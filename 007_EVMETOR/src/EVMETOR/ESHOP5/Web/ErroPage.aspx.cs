@@ -17,7 +17,7 @@ namespace EVMETOR.ESHOP5.Web
             {
                 ltlErrorSummary.Text = HttpUtility.HtmlEncode(Server.GetLastError().Message);
                 ltlPage.Text = HttpUtility.HtmlEncode(Request.Url.ToString());
-                ltlStack.Text = Server.GetLastError().StackTrace;
+                ltlStack.Text = Request.IsLocal ? Server.GetLastError().StackTrace : string.Empty;
             }
         }
     }
