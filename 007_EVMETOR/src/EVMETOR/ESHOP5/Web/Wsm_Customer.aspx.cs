@@ -132,9 +132,11 @@ namespace EVMETOR.ESHOP5.Web
         {
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
+                // The script runs as a javascript: link, which the browser URL-decodes once first,
+                // so the values are URL-encoded twice.
                 string size = "var iWidth=720;var iHeight=520;var iTop = (window.screen.availHeight-30-iHeight)/2;var iLeft = (window.screen.availWidth-10-iWidth)/2;\r\n                       " +
-                       "window.showModalDialog('" + Settings.Path + "/ProCode/Pur/SupplierInput.aspx?menuId=" + Request.QueryString["menuId"].ToString() +
-                       "&item_no=" + ((DataRowView)e.Row.DataItem)["supcust_no"].ToString().Trim() + "&supFlag=C&type=3&Refreshid=" + btnRefresh.ClientID +
+                       "window.showModalDialog('" + Settings.Path + "/ProCode/Pur/SupplierInput.aspx?menuId=" + HttpUtility.UrlEncode(HttpUtility.UrlEncode(Request.QueryString["menuId"].ToString())) +
+                       "&item_no=" + HttpUtility.UrlEncode(HttpUtility.UrlEncode(((DataRowView)e.Row.DataItem)["supcust_no"].ToString().Trim())) + "&supFlag=C&type=3&Refreshid=" + btnRefresh.ClientID +
                        "&gvCount=" + gvOrderList.RowCount + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px;title=" + Title + " - 编辑; center=yes; scroll=no; resizable=no; status=no');";
                 int index = this.gvOrderList.GetColIndex("supcust_no");
                 if (index >= 0)
@@ -232,7 +234,7 @@ namespace EVMETOR.ESHOP5.Web
             string strSize = "var iWidth=720;var iHeight=520;var iTop = (window.screen.availHeight-30-iHeight)/2;var iLeft = (window.screen.availWidth-10-iWidth)/2;";
             ScriptManager.RegisterStartupScript(Page, this.GetType(), "SHOW", "<script> " + strSize +
                 "window.showModalDialog('" + Settings.Path + "/ProCode/Pur/SupplierInput.aspx?menuId="
-                + Request.QueryString["menuId"].ToString() + "&item_no=&regionNo="
+                + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request.QueryString["menuId"].ToString())) + "&item_no=&regionNo="
                 + regionNo + "&regionName=" + regionName + "&supFlag=C&type=1&Refreshid=" + btnRefresh.ClientID + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title="
                 + Title + " - 新增;center=yes; scroll=no; resizable=no; status=no');</script>", false);
         }
@@ -243,7 +245,7 @@ namespace EVMETOR.ESHOP5.Web
         protected void btnCopy_Click(object sender, EventArgs e)
         {
             string strSize = "var iWidth=720;var iHeight=520;var iTop = (window.screen.availHeight-30-iHeight)/2;var iLeft = (window.screen.availWidth-10-iWidth)/2;";
-            ScriptManager.RegisterStartupScript(Page, this.GetType(), "SHOW", "<script> " + strSize + "window.showModalDialog('" + Settings.Path + "/ProCode/Pur/SupplierInput.aspx?menuId=" + Request.QueryString["menuId"].ToString() + "&item_no=" + hidItemN0.Text.Trim() + "&supFlag=C&type=2&Refreshid=" + btnRefresh.ClientID + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px;title=" + Title + " - 复制; center=yes; scroll=no; resizable=no; status=no');</script>", false);
+            ScriptManager.RegisterStartupScript(Page, this.GetType(), "SHOW", "<script> " + strSize + "window.showModalDialog('" + Settings.Path + "/ProCode/Pur/SupplierInput.aspx?menuId=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request.QueryString["menuId"].ToString())) + "&item_no=" + hidItemN0.Text.Trim() + "&supFlag=C&type=2&Refreshid=" + btnRefresh.ClientID + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px;title=" + Title + " - 复制; center=yes; scroll=no; resizable=no; status=no');</script>", false);
         }
         /// <summary>
         /// 编辑按钮Click事件
@@ -251,7 +253,7 @@ namespace EVMETOR.ESHOP5.Web
         protected void btnModify_Click(object sender, EventArgs e)
         {
             string strSize = "var iWidth=720;var iHeight=520;var iTop = (window.screen.availHeight-30-iHeight)/2;var iLeft = (window.screen.availWidth-10-iWidth)/2;";
-            ScriptManager.RegisterStartupScript(Page, this.GetType(), "SHOW", "<script> " + strSize + "window.showModalDialog('" + Settings.Path + "/ProCode/Pur/SupplierInput.aspx?menuId=" + Request.QueryString["menuId"].ToString() + "&item_no=" + hidItemN0.Text.Trim() + "&supFlag=C&type=3&Refreshid=" + btnRefresh.ClientID + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=" + Title + " - 编辑;center=yes; scroll=no; resizable=no; status=no');</script>", false);
+            ScriptManager.RegisterStartupScript(Page, this.GetType(), "SHOW", "<script> " + strSize + "window.showModalDialog('" + Settings.Path + "/ProCode/Pur/SupplierInput.aspx?menuId=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request.QueryString["menuId"].ToString())) + "&item_no=" + hidItemN0.Text.Trim() + "&supFlag=C&type=3&Refreshid=" + btnRefresh.ClientID + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=" + Title + " - 编辑;center=yes; scroll=no; resizable=no; status=no');</script>", false);
         }
 
         /// <summary>
@@ -491,6 +493,7 @@ namespace EVMETOR.ESHOP5.Web
                 newRow[0] = rowIndex++;//第一列的行号
                 foreach (DataControlField field in formatCols)
                 {
+                    if (!targetDt.Columns.Contains(field.HeaderText)) continue;
                     //BoundFieldEx::EnableGlobalFormat全局格式化
                     if (field is BoundFieldEx && ((BoundFieldEx)field).GlobalFormat != GlobalFormatType.NoFormat && !string.IsNullOrEmpty(row[field.HeaderText].ToString()))
                     {
