@@ -480,7 +480,7 @@ public partial class ProCode_Bas_ItemBrand : BasePage
             objreport.dtdata = BrandDataBind(pageData).ResultDt;
             Session["pintQryData"] = objreport;
 
-            PrintObj = objreport.dtdata.ToJson();
+            Session["ProCode_Bas_ItemBrand_PrintObj"] = objreport.dtdata.ToJson();
             ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "onrptprint", "<script>Print()</script>", false);
         };
     }
@@ -633,21 +633,21 @@ public partial class ProCode_Bas_ItemBrand : BasePage
                 BoundFieldEx d1 = c as BoundFieldEx;
 
                 //修复格式化时空列出错的问题
-                if (d1 != null && d1.GlobalFormat != GlobalFormatType.None && !string.IsNullOrEmpty(r[c.HeaderText].ToString()))
+                if (d1 != null && d1.GlobalFormat != GlobalFormatType.None && targetDt.Columns.Contains(c.HeaderText) && !string.IsNullOrEmpty(r[c.HeaderText].ToString()))
                 {
                     nr[d1.HeaderText] = formatter(r[d1.HeaderText].ToString(), d1.GlobalFormat, d1.GlobalFormatString);
                 }
                 else
                 {
                     HyperLinkFieldEx d2 = c as HyperLinkFieldEx;
-                    if (d2 != null && d2.GlobalFormat != GlobalFormatType.None && !string.IsNullOrEmpty(r[c.HeaderText].ToString()))
+                    if (d2 != null && d2.GlobalFormat != GlobalFormatType.None && targetDt.Columns.Contains(c.HeaderText) && !string.IsNullOrEmpty(r[c.HeaderText].ToString()))
                     {
                         nr[d2.HeaderText] = formatter(r[d2.HeaderText].ToString(), d2.GlobalFormat, d2.GlobalFormatString);
                     }
                     else
                     {
                         TemplateFieldEx d3 = c as TemplateFieldEx;
-                        if (d3 != null && d3.GlobalFormat != GlobalFormatType.None && !string.IsNullOrEmpty(r[c.HeaderText].ToString()))
+                        if (d3 != null && d3.GlobalFormat != GlobalFormatType.None && targetDt.Columns.Contains(c.HeaderText) && !string.IsNullOrEmpty(r[c.HeaderText].ToString()))
                         {
                             nr[d3.HeaderText] = formatter(r[d3.HeaderText].ToString(), d3.GlobalFormat, d3.GlobalFormatString);
                         }
@@ -691,10 +691,10 @@ public partial class ProCode_Bas_ItemBrand : BasePage
         return result;
     }
 
-    [System.Web.Services.WebMethod]
+    [System.Web.Services.WebMethod(EnableSession = true)]
     public static object GetPrintObj()
     {
-        return PrintObj;
+        return HttpContext.Current.Session["ProCode_Bas_ItemBrand_PrintObj"];
     }
 
     /// <summary>
