@@ -956,7 +956,7 @@ public partial class CommonPage_ItemSubcodeSelect : BasePage
                     for (int columnI = 0; columnI < gvItemList.DtSource.Columns.Count; columnI++)
                     {
                         if (!gvItemList.DtSource.Columns[columnI].ColumnName.Equals("item_color_json"))
-                            strRowsData.Append(string.Format("{0}:'{1}',", gvItemList.DtSource.Columns[columnI].ColumnName, gvItemList.DtSource.Rows[e.Row.RowIndex][columnI].ToString().Trim()));
+                            strRowsData.Append(string.Format("{0}:'{1}',", gvItemList.DtSource.Columns[columnI].ColumnName, HttpUtility.JavaScriptStringEncode(gvItemList.DtSource.Rows[e.Row.RowIndex][columnI].ToString().Trim())));
                     }
                     if (strRowsData.Length > 0)
                     {
@@ -969,11 +969,11 @@ public partial class CommonPage_ItemSubcodeSelect : BasePage
                 if (MasterSel.Equals("1"))  //显示款号和品名
                 {
                     e.Row.Attributes.Add("onclick", string.Format("Doc.parentModalDialog().document.getElementById('{0}').value='{1}';Doc.parentModalDialog().document.getElementById('{2}').value='{3}';Doc.parentModalDialog().document.getElementById('{4}').value='{5}';parent.close();"
-                                                                , TxtNoClient
+                                                                , HttpUtility.JavaScriptStringEncode(TxtNoClient)
                                                                 , Utils.Escape(e.Row.Cells[2].Text.Trim())
-                                                                , TxtNameClient
+                                                                , HttpUtility.JavaScriptStringEncode(TxtNameClient)
                                                                 , Utils.Escape(e.Row.Cells[4].Text.Trim())
-                                                                , TxtShowClient
+                                                                , HttpUtility.JavaScriptStringEncode(TxtShowClient)
                                                                 , string.IsNullOrEmpty(Utils.Escape(e.Row.Cells[2].Text.Trim()))
                                                                 ? string.Empty
                                                                 : "[" + Utils.Escape(e.Row.Cells[2].Text.Trim()) + "]" + Utils.Escape(e.Row.Cells[4].Text.Trim())));
@@ -982,9 +982,9 @@ public partial class CommonPage_ItemSubcodeSelect : BasePage
                 if (MasterSel.Equals("2"))
                 {
                     e.Row.Attributes.Add("onclick", string.Format("Doc.parentModalDialog().document.getElementById('{0}').value='{1}';Doc.parentModalDialog().document.getElementById('{2}').value='{3}';parent.close();"
-                                                                  , TxtNoClient
+                                                                  , HttpUtility.JavaScriptStringEncode(TxtNoClient)
                                                                   , Utils.Escape(e.Row.Cells[2].Text.Trim())
-                                                                  , TxtShowClient
+                                                                  , HttpUtility.JavaScriptStringEncode(TxtShowClient)
                                                                   , string.IsNullOrEmpty(Utils.Escape(e.Row.Cells[2].Text.Trim()))
                                                                   ? string.Empty
                                                                   : "[" + Utils.Escape(e.Row.Cells[2].Text.Trim()) + "]"));  //显示款号
@@ -993,9 +993,9 @@ public partial class CommonPage_ItemSubcodeSelect : BasePage
                 if (MasterSel.Equals("3"))
                 {
                    e.Row.Attributes.Add("onclick", string.Format("Doc.parentModalDialog().document.getElementById('{0}').value='{1}';Doc.parentModalDialog().document.getElementById('{2}').value='{3}';parent.close();"
-                                                                 , TxtNoClient
+                                                                 , HttpUtility.JavaScriptStringEncode(TxtNoClient)
                                                                  , Utils.Escape(e.Row.Cells[2].Text.Trim())
-                                                                 , TxtShowClient
+                                                                 , HttpUtility.JavaScriptStringEncode(TxtShowClient)
                                                                  , string.IsNullOrEmpty(Utils.Escape(e.Row.Cells[4].Text.Trim()))
                                                                  ? string.Empty
                                                                  : Utils.Escape(e.Row.Cells[4].Text.Trim())));   //显示品名
@@ -1007,7 +1007,7 @@ public partial class CommonPage_ItemSubcodeSelect : BasePage
                     for (int columnI = 0; columnI < gvItemList.DtSource.Columns.Count; columnI++)
                     {
                         if (!gvItemList.DtSource.Columns[columnI].ColumnName.Equals("item_color_json"))
-                            strRowsData.Append(string.Format("{0}:'{1}',", gvItemList.DtSource.Columns[columnI].ColumnName, gvItemList.DtSource.Rows[e.Row.RowIndex][columnI].ToString().Trim()));
+                            strRowsData.Append(string.Format("{0}:'{1}',", gvItemList.DtSource.Columns[columnI].ColumnName, HttpUtility.JavaScriptStringEncode(gvItemList.DtSource.Rows[e.Row.RowIndex][columnI].ToString().Trim())));
                     }
                     if (strRowsData.Length > 0)
                     {
@@ -1093,7 +1093,7 @@ public partial class CommonPage_ItemSubcodeSelect : BasePage
         {
             PagingBase paging = ColumnsSetting.GetPagingModel(gvItemList);  //构造物理模型
             string SearchTip = "关键字可输入款号、品名、自编码、助记码进行查询";
-            string searchBarcode = string.Empty;
+            string searchBarcode = txtQuery.Text;
             if (txtQuery.Text == SearchTip)
                 searchBarcode = "";
 
