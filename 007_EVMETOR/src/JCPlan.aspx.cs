@@ -13,7 +13,11 @@ using EVMETOR.WebControl;
 
 public partial class ProCode_Vip_JCPlan : BasePage
 {
-    static string strQurey = string.Empty;
+    string strQurey
+    {
+        get { return ViewState["strQurey"] as string ?? string.Empty; }
+        set { ViewState["strQurey"] = value; }
+    }
 
     private BDBranchInfoBll _bif = new BDBranchInfoBll();
     private BDBaseCodeBll _baseCodeBll = new BDBaseCodeBll();
@@ -22,7 +26,7 @@ public partial class ProCode_Vip_JCPlan : BasePage
     private PCBranchPriceBll _pcb = new PCBranchPriceBll();
     CommReport objprint = new CommReport();
     private SYSColumnsBll _objColumnBll = new SYSColumnsBll();
-    private static string server_id = "";
+    private string server_id = "";
     private static int index = 0; //隐藏按钮刷新页码
 
     protected void Page_Load(object sender, EventArgs e)
@@ -144,8 +148,8 @@ public partial class ProCode_Vip_JCPlan : BasePage
         if (e.Row.RowType == DataControlRowType.DataRow)
         {
             string webUrl = @"var iWidth=600;var iHeight=290;var iTop = (window.screen.availHeight-30-iHeight)/2;var iLeft = (window.screen.availWidth-10-iWidth)/2;
-                        window.showModalDialog('JCPlanDetail.aspx?menuId=" + HttpUtility.JavaScriptStringEncode(Request.QueryString["menuId"].ToString()) + "&server_no=" + (e.Row.DataItem as DataRowView)["server_no"].ToString().Trim()
-                        + "&branch_no=" + (e.Row.DataItem as DataRowView)["branch_no"].ToString().Trim() + "&Refreshid=" + btnRefresh.ClientID + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=修改方案; center=yes; scroll=no; resizable=no; status=no');";
+                        window.showModalDialog('JCPlanDetail.aspx?menuId=" + HttpUtility.JavaScriptStringEncode(Request.QueryString["menuId"].ToString()) + "&server_no=" + HttpUtility.JavaScriptStringEncode((e.Row.DataItem as DataRowView)["server_no"].ToString().Trim())
+                        + "&branch_no=" + HttpUtility.JavaScriptStringEncode((e.Row.DataItem as DataRowView)["branch_no"].ToString().Trim()) + "&Refreshid=" + btnRefresh.ClientID + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=修改方案; center=yes; scroll=no; resizable=no; status=no');";
 
             int index = gvItemFabric.GetColIndex("server_no");
             if (index >= 0)
@@ -197,7 +201,7 @@ public partial class ProCode_Vip_JCPlan : BasePage
         }
         string webUrl = @"var iWidth=600;var iHeight=290;var iTop = (window.screen.availHeight-30-iHeight)/2;var iLeft = (window.screen.availWidth-10-iWidth)/2;";
         ScriptManager.RegisterStartupScript(Page, GetType(), "SHOW", "<script> " + webUrl + " window.showModalDialog('JCPlanDetail.aspx?menuId=" + HttpUtility.JavaScriptStringEncode(Request.QueryString["menuId"].ToString())
-            + "&server_id=" + TVItemType.SelectedValue + "&Refreshid=" + btnRefresh.ClientID + "&value=" + TVItemType.SelectedNode.Text
+            + "&server_id=" + HttpUtility.JavaScriptStringEncode(TVItemType.SelectedValue) + "&Refreshid=" + btnRefresh.ClientID + "&value=" + HttpUtility.JavaScriptStringEncode(TVItemType.SelectedNode.Text)
             + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=方案新增; center=yes; scroll=no; resizable=no; status=no');</script>", false);
     }
 
@@ -320,8 +324,12 @@ public partial class ProCode_Vip_JCPlan : BasePage
         ScriptManager.RegisterStartupScript(this.Page, Page.GetType(), "onrptprint", @"<script>Print()</script>", false);
     }
 
-    private static object PrintObj = null;
-    [System.Web.Services.WebMethod]
+    private static object PrintObj
+    {
+        get { return HttpContext.Current.Session["JCPlanPrintObj"]; }
+        set { HttpContext.Current.Session["JCPlanPrintObj"] = value; }
+    }
+    [System.Web.Services.WebMethod(EnableSession = true)]
     public static object GetPrintObj()
     {
         return PrintObj;
