@@ -17,7 +17,7 @@ public partial class ProCode_Vip_JCPlanDetail : BasePage
     private RmVipStoredInfoBll _storedInfoBll = new RmVipStoredInfoBll();
     private BDBranchAreaBll _bab = new BDBranchAreaBll();
     
-    static string strTitle=string.Empty;
+    string strTitle { get { return ViewState["strTitle"] as string ?? string.Empty; } set { ViewState["strTitle"] = value; } }
     public static string Refreshid = "noRefreshid";  
 
     protected void Page_Load(object sender, EventArgs e)
@@ -28,6 +28,7 @@ public partial class ProCode_Vip_JCPlanDetail : BasePage
             if (Request.QueryString["Refreshid"] != null)
             {
                 Refreshid = Request.QueryString["Refreshid"].ToString(); //窗口父页面按钮ID
+                ViewState["Refreshid"] = Request.QueryString["Refreshid"].ToString();
             }
             initUI(); //初始化下拉列表
             GetData();  //获取数据
@@ -112,16 +113,17 @@ public partial class ProCode_Vip_JCPlanDetail : BasePage
             model.branch_no = model.branch_no.TrimEnd(',');
             model.server_id = ddljctype_option.SelectedValue.Trim();
             model.stored_flag = Ddljcstoredflag_option.SelectedValue.Trim();
-            model.consum_amt = comsum_amt.Text.Trim() == "" ? 0 : Convert.ToDecimal(comsum_amt.Text.Trim());
+            decimal amt;
+            model.consum_amt = comsum_amt.Text.Trim() == "" ? 0 : (decimal.TryParse(comsum_amt.Text.Trim(), out amt) ? amt : 0);
             if (model.stored_flag != "0")
             {
                 model.consum_count = 0;
             }
             else
             {
-                model.consum_count = txtcomsum_count.Text.Trim() == "" ? 0 : Convert.ToInt32(txtcomsum_count.Text.Trim());
+                model.consum_count = txtcomsum_count.Text.Trim() == "" ? 0 : SIString.TryInt(txtcomsum_count.Text.Trim(), -1);
             }
-            model.valid_days = ddlValidDays.Text.Trim() == "" ? 0 : Convert.ToInt32(ddlValidDays.Text.Trim());
+            model.valid_days = ddlValidDays.Text.Trim() == "" ? 0 : SIString.TryInt(ddlValidDays.Text.Trim(), -1);
             model.stop_flag = txtplan_flag.SelectedValue.Trim();
             model.memo = txtMemo.Text.Trim();
 
@@ -206,7 +208,7 @@ public partial class ProCode_Vip_JCPlanDetail : BasePage
                 else
                 {
                     hidServerNo.Enabled = false;
-                    hidServerNo.Text = hidServerNo.Text.Trim();
+                    hidServerNo.Text = model.server_no.Trim();
                 }
                 Alert("保存成功！", Page);
                 hidIsChanged.Text = "0";
@@ -228,9 +230,10 @@ public partial class ProCode_Vip_JCPlanDetail : BasePage
             string old_branch_no = Request.QueryString["branch_no"];
             model.old_branch_no = old_branch_no;
             model.stored_flag = Ddljcstoredflag_option.SelectedValue;
-            model.consum_amt = comsum_amt.Text == "" ? 0 : Convert.ToDecimal(comsum_amt.Text);
+            decimal amt;
+            model.consum_amt = comsum_amt.Text == "" ? 0 : (decimal.TryParse(comsum_amt.Text, out amt) ? amt : 0);
             model.consum_count =txtcomsum_count.Text==""? 0:SIString.TryInt( txtcomsum_count.Text,0);
-            model.valid_days = ddlValidDays.Text == "" ? 0 : Convert.ToInt32(ddlValidDays.Text);
+            model.valid_days = ddlValidDays.Text == "" ? 0 : SIString.TryInt(ddlValidDays.Text, -1);
             model.stop_flag = txtplan_flag.SelectedValue;
             model.memo = txtMemo.Text.Trim();
 
@@ -263,6 +266,12 @@ public partial class ProCode_Vip_JCPlanDetail : BasePage
                 if (ddlValidDays.Text.Trim() == "")
                 {
                     Alert("普通卡，请输入有效天数！", Page);
+                    ddlValidDays.Focus();
+                    return;
+                }
+                if (SIString.TryInt(model.valid_days, -1) < 0)
+                {
+                    Alert("有效天数必须大于等于0！", Page);
                     ddlValidDays.Focus();
                     return;
                 }
@@ -321,7 +330,8 @@ public partial class ProCode_Vip_JCPlanDetail : BasePage
 
     protected void btnClose_Click(object sender, EventArgs e)
     {
-        ScriptManager.RegisterStartupScript(Page, GetType(), "SHOW", "<script>parent.close();try{parent.document.getElementById('" + HttpUtility.JavaScriptStringEncode(Refreshid) + "').click();}catch(e){parent.location.href = parent.location.href  + '?filter='+Math.random();}</script>", false);
+        string refreshId = ViewState["Refreshid"] as string ?? "noRefreshid";
+        ScriptManager.RegisterStartupScript(Page, GetType(), "SHOW", "<script>parent.close();try{parent.document.getElementById('" + HttpUtility.JavaScriptStringEncode(refreshId) + "').click();}catch(e){parent.location.href = parent.location.href  + '?filter='+Math.random();}</script>", false);
 
     }
 
