@@ -146,7 +146,7 @@ public partial class ProCode_Adm_MobileAdm2 : System.Web.UI.Page
     {
         // Takes the site root by cutting the URL at "phoneweb2"; a URL without that text makes
         // IndexOf return -1 and Substring throw.
-        string _srv_url = txtWWW.Text.Trim().Substring(0, txtWWW.Text.Trim().IndexOf("phoneweb2"));
+        string _srv_url = txtWWW.Text.Trim().Substring(0, txtWWW.Text.Trim().IndexOf("phoneweb2", StringComparison.OrdinalIgnoreCase));
 
         var client = new HttpClient();
         // The activation call blocks the request thread on .Result, so this timeout bounds how
@@ -212,7 +212,7 @@ public partial class ProCode_Adm_MobileAdm2 : System.Web.UI.Page
         }
 
         //生成二维码类似文件
-        GetQrCode2(txtWWW.Text.Trim().Substring(0, txtWWW.Text.Trim().IndexOf("phoneweb2")) + "download.html");
+        GetQrCode2(txtWWW.Text.Trim().Substring(0, txtWWW.Text.Trim().IndexOf("phoneweb2", StringComparison.OrdinalIgnoreCase)) + "download.html");
 
 
 
