@@ -22,8 +22,16 @@ public partial class ProCode_Adm_Operator : BasePage
     BDBranchInfoBll _objBranchBll = new BDBranchInfoBll();
     SYSOperatorBll _objOperatorBll = new SYSOperatorBll();
     SYSColumnsBll _objColumnBll = new SYSColumnsBll();
-    private static object PrintObj;
-    private static string strQurey = string.Empty;
+    private static object PrintObj
+    {
+        get { return HttpContext.Current.Session["PrintObj"]; }
+        set { HttpContext.Current.Session["PrintObj"] = value; }
+    }
+    private string strQurey
+    {
+        get { return (ViewState["strQurey"] as string) ?? string.Empty; }
+        set { ViewState["strQurey"] = value; }
+    }
     private static int index = 0;
     #endregion
 
@@ -319,7 +327,7 @@ public partial class ProCode_Adm_Operator : BasePage
         PrintObj = oreport.dtdata.ToJson();
         ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "onrptprint", "<script>Print();</script>", false);
     }
-    [WebMethod]
+    [WebMethod(EnableSession = true)]
     public static object GetPrintObj()
     {
         return PrintObj;
