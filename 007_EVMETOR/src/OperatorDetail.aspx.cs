@@ -924,6 +924,12 @@ public partial class ProCode_Adm_OperatorDetail : BasePage
         if (!string.IsNullOrEmpty(txtConfirmPwd.Text))
         {
             objOper.confirm_pw = EVMETOR.Common.SIString.Encrypt(txtConfirmPwd.Text.Trim());
+            if (txtConfirmPwd.Text.Trim() == "******" && hidoperId.Text.Trim() != "")
+            {
+                DataTable dtConfirm = _objOperatorBll.SelectOperatorById(hidoperId.Text.Trim());
+                if (dtConfirm != null && dtConfirm.Rows.Count > 0)
+                    objOper.confirm_pw = dtConfirm.Rows[0]["confirm_pw"].ToString().Trim();
+            }
         }
 
         if (txtDiscount.Text.Trim() != "")
@@ -1215,7 +1221,7 @@ public partial class ProCode_Adm_OperatorDetail : BasePage
             object obj = null;
             txtOperatorID.Text = dtOperator.Rows[0]["oper_id"].ToString().Trim();
             txtOperatorName.Text = dtOperator.Rows[0]["oper_name"].ToString().Trim();
-            txtConfirmPwd.Text = EVMETOR.Common.SIString.Decrypt(dtOperator.Rows[0]["confirm_pw"].ToString().Trim());
+            txtConfirmPwd.Text = string.IsNullOrEmpty(dtOperator.Rows[0]["confirm_pw"].ToString().Trim()) ? "" : "******";
             txtLastTime.Text = dtOperator.Rows[0]["last_time"].ToString().Trim();
 
             ddlOperStatus.SelectedValue = dtOperator.Rows[0]["oper_status"].ToString().Trim();
