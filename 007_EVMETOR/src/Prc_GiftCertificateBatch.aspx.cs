@@ -325,8 +325,8 @@ public partial class ProCode_Prc_GiftCertificateBatch : BasePage
         int no = 0;
         int count = 0;
 
-        // This loop only checks for duplicates and builds no records. Numbers are regenerated in
-        // CreateData1, so random suffixes there differ from those checked here.
+        // This loop only checks for duplicates and builds no records. CreateData1 draws the numbers
+        // again (new random suffixes) and checks those before inserting.
         for (int i = 0; i < qty; i++)
         {
             strrandom = "";
@@ -449,6 +449,10 @@ public partial class ProCode_Prc_GiftCertificateBatch : BasePage
 
         int isCreate = 0;
 
+        //待校验的礼券号码
+        string checkNos = "";
+        int checkCount = 0;
+
         //礼券号码列
         string giftNos = "";
 
@@ -554,6 +558,19 @@ public partial class ProCode_Prc_GiftCertificateBatch : BasePage
 
             // Numbers are quoted with quotes doubled, for the pre-issue count query that follows.
             giftNos = giftNos + (giftNos == "" ? "" : ",") + "'" + item.giftcert_no.ToString().Trim().Replace("'", "''") + "'";
+
+            //验证库里号码是否存在，如有则提示不能生成
+            checkNos = checkNos + (checkNos == "" ? "" : ",") + "'" + id.Replace("'", "''") + "'";
+            checkCount++;
+            if (checkCount >= 2000 || i == qty - 1)
+            {
+                if (_giftBll.BatchCheckGiftNo(checkNos))
+                {
+                    return selCardIDs == "" ? "5" : "8";
+                }
+                checkCount = 0;
+                checkNos = "";
+            }
         }
 
         //礼券活动预发数量
