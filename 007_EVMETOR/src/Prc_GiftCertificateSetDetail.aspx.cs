@@ -909,6 +909,8 @@ public partial class ProCode_Prc_GiftCertificateSetDetail : BasePage
             model.send_status = ddlSendStatus.SelectedValue;
             model.memo = txtDescrible.Text;
             model.cert_type = ddlCertType.SelectedValue;
+            try
+            {
             model.cert_amt = Convert.ToDecimal(txtCertVal.Text);
             // For the discount type, an amount of 0 is stored as 1, meaning no discount. The
             // earlier check requiring a positive amount runs before this step.
@@ -1023,6 +1025,12 @@ public partial class ProCode_Prc_GiftCertificateSetDetail : BasePage
             model.limit_goodstype = radLimitGoods.SelectedValue.ToString();
             model.oper_id = GVar.OperId;
             model.limit_use_num = Convert.ToInt32(txtUseServalGiftCertificate.Text.ToString().Trim() == "" ? "0" : txtUseServalGiftCertificate.Text.ToString().Trim());
+            }
+            catch (FormatException)
+            {
+                Alert("输入的数值或日期格式不正确，请重新输入！", Page);
+                return;
+            }
             model.cert_clsno = ddlCertClass.SelectedValue;  //对应卡类别
 
             #region 限定发放门店
