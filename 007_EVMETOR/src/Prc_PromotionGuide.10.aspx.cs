@@ -1490,7 +1490,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                                 // Each threshold writes two T parameters: the add_amt value first,
                                 // then the full_amt value. The first threshold (k = 1) gets T1 and
                                 // T2, and the second (k = 2) gets T3 and T4.
-                                dr2["rule_para"] = "T" + (k == 1 ? k : k + 1);
+                                dr2["rule_para"] = "T" + (2 * k - 1);
                                 dr2["rule_val"] = _fullAmt3;
                                 _dt.Rows.Add(dr2);
 
@@ -1498,7 +1498,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                                 dr4["row_id"] = i;
                                 // This is the partner of the T index above, and is always one
                                 // higher than it.
-                                dr4["rule_para"] = "T" + (k == 1 ? k + 1 : k + 2);
+                                dr4["rule_para"] = "T" + (2 * k);
                                 dr4["rule_val"] = _fullAmt;
                                 _dt.Rows.Add(dr4);
 
@@ -1507,12 +1507,12 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                                 dr5["row_id"] = i;
                                 // The limit pair uses the same index scheme as the T pair, so each
                                 // L pair lines up with the T pair of the same threshold.
-                                dr5["rule_para"] = "L" + (k == 1 ? k : k + 1);
+                                dr5["rule_para"] = "L" + (2 * k - 1);
                                 dr5["rule_val"] = _limitAmt;
                                 _dt.Rows.Add(dr5);
                                 DataRow dr6 = _dt.NewRow();
                                 dr6["row_id"] = i;
-                                dr6["rule_para"] = "L" + (k == 1 ? k + 1 : k + 2);
+                                dr6["rule_para"] = "L" + (2 * k);
                                 dr6["rule_val"] = _limitAmt2;
                                 _dt.Rows.Add(dr6);
 
@@ -1533,12 +1533,12 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                                             // numbering keeps running across every threshold of
                                             // one category. Only the _T suffix tells which
                                             // threshold a gift belongs to.
-                                            drNew["rule_para"] = ("BC" + j1 + "_T" + (k == 1 ? k : k + 1));
+                                            drNew["rule_para"] = ("BC" + j1 + "_T" + (2 * k - 1));
                                             drNew["rule_val"] = (item_no);
                                             _dt.Rows.Add(drNew);
                                             DataRow dr1 = _dt.NewRow();
                                             dr1["row_id"] = i;
-                                            dr1["rule_para"] = ("R" + j1 + "_T" + (k == 1 ? k : k + 1));
+                                            dr1["rule_para"] = ("R" + j1 + "_T" + (2 * k - 1));
                                             dr1["rule_val"] = (qty);
                                             _dt.Rows.Add(dr1);
                                             j1++;
