@@ -286,7 +286,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
             {
                 BasePage.Alert("请先添加明细类别信息!", this.Page); return;
             }
-            if (gvPubCLS.DtSource.Rows.Count < 1)
+            if (gvPubCLS.DtSource.Columns.Count < 1)
             {
                 BasePage.Alert("请先添加明细类别信息", this.Page);
                 return;
