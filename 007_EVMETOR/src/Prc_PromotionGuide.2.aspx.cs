@@ -117,9 +117,8 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 isExist = true;
             }
         }
-        // This check adds "item_no <> null" to the filter. The three gvList checks above only use
-        // "<> ''".
-        if (gvSend.DtSource != null && gvSend.DtSource.Columns.Contains("item_no") && ((DataTable)gvSend.DtSource).Select(" item_no <> '' and item_no <> null ").Length > 0)
+        // This check uses the same "<> ''" filter as the three gvList checks above.
+        if (gvSend.DtSource != null && gvSend.DtSource.Columns.Contains("item_no") && ((DataTable)gvSend.DtSource).Select(" item_no <> '' ").Length > 0)
         {
             isExist = true;
         }
@@ -192,10 +191,17 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
         string colName = e.ColumnName.ToLower();
 
         // The discount is reformatted with RateFormat before any check. A value that is not a
-        // number makes Convert.ToDecimal throw here.
+        // number is rejected here.
         if (colName == "discount" && oValue != null && oValue.ToString().Trim() != "")
         {
-            r["discount"] = Convert.ToDecimal(oValue.ToString().Trim()).ToString(BasePage.GVar.RateFormat);
+            decimal dDiscount;
+            if (!decimal.TryParse(oValue.ToString().Trim(), out dDiscount))
+            {
+                Alert(disBetweenZeroAndOneAlert, this.Page);
+                e.Cancel = true;
+                return;
+            }
+            r["discount"] = dDiscount.ToString(BasePage.GVar.RateFormat);
         }
         // For a whole-store plan ("W"), each brand row must point at a selected category row. Its
         // row_id comes from the hidden selection field.
@@ -316,8 +322,16 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
         #endregion
 
         // Editing the last row of gvBrand appends a blank row, so the grid always has an empty row
-        // for new input. This uses gvBrand even when the edit came from the page "3" grid.
-        if (e.RowIndex == ((GridView)this.gvBrand).Rows.Count - 1)
+        // for new input. When the edit came from the page "3" grid, gvPubBrand gets the blank row.
+        if (hidCurrentPage.Text == "3")
+        {
+            if (e.RowIndex == ((GridView)this.gvPubBrand).Rows.Count - 1)
+            {
+                this.gvPubBrand.DtSource.Rows.Add(((DataTable)this.gvPubBrand.DtSource).NewRow());
+                this.gvPubBrand.DataTableBing();
+            }
+        }
+        else if (e.RowIndex == ((GridView)this.gvBrand).Rows.Count - 1)
         {
             this.gvBrand.DtSource.Rows.Add(((DataTable)this.gvBrand.DtSource).NewRow());
             this.gvBrand.DataTableBing();
@@ -390,6 +404,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
         DataRow r = e.CurrentRow;
         object oValue = r[e.ColumnName];
         decimal fullAmt = 0;
+        decimal dValue;
         switch (e.ColumnName.ToLower())
         {
             case "full_amt":
@@ -415,15 +430,15 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 }
                 break;
             case "send_qty":
-                if (oValue != null && oValue.ToString().Trim() != string.Empty)
+                if (oValue != null && oValue.ToString().Trim() != string.Empty && decimal.TryParse(oValue.ToString().Trim(), out dValue))
                 {
-                    r["send_qty"] = Convert.ToDecimal(oValue.ToString().Trim()).ToString(BasePage.GVar.NumberFormat);
+                    r["send_qty"] = dValue.ToString(BasePage.GVar.NumberFormat);
                 }
                 break;
             case "discount":
-                if (oValue != null && oValue.ToString().Trim() != string.Empty)
+                if (oValue != null && oValue.ToString().Trim() != string.Empty && decimal.TryParse(oValue.ToString().Trim(), out dValue))
                 {
-                    r["discount"] = Convert.ToDecimal(oValue.ToString().Trim()).ToString(BasePage.GVar.RateFormat);
+                    r["discount"] = dValue.ToString(BasePage.GVar.RateFormat);
 
                 }
 
