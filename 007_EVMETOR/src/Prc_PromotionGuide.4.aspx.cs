@@ -200,8 +200,8 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
 
                     // Checked again with the resolved code, since a barcode entered earlier may
                     // not match the stored code.
-                    DataRow[] drs = gvGiftCert.DtSource.Select(" cert_code = '" + dgdhs.Trim().Replace("'", "''") + "' and memo<>''");
-                    if (drs.Length > 1)
+                    DataRow[] drs = gvGiftCert.DtSource.Select(" cert_code = '" + dgdhs.Trim().Replace("'", "''") + "' and memo<>''").Where(r => r != gvGiftCert.DtSource.Rows[e.RowIndex]).ToArray();
+                    if (drs.Length > 0)
                     {
                         Alert("页面已经存在[" + dgdhs.Trim() + "]券类型，请重新输入！", this.Page);
                         e.Cancel = true;
