@@ -657,12 +657,12 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
             while (drs.Length > 0)
             {
                 // Keys step in pairs. For i=1 the row reads T1 and T2; for i=2 it reads T3 and T4;
-                // for i=3 it reads T4 and T5.
-                string Tn = "T" + (i == 1 ? i : (i + 1));
+                // for i=3 it reads T5 and T6.
+                string Tn = "T" + (2 * i - 1);
                 string T1 = "";
                 // full_amt comes from the second key of the pair, compared exactly. add_amt comes
                 // from the first, matched on the part before "_", so "T1_x" counts as T1.
-                string Rn = "T" + (i == 1 ? i + 1 : (i + 2));
+                string Rn = "T" + (2 * i);
                 string R1 = "";
                 // Limits are read in pairs by row count. The first row reads L1 and L2, and the
                 // second reads L3 and L4. A missing limit leaves the field empty.
@@ -713,9 +713,9 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                     DataRow drNew = dtNew.NewRow();
                     if (rangeFlag == "W")
                     {
-                        // For range W, row_id follows the pair index: 1, 3, 4 for i = 1, 2, 3.
+                        // For range W, row_id follows the pair index: 1, 3, 5 for i = 1, 2, 3.
                         // Otherwise it is the row_id being read.
-                        drNew["row_id"] = SIString.TryStr(i == 1 ? i : i + 1);
+                        drNew["row_id"] = SIString.TryStr(2 * i - 1);
                     }
                     else
                     {
@@ -840,10 +840,10 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 string Tn = "T" + i;
                 string T1 = "";
                 // The limit keys shift with i. For i=1 they are L1 and L2; for i=2, L3 and L4; for
-                // i=3, L4 and L5. Missing limits leave the fields empty.
-                string Rn = "L" + (i == 1 ? i : i + 1);
+                // i=3, L5 and L6. Missing limits leave the fields empty.
+                string Rn = "L" + (2 * i - 1);
                 string R1 = "";
-                string Ln = "L" + (i == 1 ? i + 1 : i + 2);
+                string Ln = "L" + (2 * i);
                 string L1 = "";
                 bool isHas1 = false;
                 foreach (var field in drs)
