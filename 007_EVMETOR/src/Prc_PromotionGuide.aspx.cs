@@ -18,7 +18,25 @@ using System.Collections.Generic;
 public partial class ProCode_Prc_PromotionGuide : BasePage
 {
     private readonly string disBetweenZeroAndOneAlert = "折扣值必须大于0且小于1！";
-    public static bool isJump = false;
+    public static bool isJump
+    {
+        get
+        {
+            ProCode_Prc_PromotionGuide page = CurrentGuidePage();
+            return page != null && true.Equals(page.ViewState["isJump"]);
+        }
+        set
+        {
+            ProCode_Prc_PromotionGuide page = CurrentGuidePage();
+            if (page != null)
+                page.ViewState["isJump"] = value;
+        }
+    }
+
+    private static ProCode_Prc_PromotionGuide CurrentGuidePage()
+    {
+        return HttpContext.Current == null ? null : HttpContext.Current.Handler as ProCode_Prc_PromotionGuide;
+    }
 
     protected System.Web.UI.UpdatePanel UpdatePanel1;
     protected System.Web.UI.WebControls.HiddenField HIsClose;
