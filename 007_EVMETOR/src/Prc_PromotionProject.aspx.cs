@@ -73,7 +73,7 @@ public partial class ProCode_Prc_PromotionProject : BasePage
 
         //如果是由其他单据生成
         string sheetNo = Request.QueryString["sheetNo"];
-        if (!string.IsNullOrEmpty(sheetNo))
+        if (!IsPostBack && !string.IsNullOrEmpty(sheetNo))
         {
             txtSheetNo.Text = sheetNo;
             rblApproveFlag.SelectedValue = "";//全部
@@ -612,15 +612,19 @@ public partial class ProCode_Prc_PromotionProject : BasePage
         report.rptParam = rptParams;
         report.dtdata = _planMasterBll.GetList(pagingBase, GetConditions()).ResultDt;
         Session["pintQryData"] = report;
-        PrintObj = report.dtdata.ToJson();
+        Session["PromotionProjectPrintObj"] = report.dtdata.ToJson();
         ScriptManager.RegisterStartupScript(Page, Page.GetType(), "onrptprint", "<script>var win=window.open('../../RdlcDoc/ReportShow.aspx?ReportName=" + PrintRdl + "&menuId=" + ScriptText(menuId) + "','newwindow','top=0,left=0,menubar=no, scrollbars=no,location=no,resizable=yes');var h = screen.availHeight;var w = screen.availWidth;win.resizeTo(w,h);window.opener=null;window.open('','_self');  </script>", false);
     }
 
 
-    [WebMethod]
+    [WebMethod(EnableSession = true)]
     public static object GetPrintObj()
     {
-        return PrintObj;
+        if (HttpContext.Current == null || HttpContext.Current.Session == null)
+        {
+            return null;
+        }
+        return HttpContext.Current.Session["PromotionProjectPrintObj"];
     }
 
     private static string ScriptText(string value)
