@@ -91,6 +91,6 @@ public partial class ProCode_Prc_RptGiftQury : BasePage,ICommPrint
         rptQueryBll.GetGiftSum(pagingBase, conditions);
 
         (printModel as CommReport).dtdata = pagingBase.ResultDt;
-        (printModel as CommReport).OtherShowInfo = "日期:" + conditions["oper_date_start"] + " 至 " + conditions["oper_date_end"];
+        (printModel as CommReport).OtherShowInfo = "日期:" + (conditions.ContainsKey("oper_date_start") ? conditions["oper_date_start"] : "") + " 至 " + (conditions.ContainsKey("oper_date_end") ? conditions["oper_date_end"] : "");
     }
 }
