@@ -873,14 +873,14 @@ public partial class ProCode_Bas_StockageInput : BasePage
         objQry.rptParam = parameters;//设置打印列表参数
         objQry.dtdata = gvStandard.DtSource;
         Session["pintQryData"] = objQry;//放置Session
-        PrintObj = gvStandard.DtSource.ToJson();
+        Session["PrintObj"] = gvStandard.DtSource.ToJson();
         ScriptManager.RegisterStartupScript(Page, Page.GetType(), "onrptprint", "<script>Print()</script>", false);
     }
     private static object PrintObj;
-    [System.Web.Services.WebMethod]
+    [System.Web.Services.WebMethod(EnableSession = true)]
     public static object GetPrintObj()
     {
-        return PrintObj;
+        return HttpContext.Current.Session["PrintObj"];
     }
     protected void Print()
     {
@@ -925,7 +925,7 @@ public partial class ProCode_Bas_StockageInput : BasePage
         objQry.rptParam = parameters;//设置打印列表参数
         objQry.dtdata = gvStandard.DtSource;
         Session["pintQryData"] = objQry;//放置Session
-        PrintObj = gvStandard.DtSource.ToJson();
+        Session["PrintObj"] = gvStandard.DtSource.ToJson();
         ScriptManager.RegisterStartupScript(Page, Page.GetType(), "onrptprint", "<script>Print()</script>", false);
     }
 
@@ -1040,6 +1040,7 @@ public partial class ProCode_Bas_StockageInput : BasePage
                     ISheet isheet = workbook.GetSheetAt(0);
                     for (int rowsum = isheet.FirstRowNum; rowsum <= isheet.LastRowNum; rowsum++)//资源表内容逐行循环
                     {
+                        if (isheet.GetRow(rowsum) == null || isheet.GetRow(rowsum).GetCell(0) == null) continue;
                         String temp = isheet.GetRow(rowsum).GetCell(0).ToString();
                         importCardId = importCardId + temp + ",";
                         if (isheet.GetRow(rowsum).GetCell(1) != null)
@@ -1071,6 +1072,7 @@ public partial class ProCode_Bas_StockageInput : BasePage
 
                     for (int rowsum = isheet.FirstRowNum; rowsum <= isheet.LastRowNum; rowsum++)//资源表内容逐行循环
                     {
+                        if (isheet.GetRow(rowsum) == null || isheet.GetRow(rowsum).GetCell(0) == null) continue;
                         String temp = isheet.GetRow(rowsum).GetCell(0).ToString();
                         importCardId = importCardId + temp + ",";
                         if (isheet.GetRow(rowsum).GetCell(1) != null)
