@@ -27,13 +27,16 @@ public partial class ProCode_Bas_UpdateItemList : BasePage
     private CommReport objprint = new CommReport();
 
     /// <summary>
-    /// Static, so the value is held by the type rather than the page instance and is shared by
-    /// every request in the application domain. "1" means the keyword box is applied as a filter;
-    /// any other value leaves the keyword empty.
+    /// Kept in view state, so the value belongs to this page and its postbacks only. "1" means the
+    /// keyword box is applied as a filter; any other value leaves the keyword empty.
     /// </summary>
-    static string strQurey = string.Empty;
+    string strQurey
+    {
+        get { return ViewState["strQurey"] as string ?? string.Empty; }
+        set { ViewState["strQurey"] = value; }
+    }
     /// <summary>
-    /// Static like strQurey; handlers store the grid page index here before leaving the list.
+    /// Static; handlers store the grid page index here before leaving the list.
     /// </summary>
     static int index = 0;
 
