@@ -469,9 +469,10 @@ public partial class ProCode_Dcm_DcmGuide : BasePage
         // The zero-stock filter is applied again here, in addition to step two, because rows are
         // read back from the grid source.
         string where = string.Format(" item_no <> '' {0}", chkCheckSourceInventoryQty.Checked ? " and isnull(zbstock_qty,0)> 0 " : string.Empty);
-        // CopyToDataTable throws when Select returns no rows, so the count check below only runs
-        // when at least one row matches.
-        DataTable dt = detailtable.Select(where).CopyToDataTable<DataRow>();
+        // When Select returns no rows, an empty copy of the table's structure is used, so the
+        // count check below shows the alert.
+        DataRow[] matchedRows = detailtable.Select(where);
+        DataTable dt = matchedRows.Length > 0 ? matchedRows.CopyToDataTable<DataRow>() : detailtable.Clone();
         if (dt.Rows.Count == 0)
         {
             BasePage.Alert("详细列表中无商品信息或者列表中的所有商品总部库存均为0，请点击[上一步]重新选择!", this.Page);
