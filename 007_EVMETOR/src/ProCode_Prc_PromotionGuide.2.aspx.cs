@@ -32,7 +32,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
 
         // A rounding length outside 0–4, including text that does not parse, leaves the computed
         // price unrounded.
-        proNumL = SIString.TryInt(proNumLen.Text.ToString().Trim());
+        if (!int.TryParse(proNumLen.Text.ToString().Trim(), out proNumL)) proNumL = -1;
         if (this.rboCheckJH.Checked)
         {
             type = 2;
