@@ -229,6 +229,11 @@ public partial class ProCode_Stm_CheckNoApply : BasePage
                 break;
         }
         #region Save
+        if (ddlWareHouse.SelectedValue == "-1" || ddlOperRange.SelectedValue == "-1")
+        {
+            Alert("请选择仓库和盘点范围！", this.Page);
+            return;
+        }
         EVMETOR.ISHOP4.MODEL.t_im_check_init checkInitInfo = new EVMETOR.ISHOP4.MODEL.t_im_check_init();
         // A new sheet number with the "PD" prefix is drawn before the length check.
         checkInitInfo.sheet_no = PubClass.GetSheetNo("PD");
