@@ -609,7 +609,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
     {
         RMGiftCertificateBll bll = new RMGiftCertificateBll();
         DataTable oldDt = null;
-        string strRule = "";
+        string strRule = "R";
         if (MasterModel.range_flag == "W")
         {
             // Under range flag W only row_id '1' rows are read, as in the other special-price
