@@ -22,7 +22,7 @@ public partial class ProCode_Amd_PublicNotice : BasePage
         }
         // Checkboxes are cleared after every postback, so the client selection list must be
         // emptied too.
-        RegisterJs2("checkFalse", "$('input:checkbox').attr('checked',false)", this.Page);
+        RegisterJs2("checkFalse", "$('input:checkbox').attr('checked',false);arrItemList=[];$('#" + this.HFlowID.ClientID + "').val('');$('#" + this.HFlowID2.ClientID + "').val('');", this.Page);
         RegisterJs2("divHegith", "SetDivHegith(1, '', 'divQuery');", this.Page);
         RegisterJs2("", "SetHeader('div_RootHeader','ctl00_MPContent_gvJalvonor', 'gvdiv')", this.Page);
     }
