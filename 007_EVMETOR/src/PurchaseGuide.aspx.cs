@@ -670,8 +670,8 @@ public class ProCode_Pur_PurchaseGuide : BasePage
                 // The case quantity is units divided by the pack size. For example, a qty of 24
                 // with a spec of 12 gives 2.
                 dr["large_qty"] = SIString.TryDec(dr["qty"], 0) / legth1;
-                // In this grid the amount uses real_qty, not the edited qty.
-                dr["sub_amt"] = SIString.TryDec(dr["valid_price"], 0) * SIString.TryDec(dr["real_qty"], 0);
+                // In this grid the amount follows the edited qty.
+                dr["sub_amt"] = SIString.TryDec(dr["valid_price"], 0) * SIString.TryDec(dr["qty"], 0);
                 break;
             case "large_qty": //件采购量
 
@@ -688,7 +688,7 @@ public class ProCode_Pur_PurchaseGuide : BasePage
                 // Units are cases times the pack size. For example, 3 cases with a spec of 12 give
                 // 36.
                 dr["qty"] = SIString.TryDec(dr["large_qty"], 0) * legth;
-                dr["sub_amt"] = SIString.TryDec(dr["valid_price"], 0) * SIString.TryDec(dr["real_qty"], 0);
+                dr["sub_amt"] = SIString.TryDec(dr["valid_price"], 0) * SIString.TryDec(dr["qty"], 0);
                 break;
             case "main_supcusts": //供应商
                 valueString = dr["main_supcusts"].ToString().Trim();
