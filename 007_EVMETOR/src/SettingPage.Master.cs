@@ -125,6 +125,7 @@ public partial class ProCode_SettingPage : System.Web.UI.MasterPage
                     break;
 
                 case "6103":
+                case "8103":
                     currentMenuName = btnVip.ClientID;
                     break;
                 // 信息坮缺省值设置
@@ -235,6 +236,7 @@ public partial class ProCode_SettingPage : System.Web.UI.MasterPage
                 btnPriceRate.Visible = true;
                 break;
             // 批量修改商品
+            case "1309":
             case "1310":
                 //主数据批改设置
                 btnUpItem.Visible = true;
@@ -253,7 +255,8 @@ public partial class ProCode_SettingPage : System.Web.UI.MasterPage
                 btnWholesale.Visible = true;
                 break;
             case "6103":
-                btnVip.Visible = false;
+            case "8103":
+                btnVip.Visible = true;
                 break;
             case "8603":
                 btnMessage.Visible = true;
@@ -419,8 +422,7 @@ public partial class ProCode_SettingPage : System.Web.UI.MasterPage
     /// <param name="e">EventArgs</param>
     protected void btnVip_Click(object sender, EventArgs e)
     {
-        // The menuId sent here is not one that Page_Load or SetTab matches, so the target page
-        // gets the default handling: no menu tabs and the system tab highlighted.
+        // 8103 shows and highlights this tab in Page_Load and SetTab.
         Response.Redirect("../Vip/VipSetting.aspx?menuId=8103&FromFlg=S");
     }
     #endregion
@@ -445,7 +447,7 @@ public partial class ProCode_SettingPage : System.Web.UI.MasterPage
     /// <param name="e">EventArgs</param>
     protected void btnUpItem_Click(object sender, EventArgs e)
     {
-        // 1309 selects the highlight in Page_Load, but SetTab has no case for it.
+        // 1309 selects the highlight in Page_Load and shows this tab in SetTab.
         Response.Redirect("../Bas/ItemAllUpdate.aspx?menuId=1309&FromFlg=S");
     }
     #endregion
