@@ -84,7 +84,7 @@ public partial class ProCode_Adm_SheetSetting : BasePage
     #region method
 
     /// <summary>
-    /// Loads each stored setting into its radio pair. Every setting except sheet_auto_save checks
+    /// Loads each stored setting into its radio pair. Every setting checks
     /// both buttons explicitly, so the page shows what is stored, not the markup defaults. Runs
     /// only on first load and after SetDefault, so a postback keeps what the user changed.
     /// </summary>
@@ -97,6 +97,11 @@ public partial class ProCode_Adm_SheetSetting : BasePage
             {
                 this.rdoSheetAutoSaveY.Checked = false;
                 this.rdoSheetAutoSaveN.Checked = true;
+            }
+            else
+            {
+                this.rdoSheetAutoSaveY.Checked = true;
+                this.rdoSheetAutoSaveN.Checked = false;
             }
 
             //单据审核后打印,单据保存后是否提示审核
