@@ -20,9 +20,9 @@ public partial class ProCode_Pur_Supplier : BasePage
     BDSupcustItemBll _objSupcustBll = new BDSupcustItemBll();
     BDSupcustClsBll _objSupClsBll = new BDSupcustClsBll();
     SYSColumnsBll _objColumnBll = new SYSColumnsBll();
-    private static Object PrintObj = null;
+    private Object PrintObj = null;
     CommReport objprint = new CommReport();
-    private static string strQurey = string.Empty;
+    private string strQurey = string.Empty;
     SYSRoleBll _objRole = new SYSRoleBll();
 
     #region load
@@ -69,7 +69,7 @@ public partial class ProCode_Pur_Supplier : BasePage
     protected void TVItem_clsno_SelectedNodeChanged(object sender, EventArgs e)
     {
         hidItemN0.Text = "";
-        strQurey = string.Empty;
+        ViewState["strQurey"] = string.Empty;
         if (TVItemType.SelectedNode.ChildNodes != null)
         {
             hidParentCls.Text = TVItemType.SelectedNode.Value;
@@ -177,7 +177,7 @@ public partial class ProCode_Pur_Supplier : BasePage
         }
         if (txtItemNo.Text != "关键字可输入编码、名称、助记码、电话、手机号、地址进行查询")
         {
-            strQurey = "1";
+            ViewState["strQurey"] = "1";
         }
         txtItemNo.Focus();
 
@@ -229,7 +229,7 @@ public partial class ProCode_Pur_Supplier : BasePage
             dicInParams.Add("isProjectRole", GVar.IsProjectRole ? "1" : "0");
         }
 
-        if (strQurey == "1")
+        if ((ViewState["strQurey"] as string) == "1")
         {
             //PRJ-2803 供应商关键字搜索
             string queryKeys = string.Empty;
@@ -357,7 +357,7 @@ public partial class ProCode_Pur_Supplier : BasePage
         printReport.rptParam = rptParam;
         printReport.dtdata = DataBindGridView(pageModel).ResultDt;
         Session["pintQryData"] = printReport;
-        PrintObj = printReport.dtdata.ToJson();
+        Session["Supplier_PrintObj"] = printReport.dtdata.ToJson();
         ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "onrptprint", "<script>Print(\"" + HttpUtility.JavaScriptStringEncode(pTitle.Values[0]) + "\")</script>", false);
     }
 
@@ -516,7 +516,7 @@ public partial class ProCode_Pur_Supplier : BasePage
             foreach (DataControlField c in formatCols)
             {
                 BoundFieldEx boundField = c as BoundFieldEx;
-                if (boundField != null && boundField.GlobalFormat != GlobalFormatType.None &&
+                if (boundField != null && boundField.GlobalFormat != GlobalFormatType.None && targetDt.Columns.Contains(c.HeaderText) &&
                     !string.IsNullOrEmpty(dr[c.HeaderText].ToString()))
                 {
                     tempRow[boundField.HeaderText] = formatter(dr[boundField.HeaderText].ToString(), boundField.GlobalFormat, boundField.GlobalFormatString);
@@ -537,7 +537,7 @@ public partial class ProCode_Pur_Supplier : BasePage
                     continue;
                 }
                 CheckBoxFieldEx chkField = c as CheckBoxFieldEx;
-                if (chkField != null && !string.IsNullOrEmpty(dr[c.HeaderText].ToString()))
+                if (chkField != null && targetDt.Columns.Contains(c.HeaderText) && !string.IsNullOrEmpty(dr[c.HeaderText].ToString()))
                 {
                     tempRow[chkField.HeaderText] = dr[chkField.HeaderText].ToString() == "1" ? "是" : "否";
                 }
@@ -579,10 +579,10 @@ public partial class ProCode_Pur_Supplier : BasePage
         return dstr;
     }
     #endregion
-    [System.Web.Services.WebMethod]
+    [System.Web.Services.WebMethod(EnableSession = true)]
     public static Object GetPrintObj()
     {
-        return PrintObj;
+        return HttpContext.Current.Session["Supplier_PrintObj"];
     }
 
     protected void btnSet_Click(object sender, EventArgs e)
