@@ -96,6 +96,7 @@ public partial class ProCode_Amd_SystemJalvonorInput : BasePage
     private void CopyAdd()
     {
         this.lblTitle.Text = "复制新增";
+        this.btnSave.Enabled = true;
     }
 
     /// <summary>
@@ -116,8 +117,8 @@ public partial class ProCode_Amd_SystemJalvonorInput : BasePage
     /// <param name="typeId"></param>
     private void setDate(string typeId)
     {
-        // Save stays disabled for a loaded notice, so a view or copy cannot be republished until
-        // Add resets the form.
+        // Save stays disabled for a loaded notice, so a view cannot be republished until
+        // Add or copy-add re-enables it.
         this.btnSave.Enabled = false;
         DataTable detailDst = _sysMailJalvonorBll.GetMailJalvonor(typeId);
         if (detailDst.Rows.Count > 0)
