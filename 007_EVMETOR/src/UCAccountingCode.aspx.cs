@@ -2,6 +2,7 @@ using EVMETOR.ISHOP4.BLL;
 using EVMETOR.WebControl;
 using System;
 using System.Data;
+using System.Text.RegularExpressions;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -107,7 +108,9 @@ public partial class CommonPage_UCAccountingCode : BasePage
 
             if (hidMutilSelectFlag.Value.Equals("1") == false)
             {
-                e.Row.Attributes.Add("onclick", "try{var returnVal='" + e.Row.Cells[2].Text.Trim().Replace("&nbsp;", "") + "';if (typeof " + hidCallback.Value + " == 'function') Doc.parentModalDialog()." + hidCallback.Value + "(" + hidCallbackArgs.Value + ",returnVal);if(trim(returnVal)!='')parent.close();}catch(e){}");
+                string callback = Regex.IsMatch(hidCallback.Value, @"^[A-Za-z_$][\w$.]*$") ? hidCallback.Value : string.Empty;
+                string callbackArgs = Regex.IsMatch(hidCallbackArgs.Value, @"^[\w$.,'"" \-]*$") ? hidCallbackArgs.Value : string.Empty;
+                e.Row.Attributes.Add("onclick", "try{var returnVal='" + e.Row.Cells[2].Text.Trim().Replace("&nbsp;", "") + "';if (typeof " + callback + " == 'function') Doc.parentModalDialog()." + callback + "(" + callbackArgs + ",returnVal);if(trim(returnVal)!='')parent.close();}catch(e){}");
             }
         }
     }
