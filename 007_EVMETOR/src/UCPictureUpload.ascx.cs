@@ -424,7 +424,15 @@ public partial class Controls_UCPictureUpload : System.Web.UI.UserControl
 
             if (File.Exists(imgPath))
             {
-                Bitmap b = new Bitmap(imgPath);
+                Bitmap b;
+                try
+                {
+                    b = new Bitmap(imgPath);
+                }
+                catch (ArgumentException)
+                {
+                    return;
+                }
                 decimal originalWidth = b.Width;
                 decimal originalHeight = b.Height;
                 int NewWidth = 0, NewHeight = 0, NewWidth1 = 0, NewHeight1 = 0;
