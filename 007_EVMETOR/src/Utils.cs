@@ -34,14 +34,18 @@ public class Utils
     {
         using (MemoryStream mStream = new MemoryStream())
         {
-            Int64 originalLength = BitConverter.ToInt64(data, 0);
             mStream.Write(data, 0, data.Length);
-            byte[] original = new byte[originalLength];
             mStream.Position = 0;        
             using (GZipStream zipStream2 = new GZipStream(mStream, CompressionMode.Decompress))
             {
-                zipStream2.Read(original, 0, original.Length);
-                return original;
+                byte[] buffer = new byte[4096];
+                int read;
+                using (MemoryStream original = new MemoryStream())
+                {
+                    while ((read = zipStream2.Read(buffer, 0, buffer.Length)) > 0)
+                        original.Write(buffer, 0, read);
+                    return original.ToArray();
+                }
             }            
         }        
     }
