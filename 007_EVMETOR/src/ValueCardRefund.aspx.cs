@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
@@ -246,8 +247,12 @@ public partial class ProCode_VIP_ValueCardRefund : BasePage
         string pos_save_delay_day = GetValueByPramId("pos_save_delay_day", "0");
         decimal payAmt = new decimal(0);
         decimal rechargeAmt = new decimal(0);
-        rechargeAmt = Convert.ToDecimal(this.recharge_amt.Text.Trim());
-        payAmt = decimal.Parse(this.pay_amt.Text.Trim());
+        if (!decimal.TryParse(this.recharge_amt.Text.Trim(), out rechargeAmt) || !decimal.TryParse(this.pay_amt.Text.Trim(), out payAmt))
+        {
+            this.recharge_amt.Focus();
+            RegisterJs2("SHOW3", "alert('反充值：请输入有效的金额！')", this.Page);
+            return;
+        }
 
         if (rechargeAmt < 0)
         {
@@ -498,7 +503,7 @@ public partial class ProCode_VIP_ValueCardRefund : BasePage
         string zfbValue = bll.Encrypt((-1 * payAmt).ToString());
 
         string iAttribu = "var iWidth=400;var iHeight=180;var iTop = (window.screen.availHeight-70-iHeight)/2;var iLeft = (window.screen.availWidth-210-iWidth)/2;"; //获得窗口的垂直位置;
-        ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "SHOW", "<script> " + iAttribu + " window.showModalDialog('../../CommonPage/SpyPay.aspx?menuId=" + Request.QueryString["menuId"].ToString() + "&zpa=" + zfbValue + "&flow=" + flowNo + "&vip=" + vip + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=聚合PAY退款; center=yes; scroll=no; resizable=no; status=no');</script>", false);
+        ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "SHOW", "<script> " + iAttribu + " window.showModalDialog('../../CommonPage/SpyPay.aspx?menuId=" + ScriptUrlArg(Request.QueryString["menuId"].ToString()) + "&zpa=" + zfbValue + "&flow=" + flowNo + "&vip=" + ScriptUrlArg(vip) + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=聚合PAY退款; center=yes; scroll=no; resizable=no; status=no');</script>", false);
     }
 
     /// <summary>
@@ -510,7 +515,7 @@ public partial class ProCode_VIP_ValueCardRefund : BasePage
         string zfbValue = bll.Encrypt((-1 * payAmt).ToString());
 
         string iAttribu = "var iWidth=400;var iHeight=180;var iTop = (window.screen.availHeight-70-iHeight)/2;var iLeft = (window.screen.availWidth-210-iWidth)/2;"; //获得窗口的垂直位置;
-        ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "SHOW", "<script> " + iAttribu + " window.showModalDialog('../../CommonPage/ZfbPay.aspx?menuId=" + Request.QueryString["menuId"].ToString() + "&zpa=" + zfbValue + "&flow=" + flowNo + "&vip=" + vip + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=支付宝退款; center=yes; scroll=no; resizable=no; status=no');</script>", false);
+        ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "SHOW", "<script> " + iAttribu + " window.showModalDialog('../../CommonPage/ZfbPay.aspx?menuId=" + ScriptUrlArg(Request.QueryString["menuId"].ToString()) + "&zpa=" + zfbValue + "&flow=" + flowNo + "&vip=" + ScriptUrlArg(vip) + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=支付宝退款; center=yes; scroll=no; resizable=no; status=no');</script>", false);
     }
 
     /// <summary>
@@ -524,7 +529,15 @@ public partial class ProCode_VIP_ValueCardRefund : BasePage
         RMVipInfoBll bll = this._objVipInfoBll;
         string zfbValue = bll.Encrypt((-1 * payAmt).ToString());
         string iAttribu = "var iWidth=400;var iHeight=180;var iTop = (window.screen.availHeight-70-iHeight)/2;var iLeft = (window.screen.availWidth-210-iWidth)/2;"; //获得窗口的垂直位置;
-        ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "SHOW", "<script> " + iAttribu + " window.showModalDialog('../../CommonPage/WzfPay.aspx?menuId=" + Request.QueryString["menuId"].ToString() + "&wpa=" + zfbValue + "&flow=" + flowNo + "&vip=" + vip + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=微信支付退款; center=yes; scroll=no; resizable=no; status=no');</script>", false);
+        ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "SHOW", "<script> " + iAttribu + " window.showModalDialog('../../CommonPage/WzfPay.aspx?menuId=" + ScriptUrlArg(Request.QueryString["menuId"].ToString()) + "&wpa=" + zfbValue + "&flow=" + flowNo + "&vip=" + ScriptUrlArg(vip) + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=微信支付退款; center=yes; scroll=no; resizable=no; status=no');</script>", false);
+    }
+
+    /// <summary>
+    /// 页面脚本中的地址参数
+    /// </summary>
+    private static string ScriptUrlArg(string value)
+    {
+        return HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(value));
     }
 
     /// <summary>
@@ -622,7 +635,7 @@ public partial class ProCode_VIP_ValueCardRefund : BasePage
 
             hidPrintModel.Text += info.card_id.ToString() + ",";
             hidPrintModel.Text += ddlPayType.SelectedItem.Text.Trim() + ",";
-            hidPrintModel.Text += txtMemo.Text != "" ? txtMemo.Text.Trim() + "," : " ,";
+            hidPrintModel.Text += txtMemo.Text != "" ? txtMemo.Text.Trim().Replace(",", "，") + "," : " ,";
 
             hidPrintModel.Text += ztsendamt.ToString() + ",";
             hidPrintModel.Text += zfeAmt.ToString();
@@ -630,7 +643,7 @@ public partial class ProCode_VIP_ValueCardRefund : BasePage
             if (isSpecBefore)
             {
                 hidPrintModel.Text += "," + authcode;
-                hidPrintModel.Text += "," + GetSpecCheckItemsName(authcode, usercode);
+                hidPrintModel.Text += "," + GetSpecCheckItemsName(authcode, usercode).Replace(",", "，");
                 hidPrintModel.Text += "," + (specsavamt + sendamt).ToString();
             }
             else//非专项储值
@@ -766,6 +779,10 @@ public partial class ProCode_VIP_ValueCardRefund : BasePage
         {
             Alert("无可打印数据！", this.Page);
             return;
+        }
+        for (int i = 0; i < printcon.Length; i++)
+        {
+            printcon[i] = HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(printcon[i]));
         }
 
         string flowno = hidFlowId.Text;
