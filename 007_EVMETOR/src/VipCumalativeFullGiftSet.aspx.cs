@@ -132,9 +132,9 @@ public partial class ProCode_Vip_VipCumalativeFullGiftSet : BasePage
             }
 
             //判断单据的编辑状态
-            if ((MasterModel.approve_flag == "1" || MasterModel.approve_flag == "2") && operType == "3")//已审核、终审，且修改赠送商品范围
+            if ((MasterModel.approve_flag == "1" || MasterModel.approve_flag == "2") && operType != "2")//已审核、终审，且非主单复制
             {
-                var isAppEd = MasterModel.approve_flag == "1" && PubClass.GetSystemValue("vip_buy_full_gift_add") == "1";
+                var isAppEd = MasterModel.approve_flag == "1" && operType == "3" && PubClass.GetSystemValue("vip_buy_full_gift_add") == "1";
                 if (isAppEd)//如果参数vip_buy_full_gift_add为1表示允许编辑累计买满赠
                 {
                     hfEnableEdit.Value = "1";
