@@ -100,7 +100,7 @@ public partial class ProCode_Vip_VipGoods : BasePage
             if (no >= 0)
             {
                 string itemno = ((HyperLink)(e.Row.Cells[no].Controls[0])).Text;
-                string branchno = e.Row.Cells[6].Text;//branch_no隐藏列值
+                string branchno = e.Row.Cells[gvItemGift.GetColIndex("branch_no")].Text;//branch_no隐藏列值
                 string q_str = string.Format("&item_no={0}&branch_no={1}", itemno, branchno);
                 string showurl = string.Format(Url, MenuID, Convert.ToInt16(SheetState.Update), q_str);
                 string url = string.Format(UrlParam, "修改");
@@ -158,6 +158,11 @@ public partial class ProCode_Vip_VipGoods : BasePage
             if (hidBranchNo.Text.Trim() == "ALL")
             {
                 Alert("门店不能删除所有分店的礼品！", this.Page);
+                return;
+            }
+            if (hidBranchNo.Text.Trim() != Convert.ToString(GVar.LoginBranchNo).Trim())
+            {
+                Alert("门店不能删除其他分店的礼品！", this.Page);
                 return;
             }
         }
@@ -229,14 +234,14 @@ public partial class ProCode_Vip_VipGoods : BasePage
         report.dtdata = _rmVipGoodBll.GetGoodsList(pg, BasePage.GVar.LoginBranchNo, BasePage.GVar.TradeType).ResultDt;
         Session["pintQryData"] = report;
         object json = report.dtdata.ToJson();
-        PrintObj = json;
+        Session["printObjJson"] = json;
         //注册标准
         ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "onrptprint", "<script>Print()</script>", false);
     }
 
-    [System.Web.Services.WebMethod]
+    [System.Web.Services.WebMethod(EnableSession = true)]
     public static object GetPrintObj()
     {
-        return PrintObj;
+        return HttpContext.Current.Session["printObjJson"];
     }
 }
