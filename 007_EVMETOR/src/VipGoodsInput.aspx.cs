@@ -180,7 +180,13 @@ public partial class ProCode_Vip_VipGoodsInput : BasePage
             Alert("开始日期不能小于今天日期！", Page);
             return;
         }
-        if (CommonBLL.GetSystemValue("jf_change_zero", "0") == "0" && Convert.ToDecimal(txtAcc.Text) == 0)
+        decimal acc;
+        if (!decimal.TryParse(txtAcc.Text.Trim(), out acc))
+        {
+            Alert("请输入正确的积分值！", Page);
+            return;
+        }
+        if (CommonBLL.GetSystemValue("jf_change_zero", "0") == "0" && acc == 0)
         {
             Alert("没有设置允许0积分兑换礼品,请输入积分值！", Page);
             return;
