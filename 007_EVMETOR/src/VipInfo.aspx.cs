@@ -60,7 +60,11 @@ public partial class ProCode_Vip_VipInfo : BasePage
         }
     }
 
-    private static String strQurey = string.Empty; // 为带参数的查询提供一个标记
+    private String strQurey // 为带参数的查询提供一个标记
+    {
+        get { return ViewState["strQurey"] == null ? string.Empty : ViewState["strQurey"].ToString(); }
+        set { ViewState["strQurey"] = value; }
+    }
     public string Url
     {
         get { return @"'VipInfoInput.aspx?menuId={0}&gvCount={3}&type={1}{2}&filter='+Math.random()"; }
@@ -348,10 +352,13 @@ public partial class ProCode_Vip_VipInfo : BasePage
                 script = this.PageSize;
                 dialog = string.Format(@"{0}window.showModalDialog({1}, window, {2});", script, url, paramter);
                 int j = gvVipInfoList.GetColIndex("card_no");
-                ((HyperLink)e.Row.Cells[j].Controls[0]).NavigateUrl = "javascript:" + dialog;
-                ((HyperLink)e.Row.Cells[j].Controls[0]).Style.Add("TEXT-DECORATION", "underline");
-                ((HyperLink)e.Row.Cells[j].Controls[0]).Attributes.Add("onmouseover", "this.style.color='red';");
-                ((HyperLink)e.Row.Cells[j].Controls[0]).Attributes.Add("onmouseout", "this.style.color='black';");
+                if (j >= 0)
+                {
+                    ((HyperLink)e.Row.Cells[j].Controls[0]).NavigateUrl = "javascript:" + dialog;
+                    ((HyperLink)e.Row.Cells[j].Controls[0]).Style.Add("TEXT-DECORATION", "underline");
+                    ((HyperLink)e.Row.Cells[j].Controls[0]).Attributes.Add("onmouseover", "this.style.color='red';");
+                    ((HyperLink)e.Row.Cells[j].Controls[0]).Attributes.Add("onmouseout", "this.style.color='black';");
+                }
             }
             int m = gvVipInfoList.GetColIndex("memo");
             if (m >= 0)
