@@ -2476,7 +2476,7 @@ public partial class ProCode_Vip_VipMarkPlanInfo : BasePage
                 master.find_cond = sFindCond;
                 #endregion
             }
-            if (string.IsNullOrEmpty(master.send_type) || "00000".Equals(master.send_type.Trim()))
+            if (string.IsNullOrEmpty(master.send_type) || "0000".Equals(master.send_type.Trim()))
             {
                 throw new Exception("请勾选赠送信息！");
             }
@@ -2866,6 +2866,10 @@ public partial class ProCode_Vip_VipMarkPlanInfo : BasePage
                         {
                             continue;
                         }
+                        if (excelRow.GetCell(0) == null)
+                        {
+                            continue;
+                        }
                         string cardId = excelRow.GetCell(0).ToString();
                         cardIds.Add(cardId);
                     }
@@ -2887,6 +2891,10 @@ public partial class ProCode_Vip_VipMarkPlanInfo : BasePage
                     {
                         NPOI.SS.UserModel.IRow excelRow = sheet.GetRow(j);
                         if (excelRow == null)
+                        {
+                            continue;
+                        }
+                        if (excelRow.GetCell(0) == null)
                         {
                             continue;
                         }
