@@ -130,7 +130,7 @@ public partial class ProCode_Vip_VipRechargePresent : BasePage
             tvs.memo = "";
             tvs.branch_no = GVar.IsVipOnly == "1" ? GVar.LoginBranchNo : "ALL";
             tvs.send_acc = string.IsNullOrEmpty(send_acc.Trim()) ? 0 : SIString.TryDec(send_acc.Trim());
-            if (bll.Insert(tvs) > 0)
+            if (bll.Insert(tvs) > 0 && this.HFlowID != null)
             { 
                 this.HFlowID.Value = "";
             }
@@ -343,6 +343,28 @@ public partial class ProCode_Vip_VipRechargePresent : BasePage
                 return "开始日期必须小于结束日期";
             }
 
+            //判断分店是否有权限修改该充值优惠
+            t_rm_vip_saveset tvsData = bll.GetData(flow_id);
+            if (tvsData != null)
+            {
+                if (tvsData.branch_no == "ALL")
+                {
+                    if (GVar.LoginBranchNo.Trim() != "0000")
+                        return "分店无权限修改该充值优惠!";
+                }
+                else if (!_dbBranchInfoBll.Exists(tvsData.branch_no, GVar.LoginBranchNo, GVar.TradeType, GVar.IsAreaOper,
+                        GVar.OperId))
+                {
+                    return "分店无权限修改该充值优惠!";
+                }
+            }
+            if (!string.IsNullOrEmpty(tvs.branch_no) && tvs.branch_no.IndexOf("ALL") == -1
+                && !_dbBranchInfoBll.Exists(tvs.branch_no, GVar.LoginBranchNo, GVar.TradeType, GVar.IsAreaOper,
+                        GVar.OperId))
+            {
+                return tvs.branch_no + " 分店不存在！";
+            }
+
             bll.Update(tvs);
             return "0";
         }
@@ -361,7 +383,7 @@ public partial class ProCode_Vip_VipRechargePresent : BasePage
     {
         //判断分店是否有权限删除总部添加的充值优惠的
         t_rm_vip_saveset tvsData = bll.GetData(flow_id);
-        if (tvsData.branch_no == "ALL")
+        if (tvsData != null && tvsData.branch_no == "ALL")
         {
             if (GVar.LoginBranchNo.Trim() == "0000")
             {
@@ -405,7 +427,7 @@ public partial class ProCode_Vip_VipRechargePresent : BasePage
     {
         //判断分店是否有权限修改总部添加的充值优惠的
         t_rm_vip_saveset tvsData = bll.GetData(flow_id);
-        if (tvsData.branch_no == "ALL")
+        if (tvsData != null && tvsData.branch_no == "ALL")
         {
             if (GVar.LoginBranchNo.Trim() == "0000")
             {
