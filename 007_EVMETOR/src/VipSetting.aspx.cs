@@ -750,7 +750,7 @@ public partial class ProCode_Vip_VipSetting : BasePage
         {
             // Any exception from a write or a log call stops the sequence at that point. Settings
             // already written stay saved.
-            ScriptManager.RegisterStartupScript(Page, GetType(), "SHOW16", "<script>alert('保存失败!\\n" + ex.Message + "');</script>", false);
+            ScriptManager.RegisterStartupScript(Page, GetType(), "SHOW16", "<script>alert('保存失败!\\n" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');</script>", false);
         }
     }
     
@@ -1044,7 +1044,7 @@ public partial class ProCode_Vip_VipSetting : BasePage
         }
         catch (Exception ex)
         {
-            Alert("还原默认失败！\n" + ex.Message, Page);
+            Alert("还原默认失败！\\n" + HttpUtility.JavaScriptStringEncode(ex.Message), Page);
         }
     }
 
