@@ -505,7 +505,7 @@ public partial class ProCode_Visit_VisitDetail : BasePage
                 rdoAdvice7.SelectedIndex = 3;
             }
             txtConent.Text = visit_content;
-            txtShow.InnerHtml = vip_name + " (" + card_id + ")";
+            txtShow.InnerHtml = HttpUtility.HtmlEncode(vip_name + " (" + card_id + ")");
         }
     }
 
