@@ -210,6 +210,19 @@ public partial class ProCode_Weixin_WOrderBillQuery : BasePage
     public EVMETOR.ISHOP4.MODEL.PagingBase FabricDataBind(EVMETOR.ISHOP4.MODEL.PagingBase pageModel)
     {
         Dictionary<string, string> dicConditions = GetConditions();
+        string strGrant = PubClass.GetSystemValue("super_grant_flag", "0");
+
+        if (strGrant.Equals("1"))
+        {
+            SYSOperatorBll bll = new SYSOperatorBll();
+            DataTable dt = bll.SelectOperatorById(GVar.OperId);
+            dicConditions.Add("super_grant_flag", SIString.TryStr(dt.Rows[0]["super_grant_flag"], "0"));
+        }
+        else
+        {
+            dicConditions.Add("super_grant_flag", "0");
+        }
+        dicConditions.Add("cross_branch", PubClass.GetSystemValue("worder_crossbranch_query", "0"));
         pageModel = this._bif.GetOrderListSumarry(pageModel, dicConditions);
 
         return pageModel;
@@ -261,8 +274,8 @@ public partial class ProCode_Weixin_WOrderBillQuery : BasePage
         int tableId = 1;
         string operId = GVar.OperId;
         ColumnsSetting.CheckSettings(menuId, tableId, operId, gvOrder);
-        string url = "../../CommonPage/FiltrateWhere.aspx?t=" + DateTime.Now.Ticks + "&frm_id=" + menuId + "&table_id=" + tableId + "&oper_id=" + operId;
-        ScriptManager.RegisterStartupScript(this.btnFilter, this.GetType(), "SHOW", "<script>var iWidth=550;var iHeight=429;var iTop = (window.screen.availHeight-30-iHeight)/2;var iLeft = (window.screen.availWidth-10-iWidth)/2; var val=window.showModalDialog('" + url + "', window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; center=yes; scroll=no; resizable=no; status=no');var setColumnsCallback = function(val){if(val){document.getElementById('" + btnfil.ClientID + "').click();}}</script>", false);
+        string url = "../../CommonPage/FiltrateWhere.aspx?t=" + DateTime.Now.Ticks + "&frm_id=" + HttpUtility.UrlEncode(menuId) + "&table_id=" + tableId + "&oper_id=" + operId;
+        ScriptManager.RegisterStartupScript(this.btnFilter, this.GetType(), "SHOW", "<script>var iWidth=550;var iHeight=429;var iTop = (window.screen.availHeight-30-iHeight)/2;var iLeft = (window.screen.availWidth-10-iWidth)/2; var val=window.showModalDialog('" + HttpUtility.JavaScriptStringEncode(url) + "', window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; center=yes; scroll=no; resizable=no; status=no');var setColumnsCallback = function(val){if(val){document.getElementById('" + btnfil.ClientID + "').click();}}</script>", false);
     }
 
     //过滤数据
@@ -757,10 +770,18 @@ public partial class ProCode_Weixin_WOrderBillQuery : BasePage
         printobj.menuId = strMenuId;
         printobj.listDf = gvOrder.Columns;
         printobj.rptParam = param;
-        printobj.dtdata = FabricDataBind(objPage).ResultDt;
+        DataTable dtPrint = FabricDataBind(objPage).ResultDt;
+        string strQury = this.txtFiltrateOther.Text;
+        if (!string.IsNullOrEmpty(strQury))
+        {
+            DataView dv = new DataView(dtPrint);
+            dv.RowFilter = CreateFiltrateWhere(strQury);
+            dtPrint = dv.ToTable();
+        }
+        printobj.dtdata = dtPrint;
 
         Session["pintQryData"] = printobj;
-        ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "onrptprint", "<script>var win=window.open('../../RdlcDoc/ReportShow.aspx?ReportName=" + strReportName + "&menuid=" + strMenuId + "','newwindow','top=0,left=0,menubar=no, scrollbars=no,location=no,resizable=yes');var h = screen.availHeight;var w = screen.availWidth;win.resizeTo(w,h);window.opener=null;window.open('','_self');  </script>", false);
+        ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "onrptprint", "<script>var win=window.open('../../RdlcDoc/ReportShow.aspx?ReportName=" + strReportName + "&menuid=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(strMenuId)) + "','newwindow','top=0,left=0,menubar=no, scrollbars=no,location=no,resizable=yes');var h = screen.availHeight;var w = screen.availWidth;win.resizeTo(w,h);window.opener=null;window.open('','_self');  </script>", false);
 
 
     }
