@@ -35,7 +35,7 @@ public partial class ProCode_Vip_ScoreToGoods : BasePage
     {
         get
         {
-            if (this.ViewState["vip_manage_by_area"] == null) return "0";
+            if (this.ViewState["vip_manage_by_area"] == null) return PubClass.GetSystemValue("vip_manage_by_area", "0");
             return this.ViewState["vip_manage_by_area"].ToString();
         }
     }
@@ -383,7 +383,7 @@ public partial class ProCode_Vip_ScoreToGoods : BasePage
             }
 
             string ret = "";//操作状态返回信息
-            t_rm_vip_info model = GetVipInfo("");
+            t_rm_vip_info model = GetVipInfo(this.txtCondition.Text.Trim());
             if (null != model)
             {
                 if (!ValidVipInfo(model, thisScore)) { return; }
@@ -401,7 +401,7 @@ public partial class ProCode_Vip_ScoreToGoods : BasePage
                     score.Text = "";
                     memo.Text = "";
                     ClearUI();
-                    model = GetVipInfo("");
+                    model = GetVipInfo(this.txtCondition.Text.Trim());
                     ShowDataToUI(model);
                     Alert("操作成功！", this.Page);
 
@@ -971,6 +971,7 @@ public partial class ProCode_Vip_ScoreToGoods : BasePage
         {
             if (ex.InnerException != null && !String.IsNullOrWhiteSpace(ex.InnerException.Message))
             {
+                ht.Statues = -1;
                 ht.Message = ex.InnerException.Message;
             }
             else
