@@ -904,6 +904,7 @@ public partial class PosService : System.Web.Services.WebService
         }
         catch (Exception ex)
         {
+            result.IsError = true;
             result.Message = ex.Message;
         }
         finally
