@@ -176,7 +176,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             var dBrNo = master.d_branch_no;
             #region 申请分店
             #region 申请分店非空校验
-            if (string.IsNullOrEmpty(brNo.Trim()))
+            if (string.IsNullOrWhiteSpace(brNo))
             {
                 jalvonor = "发货分店编号为空!";
                 return false;
@@ -190,7 +190,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             }
             #endregion
             #region 发货分店非空校验
-            if (string.IsNullOrEmpty(dBrNo.Trim()))
+            if (string.IsNullOrWhiteSpace(dBrNo))
             {
                 jalvonor = "申请分店编号为空!";
                 return false;

@@ -58,13 +58,12 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
 
         /// <summary>
         /// Checks in order that the branch number is present, the branch exists, is not closed, is
-        /// not a sample branch, and lies within the login's scope. A null branch_no throws before
-        /// the empty check.
+        /// not a sample branch, and lies within the login's scope. A null branch_no counts as empty.
         /// </summary>
         private bool CheckStock(t_im_sheet_master master, ref string jalvonor)
         {
             string branchNo = master.branch_no;
-            if (string.IsNullOrEmpty(branchNo.Trim()))
+            if (string.IsNullOrWhiteSpace(branchNo))
             {
                 jalvonor = "调出仓库编号为空!";
                 return false;
@@ -147,12 +146,11 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         }
 
         /// <summary>
-        /// An empty or blank shipper is accepted. A non-empty one must exist and not be blocked. A
-        /// null manNo throws on Trim.
+        /// An empty, blank or null shipper is accepted. A non-empty one must exist and not be blocked.
         /// </summary>
         private bool CheckOrderMan(string manNo, ref string jalvonor)
         {
-            if (string.IsNullOrEmpty(manNo.Trim()))
+            if (string.IsNullOrWhiteSpace(manNo))
             {
                 return true;
             }

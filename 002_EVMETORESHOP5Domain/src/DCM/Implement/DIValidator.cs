@@ -266,8 +266,8 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         {
             string BranchNo = master.branch_no;
             string dBranchNo = master.d_branch_no;
-            // Null branch numbers throw on Trim here instead of reaching the empty-value messages.
-            if (string.IsNullOrEmpty(BranchNo.Trim()))
+            // Null branch numbers get the empty-value messages.
+            if (string.IsNullOrWhiteSpace(BranchNo))
             {
                 jalvonor = "发货分店编号为空!";
                 return false;
@@ -279,7 +279,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                 jalvonor = "发货分店不对!";
                 return false;
             }
-            if (string.IsNullOrEmpty(dBranchNo.Trim()))
+            if (string.IsNullOrWhiteSpace(dBranchNo))
             {
                 jalvonor = "调入仓库编号为空!";
                 return false;
@@ -454,9 +454,8 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// <returns></returns>
         private bool CheckOrderMan(string manNo, ref string jalvonor)
         {
-            // An empty receiver number is allowed, so the receiver is optional. A null number
-            // throws on Trim.
-            if (string.IsNullOrEmpty(manNo.Trim()))
+            // An empty or null receiver number is allowed, so the receiver is optional.
+            if (string.IsNullOrWhiteSpace(manNo))
                 return true;
 
             var man = _operSrv.GetOperator(manNo.Trim());

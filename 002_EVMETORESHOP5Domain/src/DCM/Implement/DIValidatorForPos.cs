@@ -268,9 +268,8 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             string inDestStockNo = master.d_branch_no;
 
             #region 分店检查
-            // branch_no and d_branch_no are trimmed with no null guard, so both are expected to be
-            // non-null here.
-            if (string.IsNullOrEmpty(outSrcBranch.Trim()))
+            // A null branch_no or d_branch_no counts as empty.
+            if (string.IsNullOrWhiteSpace(outSrcBranch))
             {
                 jalvonor = "发货分店编号为空!";
                 return false;
@@ -288,7 +287,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
 
             #region 仓库检查
 
-            if (string.IsNullOrEmpty(inDestStockNo.Trim()))
+            if (string.IsNullOrWhiteSpace(inDestStockNo))
             {
                 jalvonor = "调入仓库编号为空!";
                 return false;

@@ -308,11 +308,11 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         {
             string strBranch = master.branch_no;
             string strDBranch = master.d_branch_no;
-            if (string.IsNullOrEmpty(strBranch.Trim()))
+            if (string.IsNullOrWhiteSpace(strBranch))
             {
                 jalvonor = "调出仓库编号为空!"; return false;
             }
-            if (string.IsNullOrEmpty(strDBranch.Trim()))
+            if (string.IsNullOrWhiteSpace(strDBranch))
             {
                 jalvonor = "收货分店编号为空!"; return false;
             }

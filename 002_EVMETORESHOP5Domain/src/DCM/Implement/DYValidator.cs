@@ -212,10 +212,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// <returns></returns>
         private bool CheckBranch(t_pm_sheet_master master, ref string jalvonor)
         {
-            // Trim is called before the empty check, so a null branch_no or d_branch_no throws
-            // rather than giving the "empty" message.
-            string branch_no = master.branch_no.Trim();//要货分店
-            String d_branch_no = master.d_branch_no.Trim();//提货分店
+            // A null branch_no or d_branch_no gives the "empty" message.
+            string branch_no = (master.branch_no ?? "").Trim();//要货分店
+            String d_branch_no = (master.d_branch_no ?? "").Trim();//提货分店
 
             #region ========== 验证准备 ==========
 
@@ -349,8 +348,8 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// <returns></returns>
         private bool CheckOrderMan(string manNo, ref string jalvonor)
         {
-            // A blank applicant is allowed and skips the lookup. A null one throws on Trim.
-            if (string.IsNullOrEmpty(manNo.Trim()))
+            // A blank or null applicant is allowed and skips the lookup.
+            if (string.IsNullOrWhiteSpace(manNo))
             {
                 return true;
             }

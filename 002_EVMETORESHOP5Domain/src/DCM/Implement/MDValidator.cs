@@ -159,12 +159,12 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         {
             string pStockNo = master.branch_no;
             string qStockNo = master.d_branch_no;
-            if (string.IsNullOrEmpty(pStockNo.Trim()))
+            if (string.IsNullOrWhiteSpace(pStockNo))
             {
                 jalvonor = "调出仓库编号为空!";
                 return false;
             }
-            if (string.IsNullOrEmpty(qStockNo.Trim()))
+            if (string.IsNullOrWhiteSpace(qStockNo))
             {
                 jalvonor = "收货分店编号为空!";
                 return false;
@@ -241,7 +241,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         {
             // The shipper is optional. An empty or blank number is accepted without a lookup, and
             // only a filled-in number must exist and be active.
-            if (String.IsNullOrEmpty(manNo.Trim()))
+            if (String.IsNullOrWhiteSpace(manNo))
             {
                 return true;
             }

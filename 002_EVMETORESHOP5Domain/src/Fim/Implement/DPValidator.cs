@@ -103,7 +103,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
         /// </summary>
         private bool CheckBranch(string branchNo,ref string jalvonor)
         {
-            if(string.IsNullOrEmpty(branchNo.Trim()))
+            if(string.IsNullOrWhiteSpace(branchNo))
             {
                 jalvonor = "分店编号为空!";
                 return false;
@@ -141,7 +141,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
         private bool CheckPayWay(string payway, ref string jalvonor)
         {
             jalvonor = string.Empty;
-            if (string.IsNullOrEmpty(payway.Trim()))
+            if (string.IsNullOrWhiteSpace(payway))
             {
                 jalvonor = "付款方式为空！";
                 return false;
@@ -157,7 +157,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
 
         private bool CheckSupply(string supplyNo, ref string jalvonor)
         {
-            if (string.IsNullOrEmpty(supplyNo.Trim()))
+            if (string.IsNullOrWhiteSpace(supplyNo))
             {
                 jalvonor = "供应商编号为空!";
                 return false;

@@ -64,8 +64,8 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
         /// </summary>
         private bool checkCustomer(string supcust_no,ref string err)
         {
-            // A null customer number throws at Trim rather than reporting an empty number.
-            if(string.IsNullOrEmpty(supcust_no.Trim()))
+            // A null customer number is reported as an empty number.
+            if(string.IsNullOrWhiteSpace(supcust_no))
             {
                 err = "客户编号为空!";
                 return false;

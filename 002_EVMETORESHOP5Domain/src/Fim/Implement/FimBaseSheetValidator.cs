@@ -20,7 +20,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
         protected virtual bool CheckBranch(string branchNo, out string err)
         {
             err = string.Empty;
-            if (string.IsNullOrEmpty(branchNo.Trim()))
+            if (string.IsNullOrWhiteSpace(branchNo))
             {
                 err = "分店编号为空!";
                 return false;

@@ -120,7 +120,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
         }
         private bool CheckStock(string stockNo, ref string jalvonor)
         {
-            if (string.IsNullOrEmpty(stockNo.Trim()))
+            if (string.IsNullOrWhiteSpace(stockNo))
             {
                 jalvonor = "机构为空!";
                 return false;
@@ -165,7 +165,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
 
         private bool CheckSupply(string supplyNo, ref string jalvonor)
         {
-            if (string.IsNullOrEmpty(supplyNo.Trim()))
+            if (string.IsNullOrWhiteSpace(supplyNo))
             {
                 jalvonor = "供应商编号为空!";
                 return false;

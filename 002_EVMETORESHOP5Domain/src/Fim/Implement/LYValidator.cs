@@ -152,7 +152,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
 
         private bool CheckSupply(string supplyNo, ref string jalvonor)
         {
-            if (string.IsNullOrEmpty(supplyNo.Trim()))
+            if (string.IsNullOrWhiteSpace(supplyNo))
             {
                 jalvonor = "供应商编号为空!";
                 return false;
@@ -179,7 +179,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
 
         private bool CheckBranch(string branchNo, ref string jalvonor)
         {
-            if (string.IsNullOrEmpty(branchNo.Trim()))
+            if (string.IsNullOrWhiteSpace(branchNo))
             {
                 jalvonor = "分店编号为空!";
                 return false;

@@ -46,13 +46,12 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             var sb = new StringBuilder();
             var supplyNo = master.supcust_no;
             var stockNo = master.branch_no;
-            // Trim is called before the empty test, so a null supplier or warehouse number throws
-            // here rather than reporting an empty field.
-            if (string.IsNullOrEmpty(supplyNo.Trim()))
+            // A null supplier or warehouse number is reported as an empty field.
+            if (string.IsNullOrWhiteSpace(supplyNo))
             {
                 sb.AppendLine("供应商编号为空!");
             }
-            if (string.IsNullOrEmpty(stockNo.Trim()))
+            if (string.IsNullOrWhiteSpace(stockNo))
             {
                 sb.AppendLine("仓库编号为空!");
             }
@@ -229,11 +228,11 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             var sb = new StringBuilder();
             var supplyNo = master.supcust_no;
             var stockNo = master.branch_no;
-            if (string.IsNullOrEmpty(supplyNo.Trim()))
+            if (string.IsNullOrWhiteSpace(supplyNo))
             {
                 sb.AppendLine("供应商编号为空!");
             }
-            if (string.IsNullOrEmpty(stockNo.Trim()))
+            if (string.IsNullOrWhiteSpace(stockNo))
             {
                 sb.AppendLine("仓库编号为空!");
             }
@@ -312,11 +311,11 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             var sb = new StringBuilder();
             var supplyNo = master.supcust_no;
             var stockNo = master.branch_no;
-            if (string.IsNullOrEmpty(supplyNo.Trim()))
+            if (string.IsNullOrWhiteSpace(supplyNo))
             {
                 sb.AppendLine("供应商编号为空!");
             }
-            if (string.IsNullOrEmpty(stockNo.Trim()))
+            if (string.IsNullOrWhiteSpace(stockNo))
             {
                 sb.AppendLine("仓库编号为空!");
             }
@@ -481,7 +480,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
 
         private bool CheckSupply(t_bd_supcust_info s, string supplyNo, ref string jalvonor)
         {
-            if (string.IsNullOrEmpty(supplyNo.Trim()))
+            if (string.IsNullOrWhiteSpace(supplyNo))
             {
                 jalvonor = "供应商编号为空!";
                 return false;
@@ -512,7 +511,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
 
         private bool CheckStock(t_bd_branch_info b, string stockNo, ref string jalvonor)
         {
-            if (string.IsNullOrEmpty(stockNo.Trim()))
+            if (string.IsNullOrWhiteSpace(stockNo))
             {
                 jalvonor = "仓库编号为空!";
                 return false;

@@ -39,13 +39,12 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             StringBuilder sbErrJalvonor = new StringBuilder();
             string supplyNo = master.supcust_no;
             string stockNo = master.branch_no;
-            // Trim is called before the null check, so a null supplier or warehouse number throws
-            // instead of being reported as empty.
-            if (string.IsNullOrEmpty(supplyNo.Trim()))
+            // A null supplier or warehouse number is reported as empty.
+            if (string.IsNullOrWhiteSpace(supplyNo))
             {
                 sbErrJalvonor.AppendLine("供应商编号为空!");
             }
-            if (string.IsNullOrEmpty(stockNo.Trim()))
+            if (string.IsNullOrWhiteSpace(stockNo))
             {
                 sbErrJalvonor.AppendLine("仓库编号为空!");
             }
@@ -205,11 +204,11 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             StringBuilder sbErrJalvonor = new StringBuilder();
             string supplyNo = master.supcust_no;
             string stockNo = master.branch_no;
-            if (string.IsNullOrEmpty(supplyNo.Trim()))
+            if (string.IsNullOrWhiteSpace(supplyNo))
             {
                 sbErrJalvonor.AppendLine("供应商编号为空!");
             }
-            if (string.IsNullOrEmpty(stockNo.Trim()))
+            if (string.IsNullOrWhiteSpace(stockNo))
             {
                 sbErrJalvonor.AppendLine("仓库编号为空!");
             }
@@ -283,11 +282,11 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             StringBuilder sbErrJalvonor = new StringBuilder();
             string supplyNo = master.supcust_no;
             string stockNo = master.branch_no;
-            if (string.IsNullOrEmpty(supplyNo.Trim()))
+            if (string.IsNullOrWhiteSpace(supplyNo))
             {
                 sbErrJalvonor.AppendLine("供应商编号为空!");
             }
-            if (string.IsNullOrEmpty(stockNo.Trim()))
+            if (string.IsNullOrWhiteSpace(stockNo))
             {
                 sbErrJalvonor.AppendLine("仓库编号为空!");
             }
@@ -429,7 +428,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         private bool CheckSupply(t_bd_supcust_info s, string supplyNo, ref string jalvonor)
         {
             
-            if (string.IsNullOrEmpty(supplyNo.Trim()))
+            if (string.IsNullOrWhiteSpace(supplyNo))
             {
                 jalvonor = "供应商编号为空!";
                 return false;
@@ -463,7 +462,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         private bool CheckStock(t_bd_branch_info b, string stockNo, ref string jalvonor)
         {
          
-            if (string.IsNullOrEmpty(stockNo.Trim()))
+            if (string.IsNullOrWhiteSpace(stockNo))
             {
                 jalvonor = "仓库编号为空!";
                 return false;

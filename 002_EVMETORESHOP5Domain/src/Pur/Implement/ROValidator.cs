@@ -73,11 +73,11 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             var stockNo = master.branch_no;
             // supcust_no and branch_no must not be null, because Trim is called before the empty
             // test.
-            if (string.IsNullOrEmpty(supplyNo.Trim()))
+            if (string.IsNullOrWhiteSpace(supplyNo))
             {
                 jalvonor.AppendLine("供应商编号为空!");
             }
-            if (string.IsNullOrEmpty(stockNo.Trim()))
+            if (string.IsNullOrWhiteSpace(stockNo))
             {
                 jalvonor.AppendLine("仓库编号为空!");
             }
@@ -192,11 +192,11 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             var jalvonor = new StringBuilder();
             var supplyNo = master.supcust_no;
             var stockNo = master.branch_no;
-            if (string.IsNullOrEmpty(supplyNo.Trim()))
+            if (string.IsNullOrWhiteSpace(supplyNo))
             {
                 jalvonor.AppendLine("供应商编号为空!");
             }
-            if (string.IsNullOrEmpty(stockNo.Trim()))
+            if (string.IsNullOrWhiteSpace(stockNo))
             {
                 jalvonor.AppendLine("仓库编号为空!");
             }
@@ -292,11 +292,11 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             var jalvonor = new StringBuilder();
             var supplyNo = master.supcust_no;
             var stockNo = master.branch_no;
-            if (string.IsNullOrEmpty(supplyNo.Trim()))
+            if (string.IsNullOrWhiteSpace(supplyNo))
             {
                 jalvonor.AppendLine("供应商编号为空!");
             }
-            if (string.IsNullOrEmpty(stockNo.Trim()))
+            if (string.IsNullOrWhiteSpace(stockNo))
             {
                 jalvonor.AppendLine("仓库编号为空!");
             }
@@ -523,7 +523,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         private bool CheckSupply(t_bd_supcust_info s, string supplyNo, ref string jalvonor)
         {
             //供应商
-            if (string.IsNullOrEmpty(supplyNo.Trim()))
+            if (string.IsNullOrWhiteSpace(supplyNo))
             {
                 jalvonor = "供应商编号为空!";
                 return false;
@@ -563,7 +563,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         /// <returns></returns>
         private bool CheckStock(t_bd_branch_info b, string stockNo, ref string jalvonor)
         {
-            if (string.IsNullOrEmpty(stockNo.Trim()))
+            if (string.IsNullOrWhiteSpace(stockNo))
             {
                 jalvonor = "仓库编号为空!";
                 return false;
