@@ -370,7 +370,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             if (isArea && !string.IsNullOrEmpty(areaNo))
             {
                 // Substring throws if the warehouse class number is shorter than the area number.
-                if (warehouse.branch_clsno.Trim().Substring(0, areaNo.Trim().Length) != areaNo)
+                if (warehouse.branch_clsno.Trim().Substring(0, areaNo.Trim().Length) != areaNo.Trim())
                 {
                     jalvonor = string.Format("仓库【{0}】不存在或没有权限！", dBranchNo);
                     return false;

@@ -82,7 +82,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
                 // than the area code throws.
                 if (areaOper && !string.IsNullOrEmpty(areaNo))  //如果开启地区操作员，则 判断该分店代码的地区代码是否在地区代码范围内
                 {
-                    if (branch.branch_clsno.Trim().Substring(0, areaNo.Trim().Length) != areaNo)
+                    if (branch.branch_clsno.Trim().Substring(0, areaNo.Trim().Length) != areaNo.Trim())
                     {
                         err = string.Format("分店【{0}】不存在或没有权限！", branch.branch_no);
                         return false;

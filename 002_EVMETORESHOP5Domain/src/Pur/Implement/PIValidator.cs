@@ -567,7 +567,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             // number.
             if (IsAreaOper && !string.IsNullOrEmpty(CBranchAearNo))
             {
-                if (b.branch_clsno.Trim().Substring(0, CBranchAearNo.Trim().Length) != CBranchAearNo)
+                if (b.branch_clsno.Trim().Substring(0, CBranchAearNo.Trim().Length) != CBranchAearNo.Trim())
                 {
                     jalvonor = string.Format("仓库【{0}】不存在或没有权限！", stockNo);
                     return false;

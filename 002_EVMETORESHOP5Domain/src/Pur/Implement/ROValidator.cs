@@ -608,7 +608,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
                 // Area control compares the leading part of the warehouse class number with the
                 // operator's area code. For example, area "01" accepts class "0102" and rejects
                 // "0201". A class number shorter than the area code makes Substring throw.
-                if (b.branch_clsno.Trim().Substring(0, cBranchAearNo.Trim().Length) != cBranchAearNo)
+                if (b.branch_clsno.Trim().Substring(0, cBranchAearNo.Trim().Length) != cBranchAearNo.Trim())
                 {
                     jalvonor = string.Format("仓库【{0}】不存在或没有权限！", stockNo);
                     return false;

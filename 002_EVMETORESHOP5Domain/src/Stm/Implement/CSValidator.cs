@@ -185,8 +185,8 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
             if (IsAreaOper && !string.IsNullOrEmpty(CBranchAearNo))
             {
                 // Throws if branch_clsno is shorter than the area code; the comparison is against
-                // the untrimmed CBranchAearNo, so trailing spaces there make every branch fail.
-                if (b.branch_clsno.Trim().Substring(0, CBranchAearNo.Trim().Length) != CBranchAearNo)
+                // the trimmed CBranchAearNo.
+                if (b.branch_clsno.Trim().Substring(0, CBranchAearNo.Trim().Length) != CBranchAearNo.Trim())
                 {
                     jalvonor = string.Format("仓库【{0}】不存在或没有权限！", b.branch_no);
                     return false;

@@ -302,7 +302,7 @@ namespace EVMETOR.ESHOP5.Domain.Wsm.Implement
                 // An area operator may only use warehouses whose class code starts with the
                 // operator's area code. Substring throws when branch_clsno is shorter than that
                 // code.
-                if (!branch.branch_clsno.Trim().Substring(0, _cBranchAearNo.Trim().Length).Equals(_cBranchAearNo))
+                if (!branch.branch_clsno.Trim().Substring(0, _cBranchAearNo.Trim().Length).Equals(_cBranchAearNo.Trim()))
                 {
                     err = string.Format("仓库【{0}】不存在或没有权限！", branch.branch_no); return false;
                 }
