@@ -441,10 +441,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// <returns></returns>
         private bool CheckPackageRatio(IList<t_pm_sheet_detail> details, ref string err)
         {
-            // A package_ratio of 1 is skipped, since any quantity is a multiple of it. The % runs
-            // before the ratio test, so a ratio of 0 throws on decimal division by zero. Example:
-            // qty 10 with ratio 4 fails, and qty 12 passes.
-            var detail = details.FirstOrDefault(p => p.real_qty % p.package_ratio != 0 && p.package_ratio != 1);
+            // A package_ratio of 1 is skipped, since any quantity is a multiple of it, and so is 0,
+            // which is not set. Example: qty 10 with ratio 4 fails, and qty 12 passes.
+            var detail = details.FirstOrDefault(p => p.package_ratio != 0 && p.real_qty % p.package_ratio != 0 && p.package_ratio != 1);
             if (detail != null)
             {
                 err = "保存失败，商品" + detail.item_no + "的数量【" + detail.real_qty + "】不是其包装率【" + detail.package_ratio + "】的倍数！";

@@ -130,12 +130,11 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         {
             // Flags the first line whose quantity is not a whole multiple of its pack size. A pack
             // size of 1 is always accepted. Example: real_qty 25 with package_ratio 12 leaves a
-            // remainder of 1 and fails, while 24 passes. The modulo runs before the ratio test, so
-            // a package_ratio of 0 throws instead of being skipped.
+            // remainder of 1 and fails, while 24 passes. A package_ratio of 0 is skipped.
             var firstDetail = details.FirstOrDefault(p =>
             {
                 //数量必须是包装率的倍数
-                if (p.real_qty % p.package_ratio != 0 && p.package_ratio != 1)
+                if (p.package_ratio != 0 && p.real_qty % p.package_ratio != 0 && p.package_ratio != 1)
                 {
                     return true;
                 }

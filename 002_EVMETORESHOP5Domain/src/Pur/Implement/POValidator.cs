@@ -127,10 +127,9 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         private bool CheckPackageRatio(IList<t_pm_sheet_detail> details,ref string err)
         {
             // A line is rejected only when package_ratio is set and not 1 and real_qty is not a
-            // whole multiple of it; for example real_qty 25 with ratio 12 fails, 24 passes. The
-            // null and 1 checks come after the modulo in the condition, so they only decide
-            // whether a found remainder counts.
-            var detail = details.FirstOrDefault(p => p.real_qty % p.package_ratio != 0 && p.package_ratio != 1 && p.package_ratio != null);
+            // whole multiple of it; for example real_qty 25 with ratio 12 fails, 24 passes. A ratio
+            // of 0 is not set and is skipped before the modulo.
+            var detail = details.FirstOrDefault(p => p.package_ratio != 0 && p.real_qty % p.package_ratio != 0 && p.package_ratio != 1 && p.package_ratio != null);
             if (detail != null)
             {
                 err = "保存失败，商品" + detail.item_no + "的数量【"+ detail.real_qty +"】不是其包装率【" + detail.package_ratio + "】的倍数！";

@@ -163,9 +163,8 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         {
             // Only lines whose pack size is not 1 are checked, and only the first offending line
             // is reported. Example: package_ratio 12 with real_qty 30 fails because 30 % 12 = 6;
-            // real_qty 24 passes. A package_ratio of 0 is evaluated by the modulo before the ratio
-            // test and is not guarded here.
-            var detail = details.FirstOrDefault(p => p.real_qty % p.package_ratio != 0 && p.package_ratio != 1);
+            // real_qty 24 passes. A package_ratio of 0 is skipped.
+            var detail = details.FirstOrDefault(p => p.package_ratio != 0 && p.real_qty % p.package_ratio != 0 && p.package_ratio != 1);
             if (detail != null)
             {
                 err = "保存失败，商品" + detail.item_no + "的数量【" + detail.real_qty + "】不是其包装率【" + detail.package_ratio + "】的倍数！";

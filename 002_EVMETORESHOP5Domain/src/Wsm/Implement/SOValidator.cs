@@ -155,8 +155,8 @@ namespace EVMETOR.ESHOP5.Domain.Wsm.Implement
         {
             // Returns the first line whose quantity is not a whole multiple of its packing size. A
             // ratio of 1 is skipped, since every quantity is a multiple of 1. Example: quantity 25
-            // with ratio 12 fails, 24 passes.
-            var itemQtyBeyond = details.FirstOrDefault(p => p.real_qty % p.package_ratio != 0 && p.package_ratio != 1);
+            // with ratio 12 fails, 24 passes. A ratio of 0 is not set and is skipped.
+            var itemQtyBeyond = details.FirstOrDefault(p => p.package_ratio != 0 && p.real_qty % p.package_ratio != 0 && p.package_ratio != 1);
             if (itemQtyBeyond != null)
             {
                 err = "保存失败，商品" + itemQtyBeyond.item_no + "的数量【" + itemQtyBeyond.real_qty + "】不是其包装率【" + itemQtyBeyond.package_ratio + "】的倍数！";

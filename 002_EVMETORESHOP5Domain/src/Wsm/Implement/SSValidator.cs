@@ -83,13 +83,12 @@ namespace EVMETOR.ESHOP5.Domain.Wsm.Implement
         }
 
         /// <summary>
-        /// Same package rule as the POS validator: a ratio of 1 is exempt, and a ratio of 0 throws
-        /// on the modulo.
+        /// Same package rule as the POS validator: a ratio of 1, or 0 (not set), is exempt.
         /// </summary>
         private bool CheckPackageRatio(IList<t_wm_sheet_detail> details, ref string err)
         {
             t_wm_sheet_detail detail = details.FirstOrDefault(p =>
-                p.real_qty % p.package_ratio != 0 && p.package_ratio != 1);
+                p.package_ratio != 0 && p.real_qty % p.package_ratio != 0 && p.package_ratio != 1);
 
             if (detail != null)
             {
