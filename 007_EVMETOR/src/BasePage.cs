@@ -692,6 +692,8 @@ public class BasePage : System.Web.UI.Page
                 oGVar.CBranchAearNo = System.Web.HttpUtility.UrlDecode(oCookie.Values["CBranchAearNo"], etCoding);
                 oGVar.CBranchAearName = System.Web.HttpUtility.UrlDecode(oCookie.Values["CBranchAearName"], etCoding);
                 oGVar.PriceRight = System.Web.HttpUtility.UrlDecode(oCookie.Values["PriceRight"], etCoding);
+                oGVar.IsVipOnly = System.Web.HttpUtility.UrlDecode(oCookie.Values["IsVipOnly"], etCoding) ?? oGVar.IsVipOnly;
+                oGVar.DataGrantType = System.Web.HttpUtility.UrlDecode(oCookie.Values["DataGrantType"], etCoding) ?? oGVar.DataGrantType;
 
                 SYSOperatorBll operBll = new SYSOperatorBll();
                 oGVar.ItemClsDataGrant = operBll.GetItemClsDataGrant(oGVar.OperId);
