@@ -421,14 +421,14 @@ public partial class ProCode_Bas_BasItemImput : BasePage
         var bi_auto_itemno_set = PubClass.GetSystemValue("bi_auto_itemno_set").Trim();
 
         // Each posted sub-code may carry a custom barcode at the same position in "customcodes"; a
-        // missing or empty entry falls back to the sub-code itself. Empty entries are dropped by
-        // the split, so positions shift when one is blank.
+        // missing or empty entry falls back to the sub-code itself; a blank entry keeps its
+        // position.
         if (!string.IsNullOrWhiteSpace(Request.Form["subcodes"]))
         {
             var index = 0;
             var customcodes = Request.Form["customcodes"] == null
                 ? new string[0]
-                : Request.Form["customcodes"].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                : Request.Form["customcodes"].Split(new[] { ',' }, StringSplitOptions.None);
             var subcodes = Request.Form["subcodes"].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (var subcode in subcodes)
             {
