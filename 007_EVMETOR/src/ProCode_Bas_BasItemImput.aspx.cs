@@ -105,11 +105,11 @@ public partial class ProCode_Bas_BasItemImput : BasePage
     /// <summary>
     /// 窗口标题：新增商品、复制新增商品、修改商品（连续新增时按它判断）
     /// </summary>
-    private static string strTitle;
+    private string strTitle { get { return ViewState["strTitle"] as string; } set { ViewState["strTitle"] = value; } }
     /// <summary>
     /// 打开时商品供应商的经营方式（购销、代销、联营、扣率代销），换供应商时与新的比较
     /// </summary>
-    private static string strSupTag;
+    private string strSupTag { get { return ViewState["strSupTag"] as string; } set { ViewState["strSupTag"] = value; } }
     /// <summary>
     /// 是否设置新商品走新品自采审批工作流（系统参数 Open_Auto_Process）
     /// </summary>
