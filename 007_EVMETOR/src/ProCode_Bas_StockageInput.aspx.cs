@@ -30,13 +30,13 @@ using System.Web.Script.Serialization;
 //库存目标
 public partial class ProCode_Bas_StockageInput : BasePage
 {
-    private static string itemNo = string.Empty;
+    private string itemNo = string.Empty;
     IMStockTargetBll _objStockTarget = new IMStockTargetBll();
     BDPlaceItemInfoBll _objPlaceItenInfo = new BDPlaceItemInfoBll();
     BDItemInfoBll _objItemInfoBll = new BDItemInfoBll();
-    private static string branchNo = string.Empty;
-    private static string placeNo = string.Empty;
-    private static string meunID = string.Empty;
+    private string branchNo = string.Empty;
+    private string placeNo = string.Empty;
+    private string meunID = string.Empty;
 
     string importCardId = "";
     private bool isImport;

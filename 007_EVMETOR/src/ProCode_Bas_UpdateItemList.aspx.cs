@@ -36,9 +36,9 @@ public partial class ProCode_Bas_UpdateItemList : BasePage
         set { ViewState["strQurey"] = value; }
     }
     /// <summary>
-    /// Static; handlers store the grid page index here before leaving the list.
+    /// Handlers store the grid page index here, for this request only.
     /// </summary>
-    static int index = 0;
+    int index = 0;
 
     protected void Page_Load(object sender, EventArgs e)
     {
