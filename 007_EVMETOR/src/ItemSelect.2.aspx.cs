@@ -10,6 +10,7 @@ using System.Data;
 using EVMETOR.WebControl;
 using EVMETOR.Common;
 using System.Text;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// ItemSelect选择商品
@@ -112,11 +113,11 @@ public partial class CommonPage_ItemSelect : BasePage
             {
                 btnInsert.Visible = false;
             }
-            if (!string.IsNullOrEmpty(Request.QueryString["callback"]))
+            if (!string.IsNullOrEmpty(Request.QueryString["callback"]) && Regex.IsMatch(Request.QueryString["callback"], @"^[A-Za-z_$][\w$]*(\.[A-Za-z_$][\w$]*)*$"))
             {
                 this.hidCallback.Value = Request.QueryString["callback"];
             }
-            if (!string.IsNullOrEmpty(Request.QueryString["callbackArgs"]))
+            if (!string.IsNullOrEmpty(Request.QueryString["callbackArgs"]) && Regex.IsMatch(Request.QueryString["callbackArgs"], @"^\s*(-?[\w.$]+|'[^'\\]*'|""[^""\\]*"")(\s*,\s*(-?[\w.$]+|'[^'\\]*'|""[^""\\]*""))*\s*$"))
             {
                 this.hidCallbackArgs.Value = Request.QueryString["callbackArgs"];
             }

@@ -11,6 +11,7 @@ using EVMETOR.WebControl;
 using EVMETOR.Common;
 using EVMETOR.ESHOP5.Common;
 using System.Text;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// "选择商品" 弹出界面
@@ -119,12 +120,12 @@ public partial class CommonPage_ItemSubcodeSelect : BasePage
 
             #region 页面初始化
 
-            if (!string.IsNullOrEmpty(Request.QueryString["callback"]))
+            if (!string.IsNullOrEmpty(Request.QueryString["callback"]) && Regex.IsMatch(Request.QueryString["callback"], @"^[A-Za-z_$][\w$]*(\.[A-Za-z_$][\w$]*)*$"))
             {
                 hidCallback.Value = Request.QueryString["callback"];
             }
 
-            if (!string.IsNullOrEmpty(Request.QueryString["callbackArgs"]))
+            if (!string.IsNullOrEmpty(Request.QueryString["callbackArgs"]) && Regex.IsMatch(Request.QueryString["callbackArgs"], @"^\s*(-?[\w.$]+|'[^'\\]*'|""[^""\\]*"")(\s*,\s*(-?[\w.$]+|'[^'\\]*'|""[^""\\]*""))*\s*$"))
             {
                 hidCallbackArgs.Value = Request.QueryString["callbackArgs"];
             }
