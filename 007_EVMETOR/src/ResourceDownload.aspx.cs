@@ -34,12 +34,15 @@ public partial class ProCode_Adm_ResourceDownload : BasePage
                 lbsize.Text = Decimal.Divide(file.Length, 1024 * 1024).ToString("0.00") + "MB";
                 lbtime.Text = "获取版本号出错!";
                 // The version text comes from the copy under POSUpdate, not the file being
-                // offered. The label is preset to the error text, so it stays when Comments is
-                // null or blank.
-                FileVersionInfo info = FileVersionInfo.GetVersionInfo(Server.MapPath(_dicPath + "POSUpdate//" + _posVersion));
-                if (SIString.TryStr(info.Comments).Trim() != string.Empty)
+                // offered. The label is preset to the error text, so it stays when that copy is
+                // missing or its Comments is null or blank.
+                if (File.Exists(Server.MapPath(_dicPath + "POSUpdate//" + _posVersion)))
                 {
-                    lbtime.Text = SIString.TryStr(info.Comments).Trim();
+                    FileVersionInfo info = FileVersionInfo.GetVersionInfo(Server.MapPath(_dicPath + "POSUpdate//" + _posVersion));
+                    if (SIString.TryStr(info.Comments).Trim() != string.Empty)
+                    {
+                        lbtime.Text = SIString.TryStr(info.Comments).Trim();
+                    }
                 }
 
             }
