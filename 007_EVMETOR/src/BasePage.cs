@@ -293,7 +293,7 @@ public class BasePage : System.Web.UI.Page
     {
         ColumnsSetting.CheckSettings(frmId, tableId, opeId, gvRpt);
 
-        string strUrl = "../../CommonPage/ColumnSet.aspx?t=" + DateTime.Now.Ticks + "&frm_id=" + frmId + "&table_id=" + tableId + "&oper_id=" + opeId;
+        string strUrl = "../../CommonPage/ColumnSet.aspx?t=" + DateTime.Now.Ticks + "&frm_id=" + HttpUtility.UrlEncode(frmId) + "&table_id=" + tableId + "&oper_id=" + opeId;
         if (!string.IsNullOrEmpty(page_id))
         {
             strUrl += "&page_id=" + page_id;
