@@ -995,7 +995,7 @@ public partial class CommonPage_ItemSelect : BasePage
                     {
                         if (!this.gvItemList.DtSource.Columns[i].ColumnName.Equals("item_color_json"))
                         {
-                            row.Append(string.Format("{0}:'{1}',", this.gvItemList.DtSource.Columns[i].ColumnName, this.gvItemList.DtSource.Rows[e.Row.RowIndex][i].ToString().Trim()));
+                            row.Append(string.Format("{0}:'{1}',", this.gvItemList.DtSource.Columns[i].ColumnName, HttpUtility.JavaScriptStringEncode(this.gvItemList.DtSource.Rows[e.Row.RowIndex][i].ToString().Trim())));
                         }
                     }
                     if (row.Length > 0)
@@ -1010,15 +1010,15 @@ public partial class CommonPage_ItemSelect : BasePage
                 {
                     if (this.MasterSel.Equals("1"))
                     {
-                        e.Row.Attributes.Add("onclick", string.Format("Doc.parentModalDialog().document.getElementById('{0}').value='{1}';Doc.parentModalDialog().document.getElementById('{2}').value='{3}';Doc.parentModalDialog().document.getElementById('{4}').value='{5}';parent.close();", TxtNoClient, Utils.Escape(e.Row.Cells[2].Text.Trim()), TxtNameClient, Utils.Escape(e.Row.Cells[4].Text.Trim()), TxtShowClient, string.IsNullOrEmpty(Utils.Escape(e.Row.Cells[2].Text.Trim())) ? string.Empty : "[" + Utils.Escape(e.Row.Cells[2].Text.Trim()) + "]" + Utils.Escape(e.Row.Cells[4].Text.Trim())));
+                        e.Row.Attributes.Add("onclick", string.Format("Doc.parentModalDialog().document.getElementById('{0}').value='{1}';Doc.parentModalDialog().document.getElementById('{2}').value='{3}';Doc.parentModalDialog().document.getElementById('{4}').value='{5}';parent.close();", HttpUtility.JavaScriptStringEncode(TxtNoClient), Utils.Escape(e.Row.Cells[2].Text.Trim()), HttpUtility.JavaScriptStringEncode(TxtNameClient), Utils.Escape(e.Row.Cells[4].Text.Trim()), HttpUtility.JavaScriptStringEncode(TxtShowClient), string.IsNullOrEmpty(Utils.Escape(e.Row.Cells[2].Text.Trim())) ? string.Empty : "[" + Utils.Escape(e.Row.Cells[2].Text.Trim()) + "]" + Utils.Escape(e.Row.Cells[4].Text.Trim())));
                     }
                     else if (this.MasterSel.Equals("2"))
                     {
-                        e.Row.Attributes.Add("onclick", string.Format("Doc.parentModalDialog().document.getElementById('{0}').value='{1}';Doc.parentModalDialog().document.getElementById('{2}').value='{3}';parent.close();", TxtNoClient, Utils.Escape(e.Row.Cells[2].Text.Trim()), TxtShowClient, string.IsNullOrEmpty(Utils.Escape(e.Row.Cells[2].Text.Trim())) ? string.Empty : "[" + Utils.Escape(e.Row.Cells[2].Text.Trim()) + "]"));
+                        e.Row.Attributes.Add("onclick", string.Format("Doc.parentModalDialog().document.getElementById('{0}').value='{1}';Doc.parentModalDialog().document.getElementById('{2}').value='{3}';parent.close();", HttpUtility.JavaScriptStringEncode(TxtNoClient), Utils.Escape(e.Row.Cells[2].Text.Trim()), HttpUtility.JavaScriptStringEncode(TxtShowClient), string.IsNullOrEmpty(Utils.Escape(e.Row.Cells[2].Text.Trim())) ? string.Empty : "[" + Utils.Escape(e.Row.Cells[2].Text.Trim()) + "]"));
                     }
                     else if (this.MasterSel.Equals("3"))
                     {
-                        e.Row.Attributes.Add("onclick", string.Format("Doc.parentModalDialog().document.getElementById('{0}').value='{1}';Doc.parentModalDialog().document.getElementById('{2}').value='{3}';parent.close();", TxtNoClient, Utils.Escape(e.Row.Cells[2].Text.Trim()), TxtShowClient, string.IsNullOrEmpty(Utils.Escape(e.Row.Cells[4].Text.Trim())) ? string.Empty : Utils.Escape(e.Row.Cells[4].Text.Trim())));
+                        e.Row.Attributes.Add("onclick", string.Format("Doc.parentModalDialog().document.getElementById('{0}').value='{1}';Doc.parentModalDialog().document.getElementById('{2}').value='{3}';parent.close();", HttpUtility.JavaScriptStringEncode(TxtNoClient), Utils.Escape(e.Row.Cells[2].Text.Trim()), HttpUtility.JavaScriptStringEncode(TxtShowClient), string.IsNullOrEmpty(Utils.Escape(e.Row.Cells[4].Text.Trim())) ? string.Empty : Utils.Escape(e.Row.Cells[4].Text.Trim())));
                     }
                     else if (hidReturnRowData.Value.Equals("2"))
                     {
@@ -1027,7 +1027,7 @@ public partial class CommonPage_ItemSelect : BasePage
                         {
                             if (!this.gvItemList.DtSource.Columns[i].ColumnName.Equals("item_color_json"))
                             {
-                                row.Append(string.Format("{0}:'{1}',", this.gvItemList.DtSource.Columns[i].ColumnName, this.gvItemList.DtSource.Rows[e.Row.RowIndex][i].ToString().Trim()));
+                                row.Append(string.Format("{0}:'{1}',", this.gvItemList.DtSource.Columns[i].ColumnName, HttpUtility.JavaScriptStringEncode(this.gvItemList.DtSource.Rows[e.Row.RowIndex][i].ToString().Trim())));
                             }
                         }
                         if (row.Length > 0)

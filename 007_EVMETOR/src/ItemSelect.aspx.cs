@@ -940,7 +940,7 @@ public partial class CommonPage_ItemSubcodeSelect : BasePage
             string OnClientClickStr = string.Empty;
             OnClientClickStr += " yy_SetRowSelectedAttribute('" + gvItemList.ClientID + "', '" + gvItemList.SelectedRowStyle.CssClass + "',this.id,'" + gvItemList.AllowPaging + "');yy_ChangeRowClassName(this.id, '" + gvItemList.SelectedRowStyle.CssClass + "', true);";
             if (hidShowColorCol.Value.Equals("0") || hidShowColorCol.Value.Equals(""))
-                OnClientClickStr += "onRowClicked('" + dr["item_barcode"].ToString() + "'," + e.Row.RowIndex + ")";
+                OnClientClickStr += "onRowClicked('" + HttpUtility.JavaScriptStringEncode(dr["item_barcode"].ToString()) + "'," + e.Row.RowIndex + ")";
 
             if (gvItemList.RowClentClick != string.Empty)
                 OnClientClickStr = OnClientClickStr + gvItemList.RowClentClick + "(this.id) ";
@@ -1056,7 +1056,7 @@ public partial class CommonPage_ItemSubcodeSelect : BasePage
                 strAllItemNo += "," + dr["item_no"].ToString().Trim();
             }
         }
-        BasePage.RegisterJs("SelAllReturnToParent('" + strAllItemNo + "');", this.Page);
+        BasePage.RegisterJs("SelAllReturnToParent('" + HttpUtility.JavaScriptStringEncode(strAllItemNo) + "');", this.Page);
     }
     /// <summary>
     /// 获取当前查询条件下的所有商品信息
