@@ -85,7 +85,7 @@ public class BasePage : System.Web.UI.Page
         }
 
         Page page = sender as Page;
-        string sRawUrl = page.Page.Request.Path;
+        string sRawUrl = page.Page.Request.FilePath;
         sRawUrl = sRawUrl.Substring(sRawUrl.LastIndexOf('/') + 1);
         Page webFormPage = page.Page;
 
