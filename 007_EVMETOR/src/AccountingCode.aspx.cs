@@ -696,14 +696,14 @@ public partial class ProCode_Bas_AccountingCode : BasePage
         _objCommReport.dtdata = this.GetAllCode(pageModel1).ResultDt;
         Session["pintQryData"] = _objCommReport;
 
-        PrintObj = _objCommReport.dtdata.ToJson();
+        Session["ProCode_Bas_AccountingCode_PrintObj"] = _objCommReport.dtdata.ToJson();
         ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "onrptprint", "<script>Print()</script>", false);
 
     }
 
-    [System.Web.Services.WebMethod]
+    [System.Web.Services.WebMethod(EnableSession = true)]
     public static object GetPrintObj()
     {
-        return PrintObj;
+        return System.Web.HttpContext.Current.Session["ProCode_Bas_AccountingCode_PrintObj"];
     }
 }
