@@ -274,6 +274,16 @@ namespace EVMETOR.ESHOP5.Tests
         }
 
         [Fact]
+        public void Numbers_a_sheet_leaves_null_are_reported_as_empty()
+        {
+            string err = null;
+            Assert.False(new PIValidator().ValidateBeforeNewSave(new t_pm_sheet_master(), new List<t_pm_sheet_detail>(), ref err, null));
+            Assert.Equal(new[] { "供应商编号为空!", "仓库编号为空!" }, err.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries));
+            Assert.False(new DOValidatorForPos().ValidateBeforeNewSave(new t_im_sheet_master(), new List<t_im_sheet_detail>(), ref err, null));
+            Assert.Equal("调出仓库编号为空!", err.Trim());
+        }
+
+        [Fact]
         public void Stm_stock_check_refuses_a_closed_warehouse()
         {
             string stock = "W" + Db.Unique(5);

@@ -247,6 +247,7 @@ namespace EVMETOR.ESHOP5.Tests
             using (new SavedSettings())
             {
                 var c = new PageClient().Open("ProCode/Vip/VipSetting.aspx", "8103");
+                Assert.Contains("id=\"ctl00_btnVip\"", c.Html);
                 c.Set("rdoPro1", "rdoPro1Y").PostBack("ctl00$CPHSettingDetail$rdoPro1Y");
                 c.Set("txtTypeName1", "职业").Set("rdoSetVipLevelArea", "rdoSetVipLevelAreaY").Set("radoVipSaleRebate", "radoVipSaleRebate_Y")
                  .Set("txtVipValidDay", "3").Click("btnSave");

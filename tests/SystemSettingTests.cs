@@ -198,6 +198,15 @@ namespace EVMETOR.ESHOP5.Tests
                 Assert.Equal("店" + u + "|退换凭小票", SystemValue("autopos_prn_title") + "|" + SystemValue("autopos_prn_footer3"));
                 c.Open("ProCode/Adm/AutoPosSetting.aspx", "E202");
                 Assert.Equal("店" + u, c.Value("txtpos_prn_title"));
+
+                // 还原默认 puts back the receipt texts and leaves the scan-to-pay shop alone.
+                Db.Exec("delete from t_sys_system where sys_var_id = 'sisspay_shopno'");
+                Db.Exec("insert into t_sys_system (sys_var_id, sys_var_value) values ('sisspay_shopno', {0})", "88" + u);
+                c.Click("btnDefault");
+                Assert.Contains("还原默认成功！", c.Alerts);
+                Assert.Equal("示例ESHOP5|", SystemValue("autopos_prn_title") + "|" + SystemValue("autopos_prn_footer3"));
+                Assert.Equal("示例ESHOP5", c.Value("txtpos_prn_title"));
+                Assert.Equal("88" + u, SystemValue("sisspay_shopno"));
             }
         }
 
