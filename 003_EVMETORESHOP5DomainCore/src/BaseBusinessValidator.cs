@@ -48,9 +48,9 @@ namespace EVMETOR.ESHOP5.Domain.Core
 
         /// <summary>
         /// Returns false when any submitted line no longer exists in the database by flow_id; those
-        /// lines are returned in deletdDetails and named in jalvonor.
+        /// lines are returned in deletdDetails and named in message.
         /// </summary>
-        protected virtual bool CheckDeletedDetails(string sheetNo, List<TDetail> details, out List<TDetail> deletdDetails, ref string jalvonor, FocusHelper focus = null)
+        protected virtual bool CheckDeletedDetails(string sheetNo, List<TDetail> details, out List<TDetail> deletdDetails, ref string message, FocusHelper focus = null)
         {
             deletdDetails = new List<TDetail>();
             var ids = details.Select(e => e.flow_id).ToList();
@@ -64,10 +64,10 @@ namespace EVMETOR.ESHOP5.Domain.Core
 
             if (arr.Length > 0)
             {
-                jalvonor = string.Format("商品【{0}】数据已被删除，请刷新！", string.Join(",", arr));
+                message = string.Format("商品【{0}】数据已被删除，请刷新！", string.Join(",", arr));
                 deletdDetails.AddRange(notExistDetails);
                 // Focus points at the first missing item only, even when several are listed in
-                // jalvonor.
+                // message.
                 if (focus != null)
                 {
                     focus.key = new Dictionary<string, string>() { { "item_no", arr[0] } };

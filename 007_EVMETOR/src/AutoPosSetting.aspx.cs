@@ -74,50 +74,50 @@ public partial class ProCode_Adm_AutoPosSetting : BasePage
         string moduleName = "系统设置";
         string des = "";
         string oper_flag = "U";
-        string jalvonor = "";
+        string message = "";
         string tableName = "t_sys_system";
         try
         {
             // The value is stored trimmed, but the log records the untrimmed text box content.
             PubClass.SetSystemValue("autopos_prn_title", this.txtpos_prn_title.Text.Trim());
             des = "小票标题：" + this.txtpos_prn_title.Text;
-            jalvonor = this.txtpos_prn_title.Text;
-            PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+            message = this.txtpos_prn_title.Text;
+            PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
             PubClass.SetSystemValue("autopos_prn_title1", this.txtpos_prn_title1.Text.Trim());
             des = "附加信息1：" + this.txtpos_prn_title1.Text;
-            jalvonor = this.txtpos_prn_title1.Text;
-            PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+            message = this.txtpos_prn_title1.Text;
+            PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
             PubClass.SetSystemValue("autopos_prn_footer", this.txtpos_prn_footer.Text.Trim());
             des = "票尾信息1：" + this.txtpos_prn_footer.Text;
-            jalvonor = this.txtpos_prn_footer.Text;
-            PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+            message = this.txtpos_prn_footer.Text;
+            PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
             PubClass.SetSystemValue("autopos_prn_footer2", this.txtpos_prn_footer2.Text.Trim());
             des = "票尾信息2：" + this.txtpos_prn_footer2.Text;
-            jalvonor = this.txtpos_prn_footer2.Text;
-            PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+            message = this.txtpos_prn_footer2.Text;
+            PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
             PubClass.SetSystemValue("autopos_prn_footer3", this.txtpos_prn_footer3.Text.Trim());
             des = "票尾信息3：" + this.txtpos_prn_footer3.Text;
-            jalvonor = this.txtpos_prn_footer3.Text;
-            PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+            message = this.txtpos_prn_footer3.Text;
+            PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
             PubClass.SetSystemValue("autopos_prn_footer4", this.txtpos_prn_footer4.Text.Trim());
             des = "票尾信息4：" + this.txtpos_prn_footer4.Text;
-            jalvonor = this.txtpos_prn_footer4.Text;
-            PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+            message = this.txtpos_prn_footer4.Text;
+            PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
             PubClass.SetSystemValue("autopos_prn_footer5", this.txtpos_prn_footer5.Text.Trim());
             des = "票尾信息5：" + this.txtpos_prn_footer5.Text;
-            jalvonor = this.txtpos_prn_footer5.Text;
-            PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+            message = this.txtpos_prn_footer5.Text;
+            PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
             PubClass.SetSystemValue("autopos_prn_footer6", this.txtpos_prn_footer6.Text.Trim());
             des = "票尾信息6：" + this.txtpos_prn_footer6.Text;
-            jalvonor = this.txtpos_prn_footer6.Text;
-            PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+            message = this.txtpos_prn_footer6.Text;
+            PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
             BasePage.Alert("保存成功！", this.Page);
         }
         catch

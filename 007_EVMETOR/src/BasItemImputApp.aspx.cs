@@ -1939,13 +1939,13 @@ public partial class ProCode_Bas_BasItemImputApp : BasePage
         string strTradeVersions = PubClass.GetSystemValue("TradeVersions");
         string supcustNo = txtSupNo.objNo.Text.Trim();
         string branchNo = txtBranchNo.Text.Trim();
-        string errJalvonor = string.Empty;
+        string errMessage = string.Empty;
 
-        if (!OnSupplyValidate(supcustNo, branchNo, ref errJalvonor))
+        if (!OnSupplyValidate(supcustNo, branchNo, ref errMessage))
         {
             this.txtSupNo.objNo.Text = "";
             this.txtSupNo.objTextShow.Text = "";
-            BasePage.Alert(errJalvonor, this.Page);
+            BasePage.Alert(errMessage, this.Page);
             return;
         }
 
@@ -2027,7 +2027,7 @@ public partial class ProCode_Bas_BasItemImputApp : BasePage
     /// <param name="supplyNo">供应商档号</param>
     /// <param name="branchNo">据点</param>
     /// <returns></returns>
-    public bool OnSupplyValidate(string supplyNo, string branchNo, ref string jalvonor)
+    public bool OnSupplyValidate(string supplyNo, string branchNo, ref string message)
     {
         #region 权限控制
         try
@@ -2054,20 +2054,20 @@ public partial class ProCode_Bas_BasItemImputApp : BasePage
                         string branch_header = model.trade_type == "1" ? model.branch_no : model.branch_header;
                         if (supplier.branch_grant == "0000"){ return true; }
                         else if (supplier.branch_grant == branch_header){ return true; }
-                        else{ jalvonor = string.Format("供应商{0}不属于加盟商{1},不能使用！", supplyNo, branch_header); }
+                        else{ message = string.Format("供应商{0}不属于加盟商{1},不能使用！", supplyNo, branch_header); }
                     }
                     else//总部
                     {
                         if (supplier.branch_grant == "0000") { return true; }
-                        else{ jalvonor = string.Format("机构[{0}]没有供应商权限或供应商{1}不属于总部,不能使用！", branchNo, supplyNo); }
+                        else{ message = string.Format("机构[{0}]没有供应商权限或供应商{1}不属于总部,不能使用！", branchNo, supplyNo); }
                     }
                 }
-                else{ jalvonor = string.Format("门店{0}不存在！", branchNo); }
+                else{ message = string.Format("门店{0}不存在！", branchNo); }
             }
-            else{ jalvonor = string.Format("供应商{0}不存在！", supplyNo); }
+            else{ message = string.Format("供应商{0}不存在！", supplyNo); }
         }
         catch (Exception ex)
-        { jalvonor = ex.Message; }
+        { message = ex.Message; }
 
         return false;
 
@@ -2409,12 +2409,12 @@ public partial class ProCode_Bas_BasItemImputApp : BasePage
         string strTradeVersions = PubClass.GetSystemValue("TradeVersions");
         string supcustNo = txtSupNo.objNo.Text.Trim();
         string branchNo = txtBranchNo.Text.Trim();
-        string errJalvonor = string.Empty;
-        if (!OnSupplyValidate(supcustNo, branchNo, ref errJalvonor))
+        string errMessage = string.Empty;
+        if (!OnSupplyValidate(supcustNo, branchNo, ref errMessage))
         {
             this.txtSupNo.objNo.Text = "";
             this.txtSupNo.objTextShow.Text = "";
-            BasePage.Alert(errJalvonor, this.Page);
+            BasePage.Alert(errMessage, this.Page);
             return;
         }
         string tradeVersions = PubClass.GetSystemValue("TradeVersions");

@@ -197,16 +197,16 @@ public partial class ProCode_Bas_BasItemListApp : BasePage
             {
                 itemNos = new string[] { item_no };
             }
-            string sJalvonor = string.Empty;
+            string sMessage = string.Empty;
 
-            bool flag = _objAppItemInfoBll.BatchApprove(itemNos, ref sJalvonor);//审核
+            bool flag = _objAppItemInfoBll.BatchApprove(itemNos, ref sMessage);//审核
             if (flag)
             {
                 Alert("审核成功！", this.Page);
             }
             else
             {
-                ScriptManager.RegisterStartupScript(Page, Page.GetType(), "ScriptAlertRefreshKey" + new Random().NextDouble().ToString(), "<script>alert('" + HttpUtility.JavaScriptStringEncode(sJalvonor) + "');window.opener.refresh();window.close();</script>", false);
+                ScriptManager.RegisterStartupScript(Page, Page.GetType(), "ScriptAlertRefreshKey" + new Random().NextDouble().ToString(), "<script>alert('" + HttpUtility.JavaScriptStringEncode(sMessage) + "');window.opener.refresh();window.close();</script>", false);
             }
             gvOrderList.DataTableBing(); //审核后刷新审核记录
         }
@@ -226,29 +226,29 @@ public partial class ProCode_Bas_BasItemListApp : BasePage
                 int one = RefuteDelete(itemNo.Trim());
                 result = result == 2 ? one : result;
             }
-            Alert(DeleteJalvonor(result.ToString()), this.Page);
+            Alert(DeleteMessage(result.ToString()), this.Page);
             hidItemN0.Text = "";
             gvOrderList.DataTableBing();
         }
     }
 
     //信息处理
-    protected string DeleteJalvonor(string jalvonorParms)
+    protected string DeleteMessage(string messageParms)
     {
-        string jalvonor = string.Empty;
-        switch (jalvonorParms)
+        string message = string.Empty;
+        switch (messageParms)
         {
             case "0":
-                jalvonor = "删除失败！";
+                message = "删除失败！";
                 break;
             case "1":
-                jalvonor = "已审核，不允许删除！";
+                message = "已审核，不允许删除！";
                 break;
             case "2":
-                jalvonor = "删除成功！";
+                message = "删除成功！";
                 break;
         }
-        return jalvonor;
+        return message;
     }
 
     /// <summary>

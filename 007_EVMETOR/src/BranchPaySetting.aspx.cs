@@ -94,81 +94,81 @@ public partial class ProCode_Adm_BranchPaySetting : BasePage
         string moduleName = "门店独立线下支付设置";
         string des = "";
         string oper_flag = "U";
-        string jalvonor = "";
+        string message = "";
         string tableName = "t_wx_alipay_set";
 
         // Only the credential set for the chosen Alipay version is written. The fields of the
         // other version keep their stored values.
         SetBranchPaySystemValue("alipay_version", this.rdoZfb1.Checked ? "1.0" : "2.0");
         des = "支付宝版本：" + (this.rdoZfb1.Checked ? "1.0" : "2.0");
-        jalvonor = this.rdoZfb1.Checked ? "1.0" : "2.0";
-        PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+        message = this.rdoZfb1.Checked ? "1.0" : "2.0";
+        PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
         if (this.rdoZfb1.Checked)
         {
             SetBranchPaySystemValue("zfb_partner", this.txtPartnerID.Text.Trim());
             des = "支付宝合作者身份ID：" + this.txtPartnerID.Text;
-            jalvonor = this.txtPartnerID.Text;
-            PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+            message = this.txtPartnerID.Text;
+            PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
             SetBranchPaySystemValue("zfb_md5key", this.txtMD5KEY.Text.Trim());
             // The secret key is stored, but the log records it only as asterisks.
             des = "商户支付宝账号交易安全校验码：******";
-            jalvonor = "******";
-            PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+            message = "******";
+            PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
         }
         else
         {
             SetBranchPaySystemValue("alipay_appid", this.txtAppID.Text.Trim());
             des = "开发者ID：" + this.txtAppID.Text;
-            jalvonor = this.txtAppID.Text;
-            PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+            message = this.txtAppID.Text;
+            PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
             SetBranchPaySystemValue("alipay_UseAuthoriza", this.UseAliPayAuthorization.Checked ? "1" : "0");
             des = "是否使用支付宝授权：" + this.UseAliPayAuthorization.Checked;
-            jalvonor = this.UseAliPayAuthorization.Checked.ToString();
-            PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+            message = this.UseAliPayAuthorization.Checked.ToString();
+            PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
             SetBranchPaySystemValue("alipay_key", this.txtPrivateKey.Text.Trim());
             des = "商户私钥：******";
-            jalvonor = "******";
-            PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+            message = "******";
+            PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
             SetBranchPaySystemValue("alipay_public_key", this.txtPublicKey.Text.Trim());
             des = "支付宝公钥：" + this.txtPublicKey.Text;
-            jalvonor = this.txtPublicKey.Text;
-            PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+            message = this.txtPublicKey.Text;
+            PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
             SetBranchPaySystemValue("alipay_dis_mode", this.ddlDisMode.SelectedValue);
             des = "优惠模式：" + this.ddlDisMode.SelectedValue;
-            jalvonor = this.ddlDisMode.SelectedValue;
-            PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+            message = this.ddlDisMode.SelectedValue;
+            PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
         }
 
         SetBranchPaySystemValue("wzf_appid", this.txtWGZH.Text.Trim());
         des = "微信公众号：" + this.txtWGZH.Text;
-        jalvonor = this.txtWGZH.Text;
-        PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+        message = this.txtWGZH.Text;
+        PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
         SetBranchPaySystemValue("wzf_mch_id", this.txtWSHH.Text.Trim());
         des = "商户号：" + this.txtWSHH.Text;
-        jalvonor = this.txtWSHH.Text;
-        PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+        message = this.txtWSHH.Text;
+        PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
         SetBranchPaySystemValue("wzf_sub_mch_id", this.txtWZSHH.Text.Trim());
         des = "子商户号：" + this.txtWZSHH.Text;
-        jalvonor = this.txtWZSHH.Text;
-        PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+        message = this.txtWZSHH.Text;
+        PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
         SetBranchPaySystemValue("wzf_paternerkey", this.txtWAPI.Text.Trim());
         des = "支付API密钥：******";
-        jalvonor = "******";
-        PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+        message = "******";
+        PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
         SetBranchPaySystemValue("wzf_wxpay_serverip", this.txtWAddr.Text.Trim());
         des = "服务器地址：" + this.txtWAddr.Text;
-        jalvonor = this.txtWAddr.Text;
-        PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+        message = this.txtWAddr.Text;
+        PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
         // The system setting cache is refreshed before the scan-to-pay block, so the values that
         // follow are read fresh.
@@ -180,13 +180,13 @@ public partial class ProCode_Adm_BranchPaySetting : BasePage
         {
             SetBranchPaySystemValue("sisspay_shopno", this.txtShopno.Text.Trim());
             des = "扫码付商户号：" + this.txtShopno.Text;
-            jalvonor = this.txtShopno.Text;
-            PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+            message = this.txtShopno.Text;
+            PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
             SetBranchPaySystemValue("sisspay_shopname", this.txtPayName.Text.Trim());
             des = "扫码付商户名称：" + this.txtPayName.Text;
-            jalvonor = this.txtPayName.Text;
-            PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+            message = this.txtPayName.Text;
+            PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
             // The API host is written to the global settings, not to the branch's own settings.
             CommonBLL.SetSystemValue("sisspay_sisspayapi", "payapi.example");
@@ -197,13 +197,13 @@ public partial class ProCode_Adm_BranchPaySetting : BasePage
         {
             SetBranchPaySystemValue("sisspay_shopno", this.txtShopno.Text.Trim());
             des = "扫码付商户号：" + this.txtShopno.Text;
-            jalvonor = this.txtShopno.Text;
-            PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+            message = this.txtShopno.Text;
+            PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
             SetBranchPaySystemValue("sisspay_shopname", this.txtPayName.Text.Trim());
             des = "扫码付商户名称：" + this.txtPayName.Text;
-            jalvonor = this.txtPayName.Text;
-            PubClass.GetOperLog(moduleName, des, oper_flag, jalvonor, tableName);
+            message = this.txtPayName.Text;
+            PubClass.GetOperLog(moduleName, des, oper_flag, message, tableName);
 
             CommonBLL.SetSystemValue("sisspay_sisspayapi", "payapi.example");
 

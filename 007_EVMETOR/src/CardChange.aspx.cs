@@ -132,14 +132,14 @@ public partial class ProCode_Vip_CardChange : BasePage
             vip_info1.memo = _rmVipInfoBll.Encrypt((0).ToString());
             vip_info1.oper_id = GVar.OperId;
             vip_info1.branch_no = GVar.LoginBranchNo;
-            string jalvonor = "";
-            if (_rmVipInfoBll.GetNewCard(vip_info1, vip_info2, ref jalvonor))
+            string message = "";
+            if (_rmVipInfoBll.GetNewCard(vip_info1, vip_info2, ref message))
             {
                 ShowTip("操作成功,新卡ID为[" + vip_info2.card_id+ @"]!");
             }
             else
             {
-                ShowTip("操作失败," + jalvonor + @"！");
+                ShowTip("操作失败," + message + @"！");
                 return;
             }
             vip_info1.residual_amt = _rmVipInfoBll.Encrypt((0).ToString());

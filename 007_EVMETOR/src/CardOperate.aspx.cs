@@ -139,11 +139,11 @@ public partial class ProCode_Vip_CardOperate : BasePage
         }
 
 
-        string jalvonorError = "此卡已{0}，不能{1}";
+        string messageError = "此卡已{0}，不能{1}";
         string statusText = "";
 
         string operText = "";
-        bool jalvonorErrorFlag = false;
+        bool messageErrorFlag = false;
         bool IsExistHangbag = false;
         switch (operStatus)
         {
@@ -152,8 +152,8 @@ public partial class ProCode_Vip_CardOperate : BasePage
                     CardStatus status = (CardStatus)Convert.ToInt16(vipObj.card_status);
                     if (status == CardStatus.loseReport)
                     {
-                        jalvonorErrorFlag = true;
-                        jalvonorError = string.Format("此卡已挂失，不需要挂失");
+                        messageErrorFlag = true;
+                        messageError = string.Format("此卡已挂失，不需要挂失");
                     }
                     operText = "挂失";
                     break;
@@ -163,8 +163,8 @@ public partial class ProCode_Vip_CardOperate : BasePage
                     CardStatus status = (CardStatus)Convert.ToInt16(vipObj.card_status);
                     if (status == CardStatus.normal)
                     {
-                        jalvonorErrorFlag = true;
-                        jalvonorError = string.Format("此卡已正常，不需要恢复");
+                        messageErrorFlag = true;
+                        messageError = string.Format("此卡已正常，不需要恢复");
                     }
                     operText = "恢复";
                     break;
@@ -174,8 +174,8 @@ public partial class ProCode_Vip_CardOperate : BasePage
                     CardStatus status = (CardStatus)Convert.ToInt16(vipObj.card_status);
                     if (status == CardStatus.loseReport)
                     {
-                        jalvonorErrorFlag = true;
-                        jalvonorError = string.Format("此卡已挂失，不能退卡");
+                        messageErrorFlag = true;
+                        messageError = string.Format("此卡已挂失，不能退卡");
                     }
                     operText = "退卡";
                     IsExistHangbag = _rmVipInfoBll.CardNoHasLuggageInfo(vipObj.card_no);
@@ -191,8 +191,8 @@ public partial class ProCode_Vip_CardOperate : BasePage
                     CardStatus status = (CardStatus)Convert.ToInt16(vipObj.card_status);
                     if (status == CardStatus.cancellation)
                     {
-                        jalvonorErrorFlag = true;
-                        jalvonorError = string.Format("此卡已作废，不能作废");
+                        messageErrorFlag = true;
+                        messageError = string.Format("此卡已作废，不能作废");
                     }
                     operText = "作废";
                     IsExistHangbag = _rmVipInfoBll.CardNoHasLuggageInfo(vipObj.card_no);
@@ -204,9 +204,9 @@ public partial class ProCode_Vip_CardOperate : BasePage
                     break;
                 }
         }
-        if (jalvonorErrorFlag)
+        if (messageErrorFlag)
         {
-            ShowTip(string.Format(jalvonorError));
+            ShowTip(string.Format(messageError));
             return;
         }
         //###_特别注意下卡状态的转换, 0(正常), 2(挂失), 3(作废), 4(黑名单), 5(无效), 7(变更未结算), 8(充值未结算), 9(未激活)
@@ -224,7 +224,7 @@ public partial class ProCode_Vip_CardOperate : BasePage
         }
         if (!string.IsNullOrEmpty(statusText))
         {
-            ShowTip(string.Format(jalvonorError, statusText, operText));
+            ShowTip(string.Format(messageError, statusText, operText));
             return;
         }
         vipObj.oper_id = GVar.OperId;

@@ -270,15 +270,15 @@ public partial class ProCode_Bas_ItemNoUpdate : BasePage
         t.memo = this.txtMemo.Text;
         _buf.Insert(t);
         #endregion
-        string jalvonor;
+        string message;
         if (mindType == "1")
-            jalvonor = "款号[" + itemNo + "] 更新为[" + newItemNo + "]成功！共有 " + rows.ToString() + " 条记录被更新！";
+            message = "款号[" + itemNo + "] 更新为[" + newItemNo + "]成功！共有 " + rows.ToString() + " 条记录被更新！";
         else if (mindType == "2")
-            jalvonor = "供应商/客户/客户编码[" + itemNo + "] 更新为[" + newItemNo + "]成功！共有 " + rows.ToString() + " 条记录被更新！";
+            message = "供应商/客户/客户编码[" + itemNo + "] 更新为[" + newItemNo + "]成功！共有 " + rows.ToString() + " 条记录被更新！";
         else
-            jalvonor = "子码[" + itemNo + "] 更新为[" + newItemNo + "]成功！共有 " + rows.ToString() + " 条记录被更新！";
+            message = "子码[" + itemNo + "] 更新为[" + newItemNo + "]成功！共有 " + rows.ToString() + " 条记录被更新！";
 
-        Alert(jalvonor, this.Page);
+        Alert(message, this.Page);
 
         // The fields are cleared so the same change cannot be submitted twice.
         txtItemNo.Text = "";

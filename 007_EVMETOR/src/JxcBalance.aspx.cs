@@ -36,10 +36,10 @@ public class ProCode_Rpt_JxcBalance : BasePage
             SetDataList();
             SetDatime();
 
-            SetJalvonor();
+            SetMessage();
         }
     }
-    private void SetJalvonor()
+    private void SetMessage()
     {
         string branchNos = GetDataGrantBranch();
 
@@ -125,8 +125,8 @@ public class ProCode_Rpt_JxcBalance : BasePage
 
         string tranDate = txtRERUN_DATE.Value.Trim();
 
-        string errJalvonor = "";
-        if (!jmbll.JxcBranchWeekBanlace(branchNo, tranDate, ref errJalvonor))
+        string errMessage = "";
+        if (!jmbll.JxcBranchWeekBanlace(branchNo, tranDate, ref errMessage))
         {
             Alert("重算失败或无数据需要重算!",this.Page);
             return;

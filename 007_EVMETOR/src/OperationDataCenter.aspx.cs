@@ -23,10 +23,10 @@ public partial class ProCode_Adm_OperationDataCenter : BasePage
 
     protected void btnReturn_Click(object sender, EventArgs e)
     {
-        string jalvonor = "";
-        jalvonor = PubClass.GetSystemValue("oper_cen_ip", "");
+        string message = "";
+        message = PubClass.GetSystemValue("oper_cen_ip", "");
         string url = "";
-        if (string.IsNullOrEmpty(jalvonor))
+        if (string.IsNullOrEmpty(message))
         {
             string reqUrl = EVMETOR.Common.SIString.TryStr(Request.Url).Trim().ToLower();
             int pos = reqUrl.IndexOf("procode/adm");
@@ -38,7 +38,7 @@ public partial class ProCode_Adm_OperationDataCenter : BasePage
                 url = "网址截取失败！";
         }
         else
-            url = jalvonor.ToString();
+            url = message.ToString();
         if (!string.IsNullOrEmpty(url) && url != "网址截取失败！")
         {
 

@@ -378,7 +378,7 @@ public partial class ProCode_Adm_OperatorDetail : BasePage
         if (result != null && result.Rows.Count > 0)
         {
             string errCode = result.Rows[0][0].ToString();
-            string errJalvonor = result.Rows[0][1].ToString();
+            string errMessage = result.Rows[0][1].ToString();
             if (string.IsNullOrWhiteSpace(errCode))
             {
                 //保存隐藏域角色机构信息
@@ -387,7 +387,7 @@ public partial class ProCode_Adm_OperatorDetail : BasePage
             }
             else
             {
-                Alert(errJalvonor, this.Page);
+                Alert(errMessage, this.Page);
                 switch (errCode)
                 {
                     case "0":

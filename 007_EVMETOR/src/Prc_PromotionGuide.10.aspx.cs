@@ -74,9 +74,9 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
         // The page marker is set before master validation and moved back to "0" when validation
         // fails.
         hidCurrentPage.Text = "2";
-        if (!MasterValid(ref _jalvonor))
+        if (!MasterValid(ref _message))
         {
-            Alert(_jalvonor, Page);
+            Alert(_message, Page);
             hidCurrentPage.Text = "0";
             return;
         }
@@ -102,9 +102,9 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
             }
 
         }
-        if (!DetailValid(ref _jalvonor))
+        if (!DetailValid(ref _message))
         {
-            Alert(_jalvonor, Page);
+            Alert(_message, Page);
             return;
         }
         BaseInfoToModel(MasterModel);

@@ -17,7 +17,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
     RMPlanDetailBll _detailBll = new RMPlanDetailBll();
     SheetManageBLL _SMBll = new SheetManageBLL();
     public string _BranchDis = "BranchNoZB";
-    private string _jalvonor = string.Empty;
+    private string _message = string.Empty;
     #endregion
 
     #region 公用属性

@@ -18,13 +18,13 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
     /// <summary>
     /// 验证是否输入完整
     /// </summary>
-    private Boolean MasterValid(ref string retJalvonor)
+    private Boolean MasterValid(ref string retMessage)
     {
-        retJalvonor = string.Empty;
+        retMessage = string.Empty;
 
         if (this.txtPlanName.Text.Trim() == string.Empty)
         {
-            retJalvonor = "方案名称不能为空，请重新输入！";
+            retMessage = "方案名称不能为空，请重新输入！";
             return false;
         }
 
@@ -38,13 +38,13 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
              DateTime.TryParse(this.txtBeginAndEnd.Text2 + " " + this.txtEnd.Text, out e_d)
             ))
         {
-            retJalvonor = "促销日期或促销时段有误！";
+            retMessage = "促销日期或促销时段有误！";
             return false;
         }
 
         if (b_d > e_d)
         {
-            retJalvonor = "促销开始日期不能大于促销结束日期！";
+            retMessage = "促销开始日期不能大于促销结束日期！";
             return false;
         }
 
@@ -59,7 +59,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
 
         if (d1 >= d2)
         {
-            retJalvonor = "促销开始时间不能大于或等于促销结束时间！";
+            retMessage = "促销开始时间不能大于或等于促销结束时间！";
             return false;
         }
 
@@ -67,13 +67,13 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
         // chosen.
         if (this.GetWeek() == "0000000")
         {
-            retJalvonor = "促销日期必须存在至少一天!";
+            retMessage = "促销日期必须存在至少一天!";
             return false;
         }
 
         if (this.txtVipType.objNo.Text.Trim() == string.Empty)
         {
-            retJalvonor = "会员等级不能为空！";
+            retMessage = "会员等级不能为空！";
             return false;
         }
 
@@ -83,14 +83,14 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
             EVMETOR.ISHOP4.BLL.RMVipTypeBll objBll = new RMVipTypeBll();
             if (!objBll.Exists(this.txtVipType.objNo.Text.Trim()))
             {
-                retJalvonor = "输入会员等级不存在！请重新输入";
+                retMessage = "输入会员等级不存在！请重新输入";
                 return false;
             }
         }
 
         if (this.txtBranchList.Text.Trim() == string.Empty)
         {
-            retJalvonor = "分店选择不能为空！";
+            retMessage = "分店选择不能为空！";
             return false;
         }
 

@@ -85,14 +85,14 @@ public partial class ProCode_Bas_StockageInput : BasePage
         {
             if (args == "SaveSheet")
             {
-                string retJalvonor = string.Empty;
-                if (SaveSheet(ref retJalvonor))
+                string retMessage = string.Empty;
+                if (SaveSheet(ref retMessage))
                 {
-                    Alert(retJalvonor, Page);
+                    Alert(retMessage, Page);
                 }
                 else
                 {
-                    Alert(retJalvonor, Page);
+                    Alert(retMessage, Page);
                 }
             }
             else if (args == "PrintSheet")
@@ -543,14 +543,14 @@ public partial class ProCode_Bas_StockageInput : BasePage
     /// <summary>
     /// 保存单据数据
     /// </summary>
-    /// <param name="retJalvonor">提示信息</param>
+    /// <param name="retMessage">提示信息</param>
     /// <returns>是否成功</returns>
-    public bool SaveSheet(ref string retJalvonor)
+    public bool SaveSheet(ref string retMessage)
     {
         bool isValue = false;
         try
         {
-            retJalvonor = string.Empty;
+            retMessage = string.Empty;
 
             //保存表体数据
             PrepareDetailDataBeforeSave();
@@ -577,7 +577,7 @@ public partial class ProCode_Bas_StockageInput : BasePage
                         bu.AppendFormat("{0},", itemno);
                     }
                     string itemlist = bu.ToString().TrimEnd(',');
-                    retJalvonor = string.Format("款号[{0}]不存在，请检查输入!", itemlist);
+                    retMessage = string.Format("款号[{0}]不存在，请检查输入!", itemlist);
                     //删除已加载的无效款号记录
                     DataTable dt = gvStandard.DtSource;
                     for (int index = 0; index < dt.Rows.Count; index++)
@@ -603,7 +603,7 @@ public partial class ProCode_Bas_StockageInput : BasePage
                 {
                     if (SIString.TryDec(gvStandard.DtSource.Rows[i]["max_qty"].ToString().Trim()) < 0)
                     {
-                        retJalvonor = "列表中存在库存上限为0的商品不能保存，请重新输入!";
+                        retMessage = "列表中存在库存上限为0的商品不能保存，请重新输入!";
                         DataTable dt = gvStandard.DtSource;
                         gvStandard.DataSource = dt;
                         gvStandard.DataBind();
@@ -615,7 +615,7 @@ public partial class ProCode_Bas_StockageInput : BasePage
                         &&SIString.TryDec(gvStandard.DtSource.Rows[i]["min_qty"].ToString().Trim())!=0)
 
                     {
-                        retJalvonor = "列表中存在库存上限应该大于库存下限，请重新输入!";
+                        retMessage = "列表中存在库存上限应该大于库存下限，请重新输入!";
                         DataTable dt = gvStandard.DtSource;
                         gvStandard.DataSource = dt;
                         gvStandard.DataBind();
@@ -647,19 +647,19 @@ public partial class ProCode_Bas_StockageInput : BasePage
         }
         catch (Exception ex)
         {
-            retJalvonor = "保存失败！";
+            retMessage = "保存失败！";
             return false;
         }
 
         //直接保存
         if (!isValue)
         {
-            retJalvonor = "无可保存数据！";
+            retMessage = "无可保存数据！";
             return false;
         }
 
         hidIsChange.Text = "0";
-        retJalvonor = "保存成功！";
+        retMessage = "保存成功！";
         return true;
 
     }

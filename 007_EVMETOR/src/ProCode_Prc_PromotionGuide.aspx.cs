@@ -17,17 +17,17 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
     /// <summary>
     /// 保存前检查必输项
     /// </summary>
-    public bool DetailValid(ref string retJalvonor)
+    public bool DetailValid(ref string retMessage)
     {
-        // The checks below run in a fixed order and return at the first failure, so retJalvonor holds
+        // The checks below run in a fixed order and return at the first failure, so retMessage holds
         // only the first problem found. validCount and detailChecked carry over from block to
         // block. validCount is reset only inside the range O branches and before counting
         // buy/reward pairs, so rows counted in an earlier block still count toward the final "no
         // valid data" test.
-        retJalvonor = string.Empty;
+        retMessage = string.Empty;
         string groupNo = string.Empty;
         string tempPrefix = string.Empty;
-        string jalvonor = string.Empty;
+        string message = string.Empty;
 
         string tempRUleNO = "";
         bool groupNoFlag = true;
@@ -44,7 +44,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 {
                     if (this.gvList.DtSource.Rows.Count <= 0)
                     {
-                        retJalvonor = "请填写明细信息";
+                        retMessage = "请填写明细信息";
                     }
                     // A row with no brand records an error message but does not stop the loop.
                     // Only k, the count of filled rows, decides below whether the block fails.
@@ -53,7 +53,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                         DataRow row = this.gvList.DtSource.Rows[j];
                         if ((row["brand_no"] == null) || (row["brand_no"].ToString().Trim() == string.Empty))
                         {
-                            retJalvonor = "第" + (j + 1).ToString() + "行未选择品牌";
+                            retMessage = "第" + (j + 1).ToString() + "行未选择品牌";
                         }
                         else
                         {
@@ -69,7 +69,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                         DataRow row = this.gvList.DtSource.Rows[row_index];
                         if ((row["cls_no"] == null) || (row["cls_no"].ToString().Trim() == string.Empty))
                         {
-                            retJalvonor = "第" + (row_index + 1).ToString() + "行未选择类别";
+                            retMessage = "第" + (row_index + 1).ToString() + "行未选择类别";
                         }
                         else
                         {
@@ -85,7 +85,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                         DataRow row = this.gvList.DtSource.Rows[row_index];
                         if ((row["item_no"] == null) || (row["item_no"].ToString().Trim() == string.Empty))
                         {
-                            retJalvonor = "第" + (row_index + 1).ToString() + "行未选择商品";
+                            retMessage = "第" + (row_index + 1).ToString() + "行未选择商品";
                         }
                         else
                         {
@@ -103,10 +103,10 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 {
                     // The message is cleared so that a per-row error from the key grid is not
                     // returned alongside a valid special-price grid.
-                    retJalvonor = "";
+                    retMessage = "";
                     if (this.GR1.DtSource.Rows.Count <= 0)
                     {
-                        retJalvonor = "请填写特价信息";
+                        retMessage = "请填写特价信息";
                         return false;
                     }
                     int temp = 0;
@@ -119,25 +119,25 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                         {
                             if ((row["full_qty"] == null) || (row["full_qty"].ToString().Trim() == string.Empty))
                             {
-                                retJalvonor = retJalvonor + "第" + (index + 1).ToString() + "行未选填写买满数量";
+                                retMessage = retMessage + "第" + (index + 1).ToString() + "行未选填写买满数量";
                             }
                             if ((row["spec_price"] == null) || (row["spec_price"].ToString().Trim() == string.Empty))
                             {
-                                retJalvonor = retJalvonor + "第" + (index + 1).ToString() + "行未选填写特价金额";
+                                retMessage = retMessage + "第" + (index + 1).ToString() + "行未选填写特价金额";
                             }
                         }
                         else if ((row["full_qty"].ToString() == "0" || row["full_qty"].ToString() == "0.00") || (row["spec_price"].ToString() == "0" || row["spec_price"].ToString() == "0.00"))
                         {
                             if ((row["full_qty"].ToString() == "0" || row["full_qty"].ToString() == "0.00"))
                             {
-                                retJalvonor = retJalvonor + "第" + (index + 1).ToString() + "行买满数量不能为0";
+                                retMessage = retMessage + "第" + (index + 1).ToString() + "行买满数量不能为0";
 
                             }
                             if ((row["spec_price"].ToString() == "0" || row["spec_price"].ToString() == "0.00"))
                             {
-                                retJalvonor = retJalvonor + "第" + (index + 1).ToString() + "行特价金额不能为0";
+                                retMessage = retMessage + "第" + (index + 1).ToString() + "行特价金额不能为0";
                             }
-                            if (!string.IsNullOrWhiteSpace(retJalvonor))
+                            if (!string.IsNullOrWhiteSpace(retMessage))
                             {
                                 return false;
                             }
@@ -152,7 +152,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                     // special price. At least one is needed.
                     if (temp == 0)
                     {
-                        retJalvonor = "请填写特价信息";
+                        retMessage = "请填写特价信息";
                         return false;
                     }
                     detailChecked = true;
@@ -173,18 +173,18 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 // the count checks below.
                 if (this.gvPubCLS.DtSource == null)
                 {
-                    retJalvonor = "未能找到有效数据，请填写明细数据后重试！";
+                    retMessage = "未能找到有效数据，请填写明细数据后重试！";
                     return false;
                 }
-                // This loop only counts class rows. jalvonor is rebuilt for every row and is not used
+                // This loop only counts class rows. message is rebuilt for every row and is not used
                 // after the loop.
                 for (int index = 0; index < this.gvPubCLS.DtSource.Rows.Count; index++)
                 {
                     DataRow row = this.gvPubCLS.DtSource.Rows[index];
-                    jalvonor = "第" + (index + 1).ToString() + "行中，";
+                    message = "第" + (index + 1).ToString() + "行中，";
                     if ((this.gvPubCLS.DtSource.Columns.Contains("cls_no") && this.gvPubCLS.DtSource.Columns.Contains("cls_name")) && (SIString.TryStr(row["cls_no"]).Trim() != string.Empty))
                     {
-                        jalvonor = jalvonor + "类别[" + SIString.TryStr(row["cls_name"]).Trim() + "]的";
+                        message = message + "类别[" + SIString.TryStr(row["cls_name"]).Trim() + "]的";
                         validCount++;
                     }
                 }
@@ -220,7 +220,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                         // "类别[01,02]".
                         if (!string.IsNullOrEmpty(cls_message) && cls_message.Length > 0)
                         {
-                            retJalvonor = "类别[" + cls_message.Substring(0, cls_message.Length - 1) + "]下，未设置品牌。\r\n";
+                            retMessage = "类别[" + cls_message.Substring(0, cls_message.Length - 1) + "]下，未设置品牌。\r\n";
                             return false;
                         }
 
@@ -228,7 +228,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                         // so this test fails only when no class was entered at all.
                         if (validCount == 0)
                         {
-                            retJalvonor = "不存在有效数据！请输入！";
+                            retMessage = "不存在有效数据！请输入！";
                             return false;
                         }
                     }
@@ -247,7 +247,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                         }
                         if (validCount == 0)
                         {
-                            retJalvonor = "没有添加类别！";
+                            retMessage = "没有添加类别！";
                             return false;
                         }
                         //添加品牌
@@ -263,7 +263,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                         }
                         if (validCount == 0)
                         {
-                            retJalvonor = "没有添加品牌！";
+                            retMessage = "没有添加品牌！";
                             return false;
                         }
                     }
@@ -285,13 +285,13 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                                 //检查限制数量，限制金额不能为空
                                 if (rowTemp["limit_qty"].ToString().Trim() == "" || rowTemp["limit_amt"].ToString().Trim() == "")
                                 {
-                                    retJalvonor = "明细信息第" + (i + 1).ToString() + "行中，限制数量、限制金额不能为空，但可以为 0 , 0 表示不进行限制！";
+                                    retMessage = "明细信息第" + (i + 1).ToString() + "行中，限制数量、限制金额不能为空，但可以为 0 , 0 表示不进行限制！";
                                     return false;
                                 }
                                 //检查限制数量，限制金额是否同时限制
                                 if (EVMETOR.Common.SIString.TryDec(rowTemp["limit_qty"].ToString().Trim()) > 0 && EVMETOR.Common.SIString.TryDec(rowTemp["limit_amt"].ToString().Trim()) > 0)
                                 {
-                                    retJalvonor = "明细信息第" + (i + 1).ToString() + "行中，限制数量、限制金额只能限制其一，不能同时被限制 , 0 表示不进行限制！";
+                                    retMessage = "明细信息第" + (i + 1).ToString() + "行中，限制数量、限制金额只能限制其一，不能同时被限制 , 0 表示不进行限制！";
                                     return false;
                                 }
                             }
@@ -314,13 +314,13 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                                 //检查限制数量，限制金额不能为空
                                 if (rowTemp["limit_qty"].ToString().Trim() == "" || rowTemp["limit_amt"].ToString().Trim() == "")
                                 {
-                                    retJalvonor = "明细信息第" + (i + 1).ToString() + "行中，限制数量、限制金额不能为空，但可以为 0 , 0 表示不进行限制！";
+                                    retMessage = "明细信息第" + (i + 1).ToString() + "行中，限制数量、限制金额不能为空，但可以为 0 , 0 表示不进行限制！";
                                     return false;
                                 }
                                 //检查限制数量，限制金额是否同时限制
                                 if (EVMETOR.Common.SIString.TryDec(rowTemp["limit_qty"].ToString().Trim()) > 0 && EVMETOR.Common.SIString.TryDec(rowTemp["limit_amt"].ToString().Trim()) > 0)
                                 {
-                                    retJalvonor = "明细信息第" + (i + 1).ToString() + "行中，限制数量、限制金额只能限制其一，不能同时被限制 , 0 表示不进行限制！";
+                                    retMessage = "明细信息第" + (i + 1).ToString() + "行中，限制数量、限制金额只能限制其一，不能同时被限制 , 0 表示不进行限制！";
                                     return false;
                                 }
                             }
@@ -335,35 +335,35 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
 
 
 
-        // FI plans not handled above are checked here. retJalvonor is cleared first, because the loop
+        // FI plans not handled above are checked here. retMessage is cleared first, because the loop
         // below appends to it.
         if (!detailChecked && this.MasterModel.rule_no == "FI")
         {
             bool delRowFlag = false;
-            retJalvonor = "";
+            retMessage = "";
             if ((this.MasterModel.range_flag == "B") || (this.MasterModel.range_flag == "C") || (this.MasterModel.range_flag == "I"))
             {
                 // With range B, C or I, a row must be selected in the grid, because the key checks
                 // below read only the selected row, not every row.
                 if ((this.gvList.DtSource.Rows.Count <= 0) || (this.gvList.SelectedRow == null))
                 {
-                    retJalvonor = "请填写明细信息！";
+                    retMessage = "请填写明细信息！";
                     return false;
                 }
             }
             if ((this.MasterModel.range_flag == "B") && string.IsNullOrEmpty(SIString.TryStr(this.gvList.DtSource.Rows[this.gvList.SelectedIndex]["brand_no"]).Trim()))
             {
-                retJalvonor = "明细信息第" + (this.gvList.SelectedIndex + 1).ToString() + "行中，品牌不能为空！";
+                retMessage = "明细信息第" + (this.gvList.SelectedIndex + 1).ToString() + "行中，品牌不能为空！";
                 return false;
             }
             if ((this.MasterModel.range_flag == "C") && string.IsNullOrEmpty(SIString.TryStr(this.gvList.DtSource.Rows[this.gvList.SelectedIndex]["cls_no"]).Trim()))
             {
-                retJalvonor = "明细信息第" + (this.gvList.SelectedIndex + 1).ToString() + "行中，类别不能为空！";
+                retMessage = "明细信息第" + (this.gvList.SelectedIndex + 1).ToString() + "行中，类别不能为空！";
                 return false;
             }
             if ((this.MasterModel.range_flag == "I") && string.IsNullOrEmpty(SIString.TryStr(this.gvList.DtSource.Rows[this.gvList.SelectedIndex]["item_no"]).Trim()))
             {
-                retJalvonor = "明细信息第" + (this.gvList.SelectedIndex + 1).ToString() + "行中，商品不能为空！";
+                retMessage = "明细信息第" + (this.gvList.SelectedIndex + 1).ToString() + "行中，商品不能为空！";
                 return false;
             }
             for (int index = 0; index < this.gvList.DtSource.Rows.Count; index++)
@@ -393,7 +393,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                         // positive one needs add_amt to be filled in.
                         if (EVMETOR.Common.SIString.TryDec(row["full_amt"]) < 0M)
                         {
-                            retJalvonor += "明细信息第" + (index + 1).ToString() + "行中，买满金额不能小于零！\r\n";
+                            retMessage += "明细信息第" + (index + 1).ToString() + "行中，买满金额不能小于零！\r\n";
                         }
                         else if (EVMETOR.Common.SIString.TryDec(row["full_amt"]) == 0M)
                         {
@@ -408,14 +408,14 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                         }
                         else if (row["add_amt"].ToString().Trim() == "")
                         {
-                            retJalvonor += "明细信息第" + (index + 1).ToString() + "行中，增加金额为空！\r\n";
+                            retMessage += "明细信息第" + (index + 1).ToString() + "行中，增加金额为空！\r\n";
                         }
                     }
                 }
                 // This runs inside the loop, so it returns at the first row that added a message.
                 // Any message built so far is returned with it. Rows after that one are not
                 // checked.
-                if (retJalvonor.Length > 0)
+                if (retMessage.Length > 0)
                 {
                     return false;
                 }
@@ -447,13 +447,13 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 {
                     if (row["limit_qty"].ToString().Trim() == "" || row["limit_amt"].ToString().Trim() == "")
                     {
-                        retJalvonor = "明细信息第" + (index + 1).ToString() + "行中，限制数量、限制金额不能为空，但可以为 0 , 0 表示不进行限制！";
+                        retMessage = "明细信息第" + (index + 1).ToString() + "行中，限制数量、限制金额不能为空，但可以为 0 , 0 表示不进行限制！";
                         return false;
 
                     }
                     if (EVMETOR.Common.SIString.TryDec(row["limit_qty"].ToString().Trim()) > 0 && EVMETOR.Common.SIString.TryDec(row["limit_amt"].ToString().Trim()) > 0)
                     {
-                        retJalvonor = "明细信息第" + (index + 1).ToString() + "行中，限制数量、限制金额只能限制其一，不能同时被限制 , 0 表示不进行限制！";
+                        retMessage = "明细信息第" + (index + 1).ToString() + "行中，限制数量、限制金额只能限制其一，不能同时被限制 , 0 表示不进行限制！";
                         return false;
                     }
                 }
@@ -506,7 +506,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                                                 // is blank.
                                                 if ((!(this.MasterModel.rule_no == "FT") && !(this.MasterModel.rule_no == "FH")) || (!(this.MasterModel.range_flag == "A") || !this.gvList.DtSource.Columns.Contains("full_amt") || !(row["full_amt"].ToString().Trim() == "")))
                                                 {
-                                                    jalvonor = "第" + (index + 1).ToString() + "行中，";
+                                                    message = "第" + (index + 1).ToString() + "行中，";
                                                     if (this.MasterModel.range_flag == "A")
                                                     {
                                                         // With range A every row that reaches this point
@@ -524,7 +524,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                                                             // columns below.
                                                             continue;
                                                         }
-                                                        jalvonor = jalvonor + "品牌[" + SIString.TryStr(row["brand_name"]).Trim() + "]的";
+                                                        message = message + "品牌[" + SIString.TryStr(row["brand_name"]).Trim() + "]的";
                                                         validCount++;
                                                     }
                                                     if (this.gvList.DtSource.Columns.Contains("cls_no") && this.gvList.DtSource.Columns.Contains("cls_name"))
@@ -533,7 +533,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                                                         {
                                                             continue;
                                                         }
-                                                        jalvonor = jalvonor + "类别[" + SIString.TryStr(row["cls_name"]).Trim() + "]的";
+                                                        message = message + "类别[" + SIString.TryStr(row["cls_name"]).Trim() + "]的";
                                                         validCount++;
                                                     }
                                                     if (this.gvList.DtSource.Columns.Contains("item_no") && this.gvList.DtSource.Columns.Contains("item_name"))
@@ -542,15 +542,15 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                                                         {
                                                             continue;
                                                         }
-                                                        jalvonor = jalvonor + "商品[" + SIString.TryStr(row["item_name"]).Trim() + "]的";
+                                                        message = message + "商品[" + SIString.TryStr(row["item_name"]).Trim() + "]的";
                                                         validCount++;
                                                     }
                                                     if (this.gvList.DtSource.Columns.Contains("discount"))
                                                     {
                                                         if (row["discount"].ToString().Trim() == "")
                                                         {
-                                                            jalvonor += "折扣值不能为空！";
-                                                            retJalvonor = jalvonor;
+                                                            message += "折扣值不能为空！";
+                                                            retMessage = message;
                                                             return false;
                                                         }
                                                         if (this.MasterModel.rule_no == "DQ")
@@ -566,38 +566,38 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                                                                 {
                                                                     if (SIString.TryDec(row["full_qty"]) > 0)
                                                                     {
-                                                                        jalvonor += "折扣值不能小于等于0或大于1.00！";
-                                                                        retJalvonor = jalvonor;
+                                                                        message += "折扣值不能小于等于0或大于1.00！";
+                                                                        retMessage = message;
                                                                         return false;
                                                                     }
                                                                 }
                                                                 else
                                                                 {
-                                                                    jalvonor += "折扣值不能小于等于0或大于1.00！";
-                                                                    retJalvonor = jalvonor;
+                                                                    message += "折扣值不能小于等于0或大于1.00！";
+                                                                    retMessage = message;
                                                                     return false;
                                                                 }
                                                             }
                                                         }
                                                         else if (SIString.TryDec(row["discount"]) <= 0M || SIString.TryDec(row["discount"]) >= 1M)
                                                         {
-                                                            jalvonor += this.disBetweenZeroAndOneAlert;
-                                                            retJalvonor = jalvonor;
+                                                            message += this.disBetweenZeroAndOneAlert;
+                                                            retMessage = message;
                                                             return false;
                                                         }
                                                     }
                                                     if (((this.gvList.DtSource.Columns.Contains("full_amt") && (row["full_amt"] != null)) && ((row["full_amt"] != System.DBNull.Value) && (SIString.TryStr(row["full_amt"], "") != ""))) && (SIString.TryDec(row["full_amt"]) <= 0M))
                                                     {
-                                                        jalvonor += "买满金额不能小于等于0！";
-                                                        retJalvonor = jalvonor;
+                                                        message += "买满金额不能小于等于0！";
+                                                        retMessage = message;
                                                         return false;
                                                     }
                                                     if (((this.gvList.DtSource.Columns.Contains("full_qty") && (row["full_qty"] != null)) && ((row["full_qty"] != System.DBNull.Value) && (SIString.TryStr(row["full_qty"], "") != ""))))
                                                     {
                                                         if (SIString.TryDec(row["full_qty"]) <= 0M)
                                                         {
-                                                            jalvonor += "买满数量不能小于等于0！";
-                                                            retJalvonor = jalvonor;
+                                                            message += "买满数量不能小于等于0！";
+                                                            retMessage = message;
                                                             return false;
                                                         }
                                                         // The first parse keeps the fraction. The second
@@ -612,15 +612,15 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                                                             int num = Convert.ToInt32(Convert.ToDouble(row["full_qty"].ToString().Trim()));
                                                             if (num2 != num)
                                                             {
-                                                                jalvonor += "买满数量只能为正整数，请检查！";
-                                                                retJalvonor = jalvonor;
+                                                                message += "买满数量只能为正整数，请检查！";
+                                                                retMessage = message;
                                                                 return false;
                                                             }
                                                         }
                                                         catch (Exception)
                                                         {
-                                                            jalvonor += "买满数量只能为正整数，请检查！";
-                                                            retJalvonor = jalvonor;
+                                                            message += "买满数量只能为正整数，请检查！";
+                                                            retMessage = message;
                                                             return false;
                                                         }
                                                     }
@@ -635,15 +635,15 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                                                         }
                                                         if (SIString.TryDec(row["send_qty"]) <= 0M)
                                                         {
-                                                            jalvonor += "赠送数量不能小于等于0！";
-                                                            retJalvonor = jalvonor;
+                                                            message += "赠送数量不能小于等于0！";
+                                                            retMessage = message;
                                                             return false;
                                                         }
                                                     }
                                                     if ((this.MasterModel.rule_no == "MS") && this.gvList.DtSource.Columns.Contains("pay_amt") && SIString.TryDec(row["pay_amt"]) <= 0M)
                                                     {
-                                                        jalvonor += "金额不能小于等于0！";
-                                                        retJalvonor = jalvonor;
+                                                        message += "金额不能小于等于0！";
+                                                        retMessage = message;
                                                         return false;
                                                     }
                                                     if (this.gvList.DtSource.Columns.Contains("send_amt"))
@@ -656,15 +656,15 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                                                         {
                                                             if (((row["full_amt"] != null) && (row["full_amt"] != System.DBNull.Value) && (SIString.TryDec(row["full_amt"]) > 0M)) && ((row["send_amt"] != null) && (row["send_amt"] != System.DBNull.Value) && (SIString.TryDec(row["send_amt"]) <= 0M)))
                                                             {
-                                                                jalvonor += "减少金额不能小于等于0！";
-                                                                retJalvonor = jalvonor;
+                                                                message += "减少金额不能小于等于0！";
+                                                                retMessage = message;
                                                                 return false;
                                                             }
                                                         }
                                                         else if (SIString.TryDec(row["send_amt"]) <= 0M)
                                                         {
-                                                            jalvonor += "减少金额不能小于等于0！";
-                                                            retJalvonor = jalvonor;
+                                                            message += "减少金额不能小于等于0！";
+                                                            retMessage = message;
                                                             return false;
                                                         }
                                                     }
@@ -673,14 +673,14 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                                                     // above 0.
                                                     if (this.gvList.DtSource.Columns.Contains("add_amt") && SIString.TryDec(row["add_amt"]) < 0M)
                                                     {
-                                                        jalvonor += "增加金额不能小于0！";
-                                                        retJalvonor = jalvonor;
+                                                        message += "增加金额不能小于0！";
+                                                        retMessage = message;
                                                         return false;
                                                     }
                                                     if (this.gvList.DtSource.Columns.Contains("reduce_amt") && SIString.TryDec(row["reduce_amt"]) <= 0M)
                                                     {
-                                                        jalvonor += "减少金额不能小于等于0！";
-                                                        retJalvonor = jalvonor;
+                                                        message += "减少金额不能小于等于0！";
+                                                        retMessage = message;
                                                         return false;
                                                     }
                                                     if (this.gvList.DtSource.Columns.Contains("spec_price"))
@@ -693,15 +693,15 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                                                         {
                                                             if ((this.MasterModel.rule_no != "PG") && (SIString.TryDec(row["spec_price"]) < 0M))
                                                             {
-                                                                jalvonor += "偶数特价不能小于0！";
-                                                                retJalvonor = jalvonor;
+                                                                message += "偶数特价不能小于0！";
+                                                                retMessage = message;
                                                                 return false;
                                                             }
                                                         }
                                                         else if ((this.MasterModel.rule_no != "PG") && (SIString.TryDec(row["spec_price"]) <= 0M))
                                                         {
-                                                            jalvonor += "特价不能小于等于0！";
-                                                            retJalvonor = jalvonor;
+                                                            message += "特价不能小于等于0！";
+                                                            retMessage = message;
                                                             return false;
                                                         }
                                                     }
@@ -718,8 +718,8 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                                                     {
                                                         if (SIString.TryStr(row["group_no"]).Equals(""))
                                                         {
-                                                            jalvonor += "商品组号不能为空！";
-                                                            retJalvonor = jalvonor;
+                                                            message += "商品组号不能为空！";
+                                                            retMessage = message;
                                                             return false;
                                                         }
                                                         if (this.MasterModel.rule_no == "PG")
@@ -754,7 +754,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
         // also fails when no row reached the group check at all.
         if (groupNoFlag && this.MasterModel.rule_no == "PG")
         {
-            retJalvonor = "只有一组，不能使用组合促销！";
+            retMessage = "只有一组，不能使用组合促销！";
             return false;
         }
         // Plan PV is meant for members only, so the member type must be something other than "ALL"
@@ -763,7 +763,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
         {
             if (this.txtVipType.objNo.Text.Trim() == "ALL" || this.txtVipType.objNo.Text.Trim() == "N")
             {
-                retJalvonor = "请先选择会员等级，只有会员才能使用此方案！";
+                retMessage = "请先选择会员等级，只有会员才能使用此方案！";
                 return false;
             }
         }
@@ -778,10 +778,10 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
             {
                 if (this.gvSend.DtSource.Rows.Count <= 0 && this.gvSendOther.DtSource.Rows.Count <= 0)
                 {
-                    retJalvonor = "赠品不存在有效数据！请输入！";
+                    retMessage = "赠品不存在有效数据！请输入！";
                     return false;
                 }
-                retJalvonor = "";
+                retMessage = "";
 
 
                 foreach (System.Data.DataRow item in this.gvList.DtSource.Rows)
@@ -800,7 +800,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                             {
                                 // Missing gifts for all rows are collected into one message before
                                 // returning.
-                                retJalvonor += (this.MasterModel.range_flag == "C" ? "类别" : "品牌") + "[" + cls_no + "]未添加赠品！\r\n";
+                                retMessage += (this.MasterModel.range_flag == "C" ? "类别" : "品牌") + "[" + cls_no + "]未添加赠品！\r\n";
                             }
                         }
                     }
@@ -808,7 +808,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
 
 
                 }
-                if (retJalvonor.Length > 0)
+                if (retMessage.Length > 0)
                 {
                     return false;
                 }
@@ -822,7 +822,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 {
                     if (EVMETOR.Common.SIString.TryDec(row["qty"]) == 0)
                     {
-                        retJalvonor = "赠品[" + EVMETOR.Common.SIString.TryStr(row["item_name"]) + "]的数量不能为零！";
+                        retMessage = "赠品[" + EVMETOR.Common.SIString.TryStr(row["item_name"]) + "]的数量不能为零！";
                         return false;
                     }
                     temp++;
@@ -830,7 +830,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
             }
             if (temp == 0)
             {
-                retJalvonor = "赠品不存在有效数据！请输入！";
+                retMessage = "赠品不存在有效数据！请输入！";
                 return false;
             }
             // Every detail row with a non-zero row_id must have gift rows in gvSendOther. A row_id
@@ -886,7 +886,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
             }
             if (error.Length > 0)
             {
-                retJalvonor = error;
+                retMessage = error;
                 return false;
             }
         }
@@ -903,7 +903,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 {
                     if (EVMETOR.Common.SIString.TryDec(row["qty"]) == 0)
                     {
-                        retJalvonor = "礼券[" + EVMETOR.Common.SIString.TryStr(row["memo"]) + "]的数量不能为零！";
+                        retMessage = "礼券[" + EVMETOR.Common.SIString.TryStr(row["memo"]) + "]的数量不能为零！";
                         return false;
                     }
                     temp++;
@@ -911,7 +911,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
             }
             if (temp == 0)
             {
-                retJalvonor = "赠品不存在有效数据！请输入！";
+                retMessage = "赠品不存在有效数据！请输入！";
                 return false;
             }
             string error = string.Empty;
@@ -935,7 +935,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
             }
             if (error.Length > 0)
             {
-                retJalvonor = error;
+                retMessage = error;
                 return false;
             }
         }
@@ -943,10 +943,10 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
         {
             if (this.gvSetBCls.DtSource.Rows.Count <= 0)
             {
-                retJalvonor = "赠品不存在有效数据！请输入！";
+                retMessage = "赠品不存在有效数据！请输入！";
                 return false;
             }
-            retJalvonor = "";
+            retMessage = "";
 
 
             foreach (System.Data.DataRow item in this.gvList.DtSource.Rows)
@@ -958,14 +958,14 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                     DataRow[] dataRowTemps = this.gvSetBCls.DtSource.Select("(row_id = '" + row_id + "')");
                     if ((dataRowTemps == null || dataRowTemps.Length == 0))
                     {
-                        retJalvonor += "商品[" + cls_no + "]未添加赠品！\r\n";
+                        retMessage += "商品[" + cls_no + "]未添加赠品！\r\n";
                     }
                 }
 
 
 
             }
-            if (retJalvonor.Length > 0)
+            if (retMessage.Length > 0)
             {
                 return false;
             }
@@ -979,7 +979,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 int temp = 0;
                 for (int index = 0; index < this.gvSetBCls.DtSource.Rows.Count; index++)
                 {
-                    jalvonor = "第" + (index + 1).ToString() + "行中，";
+                    message = "第" + (index + 1).ToString() + "行中，";
                     if (this.gvSetBCls.DtSource.Columns.Contains("discount"))
                     {
                         DataRow row = this.gvSetBCls.DtSource.Rows[index];
@@ -996,8 +996,8 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
 
                             if ((SIString.TryDec(row["full_amt"]) <= 0M) && (SIString.TryStr(row["discount"]).Trim() != string.Empty))
                             {
-                                jalvonor += "买满金额等于0！";
-                                retJalvonor = jalvonor;
+                                message += "买满金额等于0！";
+                                retMessage = message;
                                 return false;
                             }
                         }
@@ -1014,17 +1014,17 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
 
                             if (SIString.TryDec(row["full_qty"]) <= 0M)
                             {
-                                jalvonor += "买满数量等于0！";
-                                retJalvonor = jalvonor;
+                                message += "买满数量等于0！";
+                                retMessage = message;
                                 return false;
                             }
                         }
                         // An entered discount must lie in (0, 1], so 1 is accepted here.
                         if (!(SIString.TryStr(row["discount"]).Trim() == string.Empty) && ((SIString.TryDec(row["discount"]) > 1M) || (SIString.TryDec(row["discount"]) <= 0M)))
                         {
-                            jalvonor = jalvonor + "折扣[" + SIString.TryStr(row["discount"]).Trim() + "]的";
-                            jalvonor += this.disBetweenZeroAndOneAlert;
-                            retJalvonor = jalvonor;
+                            message = message + "折扣[" + SIString.TryStr(row["discount"]).Trim() + "]的";
+                            message += this.disBetweenZeroAndOneAlert;
+                            retMessage = message;
                             return false;
                         }
                     }
@@ -1035,12 +1035,12 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 {
                     if (this.MasterModel.rule_no == "MA")
                     {
-                        retJalvonor = "未设置任何买满金额！";
+                        retMessage = "未设置任何买满金额！";
                         return false;
                     }
                     else if (this.MasterModel.rule_no == "MQ")
                     {
-                        retJalvonor = "未设置任何买满数量！";
+                        retMessage = "未设置任何买满数量！";
                         return false;
                     }
                 }
@@ -1055,14 +1055,14 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                         DataRow row = this.gvBrandOther.DtSource.Rows[index];
                         if (!(SIString.TryStr(row["brand_no"]).Trim() == string.Empty))
                         {
-                            jalvonor = "";
+                            message = "";
                             // MD brand discounts must be strictly between 0 and 1, so 1 fails
                             // here.
                             if ((SIString.TryDec(row["discount"]) >= 1M) || (SIString.TryDec(row["discount"]) <= 0M))
                             {
-                                jalvonor = jalvonor + "品牌[" + SIString.TryStr(row["brand_name"]).Trim() + "]的";
-                                jalvonor += this.disBetweenZeroAndOneAlert;
-                                retJalvonor = jalvonor;
+                                message = message + "品牌[" + SIString.TryStr(row["brand_name"]).Trim() + "]的";
+                                message += this.disBetweenZeroAndOneAlert;
+                                retMessage = message;
                                 return false;
                             }
                         }
@@ -1084,7 +1084,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 }
                 if (n == 0)
                 {
-                    retJalvonor = "品牌不存在有效数据！请输入！";
+                    retMessage = "品牌不存在有效数据！请输入！";
                     return false;
                 }
             }
@@ -1101,7 +1101,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                     }
                     if (n == 0)
                     {
-                        retJalvonor = "类别不存在有效数据！请输入！";
+                        retMessage = "类别不存在有效数据！请输入！";
                         return false;
                     }
                 }
@@ -1116,7 +1116,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                     }
                     if (n == 0)
                     {
-                        retJalvonor = "品牌不存在有效数据！请输入！";
+                        retMessage = "品牌不存在有效数据！请输入！";
                         return false;
                     }
                 }
@@ -1134,7 +1134,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                     }
                     if (n == 0)
                     {
-                        retJalvonor = "品牌不存在有效数据！请输入！";
+                        retMessage = "品牌不存在有效数据！请输入！";
                         return false;
                     }
                 }
@@ -1158,7 +1158,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                     }
                     if (tempCLS.Trim() != string.Empty)
                     {
-                        retJalvonor = "类别[" + tempCLS + "]没有品牌信息，请先增加或删除此行！";
+                        retMessage = "类别[" + tempCLS + "]没有品牌信息，请先增加或删除此行！";
                         return false;
                     }
                 }
@@ -1176,7 +1176,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                     }
                     if (k == 0)
                     {
-                        retJalvonor = "未设置折扣信息，请输入！";
+                        retMessage = "未设置折扣信息，请输入！";
                         return false;
                     }
                 }
@@ -1194,22 +1194,22 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 {
                     if (EVMETOR.Common.SIString.TryDec(dr["full_qty"]) > 0 && dr["discount"].ToString().Trim() == "")
                     {
-                        retJalvonor = "折扣信息中对应折扣不能为空，请重新设置！";
+                        retMessage = "折扣信息中对应折扣不能为空，请重新设置！";
                         return false;
                     }
                     else if (dr["full_qty"].ToString().Trim() == "" && dr["discount"].ToString().Trim() != "")
                     {
-                        retJalvonor = "折扣信息中对应买满数量不能为空，请重新设置！";
+                        retMessage = "折扣信息中对应买满数量不能为空，请重新设置！";
                         return false;
                     }
                     else if (EVMETOR.Common.SIString.TryDec(dr["full_qty"]) <= 0)
                     {
-                        retJalvonor = "折扣信息中买满数量需大于0，请重新设置！";
+                        retMessage = "折扣信息中买满数量需大于0，请重新设置！";
                         return false;
                     }
                     else if (EVMETOR.Common.SIString.TryDec(dr["discount"]) <= 0 || EVMETOR.Common.SIString.TryDec(dr["discount"]) > 1)
                     {
-                        retJalvonor = "折扣信息需大于0小于1，请重新设置！";
+                        retMessage = "折扣信息需大于0小于1，请重新设置！";
                         return false;
                     }
                     else
@@ -1220,7 +1220,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
             }
             if (discountCardinality == 0)
             {
-                retJalvonor = "未设置折扣信息，请输入！";
+                retMessage = "未设置折扣信息，请输入！";
                 return false;
             }
         }
@@ -1248,7 +1248,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 }
                 if (!string.IsNullOrEmpty(tempRUleNO) && tempRUleNO.Length > 0)
                 {
-                    retJalvonor = "类别[" + tempRUleNO.Substring(0, tempRUleNO.Length - 1) + "]下，未设置品牌。\r\n";
+                    retMessage = "类别[" + tempRUleNO.Substring(0, tempRUleNO.Length - 1) + "]下，未设置品牌。\r\n";
                     return false;
                 }
 
@@ -1256,7 +1256,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 // satisfy this check.
                 if (validCount == 0)
                 {
-                    retJalvonor = "不存在有效数据！请输入！";
+                    retMessage = "不存在有效数据！请输入！";
                     return false;
                 }
             }
@@ -1275,7 +1275,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 }
                 if (validCount == 0)
                 {
-                    retJalvonor = "没有添加类别！";
+                    retMessage = "没有添加类别！";
                     return false;
                 }
                 //添加品牌
@@ -1291,7 +1291,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 }
                 if (validCount == 0)
                 {
-                    retJalvonor = "没有添加品牌！";
+                    retMessage = "没有添加品牌！";
                     return false;
                 }
             }
@@ -1332,7 +1332,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 }
                 if (validCount == 0)
                 {
-                    retJalvonor = "请添加有效的促销明细信息！买满信息及赠送信息都必须填写！";
+                    retMessage = "请添加有效的促销明细信息！买满信息及赠送信息都必须填写！";
                     return false;
                 }
             }
@@ -1361,13 +1361,13 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 }
                 if (!string.IsNullOrEmpty(tempRUleNO) && tempRUleNO.Length > 0)
                 {
-                    retJalvonor = "类别[" + tempRUleNO.Substring(0, tempRUleNO.Length - 1) + "]下，未设置品牌。\r\n";
+                    retMessage = "类别[" + tempRUleNO.Substring(0, tempRUleNO.Length - 1) + "]下，未设置品牌。\r\n";
                     return false;
                 }
 
                 if (validCount == 0)
                 {
-                    retJalvonor = "不存在有效数据！请输入！";
+                    retMessage = "不存在有效数据！请输入！";
                     return false;
                 }
             }
@@ -1386,7 +1386,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 }
                 if (validCount == 0)
                 {
-                    retJalvonor = "没有添加类别！";
+                    retMessage = "没有添加类别！";
                     return false;
                 }
                 //添加品牌
@@ -1402,7 +1402,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
                 }
                 if (validCount == 0)
                 {
-                    retJalvonor = "没有添加品牌！";
+                    retMessage = "没有添加品牌！";
                     return false;
                 }
             }
@@ -1413,7 +1413,7 @@ public partial class ProCode_Prc_PromotionGuide : BasePage
         {
             if (validCount == 0)
             {
-                retJalvonor = "不存在有效数据！请输入！";
+                retMessage = "不存在有效数据！请输入！";
                 return false;
             }
         }

@@ -11,7 +11,7 @@ using EVMETOR.Common;
 public partial class ProCode_Sms_SendOne : BasePage
 {
     /// <summary>
-    /// Log writer and error-code lookup for all providers; getErrJalvonor returning empty is the only
+    /// Log writer and error-code lookup for all providers; getErrMessage returning empty is the only
     /// success signal used on this page.
     /// </summary>
     private EVMETOR.ISHOP4.BLL.MSMessFlowBll _mfb = new EVMETOR.ISHOP4.BLL.MSMessFlowBll();
@@ -90,14 +90,14 @@ public partial class ProCode_Sms_SendOne : BasePage
             sr.Close();
             srRead.Close();
             //解析返回的xml errCode
-            if (string.IsNullOrEmpty(_mfb.getErrJalvonor(retCode, sendSucpust)))
+            if (string.IsNullOrEmpty(_mfb.getErrMessage(retCode, sendSucpust)))
             {
                 InsertNewLog("1");
                 Alert("发送成功！", this.Page);
             }
             else
             {
-                Alert("短信发送失败：" + _mfb.getErrJalvonor(retCode, sendSucpust)
+                Alert("短信发送失败：" + _mfb.getErrMessage(retCode, sendSucpust)
                    + ",检测到服务器无法访问公网，此短信将会写到短信发送队列，由短信自动发送工具发送！", this.Page);
                 InsertNewLog("0");
                 return;
@@ -113,12 +113,12 @@ public partial class ProCode_Sms_SendOne : BasePage
             if (this.sendSucpust == "三三得玖")
             {
                 // "三三得玖" reports success with an "OK:" prefix, so any other reply is a failure and
-                // 200 stands in as the success code for getErrJalvonor.
+                // 200 stands in as the success code for getErrMessage.
                 if (!retCode[0].StartsWith("OK:"))
                 {
                     // Substring(6) assumes the failure text has at least six characters once line
                     // breaks are removed; a shorter reply throws and is caught as a network error.
-                    Alert("短信发送失败：" + _mfb.getErrJalvonor(retCode[0].Replace("\r\n", "").Substring(6).Trim(), sendSucpust)
+                    Alert("短信发送失败：" + _mfb.getErrMessage(retCode[0].Replace("\r\n", "").Substring(6).Trim(), sendSucpust)
                         + ",检测到服务器无法访问公网，此短信将会写到短信发送队列，由短信自动发送工具发送！", this.Page);
                     InsertNewLog("0");
                     return;
@@ -130,14 +130,14 @@ public partial class ProCode_Sms_SendOne : BasePage
             }
             else if (!int.TryParse(retCode[0], out ret))
             {
-                Alert("短信发送失败：" + _mfb.getErrJalvonor(ret, sendSucpust)
+                Alert("短信发送失败：" + _mfb.getErrMessage(ret, sendSucpust)
                         + ",检测到服务器无法访问公网，此短信将会写到短信发送队列，由短信自动发送工具发送！", this.Page);
                 InsertNewLog("0");
                 return;
             }
 
-            string errJalvonor = _mfb.getErrJalvonor(ret, sendSucpust);
-            if (string.IsNullOrEmpty(errJalvonor))
+            string errMessage = _mfb.getErrMessage(ret, sendSucpust);
+            if (string.IsNullOrEmpty(errMessage))
             {
                 InsertNewLog("1");
                 Alert("发送成功！", this.Page);
@@ -145,7 +145,7 @@ public partial class ProCode_Sms_SendOne : BasePage
             else
             {
                 InsertNewLog("0");
-                Alert("发送失败：" + errJalvonor + "\\r\\n此短信将会写到短信发送队列，由短信自动发送工具发送！", this.Page);
+                Alert("发送失败：" + errMessage + "\\r\\n此短信将会写到短信发送队列，由短信自动发送工具发送！", this.Page);
             }
       
         }

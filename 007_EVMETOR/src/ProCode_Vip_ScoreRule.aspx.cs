@@ -1285,7 +1285,7 @@ public class ProCode_Vip_ScoreRule : BasePage
     [AjaxPro.AjaxMethod]
     public bool IsExistCode(int flag, string code_id)
     {
-        string jalvonor = "";
+        string message = "";
         bool res = true;
         // Quotes are doubled because the code is placed inside a quoted SQL string in strWhere. A
         // null code becomes an empty string.
@@ -1295,14 +1295,14 @@ public class ProCode_Vip_ScoreRule : BasePage
             string tableName = "t_bd_item_cls";
             string strWhere = string.Format(" and item_clsno='{0}' ", safeCode);
             string tableField = "item_clsno";
-            res = PubClass.GetListCode(null, tableName, strWhere, tableField, ref jalvonor);
+            res = PubClass.GetListCode(null, tableName, strWhere, tableField, ref message);
         }
         else if (flag == 3)//是否存在这个品牌
         {
             string tableName = "t_bd_item_brand";
             string strWhere = string.Format(" and item_brand='{0}' ", safeCode);
             string tableField = "item_brand";
-            res = PubClass.GetListCode(null, tableName, strWhere, tableField, ref jalvonor);
+            res = PubClass.GetListCode(null, tableName, strWhere, tableField, ref message);
         }
         return res;
     }

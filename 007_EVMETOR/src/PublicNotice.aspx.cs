@@ -8,7 +8,7 @@ using System.Web.UI;
 using EVMETOR.WebControl;
 public partial class ProCode_Amd_PublicNotice : BasePage
 {
-    private EVMETOR.ISHOP4.BLL.SYSMailmsgInfoBll _sysJalvonorBll = new EVMETOR.ISHOP4.BLL.SYSMailmsgInfoBll();
+    private EVMETOR.ISHOP4.BLL.SYSMailmsgInfoBll _sysMessageBll = new EVMETOR.ISHOP4.BLL.SYSMailmsgInfoBll();
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -43,7 +43,7 @@ public partial class ProCode_Amd_PublicNotice : BasePage
     {
         ColumnsSetting.GetSettings(Request["menuId"].Trim(), 1, GVar.OperId, this.gvJalvonor);
         PagingBase pageModel = ColumnsSetting.GetPagingModel(this.gvJalvonor);//获取列参数
-        _sysJalvonorBll.GetMailJalvonorList(pageModel, GVar.LoginBranchNo, GVar.OperId);
+        _sysMessageBll.GetMailMessageList(pageModel, GVar.LoginBranchNo, GVar.OperId);
         ColumnsSetting.SetPagingModel(pageModel,this.gvJalvonor);//给Grid赋值
         // Rebinding clears both selected ids and the client list arrItemList, so no stale
         // selection survives a refresh.
@@ -83,7 +83,7 @@ public partial class ProCode_Amd_PublicNotice : BasePage
             return;
         }
         // No alert is shown when nothing was deleted; the list is refreshed either way.
-        if (_sysJalvonorBll.DelMailJalvonor(IDS) > 0)
+        if (_sysMessageBll.DelMailMessage(IDS) > 0)
         {
             BasePage.Alert("删除成功！", this.Page);
         }

@@ -761,10 +761,10 @@ public class ProCode_Pur_PurchaseGuide : BasePage
             {
                 if (drViewlarge_qty != "")
                 {
-                    string priceJalvonor = ((TextBox)(e.Row.Cells[colqty].Controls[0])).Text;
+                    string priceMessage = ((TextBox)(e.Row.Cells[colqty].Controls[0])).Text;
 
 
-                    ((TextBox)(e.Row.Cells[colLarge_qty].Controls[0])).Text = SIString.TryDec(priceJalvonor).ToString();
+                    ((TextBox)(e.Row.Cells[colLarge_qty].Controls[0])).Text = SIString.TryDec(priceMessage).ToString();
                 }
             }
         }

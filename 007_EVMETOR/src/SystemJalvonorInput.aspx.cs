@@ -7,7 +7,7 @@ using EVMETOR.ISHOP4.BLL;
 using System.Web.UI;
 public partial class ProCode_Amd_SystemJalvonorInput : BasePage
 {
-    EVMETOR.ISHOP4.BLL.SYSMailmsgInfoBll _sysMailJalvonorBll = new EVMETOR.ISHOP4.BLL.SYSMailmsgInfoBll();
+    EVMETOR.ISHOP4.BLL.SYSMailmsgInfoBll _sysMailMessageBll = new EVMETOR.ISHOP4.BLL.SYSMailmsgInfoBll();
     EVMETOR.ISHOP4.MODEL.t_sys_mailmsg_info model = new EVMETOR.ISHOP4.MODEL.t_sys_mailmsg_info();
     EVMETOR.ISHOP4.BLL.BDBranchInfoBll _dbBranchInfoBll = new EVMETOR.ISHOP4.BLL.BDBranchInfoBll();
     /// <summary>
@@ -120,7 +120,7 @@ public partial class ProCode_Amd_SystemJalvonorInput : BasePage
         // Save stays disabled for a loaded notice, so a view cannot be republished until
         // Add or copy-add re-enables it.
         this.btnSave.Enabled = false;
-        DataTable detailDst = _sysMailJalvonorBll.GetMailJalvonor(typeId);
+        DataTable detailDst = _sysMailMessageBll.GetMailMessage(typeId);
         if (detailDst.Rows.Count > 0)
         {
             oper_name.Text = detailDst.Rows[0]["oper_id"].ToString();
@@ -131,7 +131,7 @@ public partial class ProCode_Amd_SystemJalvonorInput : BasePage
             jalvonor_detail.Text = detailDst.Rows[0]["jalvonor_detail"].ToString();
         }
         // This runs even when no row was found for typeId.
-        _sysMailJalvonorBll.SetHasRead(typeId.ToString(), GVar.LoginBranchNo);
+        _sysMailMessageBll.SetHasRead(typeId.ToString(), GVar.LoginBranchNo);
     }
 
     protected void btnInsert_Click(object sender, EventArgs e)
@@ -191,7 +191,7 @@ public partial class ProCode_Amd_SystemJalvonorInput : BasePage
 
         // The date is taken from the server clock, not the read-only date box, and toBranch keeps
         // the raw input.
-        t_sys_mailmsg_info modelJalvonor = new t_sys_mailmsg_info()
+        t_sys_mailmsg_info modelMessage = new t_sys_mailmsg_info()
         {
             oper_id = GVar.OperId,
             jalvonor_from = GVar.LoginBranchNo,
@@ -200,7 +200,7 @@ public partial class ProCode_Amd_SystemJalvonorInput : BasePage
             jalvonor_detail = jalvonor_detail.Text,
             toBranch = txtTo.objNo.Text
         };
-        if (_sysMailJalvonorBll.InsertMailJalvonor(modelJalvonor, toStrBranchs))
+        if (_sysMailMessageBll.InsertMailMessage(modelMessage, toStrBranchs))
         {
             BasePage.Alert("发布成功！", this.Page);
             // Save is disabled after success so the same notice is not published twice.

@@ -809,7 +809,7 @@ public partial class ProCode_VIP_ValueCardRecharge : BasePage
         model.memo = txtMemo.Text.Trim();
         model.sale_id = String.IsNullOrEmpty(txtSaleman.objNo.Text.Trim()) ? "9999" : txtSaleman.objNo.Text.Trim();
 
-        string errJalvonor = "";
+        string errMessage = "";
 
         string rechargePayWay = ddlPayType.SelectedValue.Trim();//充值方式
         model.branch_no = GVar.LoginBranchNo;//分店编号
@@ -818,7 +818,7 @@ public partial class ProCode_VIP_ValueCardRecharge : BasePage
         if (hideCardType.Text.Trim() == "1")
         {
             operFlag = _objVipInfoBll.UpdateResidualAmtNew(model, flow_no, 0, rechargePayWay, vipSavamtTopSendAmt, vipSavamtTopSendCnt,
-                paraSend_Cert_code, paraSend_cert_perqty, paraSend_cert_cnt, paraAcc_amt, txtSendCertAmt.Value, ref errJalvonor, GVar.OperGuid);
+                paraSend_Cert_code, paraSend_cert_perqty, paraSend_cert_cnt, paraAcc_amt, txtSendCertAmt.Value, ref errMessage, GVar.OperGuid);
         }
         else
         {
@@ -841,7 +841,7 @@ public partial class ProCode_VIP_ValueCardRecharge : BasePage
                 certbags_sale_num = certbagsSaleNum
             };
             operFlag = _objVipInfoBll.UpdateResidualAmt(dto, GVar.OperGuid);
-            errJalvonor = dto.errJalvonor;
+            errMessage = dto.errMessage;
         }
 
 
@@ -860,7 +860,7 @@ public partial class ProCode_VIP_ValueCardRecharge : BasePage
                 if (accNum != 0)
                 {
                     model.memo = "充值优惠积分赠送";
-                    _rmVipInfoBll.AddScore(model, accNum, ref errJalvonor, flow_no);
+                    _rmVipInfoBll.AddScore(model, accNum, ref errMessage, flow_no);
                 }
             }
             else
@@ -961,7 +961,7 @@ public partial class ProCode_VIP_ValueCardRecharge : BasePage
         }
         else
         {
-            Alert(string.Format("充值失败！{0}", errJalvonor), this.Page);
+            Alert(string.Format("充值失败！{0}", errMessage), this.Page);
         }
     }
 
@@ -972,22 +972,22 @@ public partial class ProCode_VIP_ValueCardRecharge : BasePage
             return string.Empty;
         }
         checkFlag = checkFlag.Trim().ToUpper();
-        string showJalvonor = string.Empty;
+        string showMessage = string.Empty;
         if (checkFlag == "C")
         {
-            return _objVipInfoBll.GetItemClassNames(specCheckItems, ref showJalvonor);
+            return _objVipInfoBll.GetItemClassNames(specCheckItems, ref showMessage);
         }
         else if (checkFlag == "B")
         {
-            return _objVipInfoBll.GetItemBrandNames(specCheckItems, ref showJalvonor);
+            return _objVipInfoBll.GetItemBrandNames(specCheckItems, ref showMessage);
         }
         else if (checkFlag == "I")
         {
-            return _objVipInfoBll.GetItemNames(specCheckItems, ref showJalvonor);
+            return _objVipInfoBll.GetItemNames(specCheckItems, ref showMessage);
         }
         else if (checkFlag == "J")
         {
-            return _objVipInfoBll.GetStoredNames(specCheckItems, GVar.LoginBranchNo, ref showJalvonor);
+            return _objVipInfoBll.GetStoredNames(specCheckItems, GVar.LoginBranchNo, ref showMessage);
         }
 
         return string.Empty;
@@ -1302,7 +1302,7 @@ public partial class ProCode_VIP_ValueCardRecharge : BasePage
                     decimal.TryParse(aryPrintAppS[9], out scBalance);
 
                     int length = 16;
-                    string lineJalvonor = string.Empty;
+                    string lineMessage = string.Empty;
                     string tempScTypeDes = scItems;
                     if (tempScTypeDes.Length <= length)
                     {
@@ -1311,19 +1311,19 @@ public partial class ProCode_VIP_ValueCardRecharge : BasePage
                     else
                     {
                         parameter.Append(string.Format(" 充值专项: {0}-{1}\\r\\n", scAppSTypeDes, tempScTypeDes.Substring(0, length)));
-                        lineJalvonor = tempScTypeDes.Substring(length);
+                        lineMessage = tempScTypeDes.Substring(length);
                         length = 30;
                         while (true)
                         {
-                            if (lineJalvonor.Length <= length)
+                            if (lineMessage.Length <= length)
                             {
-                                parameter.Append(string.Format("  {0}\\r\\n", lineJalvonor));
+                                parameter.Append(string.Format("  {0}\\r\\n", lineMessage));
                                 break;
                             }
                             else
                             {
-                                parameter.Append(string.Format("  {0}\\r\\n", lineJalvonor.Substring(0, length)));
-                                lineJalvonor = lineJalvonor.Substring(length);
+                                parameter.Append(string.Format("  {0}\\r\\n", lineMessage.Substring(0, length)));
+                                lineMessage = lineMessage.Substring(length);
                             }
                         }
                     }                   
@@ -1343,7 +1343,7 @@ public partial class ProCode_VIP_ValueCardRecharge : BasePage
                     decimal.TryParse(aryPrintAppS[14], out scBalance);
 
                     int length = 12;
-                    string lineJalvonor = string.Empty;
+                    string lineMessage = string.Empty;
                     string tempScTypeDes = scItems;
                     if (tempScTypeDes.Length <= length)
                     {
@@ -1352,19 +1352,19 @@ public partial class ProCode_VIP_ValueCardRecharge : BasePage
                     else
                     {
                         parameter.Append(string.Format(" 充值赠送专项: {0}-{1}\\r\\n", scAppSTypeDes, tempScTypeDes.Substring(0, length)));
-                        lineJalvonor = tempScTypeDes.Substring(length); 
+                        lineMessage = tempScTypeDes.Substring(length); 
                         length = 30;
                         while (true)
                         {
-                            if (lineJalvonor.Length <= length)
+                            if (lineMessage.Length <= length)
                             {
-                                parameter.Append(string.Format("  {0}\\r\\n", lineJalvonor));
+                                parameter.Append(string.Format("  {0}\\r\\n", lineMessage));
                                 break;
                             }
                             else
                             {
-                                parameter.Append(string.Format("  {0}\\r\\n", lineJalvonor.Substring(0, length)));
-                                lineJalvonor = lineJalvonor.Substring(length);
+                                parameter.Append(string.Format("  {0}\\r\\n", lineMessage.Substring(0, length)));
+                                lineMessage = lineMessage.Substring(length);
                             }
                         }
                     }                   

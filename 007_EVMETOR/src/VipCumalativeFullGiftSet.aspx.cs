@@ -16,7 +16,7 @@ public partial class ProCode_Vip_VipCumalativeFullGiftSet : BasePage
 {
     private RmVipCumalativeFullGiftBll _masterBll = new RmVipCumalativeFullGiftBll();
     private SheetManageBLL _SMBll = new SheetManageBLL();
-    private string _jalvonor = string.Empty;
+    private string _message = string.Empty;
 
     public t_rm_vipcumalativefullgift_master MasterModel
     {
@@ -1033,9 +1033,9 @@ public partial class ProCode_Vip_VipCumalativeFullGiftSet : BasePage
         }
 
         hidCurrentPage.Text = "2";
-        if (!DetailValid(ref _jalvonor))
+        if (!DetailValid(ref _message))
         {
-            Alert(_jalvonor, Page);
+            Alert(_message, Page);
             return;
         }
 
@@ -1123,11 +1123,11 @@ public partial class ProCode_Vip_VipCumalativeFullGiftSet : BasePage
             MasterModel.sheet_no = PubClass.GetSheetNo("LJ");
         }
 
-        string jalvonor = "";
-        this._masterBll.CheckData(MasterModel, detailData, ref jalvonor);
-        if (jalvonor != "")
+        string message = "";
+        this._masterBll.CheckData(MasterModel, detailData, ref message);
+        if (message != "")
         {
-            Alert(jalvonor, Page);
+            Alert(message, Page);
             return;
         }
 
@@ -1159,12 +1159,12 @@ public partial class ProCode_Vip_VipCumalativeFullGiftSet : BasePage
         }
     }
 
-    public bool DetailValid(ref string retJalvonor)
+    public bool DetailValid(ref string retMessage)
     {
-        retJalvonor = string.Empty;
+        retMessage = string.Empty;
 
         #region Variable Defining
-        string jalvonorHead = string.Empty;
+        string messageHead = string.Empty;
         int detailCount = 0;
         int detailCount2 = 0;
         #endregion
@@ -1173,7 +1173,7 @@ public partial class ProCode_Vip_VipCumalativeFullGiftSet : BasePage
         {
             var gvRow = gvList.DtSource.Rows[i];
 
-            jalvonorHead = "第" + Convert.ToString(i + 1) + "行中，";
+            messageHead = "第" + Convert.ToString(i + 1) + "行中，";
 
             if (gvList.DtSource.Columns.Contains("brand_no") &&
                gvList.DtSource.Columns.Contains("brand_name"))
@@ -1182,7 +1182,7 @@ public partial class ProCode_Vip_VipCumalativeFullGiftSet : BasePage
                 {
                     continue;
                 }
-                jalvonorHead = jalvonorHead + "品牌[" + SIString.TryStr(gvRow["brand_name"]).Trim() + "]的";
+                messageHead = messageHead + "品牌[" + SIString.TryStr(gvRow["brand_name"]).Trim() + "]的";
                 detailCount++;
             }
 
@@ -1193,7 +1193,7 @@ public partial class ProCode_Vip_VipCumalativeFullGiftSet : BasePage
                 {
                     continue;
                 }
-                jalvonorHead = jalvonorHead + "类别[" + SIString.TryStr(gvRow["cls_name"]).Trim() + "]的";
+                messageHead = messageHead + "类别[" + SIString.TryStr(gvRow["cls_name"]).Trim() + "]的";
                 detailCount++;
             }
 
@@ -1204,15 +1204,15 @@ public partial class ProCode_Vip_VipCumalativeFullGiftSet : BasePage
                 {
                     continue;
                 }
-                jalvonorHead = jalvonorHead + "商品[" + SIString.TryStr(gvRow["item_name"]).Trim() + "]的";
+                messageHead = messageHead + "商品[" + SIString.TryStr(gvRow["item_name"]).Trim() + "]的";
                 detailCount++;
             }
 
             //检验是否非法的是否属于赠送范围项
             if (gvList.DtSource.Columns.Contains("var_value") && gvRow["var_value"].ToString().Trim() != "0" && gvRow["var_value"].ToString().Trim() != "1")
             {
-                jalvonorHead += "是否属于赠送范围项只能为 1 或 0  ！";
-                retJalvonor = jalvonorHead;
+                messageHead += "是否属于赠送范围项只能为 1 或 0  ！";
+                retMessage = messageHead;
                 return false;
             }
         }
@@ -1233,13 +1233,13 @@ public partial class ProCode_Vip_VipCumalativeFullGiftSet : BasePage
 
         if (detailCount == 0)
         {
-            retJalvonor = "累积买满范围明细中不存在有效数据！请输入！";
+            retMessage = "累积买满范围明细中不存在有效数据！请输入！";
             return false;
         }
 
         if (detailCount2 == 0)
         {
-            retJalvonor = "赠送商品范围明细中不存在有效数据！请输入！";
+            retMessage = "赠送商品范围明细中不存在有效数据！请输入！";
             return false;
         }
 

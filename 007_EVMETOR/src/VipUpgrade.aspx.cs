@@ -261,13 +261,13 @@ public partial class ProCode_Vip_VipUpgrade : BasePage
     }
     private DataTable getdata()
     {
-        DataTable dtJalvonor = bll.GetUpgradeList();
+        DataTable dtMessage = bll.GetUpgradeList();
         // An empty result gets one blank row so the grid still renders its header and layout.
-        if (dtJalvonor.Rows.Count <= 0)
+        if (dtMessage.Rows.Count <= 0)
         {
-            dtJalvonor.Rows.Add(dtJalvonor.NewRow());
+            dtMessage.Rows.Add(dtMessage.NewRow());
         }
-        return dtJalvonor;
+        return dtMessage;
     }
 
     protected void rdoUpgrade_SelectedChanged(object sender, EventArgs e)

@@ -467,32 +467,32 @@ public partial class ProCode_Vip_ScoreToGoods : BasePage
             return false;
         }
 
-        string jalvonor = "当前会员卡的状态为：{0}，不能冲减积分！";
+        string message = "当前会员卡的状态为：{0}，不能冲减积分！";
         decimal thissocre;
 
         CardStatus cardStatus = (CardStatus)(Convert.ToInt16(model.card_status));
         switch (cardStatus)
         {
             case CardStatus.Reporting_loss:
-                jalvonor = string.Format(jalvonor, "挂失");
+                message = string.Format(message, "挂失");
                 break;
             case CardStatus.Invalid:
-                jalvonor = string.Format(jalvonor, "作废");
+                message = string.Format(message, "作废");
                 break;
             case CardStatus.Blacklist:
-                jalvonor = string.Format(jalvonor, "黑名单");
+                message = string.Format(message, "黑名单");
                 break;
             case CardStatus.UnInvalid:
-                jalvonor = string.Format(jalvonor, "无效");
+                message = string.Format(message, "无效");
                 break;
             case CardStatus.Noactivated:
-                jalvonor = string.Format(jalvonor, "未激活");
+                message = string.Format(message, "未激活");
                 break;
         }
         if (model.card_status != "0")
         {
             ret.Statues = -5;
-            ret.Message = jalvonor;
+            ret.Message = message;
             return false;
         }
         thissocre = Convert.ToDecimal((model.acc_num ?? 0) - (model.dec_num ?? 0));
@@ -537,31 +537,31 @@ public partial class ProCode_Vip_ScoreToGoods : BasePage
             return false;
         }
 
-        string jalvonor = "当前会员卡的状态为：{0}，不能冲减积分！";
+        string message = "当前会员卡的状态为：{0}，不能冲减积分！";
         decimal thissocre;
         //w_Vip_CardStatus
         CardStatus cardStatus = (CardStatus)(Convert.ToInt16(model.card_status));
         switch (cardStatus)
         {
             case CardStatus.Reporting_loss:
-                jalvonor = string.Format(jalvonor, "挂失");
+                message = string.Format(message, "挂失");
                 break;
             case CardStatus.Invalid:
-                jalvonor = string.Format(jalvonor, "作废");
+                message = string.Format(message, "作废");
                 break;
             case CardStatus.Blacklist:
-                jalvonor = string.Format(jalvonor, "黑名单");
+                message = string.Format(message, "黑名单");
                 break;
             case CardStatus.UnInvalid:
-                jalvonor = string.Format(jalvonor, "无效");
+                message = string.Format(message, "无效");
                 break;
             case CardStatus.Noactivated:
-                jalvonor = string.Format(jalvonor, "未激活");
+                message = string.Format(message, "未激活");
                 break;
         }
         if (model.card_status != "0")
         {
-            RegisterJs2("SHOW", string.Format("alert('{0}')",jalvonor), this.Page);
+            RegisterJs2("SHOW", string.Format("alert('{0}')",message), this.Page);
             return false;
         }
         thissocre = Convert.ToDecimal((model.acc_num ?? 0) - (model.dec_num ?? 0));
@@ -692,7 +692,7 @@ public partial class ProCode_Vip_ScoreToGoods : BasePage
             thisScore = 0;
             thisScore = Convert.ToDecimal(score.Trim());
 
-            string jalvonorStr = "1";//操作状态返回信息
+            string messageStr = "1";//操作状态返回信息
             bool isAreaLogin = GVar.IsAreaOper;
             string loginAreaNo = GVar.CBranchAearNo;
             Dictionary<string, string> condi = new Dictionary<string, string>();
@@ -713,41 +713,41 @@ public partial class ProCode_Vip_ScoreToGoods : BasePage
                 //指定你要检查的密码
                 if (model.pass.ToString().Trim() != password.Trim())
                 {
-                    jalvonorStr = "输入的密码不正确，请重新输入！";
-                    return jalvonorStr;
+                    messageStr = "输入的密码不正确，请重新输入！";
+                    return messageStr;
                 }
                 if (string.IsNullOrEmpty(model.Type_Name))
                 {
-                    jalvonorStr = "alert('此卡卡类别不存在！')";
-                    return jalvonorStr;
+                    messageStr = "alert('此卡卡类别不存在！')";
+                    return messageStr;
                 }
                 if (model.AccingFlag != "1")
                 {
-                    jalvonorStr = "alert('此卡不是积分卡！')";
-                    return jalvonorStr;
+                    messageStr = "alert('此卡不是积分卡！')";
+                    return messageStr;
                 }
 
-                string jalvonor = "当前会员卡的状态为：{0}，不能冲减积分！";
+                string message = "当前会员卡的状态为：{0}，不能冲减积分！";
                 decimal thissocre;
                 CardStatus cardStatus = (CardStatus)(Convert.ToInt16(model.card_status));
                 switch (cardStatus)
                 {
                     case CardStatus.Reporting_loss:
-                        jalvonor = string.Format(jalvonor, "挂失");
+                        message = string.Format(message, "挂失");
                         break;
                     case CardStatus.Invalid:
-                        jalvonor = string.Format(jalvonor, "作废");
+                        message = string.Format(message, "作废");
                         break;
                     case CardStatus.Blacklist:
-                        jalvonor = string.Format(jalvonor, "黑名单");
+                        message = string.Format(message, "黑名单");
                         break;
                     case CardStatus.UnInvalid:
-                        jalvonor = string.Format(jalvonor, "无效");
+                        message = string.Format(message, "无效");
                         break;
                 }
                 if (model.card_status != "0")
                 {
-                    RegisterJs2("SHOW", string.Format("alert('{0}')", jalvonor), this.Page);
+                    RegisterJs2("SHOW", string.Format("alert('{0}')", message), this.Page);
                 }
                 thissocre = Convert.ToDecimal((model.acc_num ?? 0) - (model.dec_num ?? 0));
 
@@ -758,17 +758,17 @@ public partial class ProCode_Vip_ScoreToGoods : BasePage
 
                 if (GVar.IsAreaOper && !_objBranchBll.ExistBranchArear(GVar.CBranchAearNo) && GVar.LoginBranchNo.Trim().Equals("0000"))
                 {
-                    jalvonorStr = "alert('当前区域不包含总部，请选择分店登录！')";
-                    return jalvonorStr;
+                    messageStr = "alert('当前区域不包含总部，请选择分店登录！')";
+                    return messageStr;
                 }
             }
             else
             {
-                jalvonorStr = "当前会员ID无效！";
-                return jalvonorStr;
+                messageStr = "当前会员ID无效！";
+                return messageStr;
             }
-            jalvonorStr = "1";
-            return jalvonorStr;
+            messageStr = "1";
+            return messageStr;
         }
         catch (Exception ex)
         {

@@ -142,7 +142,7 @@ namespace EVMETOR.ESHOP5.WebApi
                 List<TBarcodeDTO> barcodeDetailDTOs = data["barcodeDetails"] == null
                     ? null : data["barcodeDetails"].ToObject<List<TBarcodeDTO>>();
 
-                string errorJalvonor = "";
+                string errorMessage = "";
                 //若存在相同item_no、item_sty，需要将layers、qty相加
                 detailDTOs = MergeDetailDTO(detailDTOs);
                 insertedDetailDTOs = insertedDetailDTOs == null ? null : MergeDetailDTO(insertedDetailDTOs);
@@ -173,16 +173,16 @@ namespace EVMETOR.ESHOP5.WebApi
                 //保存表头
                 TMasterDTO retMasDTO = ((BaseBusinessAppService<TMasterDTO, TDetailDTO, TOrderDTO, TItemDTO, TBarcodeDTO, TMaster, TDetail>)FSBusAS).SaveSheet(masDTO, detailDTOs,
                     insertedDetailDTOs, deleteddetailDTOs, updateddetailDTOs, barcodeDetailDTOs,
-                    CurrentOperId, CurrentOperName, CurrentBranchNo, CurrentBranchName, ref errorJalvonor);
+                    CurrentOperId, CurrentOperName, CurrentBranchNo, CurrentBranchName, ref errorMessage);
                 if (retMasDTO == null)
                 {
                     ret.success = false;
-                    ret.message = errorJalvonor;
+                    ret.message = errorMessage;
                     return ret;
                 }
 
                 ret.master = retMasDTO;
-                ret.message = errorJalvonor;
+                ret.message = errorMessage;
                 return ret;
             }
             catch (Exception ex)
@@ -705,7 +705,7 @@ namespace EVMETOR.ESHOP5.WebApi
                         return ret;
                     }
                 }
-                string errJalvonor = "";
+                string errMessage = "";
                 string branchNo = data["branchNo"].ToObject<string>();
                 string gridPattern = data["gridPattern"].ToObject<string>();
                 //验证gridPattern参数是否有效
@@ -725,7 +725,7 @@ namespace EVMETOR.ESHOP5.WebApi
                 //调用获取商品方法，获取数据内存满足排序优先
                 List<TItemDTO> items = null;
                 int items_count = FSBusAS.GetItems(branchNo, param, CurrentOperId, CurrentBranchNo,
-                    out items, out errJalvonor, selectPageRowId: gridPattern);
+                    out items, out errMessage, selectPageRowId: gridPattern);
 
                 //筛选商品后的数量
                 int enter_item_count = DistCountEnterItem(items, gridPattern);
@@ -943,13 +943,13 @@ namespace EVMETOR.ESHOP5.WebApi
                 if (!string.IsNullOrEmpty(branchNoParam))
                     branchNo = data[branchNoParam].ToObject<string>();
 
-                string errorJalvonor = "";
+                string errorMessage = "";
                 Dictionary<string, object> param = CreateQueryParamDic(data);
 
                 //调用获取单据明细的方法
                 TDetailDTO dto = null;
                 int count = ((BaseBusinessAppService<TMasterDTO, TDetailDTO, TOrderDTO, TItemDTO, TBarcodeDTO, TMaster, TDetail>)FSBusAS).GetScanDetail(branchNo, itemBarcode, qty, param,
-                    CurrentOperId, CurrentBranchNo, out dto, out errorJalvonor);
+                    CurrentOperId, CurrentBranchNo, out dto, out errorMessage);
 
                 if (count == 1)
                 {
@@ -967,7 +967,7 @@ namespace EVMETOR.ESHOP5.WebApi
                 {
                     //扫描失败
                     ret.success = false;
-                    ret.message = errorJalvonor;
+                    ret.message = errorMessage;
                 }
 
                 return ret;
@@ -1190,7 +1190,7 @@ namespace EVMETOR.ESHOP5.WebApi
                     branchNo = dic[branchNoParam];
                 }
                 int count = 0;     //文件中的记录总数
-                string errJalvonor = string.Empty;
+                string errMessage = string.Empty;
                 string errRepeat = string.Empty;
                 bool isFlag = false;
                 string recData = string.Empty;
@@ -1198,7 +1198,7 @@ namespace EVMETOR.ESHOP5.WebApi
                 List<TDetailDTO> bodyDTOs = new List<TDetailDTO>();
                 bodyDTOs = ((BaseBusinessAppService<TMasterDTO, TDetailDTO, TOrderDTO, TItemDTO, TBarcodeDTO, TMaster, TDetail>)FSBusAS).GetImportNo(fileServerPath
                     , extension, branchNo, dic
-                    , CurrentOperId, CurrentBranchNo, out count, out errJalvonor, rootPath, out isFlag, out errRepeat);
+                    , CurrentOperId, CurrentBranchNo, out count, out errMessage, rootPath, out isFlag, out errRepeat);
                 int inportCount = 0;
                 if (bodyDTOs != null && bodyDTOs.Count > 0)
                 {
@@ -1223,7 +1223,7 @@ namespace EVMETOR.ESHOP5.WebApi
                         {
                             retData.message += errRepeat;
                         }
-                        retData.message += "|" + errJalvonor;
+                        retData.message += "|" + errMessage;
                     }
                 }
                 else
@@ -1299,11 +1299,11 @@ namespace EVMETOR.ESHOP5.WebApi
             }
 
             List<string> lstInvalidData;
-            string errJalvonor = string.Empty;
+            string errMessage = string.Empty;
             string errRepeat = string.Empty;
             List<TDetailDTO> details = ((BaseBusinessAppService<TMasterDTO, TDetailDTO, TOrderDTO, TItemDTO, TBarcodeDTO, TMaster, TDetail>)FSBusAS).GetImportData(fileServerPath
                 , hasColumnHeader, columnMaps, branchNo, param
-                , CurrentOperId, CurrentBranchNo, out lstInvalidData, out errRepeat, rootPath, out errJalvonor);
+                , CurrentOperId, CurrentBranchNo, out lstInvalidData, out errRepeat, rootPath, out errMessage);
 
             if (details == null || details.Count == 0)
             {
@@ -1335,7 +1335,7 @@ namespace EVMETOR.ESHOP5.WebApi
                     {
                         ret.message += errRepeat;
                     }
-                    ret.message += "|" + errJalvonor;
+                    ret.message += "|" + errMessage;
                 }
             }
 

@@ -663,20 +663,20 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// <summary>
         /// 激活卡：未激活（card_status=2）的卡改为正常
         /// </summary>
-        public bool AliveVipCard(string cardNo, string saleId, ref string jalvonor)
+        public bool AliveVipCard(string cardNo, string saleId, ref string message)
         {
             DataRow card = FindCard("", cardNo);
             if (card == null)
             {
-                jalvonor = "卡号不存在！";
+                message = "卡号不存在！";
                 return false;
             }
             if (card["card_status"].ToString() != "2")
             {
-                jalvonor = "该卡不是未激活的卡！";
+                message = "该卡不是未激活的卡！";
                 return false;
             }
-            jalvonor = "卡激活成功！";
+            message = "卡激活成功！";
             return _dal.AliveVipCard(card["card_no"].ToString(), saleId);
         }
 
@@ -1820,7 +1820,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
         /// <summary>
         /// 积分商城兑礼：扣 adAcc 积分；isSend（门店发货）时按 olScoreItem 每行 item_no、item_qty 减门店库存
         /// </summary>
-        public bool OLScoreUpdateStock(DataTable olScoreItem, bool isSend, string branchNo, string cardId, string operId, decimal adAcc, ref string errJalvonor)
+        public bool OLScoreUpdateStock(DataTable olScoreItem, bool isSend, string branchNo, string cardId, string operId, decimal adAcc, ref string errMessage)
         {
             List<SqlCommandInfo> cmds = new List<SqlCommandInfo>(_dal.ChangeAccCmds(cardId, branchNo, "", operId, "O", -adAcc, "积分商城兑礼"));
             if (isSend && olScoreItem != null)
@@ -1830,7 +1830,7 @@ namespace EVMETOR.ISHOP4.WEBSERVICE
             }
             if (!_dal.ExecuteTran(cmds))
             {
-                errJalvonor = "会员积分不足！";
+                errMessage = "会员积分不足！";
                 return false;
             }
             return true;

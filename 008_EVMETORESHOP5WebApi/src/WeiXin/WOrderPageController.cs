@@ -40,15 +40,15 @@ namespace EVMETOR.ESHOP5.WebApi.WeiXin
 
                 var func = data["func"].ToObject<string>();
 
-                var errJalvonor = string.Empty;
+                var errMessage = string.Empty;
                 var token = string.Empty;
-                // The service reports failure through its return value and errJalvonor; the token is
+                // The service reports failure through its return value and errMessage; the token is
                 // only sent back when it returns true.
-                var success = WPAS.GetToken(func, out token, out errJalvonor);
+                var success = WPAS.GetToken(func, out token, out errMessage);
                 if (!success)
                 {
                     responseDto.success = false;
-                    responseDto.message = errJalvonor;
+                    responseDto.message = errMessage;
                     return responseDto;
                 }
 

@@ -65,27 +65,27 @@ namespace EVMETOR.ESHOP5.Application.WeiXin
 
         /// <summary>
         /// 微信订单页打开微店功能 func 时所用的微店令牌：微店已开通（wxd_shopid）时向微店平台（系统参数 wxd_api_domain）
-        /// 为本店与当前操作员取令牌（OperGrantService.GetWxdToken，有效期内取缓存）。取不到时返回 false，errJalvonor 为原因。
+        /// 为本店与当前操作员取令牌（OperGrantService.GetWxdToken，有效期内取缓存）。取不到时返回 false，errMessage 为原因。
         /// </summary>
-        public bool GetToken(string func, out string token, out string errJalvonor)
+        public bool GetToken(string func, out string token, out string errMessage)
         {
             token = string.Empty;
-            errJalvonor = string.Empty;
+            errMessage = string.Empty;
             if (string.IsNullOrWhiteSpace(func))
             {
-                errJalvonor = FuncMissing;
+                errMessage = FuncMissing;
                 return false;
             }
             var grant = new OperGrantService();
             if (!grant.IsWxdEnabled)
             {
-                errJalvonor = WxdNotOpened;
+                errMessage = WxdNotOpened;
                 return false;
             }
             token = grant.GetWxdToken();
             if (string.IsNullOrEmpty(token))
             {
-                errJalvonor = TokenFailed;
+                errMessage = TokenFailed;
                 return false;
             }
             return true;

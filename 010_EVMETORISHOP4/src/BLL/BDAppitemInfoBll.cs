@@ -62,9 +62,9 @@ namespace EVMETOR.ISHOP4.BLL
 
         /// <summary>
         /// 审核申请单：每张未审核的申请单写入商品档案（连同子码）并置为已审核。
-        /// 全部审核成功返回 true；否则返回 false，jalvonor 为未能审核的申请单及原因
+        /// 全部审核成功返回 true；否则返回 false，message 为未能审核的申请单及原因
         /// </summary>
-        public bool BatchApprove(string[] itemNos, ref string jalvonor)
+        public bool BatchApprove(string[] itemNos, ref string message)
         {
             List<string> errors = new List<string>();
             BDItemInfoBll itemBll = new BDItemInfoBll();
@@ -85,7 +85,7 @@ namespace EVMETOR.ISHOP4.BLL
                     errors.Add(string.Format("商品[{0}]已存在", itemNo));
                 }
             }
-            jalvonor = errors.Count == 0 ? "" : string.Join("；", errors) + "！";
+            message = errors.Count == 0 ? "" : string.Join("；", errors) + "！";
             return errors.Count == 0;
         }
     }

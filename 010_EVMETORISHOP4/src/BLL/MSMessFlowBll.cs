@@ -22,22 +22,22 @@ namespace EVMETOR.ISHOP4.BLL
         /// 服务商返回码 code 的失败说明，成功时为空串：三三得玖以 200 为成功（界面以 200 代表其 OK: 应答）；
         /// 其余服务商返回正数（发出的条数或短信编号）为成功，0 与负数为失败
         /// </summary>
-        public string getErrJalvonor(int code, string supplier)
+        public string getErrMessage(int code, string supplier)
         {
             bool ok = supplier == "三三得玖" ? code == 200 : code > 0;
             return ok ? string.Empty : "服务商返回错误代码 " + code;
         }
 
         /// <summary>
-        /// 文本形式的返回码：是整数时同 getErrJalvonor(int, string)；否则即服务商的失败说明，空应答为“服务商无应答”
+        /// 文本形式的返回码：是整数时同 getErrMessage(int, string)；否则即服务商的失败说明，空应答为“服务商无应答”
         /// </summary>
-        public string getErrJalvonor(string code, string supplier)
+        public string getErrMessage(string code, string supplier)
         {
             long number;
             string text = (code ?? "").Trim();
             if (long.TryParse(text, out number))
             {
-                return number > int.MaxValue ? string.Empty : getErrJalvonor((int)System.Math.Max(number, int.MinValue), supplier);
+                return number > int.MaxValue ? string.Empty : getErrMessage((int)System.Math.Max(number, int.MinValue), supplier);
             }
             return text == "" ? "服务商无应答" : text;
         }

@@ -273,9 +273,9 @@ namespace EVMETOR.ISHOP4.BLL
 
         /// <summary>
         /// 换卡：旧卡 vip1 的余额与积分转入新卡 vip2（vip2.residual_amt 为转入后的余额），旧卡清零并作废，两卡记储值与账户流水；
-        /// 失败时 jalvonor 为原因
+        /// 失败时 message 为原因
         /// </summary>
-        public bool GetNewCard(t_rm_vip_info vip1, t_rm_vip_info vip2, ref string jalvonor)
+        public bool GetNewCard(t_rm_vip_info vip1, t_rm_vip_info vip2, ref string message)
         {
             try
             {
@@ -284,7 +284,7 @@ namespace EVMETOR.ISHOP4.BLL
             }
             catch (Exception ex)
             {
-                jalvonor = ex.Message;
+                message = ex.Message;
                 return false;
             }
         }
@@ -354,7 +354,7 @@ namespace EVMETOR.ISHOP4.BLL
         /// 储值充值。dto.model.residual_amt 为界面算出的余额（专项充值时为充值前余额），dto.model.save_amt 为计入基础储值的金额
         /// （充值额与一次赠送的赠送额），dto.model.consum_amt 为实收。赠送分 sendCnt 次时本次先赠送一次（赠送额 / 次数，截至分）。
         /// 专项储值、专项赠送、赠券与券包一并记入；成功时 dto.model.residual_amt 改为充值后的基础储值余额（存储格式；分次赠送的
-        /// 本次一次不在内，界面自己加上），失败时 dto.errJalvonor 为原因。operGuid 为操作员的登录标识
+        /// 本次一次不在内，界面自己加上），失败时 dto.errMessage 为原因。operGuid 为操作员的登录标识
         /// </summary>
         public bool UpdateResidualAmt(UpdateResidualAmtDTO dto, string operGuid)
         {
@@ -395,17 +395,17 @@ namespace EVMETOR.ISHOP4.BLL
             }
             catch (Exception ex)
             {
-                dto.errJalvonor = ex.Message;
+                dto.errMessage = ex.Message;
                 return false;
             }
         }
 
         /// <summary>
         /// 储值充值（不含专项储值，见 UpdateResidualAmt）：赠送 sendAmt 分 sendCnt 次，赠券 sendCertCode 每次 sendCertQty 张、
-        /// 共 sendCertCnt 次；accAmt 为充值额，certAmt 为券面额。失败时 errJalvonor 为原因
+        /// 共 sendCertCnt 次；accAmt 为充值额，certAmt 为券面额。失败时 errMessage 为原因
         /// </summary>
         public bool UpdateResidualAmtNew(t_rm_vip_info model, string flowNo, decimal favAmt, string payType, decimal sendAmt, string sendCnt,
-            string sendCertCode, int sendCertQty, int sendCertCnt, decimal accAmt, string certAmt, ref string errJalvonor, string operGuid)
+            string sendCertCode, int sendCertQty, int sendCertCnt, decimal accAmt, string certAmt, ref string errMessage, string operGuid)
         {
             UpdateResidualAmtDTO dto = new UpdateResidualAmtDTO
             {
@@ -421,14 +421,14 @@ namespace EVMETOR.ISHOP4.BLL
                 tradeNo = ""
             };
             bool result = UpdateResidualAmt(dto, operGuid);
-            errJalvonor = dto.errJalvonor;
+            errMessage = dto.errMessage;
             return result;
         }
 
         /// <summary>
-        /// 加积分 accNum（累计与当前积分），以单号 flowNo 记账户流水（备注 model.memo）；失败时 errJalvonor 为原因
+        /// 加积分 accNum（累计与当前积分），以单号 flowNo 记账户流水（备注 model.memo）；失败时 errMessage 为原因
         /// </summary>
-        public bool AddScore(t_rm_vip_info model, decimal accNum, ref string errJalvonor, string flowNo)
+        public bool AddScore(t_rm_vip_info model, decimal accNum, ref string errMessage, string flowNo)
         {
             try
             {
@@ -437,7 +437,7 @@ namespace EVMETOR.ISHOP4.BLL
             }
             catch (Exception ex)
             {
-                errJalvonor = ex.Message;
+                errMessage = ex.Message;
                 return false;
             }
         }
@@ -445,36 +445,36 @@ namespace EVMETOR.ISHOP4.BLL
         /// <summary>
         /// 类别编码列表（逗号分隔）的类别名称，以逗号分隔
         /// </summary>
-        public string GetItemClassNames(string items, ref string showJalvonor)
+        public string GetItemClassNames(string items, ref string showMessage)
         {
-            return GetNames("C", items, ref showJalvonor);
+            return GetNames("C", items, ref showMessage);
         }
 
         /// <summary>
         /// 品牌编码列表的品牌名称
         /// </summary>
-        public string GetItemBrandNames(string items, ref string showJalvonor)
+        public string GetItemBrandNames(string items, ref string showMessage)
         {
-            return GetNames("B", items, ref showJalvonor);
+            return GetNames("B", items, ref showMessage);
         }
 
         /// <summary>
         /// 商品编码列表的商品名称
         /// </summary>
-        public string GetItemNames(string items, ref string showJalvonor)
+        public string GetItemNames(string items, ref string showMessage)
         {
-            return GetNames("I", items, ref showJalvonor);
+            return GetNames("I", items, ref showMessage);
         }
 
         /// <summary>
         /// 计次方案编码列表的方案名称（计次方案编码全局唯一，branchNo 为登录机构）
         /// </summary>
-        public string GetStoredNames(string items, string branchNo, ref string showJalvonor)
+        public string GetStoredNames(string items, string branchNo, ref string showMessage)
         {
-            return GetNames("J", items, ref showJalvonor);
+            return GetNames("J", items, ref showMessage);
         }
 
-        private string GetNames(string kind, string items, ref string showJalvonor)
+        private string GetNames(string kind, string items, ref string showMessage)
         {
             List<string> codes = new List<string>();
             foreach (string code in (items ?? "").Split(','))
@@ -499,7 +499,7 @@ namespace EVMETOR.ISHOP4.BLL
             }
             catch (Exception ex)
             {
-                showJalvonor = ex.Message;
+                showMessage = ex.Message;
                 return string.Empty;
             }
         }

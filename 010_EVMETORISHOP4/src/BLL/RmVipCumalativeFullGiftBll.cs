@@ -39,11 +39,11 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 保存前的检查：同一会员等级、门店与有效期重叠的其他未终止方案中不能已有相同的累积买满范围，有则 jalvonor 为提示
+        /// 保存前的检查：同一会员等级、门店与有效期重叠的其他未终止方案中不能已有相同的累积买满范围，有则 message 为提示
         /// </summary>
-        public void CheckData(t_rm_vipcumalativefullgift_master master, DataTable detail, ref string jalvonor)
+        public void CheckData(t_rm_vipcumalativefullgift_master master, DataTable detail, ref string message)
         {
-            jalvonor = "";
+            message = "";
             foreach (DataRow row in detail.Rows)
             {
                 if (row["var_value"].ToString() != "0")
@@ -53,7 +53,7 @@ namespace EVMETOR.ISHOP4.BLL
                 string sheetNo = _dal.GetOverlapSheet(master, row["var_code"].ToString().Trim());
                 if (sheetNo != "")
                 {
-                    jalvonor = "[" + row["var_code"].ToString().Trim() + "]已存在于有效期重叠的会员累积买满赠方案[" + sheetNo + "]中！";
+                    message = "[" + row["var_code"].ToString().Trim() + "]已存在于有效期重叠的会员累积买满赠方案[" + sheetNo + "]中！";
                     return;
                 }
             }

@@ -15,7 +15,7 @@ namespace EVMETOR.ISHOP4.BLL
         /// <summary>
         /// 公告列表：发给机构 branchNo 的和操作员 operId 发布的，结果放入 pageModel
         /// </summary>
-        public PagingBase GetMailJalvonorList(PagingBase pageModel, string branchNo, string operId)
+        public PagingBase GetMailMessageList(PagingBase pageModel, string branchNo, string operId)
         {
             return _dal.GetList(pageModel, branchNo, operId);
         }
@@ -23,7 +23,7 @@ namespace EVMETOR.ISHOP4.BLL
         /// <summary>
         /// 删除公告（flow_id 列表，逗号分隔），返回删除的行数
         /// </summary>
-        public int DelMailJalvonor(string flowIds)
+        public int DelMailMessage(string flowIds)
         {
             return _dal.Delete(flowIds);
         }
@@ -31,7 +31,7 @@ namespace EVMETOR.ISHOP4.BLL
         /// <summary>
         /// 一条公告：oper_id、oper_date、jalvonor_branch、jalvonor_branchName、jalvonor_subject、jalvonor_detail（没有时无行）
         /// </summary>
-        public DataTable GetMailJalvonor(string flowId)
+        public DataTable GetMailMessage(string flowId)
         {
             return _dal.Get(flowId);
         }
@@ -47,7 +47,7 @@ namespace EVMETOR.ISHOP4.BLL
         /// <summary>
         /// 发布公告：给 branches（逗号分隔的机构编码）中的每个机构一行（一个事务）
         /// </summary>
-        public bool InsertMailJalvonor(t_sys_mailmsg_info model, string branches)
+        public bool InsertMailMessage(t_sys_mailmsg_info model, string branches)
         {
             List<string> list = new List<string>();
             foreach (string branch in (branches ?? "").Split(','))

@@ -124,18 +124,18 @@ namespace EVMETOR.ESHOP5.Domain.Admin.Contract
         /// <summary>
         /// 生成二维码图片（4张）
         /// </summary>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        bool SaveWxdQrCode(ref string jalvonor);
+        bool SaveWxdQrCode(ref string message);
 
         /// <summary>
         /// 根据类型获取二维码图片名称
         /// </summary>
         /// <param name="qrCode"></param>
         /// <param name="qrCodeFile"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        bool GetWxdQrCodeName(string qrcode_type, out string qrCodeFile, ref string jalvonor);
+        bool GetWxdQrCodeName(string qrcode_type, out string qrCodeFile, ref string message);
 
         #endregion
 

@@ -1056,7 +1056,7 @@ namespace EVMETOR.ESHOP5.Domain.Admin.Implement
         /// <param name="qrcode_type">'0'-系统微店二维码,'1'-会员微店二维码,'2'-保存购物车二维码,'3'-云打印二维码</param>
         /// <param name="qrCodeFile"></param>
         /// <returns></returns>
-        public bool GetWxdQrCodeName(string qrcode_type, out string qrCodeFile, ref string jalvonor)
+        public bool GetWxdQrCodeName(string qrcode_type, out string qrCodeFile, ref string message)
         {
 
             qrCodeFile = string.Empty;
@@ -1084,14 +1084,14 @@ namespace EVMETOR.ESHOP5.Domain.Admin.Implement
                         qrCodeFile = Path.Combine(qrCodeFolder, "SysWxdCloudQrCodeFile.jpg");
                         break;
                     default:
-                        // For an unknown type, qrCodeFile stays empty and jalvonor names the type.
-                        jalvonor = string.Format("不支持的 {0}", qrcode_type);
+                        // For an unknown type, qrCodeFile stays empty and message names the type.
+                        message = string.Format("不支持的 {0}", qrcode_type);
                         return false;
                 }
             }
             catch (Exception e)
             {
-                jalvonor = e.ToString();
+                message = e.ToString();
                 return false;
             }
             return true;
@@ -1101,7 +1101,7 @@ namespace EVMETOR.ESHOP5.Domain.Admin.Implement
         /// 保存微店二维码
         /// </summary>
         /// <returns></returns>
-        public bool SaveWxdQrCode(ref string jalvonor)
+        public bool SaveWxdQrCode(ref string message)
         {
             try
             {
@@ -1123,10 +1123,10 @@ namespace EVMETOR.ESHOP5.Domain.Admin.Implement
                         //PC_计算机\Photo\wxdQrCode
                         string qrcodeType = SIConverter.TryStr(reader["qrcode_type"]).Trim();
                         string qrCodeFile = string.Empty;
-                        jalvonor = string.Empty;
+                        message = string.Empty;
                         // One unknown qrcode_type stops the whole loop. Files written for earlier
                         // rows remain.
-                        if (!GetWxdQrCodeName(qrcodeType, out qrCodeFile, ref jalvonor))
+                        if (!GetWxdQrCodeName(qrcodeType, out qrCodeFile, ref message))
                         {
                             return false;
                         }
@@ -1159,7 +1159,7 @@ namespace EVMETOR.ESHOP5.Domain.Admin.Implement
             catch (Exception e)
             {
                 Logger.Error(e);
-                jalvonor = e.ToString();
+                message = e.ToString();
                 return false;
             }
         }

@@ -9,7 +9,7 @@ namespace EVMETOR.ESHOP5.Domain.Bas.Contract
     /// </summary>
     public interface IPXValidator : ISheetValidator<t_pc_price_flow_master, t_pc_price_flow_detail>
     {
-        bool ValidateBeforeBatchInputDetails(Dictionary<string, object> param,ref string jalvonor);
+        bool ValidateBeforeBatchInputDetails(Dictionary<string, object> param,ref string message);
 
         /// <summary>
         /// Loads PX prices for the given items at one branch.

@@ -47,15 +47,15 @@ namespace EVMETOR.ESHOP5.Domain.Bas.Implement
         /// <summary>
         /// Writes a swap record only for a started plan whose current item differs from item_no.
         /// Both "nothing changed" and "record written" return true, so callers tell them apart only
-        /// by jalvonor.
+        /// by message.
         /// </summary>
-        public bool AddItemChangeRecord(int plan_id, string card_id, string item_no, decimal unit_price, string oper_id, PlanState plan_state, string sale_id,out string jalvonor)
+        public bool AddItemChangeRecord(int plan_id, string card_id, string item_no, decimal unit_price, string oper_id, PlanState plan_state, string sale_id,out string message)
         {
             if (plan_state != PlanState.Start)
             {
                 // Any state other than Start is reported as either paused or stopped, since the
                 // message only knows those two words.
-                jalvonor = string.Format("该订奶单[{0}]状态为[{1}]，禁止更换商品！",plan_id, plan_state == PlanState.Pause ? "暂停" : "停止");
+                message = string.Format("该订奶单[{0}]状态为[{1}]，禁止更换商品！",plan_id, plan_state == PlanState.Pause ? "暂停" : "停止");
                 return false;
             }
             // The plan must also still be in the state the caller passed, so a plan whose state
@@ -82,12 +82,12 @@ namespace EVMETOR.ESHOP5.Domain.Bas.Implement
                         new SqlParameter("@branch_no", plan.branch_no),
                          new SqlParameter("@oper_date", DateTime.Now)
                     );
-                jalvonor = "做换奶记录成功";
+                message = "做换奶记录成功";
                 return true;
             }
             else
             {
-                jalvonor = "商品没有换，不用做换奶记录";
+                message = "商品没有换，不用做换奶记录";
                 return true;
             }
         }

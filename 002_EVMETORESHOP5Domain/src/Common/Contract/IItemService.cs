@@ -42,12 +42,12 @@ namespace EVMETOR.ESHOP5.Domain.Common.Contract
         /// Filters the item list by the operator's data rights. The error text comes back through
         /// the ref parameter, so callers must pass in an initialised string.
         /// </summary>
-        List<string> CheckItemDataRight(List<string> itemNo, string operId, ref string errorJalvonor);
+        List<string> CheckItemDataRight(List<string> itemNo, string operId, ref string errorMessage);
         /// <summary>
         /// Returns false when any item falls outside the supplier's range. The reason is written
-        /// into the ref errorJalvonor.
+        /// into the ref errorMessage.
         /// </summary>
-        bool CheckItemIsInRightSupply(List<string> itemNo, string supplyNo, ref string errorJalvonor);
+        bool CheckItemIsInRightSupply(List<string> itemNo, string supplyNo, ref string errorMessage);
         /// <summary>
         /// 获取套菜的比较键
         /// </summary>

@@ -118,9 +118,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 校验单据头
         /// </summary>
         /// <param name="model">单据头对象</param>
-        /// <param name="jalvonor">验证信息</param>
+        /// <param name="message">验证信息</param>
         /// <returns>结果</returns>
-        public override bool ValidateMaster(t_im_sheet_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_im_sheet_master model, ref string message)
         {
             // Both header checks always run, even when the branch check fails. This lets the user
             // see a branch problem and an applicant problem together, one per line.
@@ -134,10 +134,10 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             //校验申请人
             if (!CheckOrderMan(model.order_man, ref smsg))
                 sb.AppendLine(smsg);
-            // jalvonor is left unchanged when the header is valid.
+            // message is left unchanged when the header is valid.
             if (sb.Length > 0)
             {
-                jalvonor = sb.ToString();
+                message = sb.ToString();
                 return false;
             }
             return true;
@@ -166,9 +166,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 校验发货分店和申请分店
         /// </summary>
         /// <param name="master">单据头</param>
-        /// <param name="jalvonor">提示信息</param>
+        /// <param name="message">提示信息</param>
         /// <returns>结果</returns>
-        bool CheckStock(t_im_sheet_master master, ref string jalvonor)
+        bool CheckStock(t_im_sheet_master master, ref string message)
         {
             // Both branch numbers are trimmed before each use, so surrounding spaces don't affect
             // the empty, length, equality or lookup checks.
@@ -178,21 +178,21 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             #region 申请分店非空校验
             if (string.IsNullOrWhiteSpace(brNo))
             {
-                jalvonor = "发货分店编号为空!";
+                message = "发货分店编号为空!";
                 return false;
             }
             // The length is measured after trimming, so "0012 " (four characters plus a space)
             // passes, while "00123" fails.
             if (brNo.Trim().Length > 4)
             {
-                jalvonor = "发货分店不对!";
+                message = "发货分店不对!";
                 return false;
             }
             #endregion
             #region 发货分店非空校验
             if (string.IsNullOrWhiteSpace(dBrNo))
             {
-                jalvonor = "申请分店编号为空!";
+                message = "申请分店编号为空!";
                 return false;
             }
             #endregion
@@ -201,7 +201,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             // branch.
             if (dBrNo.Trim() == brNo.Trim())
             {
-                jalvonor = "申请分店和发货分店不能相同!";
+                message = "申请分店和发货分店不能相同!";
                 return false;
             }
             #endregion
@@ -212,24 +212,24 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             var dbBranch = _branchSrv.GetOnlyBranch(brNo.Trim());
             if (dbBranch == null)
             {
-                jalvonor = string.Format("分店【{0}】不存在!", brNo.Trim());
+                message = string.Format("分店【{0}】不存在!", brNo.Trim());
                 return false;
             }
             if (_branchSrv.CheckIsClose(dbBranch))
             {
-                jalvonor = string.Format("分店【{0}】已关闭，禁止发生业务!", dbBranch.branch_no);
+                message = string.Format("分店【{0}】已关闭，禁止发生业务!", dbBranch.branch_no);
                 return false;
             }
             if (_branchSrv.CheckIsSampleBranch(dbBranch))
             {
-                jalvonor = string.Format("分店【{0}】是试用品分店，禁止发生业务!", dbBranch.branch_no);
+                message = string.Format("分店【{0}】是试用品分店，禁止发生业务!", dbBranch.branch_no);
                 return false;
             }
             // Only trade_type "3" or "8" is accepted. Any other value, including null, is
             // rejected.
             if (dbBranch.trade_type != "3" && dbBranch.trade_type != "8")
             {
-                jalvonor = "申请分店必须是自营店和加盟店!";
+                message = "申请分店必须是自营店和加盟店!";
                 return false;
             }
             #endregion
@@ -238,7 +238,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             var dbAppBranch = _branchSrv.GetOnlyBranch(dBrNo.Trim());
             if (dbAppBranch == null)
             {
-                jalvonor = string.Format("分店【{0}】不存在!", dBrNo.Trim());
+                message = string.Format("分店【{0}】不存在!", dBrNo.Trim());
                 return false;
             }
             //参数允许连锁门店之间进行店间直调
@@ -248,22 +248,22 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             // checks, so a branch that fails both gets this message.
             if (dbAppBranch.trade_type == dbBranch.trade_type && dbBranch.trade_type == "8" && para_TransferInChainStores == false)
             {
-                jalvonor = "加盟店之间不能进行店间直调!";
+                message = "加盟店之间不能进行店间直调!";
                 return false;
             }
             if (dbAppBranch.trade_type != "3" && dbAppBranch.trade_type != "8")
             {
-                jalvonor = "发货分店必须是自营店和加盟店!";
+                message = "发货分店必须是自营店和加盟店!";
                 return false;
             }
             if (_branchSrv.CheckIsClose(dbAppBranch))
             {
-                jalvonor = string.Format("分店【{0}】已关闭，禁止发生业务!", dbAppBranch.branch_no);
+                message = string.Format("分店【{0}】已关闭，禁止发生业务!", dbAppBranch.branch_no);
                 return false;
             }
             if (_branchSrv.CheckIsSampleBranch(dbAppBranch))
             {
-                jalvonor = string.Format("分店【{0}】是试用品分店，禁止发生业务!", dbAppBranch.branch_no);
+                message = string.Format("分店【{0}】是试用品分店，禁止发生业务!", dbAppBranch.branch_no);
                 return false;
             }
             #endregion
@@ -273,9 +273,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 校验申请人
         /// </summary>
         /// <param name="manNo">操作员编号</param>
-        /// <param name="jalvonor">提示信息</param>
+        /// <param name="message">提示信息</param>
         /// <returns>结果</returns>
-        bool CheckOrderMan(string manNo, ref string jalvonor)
+        bool CheckOrderMan(string manNo, ref string message)
         {
             // An empty or blank applicant is allowed and is not looked up.
             if (string.IsNullOrEmpty(manNo) || string.IsNullOrEmpty(manNo.Trim()))
@@ -285,14 +285,14 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             var dbOper = _operSrv.GetOperator(manNo.Trim());
             if (dbOper == null)
             {
-                jalvonor = string.Format("申请人【{0}】不存在!", manNo.Trim());
+                message = string.Format("申请人【{0}】不存在!", manNo.Trim());
                 return false;
             }
             // The applicant must both exist and not be blocked. The error shows the trimmed number
             // that was searched.
             if (_operSrv.CheckIsBlockUp(dbOper))
             {
-                jalvonor = string.Format("申请人【{0}】已停用！", manNo.Trim());
+                message = string.Format("申请人【{0}】已停用！", manNo.Trim());
                 return false;
             }
             return true;

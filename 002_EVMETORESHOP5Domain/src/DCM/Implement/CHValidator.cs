@@ -34,9 +34,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
 
         /// <summary>
         /// Runs both master checks even when the first fails, so the caller gets every message at
-        /// once, one per line. jalvonor is set only on failure.
+        /// once, one per line. message is set only on failure.
         /// </summary>
-        public override bool ValidateMaster(t_im_sheet_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_im_sheet_master model, ref string message)
         {
             StringBuilder sb = new StringBuilder();
             string tip = "";
@@ -50,7 +50,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             }
             if (sb.Length > 0)
             {
-                jalvonor = sb.ToString();
+                message = sb.ToString();
                 return false;
             }
             return true;
@@ -60,29 +60,29 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// Checks in order that the branch number is present, the branch exists, is not closed, is
         /// not a sample branch, and lies within the login's scope. A null branch_no counts as empty.
         /// </summary>
-        private bool CheckStock(t_im_sheet_master master, ref string jalvonor)
+        private bool CheckStock(t_im_sheet_master master, ref string message)
         {
             string branchNo = master.branch_no;
             if (string.IsNullOrWhiteSpace(branchNo))
             {
-                jalvonor = "调出仓库编号为空!";
+                message = "调出仓库编号为空!";
                 return false;
             }
 
             t_bd_branch_info stock = _branchSrv.GetBranch(branchNo.Trim());
             if (stock == null)
             {
-                jalvonor = string.Format("仓库【{0}】不存在!", branchNo.Trim());
+                message = string.Format("仓库【{0}】不存在!", branchNo.Trim());
                 return false;
             }
             if (_branchSrv.CheckIsClose(stock))
             {
-                jalvonor = string.Format("仓库【{0}】已关闭，禁止发生业务!", stock.branch_no);
+                message = string.Format("仓库【{0}】已关闭，禁止发生业务!", stock.branch_no);
                 return false;
             }
             if (_branchSrv.CheckIsSampleBranch(stock))
             {
-                jalvonor = string.Format("仓库【{0}】是试用品仓库，禁止发生业务!", stock.branch_no);
+                message = string.Format("仓库【{0}】是试用品仓库，禁止发生业务!", stock.branch_no);
                 return false;
             }
 
@@ -102,7 +102,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                 // ArgumentOutOfRangeException instead of returning a message.
                 if (stock.branch_clsno.Trim().Substring(0, cBranchAearNo.Trim().Length) != cBranchAearNo.Trim())
                 {
-                    jalvonor = string.Format("仓库【{0}】不存在或没有权限！", branchNo);
+                    message = string.Format("仓库【{0}】不存在或没有权限！", branchNo);
                     return false;
                 }
             }
@@ -112,7 +112,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                 {
                     if (stock.branch_header != loginBranchNo)
                     {
-                        jalvonor = string.Format("仓库【{0}】不存在或没有权限！", branchNo);
+                        message = string.Format("仓库【{0}】不存在或没有权限！", branchNo);
                         return false;
                     }
                 }
@@ -127,7 +127,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                         {
                             if (!branchNo.StartsWith(loginBranchNo.Substring(0, 4)))
                             {
-                                jalvonor = string.Format("仓库【{0}】不存在或没有权限！", branchNo);
+                                message = string.Format("仓库【{0}】不存在或没有权限！", branchNo);
                                 return false;
                             }
                         }
@@ -136,7 +136,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                     {
                         if (!branchNo.StartsWith(loginBranchNo.Substring(0, 4)))
                         {
-                            jalvonor = string.Format("仓库【{0}】不存在或没有权限！", branchNo);
+                            message = string.Format("仓库【{0}】不存在或没有权限！", branchNo);
                             return false;
                         }
                     }
@@ -148,7 +148,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// <summary>
         /// An empty, blank or null shipper is accepted. A non-empty one must exist and not be blocked.
         /// </summary>
-        private bool CheckOrderMan(string manNo, ref string jalvonor)
+        private bool CheckOrderMan(string manNo, ref string message)
         {
             if (string.IsNullOrWhiteSpace(manNo))
             {
@@ -158,12 +158,12 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             t_sys_operator man = _operSrv.GetOperator(manNo.Trim());
             if (man == null)
             {
-                jalvonor = string.Format("发货人【{0}】不存在!", manNo.Trim());
+                message = string.Format("发货人【{0}】不存在!", manNo.Trim());
                 return false;
             }
             if (_operSrv.CheckIsBlockUp(man))
             {
-                jalvonor = string.Format("发货人【{0}】已停用！", manNo.Trim());
+                message = string.Format("发货人【{0}】已停用！", manNo.Trim());
                 return false;
             }
             return true;
@@ -228,7 +228,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// prefix throws rather than returning false. A voucher shorter than two characters throws
         /// on Substring.
         /// </summary>
-        private bool CheckVoucherSheet(t_im_sheet_master master, ref string jalvonor)
+        private bool CheckVoucherSheet(t_im_sheet_master master, ref string message)
         {
             string voucherSheet = master.voucher_no.Trim();
             if (!string.IsNullOrEmpty(voucherSheet))
@@ -239,7 +239,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                 var qVo = _rep.t_im_sheet_master.FirstOrDefault(t => t.voucher_no == voucherSheet && t.sheet_no != master.sheet_no);
                 if (qVo != null && preStr == "DO")
                 {
-                    jalvonor = "引用的直调出库单已经被引用过了！";
+                    message = "引用的直调出库单已经被引用过了！";
                     return false;
                 }
                 // A "DO" voucher must still exist and be unapproved. For example, an approved
@@ -250,12 +250,12 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                         var voMaster = _rep.t_im_sheet_master.FirstOrDefault(t => t.sheet_no == voucherSheet);
                         if (voMaster == null)
                         {
-                            jalvonor = "引用的直调出库单已被删除！";
+                            message = "引用的直调出库单已被删除！";
                             return false;
                         }
                         if (voMaster.approve_flag == "1")
                         {
-                            jalvonor = "引用的直调出库单已经被审核！";
+                            message = "引用的直调出库单已经被审核！";
                             return false;
                         }
                         break;

@@ -221,9 +221,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 保存前的主单验证
         /// </summary>
         /// <param name="model"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        public override bool ValidateMaster(t_im_sheet_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_im_sheet_master model, ref string message)
         {
             StringBuilder strAll = new StringBuilder();
             string strCheck = "";
@@ -237,7 +237,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
 
             if (strAll.Length > 0)
             {
-                jalvonor = strAll.ToString();
+                message = strAll.ToString();
                 return false;
             }
             return true;
@@ -260,28 +260,28 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 检查调入仓库 调出门店，看他们是否想发生业务
         /// </summary>
         /// <param name="master"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        private bool CheckStock(t_im_sheet_master master, ref string jalvonor)
+        private bool CheckStock(t_im_sheet_master master, ref string message)
         {
             string BranchNo = master.branch_no;
             string dBranchNo = master.d_branch_no;
             // Null branch numbers get the empty-value messages.
             if (string.IsNullOrWhiteSpace(BranchNo))
             {
-                jalvonor = "发货分店编号为空!";
+                message = "发货分店编号为空!";
                 return false;
             }
             // The sending branch number must be four characters or fewer, matching the
             // four-character prefix used for warehouse numbers below.
             if (BranchNo.Trim().Length > 4)
             {
-                jalvonor = "发货分店不对!";
+                message = "发货分店不对!";
                 return false;
             }
             if (string.IsNullOrWhiteSpace(dBranchNo))
             {
-                jalvonor = "调入仓库编号为空!";
+                message = "调入仓库编号为空!";
                 return false;
             }
             // Only the first four characters of the receiving warehouse number are compared with
@@ -289,29 +289,29 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             // as the same branch. Shorter warehouse numbers skip this test.
             if (dBranchNo.Trim().Length >= 4 && dBranchNo.Trim().Substring(0, 4) == BranchNo.Trim())
             {
-                jalvonor = "发货分店和调入仓库所在分店不能相同!";
+                message = "发货分店和调入仓库所在分店不能相同!";
                 return false;
             }
             var branch = _branchSrv.GetOnlyBranch(BranchNo.Trim());//检查 门店分店 是否存在，是否关闭，是否试用
             if (branch == null)
             {
-                jalvonor = string.Format("发货分店【{0}】不存在!", BranchNo.Trim());
+                message = string.Format("发货分店【{0}】不存在!", BranchNo.Trim());
                 return false;
             }
             if (_branchSrv.CheckIsClose(branch))
             {
-                jalvonor = string.Format("发货分店【{0}】已关闭，禁止发生业务!", branch.branch_no);
+                message = string.Format("发货分店【{0}】已关闭，禁止发生业务!", branch.branch_no);
                 return false;
             }
             if (_branchSrv.CheckIsSampleBranch(branch))
             {
-                jalvonor = string.Format("发货分店【{0}】是试用品分店，禁止发生业务!", branch.branch_no);
+                message = string.Format("发货分店【{0}】是试用品分店，禁止发生业务!", branch.branch_no);
                 return false;
             }
             var warehouse = _branchSrv.GetBranch(dBranchNo.Trim());//检查 仓库 是否存在，是否关闭，是否试用,是否为加盟总部，是否为配送中心，
             if (warehouse == null)
             {
-                jalvonor = string.Format("调入仓库【{0}】不存在!", dBranchNo.Trim());
+                message = string.Format("调入仓库【{0}】不存在!", dBranchNo.Trim());
                 return false;
             }
             // mOnlyBranch may be null when the receiving number does not resolve through
@@ -326,28 +326,28 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             {
                 if (branch.trade_type == mOnlyBranch.trade_type && !trans_in_chainstores)
                 {
-                    jalvonor = "加盟店之间不能进行调货!";
+                    message = "加盟店之间不能进行调货!";
                     return false;
                 }
             }
             if (branch.trade_type == warehouse.trade_type && branch.trade_type == "8" && !trans_in_chainstores)
             {
-                jalvonor = "加盟店之间不能进行调货!";
+                message = "加盟店之间不能进行调货!";
                 return false;
             }
             if (_branchSrv.CheckIsClose(warehouse))
             {
-                jalvonor = string.Format("调入仓库【{0}】所在分店已关闭，禁止发生业务!", warehouse.branch_no);
+                message = string.Format("调入仓库【{0}】所在分店已关闭，禁止发生业务!", warehouse.branch_no);
                 return false;
             }
             if (_branchSrv.CheckIsSampleBranch(warehouse))
             {
-                jalvonor = string.Format("调入仓库【{0}】所在分店是试用品分店，禁止发生业务!", warehouse.branch_no);
+                message = string.Format("调入仓库【{0}】所在分店是试用品分店，禁止发生业务!", warehouse.branch_no);
                 return false;
             }
             if (mOnlyBranch == null)
             {
-                jalvonor = string.Format("调入仓库【{0}】所在分店不存在!", dBranchNo.Trim());
+                message = string.Format("调入仓库【{0}】所在分店不存在!", dBranchNo.Trim());
                 return false;
             }
             //总部调总部时， 跨总部调货的时候  网报
@@ -355,7 +355,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             {
                 if ((mOnlyBranch.branch_header == "0000" && (mOnlyBranch.trade_type != "0" && mOnlyBranch.trade_type != "2")) || (mOnlyBranch.branch_header != "0000" && mOnlyBranch.branch_header.Trim() != branch.branch_no.Trim()))
                 {
-                    jalvonor = "调入仓库只能为总部、配送中心或该加盟总部下属门店!";
+                    message = "调入仓库只能为总部、配送中心或该加盟总部下属门店!";
                     return false;
                 }
             }
@@ -372,7 +372,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                 // Substring throws if the warehouse class number is shorter than the area number.
                 if (warehouse.branch_clsno.Trim().Substring(0, areaNo.Trim().Length) != areaNo.Trim())
                 {
-                    jalvonor = string.Format("仓库【{0}】不存在或没有权限！", dBranchNo);
+                    message = string.Format("仓库【{0}】不存在或没有权限！", dBranchNo);
                     return false;
                 }
             }
@@ -380,7 +380,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             {
                 if (!dBranchNo.StartsWith(loginBranch.Substring(0, 4)))
                 {
-                    jalvonor = string.Format("仓库【{0}】不存在或没有权限！", dBranchNo);
+                    message = string.Format("仓库【{0}】不存在或没有权限！", dBranchNo);
                     return false;
                 }
             }
@@ -390,7 +390,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             {
                 if (branch.branch_header.Trim() != "0000")
                 {
-                    jalvonor = string.Format("仓库【{0}】属于总部或下属店【{1}】，不允许与加盟总部下属店【{2}】发生业务！", dBranchNo, mOnlyBranch.branch_no, branch.branch_no);
+                    message = string.Format("仓库【{0}】属于总部或下属店【{1}】，不允许与加盟总部下属店【{2}】发生业务！", dBranchNo, mOnlyBranch.branch_no, branch.branch_no);
                     return false;
                 }
             }
@@ -398,7 +398,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             {
                 if (branch.branch_header.Trim() == "0000")
                 {
-                    jalvonor = string.Format("仓库【{0}】属于加盟总部下属店【{1}】，不允许与总部或下属店【{2}】发生业务！", dBranchNo, mOnlyBranch.branch_no, branch.branch_no);
+                    message = string.Format("仓库【{0}】属于加盟总部下属店【{1}】，不允许与总部或下属店【{2}】发生业务！", dBranchNo, mOnlyBranch.branch_no, branch.branch_no);
                     return false;
                 }
             }
@@ -407,7 +407,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             {
                 if (mOnlyBranch.branch_no.Trim() != branch.branch_no.Trim())
                 {
-                    jalvonor = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】发生业务！", dBranchNo, mOnlyBranch.branch_no, branch.branch_no);
+                    message = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】发生业务！", dBranchNo, mOnlyBranch.branch_no, branch.branch_no);
                     return false;
                 }
             }
@@ -418,11 +418,11 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             {
                 if (mOnlyBranch.trade_type == "1")
                 {
-                    jalvonor = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与总部下属店【{2}】发生业务！", dBranchNo, mOnlyBranch.branch_no, branch.branch_no);
+                    message = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与总部下属店【{2}】发生业务！", dBranchNo, mOnlyBranch.branch_no, branch.branch_no);
                 }
                 else
                 {
-                    jalvonor = string.Format("仓库【{0}】属于总部下属店【{1}】，不允许与加盟总部【{2}】发生业务！", dBranchNo, mOnlyBranch.branch_no, branch.branch_no);
+                    message = string.Format("仓库【{0}】属于总部下属店【{1}】，不允许与加盟总部【{2}】发生业务！", dBranchNo, mOnlyBranch.branch_no, branch.branch_no);
                 }
                 return false;
             }
@@ -430,7 +430,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             if (("3,8".IndexOf(mOnlyBranch.trade_type) != -1 && "3,8".IndexOf(branch.trade_type) != -1) && mOnlyBranch.branch_header.Trim() != branch.branch_header.Trim()
                  && mOnlyBranch.branch_header.Trim() != "0000" && branch.branch_header.Trim() != "0000")
             {
-                jalvonor = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】下属店【{3}】发生业务！", dBranchNo, mOnlyBranch.branch_header, branch.branch_header, BranchNo);
+                message = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】下属店【{3}】发生业务！", dBranchNo, mOnlyBranch.branch_header, branch.branch_header, BranchNo);
                 return false;
             }
             //门店属于加盟总部，不允许与总部或总部下属店！
@@ -440,7 +440,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                 // sender only when that sender is its own header.
                 if (mOnlyBranch.branch_header.Trim() != branch.branch_no.Trim() && mOnlyBranch.branch_header.Trim() != "0000" && branch.trade_type == "1")
                 {
-                    jalvonor = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】发生业务！", dBranchNo, mOnlyBranch.branch_header, branch.branch_no);
+                    message = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】发生业务！", dBranchNo, mOnlyBranch.branch_header, branch.branch_no);
                     return false;
                 }
             }
@@ -452,7 +452,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// </summary>
         /// <param name="manNo"></param>
         /// <returns></returns>
-        private bool CheckOrderMan(string manNo, ref string jalvonor)
+        private bool CheckOrderMan(string manNo, ref string message)
         {
             // An empty or null receiver number is allowed, so the receiver is optional.
             if (string.IsNullOrWhiteSpace(manNo))
@@ -461,12 +461,12 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             var man = _operSrv.GetOperator(manNo.Trim());
             if (man == null)
             {
-                jalvonor = string.Format("收货人【{0}】不存在!", manNo.Trim());
+                message = string.Format("收货人【{0}】不存在!", manNo.Trim());
                 return false;
             }
             if (_operSrv.CheckIsBlockUp(man))
             {
-                jalvonor = string.Format("收货人【{0}】已停用！", manNo.Trim());
+                message = string.Format("收货人【{0}】已停用！", manNo.Trim());
                 return false;
             }
             return true;

@@ -219,7 +219,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             return true;
         }
 
-        public override bool ValidateMaster(t_im_sheet_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_im_sheet_master model, ref string message)
         {
             StringBuilder sb = new StringBuilder();
 
@@ -239,7 +239,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
 
             if (sb.Length > 0)
             {
-                jalvonor = sb.ToString();
+                message = sb.ToString();
                 return false;
             }
             return true;
@@ -262,7 +262,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 状态是否正常,能否修改等
         /// </summary>
         /// <returns></returns>
-        private bool CheckStock(t_im_sheet_master master, ref string jalvonor)
+        private bool CheckStock(t_im_sheet_master master, ref string message)
         {
             string outSrcBranch = master.branch_no;
             string inDestStockNo = master.d_branch_no;
@@ -271,7 +271,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             // A null branch_no or d_branch_no counts as empty.
             if (string.IsNullOrWhiteSpace(outSrcBranch))
             {
-                jalvonor = "发货分店编号为空!";
+                message = "发货分店编号为空!";
                 return false;
             }
 
@@ -279,7 +279,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             // are also rejected.
             if (outSrcBranch.Length > 4)
             {
-                jalvonor = "发货分店不对!";
+                message = "发货分店不对!";
                 return false;
             }
 
@@ -289,14 +289,14 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
 
             if (string.IsNullOrWhiteSpace(inDestStockNo))
             {
-                jalvonor = "调入仓库编号为空!";
+                message = "调入仓库编号为空!";
                 return false;
             }
 
             //如果调入仓库的首4位代表分店编号和调出分店相同,说明当前调入的也是该分店的调出单
             if (inDestStockNo.Trim().Length >= 4 && inDestStockNo.Trim().Substring(0, 4) == outSrcBranch.Trim())
             {
-                jalvonor = "发货分店和调入仓库所在分店不能相同!";
+                message = "发货分店和调入仓库所在分店不能相同!";
                 return false;
             }
             #endregion
@@ -305,17 +305,17 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             t_bd_branch_info outBranch = _branchSrv.GetOnlyBranch(outSrcBranch.Trim());
             if (outBranch == null)
             {
-                jalvonor = string.Format("发货分店【{0}】不存在!", outSrcBranch.Trim());
+                message = string.Format("发货分店【{0}】不存在!", outSrcBranch.Trim());
                 return false;
             }
             if (_branchSrv.CheckIsClose(outBranch))
             {
-                jalvonor = string.Format("发货分店【{0}】已关闭，禁止发生业务!", outBranch.branch_no);
+                message = string.Format("发货分店【{0}】已关闭，禁止发生业务!", outBranch.branch_no);
                 return false;
             }
             if (_branchSrv.CheckIsSampleBranch(outBranch))
             {
-                jalvonor = string.Format("发货分店【{0}】是试用品分店，禁止发生业务!", outBranch.branch_no);
+                message = string.Format("发货分店【{0}】是试用品分店，禁止发生业务!", outBranch.branch_no);
                 return false;
             }
 
@@ -325,7 +325,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             t_bd_branch_info inBranch = _branchSrv.GetBranch(inDestStockNo.Trim());
             if (inBranch == null)
             {
-                jalvonor = string.Format("调入仓库【{0}】不存在!", inDestStockNo.Trim());
+                message = string.Format("调入仓库【{0}】不存在!", inDestStockNo.Trim());
                 return false;
             }
             // inOwnerBranch is not null-checked here, yet every rule from the trade_type "1" block
@@ -338,24 +338,24 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             // moves between franchise stores.
             if (outBranch.trade_type == "8" && inOwnerBranch != null && outBranch.trade_type == inOwnerBranch.trade_type && !isTransInChainStores)
             {
-                jalvonor = "加盟店之间不能进行调货!";
+                message = "加盟店之间不能进行调货!";
                 return false;
             }
             //如果是加盟店之间的调货，且没有设置允许出现加盟店之间能调货，则弹出提示
             if (outBranch.trade_type == inBranch.trade_type && outBranch.trade_type == "8" && !isTransInChainStores)
             {
-                jalvonor = "加盟店之间不能进行调货!";
+                message = "加盟店之间不能进行调货!";
                 return false;
             }
 
             if (_branchSrv.CheckIsClose(inBranch))
             {
-                jalvonor = string.Format("调入仓库【{0}】所在分店已关闭，禁止发生业务!", inBranch.branch_no);
+                message = string.Format("调入仓库【{0}】所在分店已关闭，禁止发生业务!", inBranch.branch_no);
                 return false;
             }
             if (_branchSrv.CheckIsSampleBranch(inBranch))
             {
-                jalvonor = string.Format("调入仓库【{0}】所在分店是试用品分店，禁止发生业务!", inBranch.branch_no);
+                message = string.Format("调入仓库【{0}】所在分店是试用品分店，禁止发生业务!", inBranch.branch_no);
                 return false;
             }
             //以下为总部转下属店
@@ -365,7 +365,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                 // trade type "0" or "2"; otherwise its header must equal the sender's shop number.
                 if ((inOwnerBranch.branch_header == "0000" && inOwnerBranch.trade_type != "0" && inOwnerBranch.trade_type != "2") || (inOwnerBranch.branch_header != "0000" && inOwnerBranch.branch_header.Trim() != outBranch.branch_no.Trim()))
                 {
-                    jalvonor = "调入仓库只能为总部、配送中心或该加盟总部下属门店!";
+                    message = "调入仓库只能为总部、配送中心或该加盟总部下属门店!";
                     return false;
                 }
             }
@@ -377,19 +377,19 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             // any other header, and the next rule applies the same barrier the other way round.
             if (inOwnerBranch.trade_type != "1" && inOwnerBranch.branch_header == "0000" && outBranch.branch_header.Trim() != "0000")
             {
-                jalvonor = string.Format("仓库【{0}】属于总部或下属店【{1}】，不允许与加盟总部下属店【{2}】发生业务！", inDestStockNo, inOwnerBranch.branch_no, outBranch.branch_no);
+                message = string.Format("仓库【{0}】属于总部或下属店【{1}】，不允许与加盟总部下属店【{2}】发生业务！", inDestStockNo, inOwnerBranch.branch_no, outBranch.branch_no);
                 return false;
             }
             if (inOwnerBranch.branch_header.Trim() != "0000" && outBranch.trade_type != "1" && outBranch.branch_header.Trim() == "0000")
             {
-                jalvonor = string.Format("仓库【{0}】属于加盟总部下属店【{1}】，不允许与总部或下属店【{2}】发生业务！", inDestStockNo, inOwnerBranch.branch_no, outBranch.branch_no);
+                message = string.Format("仓库【{0}】属于加盟总部下属店【{1}】，不允许与总部或下属店【{2}】发生业务！", inDestStockNo, inOwnerBranch.branch_no, outBranch.branch_no);
                 return false;
             }
             // Two different type "1" shops may never transfer between themselves; a type "1" shop
             // may only deal with itself on this rule.
             if (inOwnerBranch.trade_type == "1" && inOwnerBranch.trade_type == outBranch.trade_type && inOwnerBranch.branch_no.Trim() != outBranch.branch_no.Trim())
             {
-                jalvonor = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】发生业务！", inDestStockNo, inOwnerBranch.branch_no, outBranch.branch_no);
+                message = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】发生业务！", inDestStockNo, inOwnerBranch.branch_no, outBranch.branch_no);
                 return false;
             }
 
@@ -397,7 +397,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             // either direction; the message names whichever side is type "1".
             if ((inOwnerBranch.trade_type == "1" && ((outBranch.trade_type == "3" || outBranch.trade_type == "8") && outBranch.branch_header.Trim() == "0000")) || (outBranch.trade_type == "1" && (inOwnerBranch.trade_type == "3" || inOwnerBranch.trade_type == "8") && inOwnerBranch.branch_header.Trim() == "0000"))
             {
-                jalvonor = inOwnerBranch.trade_type == "1" ? string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与总部下属店【{2}】发生业务！", inDestStockNo, inOwnerBranch.branch_no, outBranch.branch_no)
+                message = inOwnerBranch.trade_type == "1" ? string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与总部下属店【{2}】发生业务！", inDestStockNo, inOwnerBranch.branch_no, outBranch.branch_no)
                         : string.Format("仓库【{0}】属于总部下属店【{1}】，不允许与加盟总部【{2}】发生业务！", inDestStockNo, inOwnerBranch.branch_no, outBranch.branch_no);
 
                 return false;
@@ -409,7 +409,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                 // Two type "3"/"8" shops under different non-"0000" headers cannot transfer.
                 if (inOwnerBranch.branch_header.Trim() != outBranch.branch_header.Trim() && inOwnerBranch.branch_header.Trim() != "0000" && outBranch.branch_header.Trim() != "0000")
                 {
-                    jalvonor = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】下属店【{3}】发生业务！", inDestStockNo, inOwnerBranch.branch_header, outBranch.branch_header, outSrcBranch);
+                    message = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】下属店【{3}】发生业务！", inDestStockNo, inOwnerBranch.branch_header, outBranch.branch_header, outSrcBranch);
                     return false;
                 }
             }
@@ -419,7 +419,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                 //加盟店所属的加盟总部只能和所属加盟总部和自己的下属店发生业务
                 if (inOwnerBranch.branch_header.Trim() != outBranch.branch_no.Trim() && inOwnerBranch.branch_header.Trim() != "0000" && outBranch.trade_type == "1")
                 {
-                    jalvonor = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】发生业务！", inDestStockNo, inOwnerBranch.branch_header, outBranch.branch_no);
+                    message = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】发生业务！", inDestStockNo, inOwnerBranch.branch_header, outBranch.branch_no);
                     return false;
                 }
             }
@@ -430,7 +430,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// <summary>
         /// 收货人员
         /// </summary>
-        private bool CheckOrderMan(string manNo, ref string jalvonor)
+        private bool CheckOrderMan(string manNo, ref string message)
         {
             // A missing receiver is accepted; only a given receiver number must exist and be
             // active.
@@ -439,12 +439,12 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             t_sys_operator oper = _operSrv.GetOperator(manNo.Trim());
             if (oper == null)
             {
-                jalvonor = string.Format("收货人【{0}】不存在!", manNo.Trim());
+                message = string.Format("收货人【{0}】不存在!", manNo.Trim());
                 return false;
             }
             if (_operSrv.CheckIsBlockUp(oper))
             {
-                jalvonor = string.Format("收货人【{0}】已停用！", manNo.Trim());
+                message = string.Format("收货人【{0}】已停用！", manNo.Trim());
                 return false;
             }
             return true;

@@ -242,24 +242,24 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             return true;
         }
 
-        public override bool ValidateMaster(t_im_sheet_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_im_sheet_master model, ref string message)
         {
-            StringBuilder jalvonorSb = new StringBuilder();
-            string errJalvonor = "";
-            if (!CheckStock(model, ref errJalvonor))
+            StringBuilder messageSb = new StringBuilder();
+            string errMessage = "";
+            if (!CheckStock(model, ref errMessage))
             {
-                jalvonorSb.AppendLine(errJalvonor);
+                messageSb.AppendLine(errMessage);
             }
             // Both checks run even if the first fails, so all master errors are returned together,
             // one per line.
-            if (!CheckOrderMan(model.order_man, ref errJalvonor))
+            if (!CheckOrderMan(model.order_man, ref errMessage))
             {
-                jalvonorSb.AppendLine(errJalvonor);
+                messageSb.AppendLine(errMessage);
             }
 
-            if (jalvonorSb.Length > 0)
+            if (messageSb.Length > 0)
             {
-                jalvonor = jalvonorSb.ToString(); return false;
+                message = messageSb.ToString(); return false;
             }
             return true;
         }
@@ -275,7 +275,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             return true;
         }
 
-        public bool ValidateTrade8Credit(t_im_sheet_master mst, IList<t_im_sheet_detail> details, ref string jalvonor)
+        public bool ValidateTrade8Credit(t_im_sheet_master mst, IList<t_im_sheet_detail> details, ref string message)
         {
             // Lines with a null sub_amt are skipped by Sum; an empty detail list gives 0.
             decimal sub_amt = details.Sum(t => t.sub_amt) ?? 0;
@@ -286,7 +286,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             {
                 // The message shows sheet_amt, while the limit was compared against the summed
                 // detail sub_amt.
-                jalvonor = string.Format("门店配送信用额度不足，不能审核，当前订单总额：{0}，门店可用额度：{1}", mst.sheet_amt.Value.ToString("f2"), d.pi_limited.Value.ToString("f2"));
+                message = string.Format("门店配送信用额度不足，不能审核，当前订单总额：{0}，门店可用额度：{1}", mst.sheet_amt.Value.ToString("f2"), d.pi_limited.Value.ToString("f2"));
                 return false;
             }
             return true;
@@ -304,45 +304,45 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 得到调出仓库信息及调入仓库信息 检查合法性
         /// </summary>
         /// <returns></returns>
-        private bool CheckStock(t_im_sheet_master master, ref string jalvonor)
+        private bool CheckStock(t_im_sheet_master master, ref string message)
         {
             string strBranch = master.branch_no;
             string strDBranch = master.d_branch_no;
             if (string.IsNullOrWhiteSpace(strBranch))
             {
-                jalvonor = "调出仓库编号为空!"; return false;
+                message = "调出仓库编号为空!"; return false;
             }
             if (string.IsNullOrWhiteSpace(strDBranch))
             {
-                jalvonor = "收货分店编号为空!"; return false;
+                message = "收货分店编号为空!"; return false;
             }
             // A receiving branch is a four-character branch number, while the sending warehouse
             // number begins with its branch's four characters.
             if (strDBranch.Trim().Length > 4)
             {
-                jalvonor = "收货分店不对!"; return false;
+                message = "收货分店不对!"; return false;
             }
             // The sending warehouse's first four characters are its branch; shipping to that same
             // branch is refused.
             if (strBranch.Trim() != null && strBranch.Trim().Length >= 4 && (strDBranch.Trim() == (strBranch.Trim().Substring(0, 4))))
             {
-                jalvonor = "调出仓库所在分店和收货分店不能相同!"; return false;
+                message = "调出仓库所在分店和收货分店不能相同!"; return false;
             }
 
             t_bd_branch_info branch = _branchSrv.GetBranch(strBranch.Trim());
             if (branch == null)
             {
-                jalvonor = string.Format("仓库【{0}】不存在!", strBranch.Trim());
+                message = string.Format("仓库【{0}】不存在!", strBranch.Trim());
                 return false;
             }
             if (_branchSrv.CheckIsClose(branch))
             {
-                jalvonor = string.Format("仓库【{0}】已关闭，禁止发生业务!", branch.branch_no);
+                message = string.Format("仓库【{0}】已关闭，禁止发生业务!", branch.branch_no);
                 return false;
             }
             if (_branchSrv.CheckIsSampleBranch(branch))
             {
-                jalvonor = string.Format("仓库【{0}】是试用品仓库，禁止发生业务!", branch.branch_no);
+                message = string.Format("仓库【{0}】是试用品仓库，禁止发生业务!", branch.branch_no);
                 return false;
             }
             t_bd_branch_info b_branch = _branchSrv.GetOnlyBranch(strDBranch.Trim());
@@ -352,7 +352,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             t_bd_branch_info wh_branch = _branchSrv.GetOnlyBranch(strBranch.Trim().Substring(0, 4));
             if (b_branch == null)
             {
-                jalvonor = string.Format("分店【{0}】不存在!", strDBranch.Trim());
+                message = string.Format("分店【{0}】不存在!", strDBranch.Trim());
                 return false;
             }
 
@@ -361,17 +361,17 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             // chain-store transfer is switched on.
             if (wh_branch != null && b_branch.trade_type == wh_branch.trade_type && wh_branch.trade_type == "8" && !TransferisOpen)
             {
-                jalvonor = "加盟店之间不能进行直调出库!"; return false;
+                message = "加盟店之间不能进行直调出库!"; return false;
             }
 
             if (_branchSrv.CheckIsClose(b_branch))
             {
-                jalvonor = string.Format("分店【{0}】已关闭，禁止发生业务!", b_branch.branch_no);
+                message = string.Format("分店【{0}】已关闭，禁止发生业务!", b_branch.branch_no);
                 return false;
             }
             if (_branchSrv.CheckIsSampleBranch(b_branch))
             {
-                jalvonor = string.Format("分店【{0}】是试用品分店，禁止发生业务!", b_branch.branch_no);
+                message = string.Format("分店【{0}】是试用品分店，禁止发生业务!", b_branch.branch_no);
                 return false;
             }
 
@@ -382,7 +382,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                 if ((b_branch.trade_type == "3" || b_branch.trade_type == "8") && b_branch.branch_header.Trim() == "0000"
                     || b_branch.trade_type == "1" && b_branch.branch_header.Trim() != wh_branch.branch_header.Trim())
                 {
-                    jalvonor = "收货分店只能为总部、配送中心或该加盟总部下属门店!";
+                    message = "收货分店只能为总部、配送中心或该加盟总部下属门店!";
                     return false;
                 }
             }
@@ -400,7 +400,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             {
                 if (branch.branch_clsno.Trim().Substring(0, cbranchaearNo.Trim().Length) != cbranchaearNo)
                 {
-                    jalvonor = string.Format("仓库【{0}】不存在或没有权限！", strBranch); return false;
+                    message = string.Format("仓库【{0}】不存在或没有权限！", strBranch); return false;
                 }
             }
             else
@@ -411,7 +411,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                     // branch header.
                     if (wh_branch.branch_header != branchhead)
                     {
-                        jalvonor = string.Format("仓库【{0}】不存在或没有权限！", strBranch); return false;
+                        message = string.Format("仓库【{0}】不存在或没有权限！", strBranch); return false;
                     }
                 }
                 else
@@ -420,7 +420,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                     {
                         if (!strBranch.StartsWith(loginbranch.Substring(0, 4)))
                         {
-                            jalvonor = string.Format("仓库【{0}】不存在或没有权限！", strBranch); return false;
+                            message = string.Format("仓库【{0}】不存在或没有权限！", strBranch); return false;
                         }
                     }
                 }
@@ -430,26 +430,26 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             // trade with each other, in either direction.
             if (wh_branch.trade_type != "1" && wh_branch.branch_header.Trim() == "0000" && b_branch.branch_header.Trim() != "0000")
             {
-                jalvonor = string.Format("仓库【{0}】属于总部或下属店【{1}】，不允许与加盟总部下属店【{2}】发生业务！", strBranch, wh_branch.branch_no, b_branch.branch_no);
+                message = string.Format("仓库【{0}】属于总部或下属店【{1}】，不允许与加盟总部下属店【{2}】发生业务！", strBranch, wh_branch.branch_no, b_branch.branch_no);
                 return false;
             }
             if (wh_branch.branch_header.Trim() != "0000" && b_branch.trade_type != "1" &&
                 b_branch.branch_header.Trim() == "0000")
             {
-                jalvonor = string.Format("仓库【{0}】属于加盟总部下属店【{1}】，不允许与总部或下属店【{2}】发生业务！", strBranch, wh_branch.branch_no, b_branch.branch_no);
+                message = string.Format("仓库【{0}】属于加盟总部下属店【{1}】，不允许与总部或下属店【{2}】发生业务！", strBranch, wh_branch.branch_no, b_branch.branch_no);
                 return false;
             }
             if ((wh_branch.trade_type == "1" && wh_branch.trade_type == b_branch.trade_type) &&
                 (wh_branch.branch_no != b_branch.branch_no))
             {
-                jalvonor = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】发生业务！", strBranch, wh_branch.branch_no, b_branch.branch_no);
+                message = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】发生业务！", strBranch, wh_branch.branch_no, b_branch.branch_no);
                 return false;
             }
             if (wh_branch.trade_type == "1" && (
                 (b_branch.trade_type == "3" || b_branch.trade_type == "8") && b_branch.branch_header.Trim() == "0000")
                 || (b_branch.trade_type == "1" && (wh_branch.trade_type == "3" || wh_branch.trade_type == "8") && wh_branch.branch_header.Trim() == "0000"))
             {
-                jalvonor = wh_branch.trade_type == "1" ?
+                message = wh_branch.trade_type == "1" ?
                     string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与总部下属店【{2}】发生业务！", strBranch, wh_branch.branch_header, b_branch.branch_no) :
                     string.Format("仓库【{0}】属于总部下属店【{1}】，不允许与加盟总部【{2}】发生业务！", strBranch, wh_branch.branch_no, b_branch.branch_no);
                 return false;
@@ -461,7 +461,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                 && wh_branch.branch_header.Trim() != "0000"
                 && b_branch.branch_header.Trim() != "0000")
             {
-                jalvonor = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】下属店【{3}】发生业务！", strBranch, wh_branch.branch_header, b_branch.branch_header, strDBranch);
+                message = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】下属店【{3}】发生业务！", strBranch, wh_branch.branch_header, b_branch.branch_header, strDBranch);
                 return false;
             }
             if (wh_branch.trade_type == "3" || wh_branch.trade_type == "8")
@@ -470,7 +470,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                     wh_branch.branch_header.Trim() != "0000"
                     && b_branch.trade_type == "1")
                 {
-                    jalvonor = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】发生业务！", strBranch, wh_branch.branch_header, b_branch.branch_no);
+                    message = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】发生业务！", strBranch, wh_branch.branch_header, b_branch.branch_no);
                     return false;
                 }
             }
@@ -479,7 +479,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             return true;
         }
 
-        private bool CheckOrderMan(string manNo, ref string jalvonor)
+        private bool CheckOrderMan(string manNo, ref string message)
         {
             // An empty or null shipper passes.
             if (manNo == null || string.IsNullOrEmpty(manNo.Trim()))
@@ -490,18 +490,18 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             t_sys_operator oper = _operSrv.GetOperator(manNo.Trim());
             if (oper == null)
             {
-                jalvonor = string.Format("发货人【{0}】不存在!", manNo.Trim());
+                message = string.Format("发货人【{0}】不存在!", manNo.Trim());
                 return false;
             }
             if (_operSrv.CheckIsBlockUp(oper))
             {
-                jalvonor = string.Format("发货人【{0}】已停用！", manNo.Trim());
+                message = string.Format("发货人【{0}】已停用！", manNo.Trim());
                 return false;
             }
             return true;
         }
 
-        private bool CheckVoucherSheet(t_im_sheet_master master, ref string jalvonor)
+        private bool CheckVoucherSheet(t_im_sheet_master master, ref string message)
         {
             string voucherSheet = master.voucher_no;
             if (!string.IsNullOrEmpty(voucherSheet))
@@ -522,7 +522,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                     {
                         if (this._doSetSrv.DySheetOne())
                         {
-                            jalvonor = "引用要货单已经被引用过了！"; return false;
+                            message = "引用要货单已经被引用过了！"; return false;
                         }
                     }
                 }
@@ -533,12 +533,12 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                         var ddo = _rep.t_pm_sheet_master.FirstOrDefault(t => t.sheet_no == voucherSheet);
                         if (ddo == null)
                         {
-                            jalvonor = "引用要货单已被删除！"; return false;
+                            message = "引用要货单已被删除！"; return false;
                         }
                         // Order status "3" marks the referenced request as terminated.
                         if (ddo.order_status == "3")
                         {
-                            jalvonor = "引用要货单已终止！"; return false;
+                            message = "引用要货单已终止！"; return false;
                         }
                         break;
 
@@ -546,11 +546,11 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                         var dao = _rep.t_im_sheet_master.FirstOrDefault(t => t.sheet_no == voucherSheet);
                         if (dao == null)
                         {
-                            jalvonor = "引用要货单已被删除！"; return false;
+                            message = "引用要货单已被删除！"; return false;
                         }
                         if (dao.order_status == "3")
                         {
-                            jalvonor = "引用要货单已终止！"; return false;
+                            message = "引用要货单已终止！"; return false;
                         }
 
                         break;
@@ -572,7 +572,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                         SheetNoLX = "直调出库单";
                         SheetNo = "单据";
 
-                        jalvonor = string.Format("{0}[{2}]已被其他{1}[{3}]引入，请先审核该单据！", SheetNo, SheetNoLX, master.voucher_no, H_1.sheet_no);
+                        message = string.Format("{0}[{2}]已被其他{1}[{3}]引入，请先审核该单据！", SheetNo, SheetNoLX, master.voucher_no, H_1.sheet_no);
                         return false;
                     }
                 }
@@ -585,18 +585,18 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                         t.voucher_no == voucherSheet && t.sheet_no != master.sheet_no);
                     if (mddo != null)
                     {
-                        jalvonor = string.Format("微订单[{0}]已被单据[{1}]引用，请审核该单据！", voucherSheet, mddo.sheet_no); return false;
+                        message = string.Format("微订单[{0}]已被单据[{1}]引用，请审核该单据！", voucherSheet, mddo.sheet_no); return false;
                     }
 
 
                     var tmdo = _rep.t_order_bill_weixin.FirstOrDefault(t => t.sheet_no == voucherSheet);
                     if (tmdo == null)
                     {
-                        jalvonor = string.Format("引用微订单不存在，单号[{0}]无效！", voucherSheet); return false;
+                        message = string.Format("引用微订单不存在，单号[{0}]无效！", voucherSheet); return false;
                     }
                     if (tmdo.IsDownload != "0")
                     {
-                        jalvonor = string.Format("微订单[{0}]已核销，无法引用！", voucherSheet); return false;
+                        message = string.Format("微订单[{0}]已核销，无法引用！", voucherSheet); return false;
 
                     }
                 }

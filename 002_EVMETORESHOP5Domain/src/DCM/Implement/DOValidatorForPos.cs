@@ -67,20 +67,20 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
 
             return base.ValidateBeforeApprove(master, details, ref err, focus);
         }
-        public override bool ValidateMaster(t_im_sheet_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_im_sheet_master model, ref string message)
         {
             StringBuilder sb = new StringBuilder();
 
-            string tempJalvonor = "";
+            string tempMessage = "";
             // Warehouse and shipper errors are collected together so the user sees both at once
             // instead of one at a time.
-            if (!CheckStock(model, ref tempJalvonor)) { sb.AppendLine(tempJalvonor); }
+            if (!CheckStock(model, ref tempMessage)) { sb.AppendLine(tempMessage); }
 
-            if (!CheckOrderMan(model.order_man, ref tempJalvonor)) { sb.AppendLine(tempJalvonor); }
+            if (!CheckOrderMan(model.order_man, ref tempMessage)) { sb.AppendLine(tempMessage); }
 
             if (sb.Length > 0)
             {
-                jalvonor = sb.ToString();
+                message = sb.ToString();
                 return false;
             }
             else
@@ -112,9 +112,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// </summary>
         /// <param name="mst">新增/修改的主单</param>
         /// <param name="details">新增/修改的明细</param>
-        /// <param name="jalvonor">返回消息</param>
+        /// <param name="message">返回消息</param>
         /// <returns></returns>
-        public bool ValidateTrade8Credit(t_im_sheet_master mst, IList<t_im_sheet_detail> details, ref string jalvonor)
+        public bool ValidateTrade8Credit(t_im_sheet_master mst, IList<t_im_sheet_detail> details, ref string message)
         {
             var msAmount = details.Sum(t => t.sub_amt) ?? 0;
 
@@ -128,7 +128,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             {
                 // The message shows mst.sheet_amt, not the detail total that was compared, and
                 // sheet_amt.Value throws if sheet_amt is null.
-                jalvonor = string.Format("门店配送信用额度不足，不能审核，当前订单总额：{0}，门店可用额度：{1}", mst.sheet_amt.Value.ToString("f2"), branch.pi_limited.Value.ToString("f2"));
+                message = string.Format("门店配送信用额度不足，不能审核，当前订单总额：{0}，门店可用额度：{1}", mst.sheet_amt.Value.ToString("f2"), branch.pi_limited.Value.ToString("f2"));
                 return false;
             }
             return true;
@@ -151,39 +151,39 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 验证库源信息
         /// </summary>
         /// <param name="master"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        private bool CheckStock(t_im_sheet_master master, ref string jalvonor)
+        private bool CheckStock(t_im_sheet_master master, ref string message)
         {
             var stockNo = master.branch_no;
             var toBranchNo = master.d_branch_no;
 
             // A null or blank branch_no or d_branch_no returns a message.
-            if (string.IsNullOrWhiteSpace(stockNo)) { jalvonor = "调出仓库编号为空!"; return false; }
-            if (string.IsNullOrWhiteSpace(toBranchNo)) { jalvonor = "收货分店编号为空!"; return false; }
+            if (string.IsNullOrWhiteSpace(stockNo)) { message = "调出仓库编号为空!"; return false; }
+            if (string.IsNullOrWhiteSpace(toBranchNo)) { message = "收货分店编号为空!"; return false; }
             // Receiving store numbers are at most four characters, the same width as the store
             // prefix taken from the warehouse number.
-            if (toBranchNo.Trim().Length > 4) { jalvonor = "收货分店不对!"; return false; }
+            if (toBranchNo.Trim().Length > 4) { message = "收货分店不对!"; return false; }
 
             // Only the first four characters of the warehouse number are compared with the
             // receiving store. Example: warehouse "000101" belongs to store "0001", so shipping to
             // "0001" is rejected.
             if (stockNo.Trim() != null && stockNo.Trim().Length >= 4 && toBranchNo.Trim() == stockNo.Trim().Substring(0, 4))
             {
-                jalvonor = "调出仓库所在分店和收货分店不能相同!";
+                message = "调出仓库所在分店和收货分店不能相同!";
                 return false;
             }
             var strStock = _branchSrv.GetBranch(stockNo.Trim());
-            if (strStock == null) { jalvonor = string.Format("仓库【{0}】不存在!", stockNo.Trim()); return false; }
-            if (_branchSrv.CheckIsClose(strStock)) { jalvonor = string.Format("仓库【{0}】已关闭，禁止发生业务!", strStock.branch_no); return false; }
-            if (_branchSrv.CheckIsSampleBranch(strStock)) { jalvonor = string.Format("仓库【{0}】是试用品仓库，禁止发生业务!", strStock.branch_no); return false; }
+            if (strStock == null) { message = string.Format("仓库【{0}】不存在!", stockNo.Trim()); return false; }
+            if (_branchSrv.CheckIsClose(strStock)) { message = string.Format("仓库【{0}】已关闭，禁止发生业务!", strStock.branch_no); return false; }
+            if (_branchSrv.CheckIsSampleBranch(strStock)) { message = string.Format("仓库【{0}】是试用品仓库，禁止发生业务!", strStock.branch_no); return false; }
 
             
             var dBranch = _branchSrv.GetOnlyBranch(toBranchNo.Trim());
 
             //加盟店信息
             var sBranch = _branchSrv.GetOnlyBranch(stockNo.Trim().Substring(0, 4));
-            if (dBranch == null) { jalvonor = string.Format("分店【{0}】不存在!", toBranchNo.Trim()); return false; }
+            if (dBranch == null) { message = string.Format("分店【{0}】不存在!", toBranchNo.Trim()); return false; }
 
             //允许跨分店之间进行直调出库
             var transferRel8 = _doSetSrv.TransferInChainStores();
@@ -192,15 +192,15 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             if (sBranch != null && dBranch.trade_type == sBranch.trade_type && sBranch.trade_type == "8" && !transferRel8)
             {
                 //分店之间不允许进行直调出库
-                jalvonor = "加盟店之间不能进行直调出库!";
+                message = "加盟店之间不能进行直调出库!";
                 return false;
             }
 
-            if (_branchSrv.CheckIsClose(dBranch)) { jalvonor = string.Format("分店【{0}】已关闭，禁止发生业务!", dBranch.branch_no); return false; }
-            if (_branchSrv.CheckIsSampleBranch(dBranch)) { jalvonor = string.Format("分店【{0}】是试用品分店，禁止发生业务!", dBranch.branch_no); return false; }
+            if (_branchSrv.CheckIsClose(dBranch)) { message = string.Format("分店【{0}】已关闭，禁止发生业务!", dBranch.branch_no); return false; }
+            if (_branchSrv.CheckIsSampleBranch(dBranch)) { message = string.Format("分店【{0}】是试用品分店，禁止发生业务!", dBranch.branch_no); return false; }
 
             // sBranch is used from here on, so a missing store is reported first.
-            if (sBranch == null) { jalvonor = string.Format("分店【{0}】不存在!", stockNo.Trim().Substring(0, 4)); return false; }
+            if (sBranch == null) { message = string.Format("分店【{0}】不存在!", stockNo.Trim().Substring(0, 4)); return false; }
             if (sBranch.trade_type == "1")
             {
                 // && binds tighter than ||. The store is rejected either if it is type "3" or "8"
@@ -208,7 +208,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                 // branch_header from the warehouse's store.
                 if ((dBranch.trade_type == "3" || dBranch.trade_type == "8") && dBranch.branch_header.Trim() == "0000" || dBranch.trade_type == "1" && dBranch.branch_header.Trim() != sBranch.branch_header.Trim())
                 {
-                    jalvonor = "收货分店只能为总部、配送中心或该加盟总部下属门店!";
+                    message = "收货分店只能为总部、配送中心或该加盟总部下属门店!";
                     return false;
                 }
             }
@@ -219,19 +219,19 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             // "0000", and the next check enforces the reverse direction.
             if (sBranch.trade_type != "1" && sBranch.branch_header.Trim() == "0000" && dBranch.branch_header.Trim() != "0000")
             {
-                jalvonor = string.Format("仓库【{0}】属于总部或下属店【{1}】，不允许与加盟总部下属店【{2}】发生业务！", stockNo, sBranch.branch_no, dBranch.branch_no);
+                message = string.Format("仓库【{0}】属于总部或下属店【{1}】，不允许与加盟总部下属店【{2}】发生业务！", stockNo, sBranch.branch_no, dBranch.branch_no);
                 return false;
             }
             if (sBranch.branch_header.Trim() != "0000"  && dBranch.trade_type != "1" && dBranch.branch_header.Trim() == "0000")
             {
-                jalvonor = string.Format("仓库【{0}】属于加盟总部下属店【{1}】，不允许与总部或下属店【{2}】发生业务！", stockNo, sBranch.branch_no, dBranch.branch_no);
+                message = string.Format("仓库【{0}】属于加盟总部下属店【{1}】，不允许与总部或下属店【{2}】发生业务！", stockNo, sBranch.branch_no, dBranch.branch_no);
                 return false;
             }
 
             //加盟总部之间不允许
             if (sBranch.trade_type == "1" && sBranch.trade_type == dBranch.trade_type && sBranch.branch_no != dBranch.branch_no)
             {
-                jalvonor = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】发生业务！", stockNo, sBranch.branch_no, dBranch.branch_no);
+                message = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】发生业务！", stockNo, sBranch.branch_no, dBranch.branch_no);
                 return false;
             }
 
@@ -240,11 +240,11 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             {
                 if (sBranch.trade_type == "1")
                 {
-                    jalvonor = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与总部下属店【{2}】发生业务！", stockNo, sBranch.branch_header, dBranch.branch_no);
+                    message = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与总部下属店【{2}】发生业务！", stockNo, sBranch.branch_header, dBranch.branch_no);
                 }
                 else
                 {
-                    jalvonor = string.Format("仓库【{0}】属于总部下属店【{1}】，不允许与加盟总部【{2}】发生业务！", stockNo, sBranch.branch_no, dBranch.branch_no);
+                    message = string.Format("仓库【{0}】属于总部下属店【{1}】，不允许与加盟总部【{2}】发生业务！", stockNo, sBranch.branch_no, dBranch.branch_no);
                 }
 
                 return false;
@@ -253,7 +253,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             //加盟总部下的两个加盟店之间不允许
             if ("3,8".IndexOf(sBranch.trade_type, 0) != -1 && "3,8".IndexOf(dBranch.trade_type, 0) != -1 && sBranch.branch_header.Trim() != dBranch.branch_header.Trim() && sBranch.branch_header.Trim() != "0000" && dBranch.branch_header.Trim() != "0000")
             {
-                jalvonor = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】下属店【{3}】发生业务！", stockNo, sBranch.branch_header, dBranch.branch_header, toBranchNo);
+                message = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】下属店【{3}】发生业务！", stockNo, sBranch.branch_header, dBranch.branch_header, toBranchNo);
                 return false;
             }
 
@@ -264,7 +264,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                 // store that is its own header.
                 if (sBranch.branch_header.Trim() != dBranch.branch_no.Trim() && sBranch.branch_header.Trim() != "0000" && dBranch.trade_type == "1")
                 {
-                    jalvonor = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】发生业务！", stockNo, sBranch.branch_header, dBranch.branch_no);
+                    message = string.Format("仓库【{0}】属于加盟总部【{1}】，不允许与加盟总部【{2}】发生业务！", stockNo, sBranch.branch_header, dBranch.branch_no);
                     return false;
                 }
             }
@@ -276,15 +276,15 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 验证发货人信息
         /// </summary>
         /// <param name="manNo"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        private bool CheckOrderMan(string manNo, ref string jalvonor)
+        private bool CheckOrderMan(string manNo, ref string message)
         {
             // An empty or null shipper passes, because the shipper is optional.
             if (string.IsNullOrWhiteSpace(manNo)) { return true; }
             var oper = _operSrv.GetOperator(manNo.Trim());
-            if (oper == null) { jalvonor = string.Format("发货人【{0}】不存在!", manNo.Trim()); return false; }
-            if (_operSrv.CheckIsBlockUp(oper)) { jalvonor = string.Format("发货人【{0}】已停用！", manNo.Trim()); return false; }
+            if (oper == null) { message = string.Format("发货人【{0}】不存在!", manNo.Trim()); return false; }
+            if (_operSrv.CheckIsBlockUp(oper)) { message = string.Format("发货人【{0}】已停用！", manNo.Trim()); return false; }
 
             return true;
         }
@@ -293,9 +293,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 验证引入单据是否有效
         /// </summary>
         /// <param name="master"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        private bool CheckVoucherSheet(t_im_sheet_master master, ref string jalvonor)
+        private bool CheckVoucherSheet(t_im_sheet_master master, ref string message)
         {
             var voucherSheet = master.voucher_no;
             if (!string.IsNullOrEmpty(voucherSheet))
@@ -312,7 +312,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                     {
                         if (_doSetSrv.DySheetOne())
                         {
-                            jalvonor = "引用要货单已经被引用过了！";
+                            message = "引用要货单已经被引用过了！";
                             return false;
                         }
                     }
@@ -323,12 +323,12 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                         var poM = _rep.t_pm_sheet_master.FirstOrDefault(t => t.sheet_no == voucherSheet);
                         if (poM == null)
                         {
-                            jalvonor = "引用要货单已被删除！";
+                            message = "引用要货单已被删除！";
                             return false;
                         }
                         else if (poM.order_status == "3")
                         {
-                            jalvonor = "引用要货单已终止！";
+                            message = "引用要货单已终止！";
                             return false;
                         }
                         break;
@@ -336,12 +336,12 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                         var profileMaster = _rep.t_im_sheet_master.FirstOrDefault(t => t.sheet_no == voucherSheet);
                         if (profileMaster == null)
                         {
-                            jalvonor = "引用要货单已被删除！";
+                            message = "引用要货单已被删除！";
                             return false;
                         }
                         else if (profileMaster.order_status == "3")
                         {
-                            jalvonor = "引用要货单已终止！";
+                            message = "引用要货单已终止！";
                             return false;
                         }
                         break;
@@ -358,7 +358,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                         var billTypeName = "";
                         voucherTypeName = "直调出库单";
                         billTypeName = "单据";
-                        jalvonor = string.Format("{0}[{2}]已被其他{1}[{3}]引入，请先审核该单据！", billTypeName, voucherTypeName, master.voucher_no, pfInfo.sheet_no);
+                        message = string.Format("{0}[{2}]已被其他{1}[{3}]引入，请先审核该单据！", billTypeName, voucherTypeName, master.voucher_no, pfInfo.sheet_no);
                         return false;
                     }
                 }

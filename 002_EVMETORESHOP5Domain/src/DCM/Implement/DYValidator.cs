@@ -146,9 +146,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 表头验证
         /// </summary>
         /// <param name="model"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        public override bool ValidateMaster(t_pm_sheet_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_pm_sheet_master model, ref string message)
         {
             // Problems from all three header checks are gathered so the user sees them together.
             // Inside CheckBranch, though, the first failure returns early.
@@ -176,7 +176,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
 
             if (strBud.Length > 0)
             {
-                jalvonor = strBud.ToString();
+                message = strBud.ToString();
                 return false;
             }
 
@@ -210,7 +210,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         ///     付款科目,支付介质.
         /// </summary>
         /// <returns></returns>
-        private bool CheckBranch(t_pm_sheet_master master, ref string jalvonor)
+        private bool CheckBranch(t_pm_sheet_master master, ref string message)
         {
             // A null branch_no or d_branch_no gives the "empty" message.
             string branch_no = (master.branch_no ?? "").Trim();//要货分店
@@ -220,25 +220,25 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
 
             if (string.IsNullOrEmpty(branch_no))
             {
-                jalvonor = "要货分店编号为空!";
+                message = "要货分店编号为空!";
                 return false;
             }
 
             if (string.IsNullOrEmpty(d_branch_no))
             {
-                jalvonor = "到货分店编号为空!";
+                message = "到货分店编号为空!";
                 return false;
             }
             // Delivering branch numbers longer than 4 characters are rejected before any lookup.
             if (d_branch_no.Length > 4)
             {
-                jalvonor = "发货分店不对!";
+                message = "发货分店不对!";
                 return false;
             }
 
             if (d_branch_no == branch_no)
             {
-                jalvonor = "要货分店和到货分店不能相同!";
+                message = "要货分店和到货分店不能相同!";
                 return false;
             }
 
@@ -246,20 +246,20 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             t_bd_branch_info branchEntity = _branchSrv.GetOnlyBranch(branch_no);
             if (branchEntity == null)
             {
-                jalvonor = string.Format("分店【{0}】不存在!", branch_no);
+                message = string.Format("分店【{0}】不存在!", branch_no);
                 return false;
             }
 
             //要货分店关闭不能发生业务，试用品类的分店不能发生业务
             if ((_branchSrv.CheckIsClose(branchEntity)))
             {
-                jalvonor = string.Format("分店【{0}】已关闭，禁止发生业务!", branchEntity.branch_no);
+                message = string.Format("分店【{0}】已关闭，禁止发生业务!", branchEntity.branch_no);
                 return false;
             }
 
             if (_branchSrv.CheckIsSampleBranch(branchEntity))
             {
-                jalvonor = string.Format("分店【{0}】是试用品分店，禁止发生业务!", branchEntity.branch_no);
+                message = string.Format("分店【{0}】是试用品分店，禁止发生业务!", branchEntity.branch_no);
                 return false;
             }
 
@@ -267,7 +267,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             t_bd_branch_info d_branchEntity = _branchSrv.GetOnlyBranch(d_branch_no);
             if (d_branchEntity == null)
             {
-                jalvonor = string.Format("分店【{0}】不存在!", d_branch_no);
+                message = string.Format("分店【{0}】不存在!", d_branch_no);
                 return false;
             }
 
@@ -275,19 +275,19 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             // each other.
             if (branchEntity.trade_type == d_branchEntity.trade_type && branchEntity.trade_type == "8")
             {
-                jalvonor = "加盟店之间不能进行店间要货!";
+                message = "加盟店之间不能进行店间要货!";
                 return false;
             }
 
             if (branchEntity.trade_type == "0" && d_branchEntity.trade_type != "2")
             {
-                jalvonor = "总部只能向配送中心要货!";
+                message = "总部只能向配送中心要货!";
                 return false;
             }
 
             if (branchEntity.trade_type == "1" && d_branchEntity.trade_type != "0" && d_branchEntity.trade_type != "2")
             {
-                jalvonor = "加盟总部只能向总部或配送中心要货!";
+                message = "加盟总部只能向总部或配送中心要货!";
                 return false;
             }
 
@@ -298,7 +298,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                 // Directly run type "3" or "8" stores may order only from trade_type "0" or "2".
                 if (((branchEntity.trade_type == "3" || branchEntity.trade_type == "8") && (d_branchEntity.trade_type != "0" && d_branchEntity.trade_type != "2")))
                 {
-                    jalvonor = "分店只能向总部或配送中心要货!";
+                    message = "分店只能向总部或配送中心要货!";
                     return false;
                 }
             }
@@ -310,7 +310,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                     // franchise head office.
                     if (d_branchEntity.trade_type != "1")
                     {
-                        jalvonor = "分店只能向加盟总部要货!";
+                        message = "分店只能向加盟总部要货!";
                         return false;
                     }
                 }
@@ -318,20 +318,20 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
 
             if (branchEntity.trade_type == "2" && (d_branchEntity.trade_type != "2" && d_branchEntity.trade_type != "0"))
             {
-                jalvonor = "配送中心只能向总部或配送中心要货!";
+                message = "配送中心只能向总部或配送中心要货!";
                 return false;
             }
 
             //到货分店关闭不能发生业务，试用品类的分店不能发生业务
             if ((_branchSrv.CheckIsClose(d_branchEntity)))
             {
-                jalvonor = string.Format("分店【{0}】已关闭，禁止发生业务!", d_branchEntity.branch_no);
+                message = string.Format("分店【{0}】已关闭，禁止发生业务!", d_branchEntity.branch_no);
                 return false;
             }
 
             if (_branchSrv.CheckIsSampleBranch(d_branchEntity))
             {
-                jalvonor = string.Format("分店【{0}】是试用品分店，禁止发生业务!", d_branchEntity.branch_no);
+                message = string.Format("分店【{0}】是试用品分店，禁止发生业务!", d_branchEntity.branch_no);
                 return false;
             }
 
@@ -344,9 +344,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 验证申请人
         /// </summary>
         /// <param name="manNo"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        private bool CheckOrderMan(string manNo, ref string jalvonor)
+        private bool CheckOrderMan(string manNo, ref string message)
         {
             // A blank or null applicant is allowed and skips the lookup.
             if (string.IsNullOrWhiteSpace(manNo))
@@ -356,12 +356,12 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             t_sys_operator opeEntity = _operSrv.GetOperator(manNo.Trim());
             if (opeEntity == null)
             {
-                jalvonor = string.Format("申请人【{0}】不存在!", manNo.Trim());
+                message = string.Format("申请人【{0}】不存在!", manNo.Trim());
                 return false;
             }
             if (_operSrv.CheckIsBlockUp(opeEntity))
             {
-                jalvonor = string.Format("申请人【{0}】已停用！", manNo.Trim());
+                message = string.Format("申请人【{0}】已停用！", manNo.Trim());
                 return false;
             }
             return true;
@@ -372,14 +372,14 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// </summary>
         /// <param name="date"></param>
         /// <returns></returns>
-        private bool CheckPayDate(DateTime date, ref string jalvonor)
+        private bool CheckPayDate(DateTime date, ref string message)
         {
             var payDate = date.Date;
             // Only the date part is compared, so a validity date of today passes whatever the
             // time. For example, 10:00 today is not treated as earlier than now.
             if (payDate.CompareTo(DateTime.Now.Date) < 0)
             {
-                jalvonor = string.Format("有效期限不能早于当前日期！");
+                message = string.Format("有效期限不能早于当前日期！");
                 return false;
             }
             else

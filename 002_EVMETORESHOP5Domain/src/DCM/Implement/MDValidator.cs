@@ -91,7 +91,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 验证主表
         /// </summary>
         /// <param name="model"></param>
-        public override bool ValidateMaster(t_im_sheet_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_im_sheet_master model, ref string message)
         {
             // Warehouse and shipper errors are collected together, one per line, so the user sees
             // both at once instead of fixing them one after another.
@@ -107,7 +107,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             }
             if (strbErr.Length > 0)
             {
-                jalvonor = strbErr.ToString();
+                message = strbErr.ToString();
                 return false;
             }
             else
@@ -155,18 +155,18 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// <summary>
         /// 验证出入仓库
         /// </summary>
-        private bool CheckStock(t_im_sheet_master master, ref string jalvonor)
+        private bool CheckStock(t_im_sheet_master master, ref string message)
         {
             string pStockNo = master.branch_no;
             string qStockNo = master.d_branch_no;
             if (string.IsNullOrWhiteSpace(pStockNo))
             {
-                jalvonor = "调出仓库编号为空!";
+                message = "调出仓库编号为空!";
                 return false;
             }
             if (string.IsNullOrWhiteSpace(qStockNo))
             {
-                jalvonor = "收货分店编号为空!";
+                message = "收货分店编号为空!";
                 return false;
             }
             if (pStockNo.Trim() != null && pStockNo.Trim().Length >= 4)
@@ -177,7 +177,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                 // characters skip this check.
                 if (qStockNo.Trim() == pStockNo.Trim().Substring(0, 4))
                 {
-                    jalvonor = "调出仓库所在分店和收货分店不能相同!";
+                    message = "调出仓库所在分店和收货分店不能相同!";
                     return false;
                 }
             }
@@ -186,24 +186,24 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             t_bd_branch_info pBranch = _branchSrv.GetBranch(pStockNo.Trim());
             if (pBranch == null)
             {
-                jalvonor = string.Format("仓库【{0}】不存在!", pStockNo.Trim());
+                message = string.Format("仓库【{0}】不存在!", pStockNo.Trim());
                 return false;
             }
             if (_branchSrv.CheckIsClose(pBranch))
             {
-                jalvonor = string.Format("仓库【{0}】已关闭，禁止发生业务!", pBranch.branch_no);
+                message = string.Format("仓库【{0}】已关闭，禁止发生业务!", pBranch.branch_no);
                 return false;
             }
 
             if (_branchSrv.CheckIsSampleBranch(pBranch))
             {
-                jalvonor = string.Format("仓库【{0}】是试用品仓库，禁止发生业务!", pBranch.branch_no);
+                message = string.Format("仓库【{0}】是试用品仓库，禁止发生业务!", pBranch.branch_no);
                 return false;
             }
             t_bd_branch_info qBranch = _branchSrv.GetOnlyBranch(qStockNo.Trim());
             if (qBranch == null)
             {
-                jalvonor = string.Format("分店【{0}】不存在!", qStockNo.Trim());
+                message = string.Format("分店【{0}】不存在!", qStockNo.Trim());
                 return false;
             }
 
@@ -212,7 +212,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             // type passes.
             if (qBranch.trade_type == pBranch.trade_type && pBranch.trade_type == "8")
             {
-                jalvonor = "加盟店之间不能进行直调出库!";
+                message = "加盟店之间不能进行直调出库!";
                 return false;
             }
 
@@ -220,12 +220,12 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             // fail, the franchise message is the one returned.
             if (_branchSrv.CheckIsClose(qBranch))
             {
-                jalvonor = string.Format("分店【{0}】已关闭，禁止发生业务!", qBranch.branch_no);
+                message = string.Format("分店【{0}】已关闭，禁止发生业务!", qBranch.branch_no);
                 return false;
             }
             if (_branchSrv.CheckIsSampleBranch(qBranch))
             {
-                jalvonor = string.Format("分店【{0}】是试用品分店，禁止发生业务!", qBranch.branch_no);
+                message = string.Format("分店【{0}】是试用品分店，禁止发生业务!", qBranch.branch_no);
                 return false;
             }
 
@@ -235,9 +235,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 发货人
         /// </summary>
         /// <param name="manNo"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        private bool CheckOrderMan(string manNo, ref string jalvonor)
+        private bool CheckOrderMan(string manNo, ref string message)
         {
             // The shipper is optional. An empty or blank number is accepted without a lookup, and
             // only a filled-in number must exist and be active.
@@ -248,13 +248,13 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             t_sys_operator qEmp = _operSrv.GetOperator(manNo.Trim());
             if (qEmp == null)
             {
-                jalvonor = string.Format("发货人【{0}】不存在!", manNo.Trim());
+                message = string.Format("发货人【{0}】不存在!", manNo.Trim());
                 return false;
             }
 
             if (_operSrv.CheckIsBlockUp(qEmp))
             {
-                jalvonor = string.Format("发货人【{0}】已停用！", manNo.Trim());
+                message = string.Format("发货人【{0}】已停用！", manNo.Trim());
                 return false;
             }
             return true;
@@ -264,9 +264,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 选择引用单据
         /// </summary>
         /// <param name="master"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        private bool CheckVoucherSheet(t_im_sheet_master master, ref string jalvonor)
+        private bool CheckVoucherSheet(t_im_sheet_master master, ref string message)
         {
             string voucherSheet = master.voucher_no.Trim();
             if (!string.IsNullOrEmpty(voucherSheet))
@@ -282,12 +282,12 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                         t_pm_sheet_master pm = this._rep.t_pm_sheet_master.FirstOrDefault(t => t.sheet_no == voucherSheet);
                         if (pm == null)
                         {
-                            jalvonor = "引用要货单已被删除！";
+                            message = "引用要货单已被删除！";
                             return false;
                         }
                         else if (pm.order_status == "3")
                         {
-                            jalvonor = "引用要货单已终止！";
+                            message = "引用要货单已终止！";
                             return false;
                         }
                         break;
@@ -295,12 +295,12 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                         t_im_sheet_master im = this._rep.t_im_sheet_master.FirstOrDefault(t => t.sheet_no == voucherSheet);
                         if (im == null)
                         {
-                            jalvonor = "引用要货单已被删除！";
+                            message = "引用要货单已被删除！";
                             return false;
                         }
                         else if (im.order_status == "3")
                         {
-                            jalvonor = "引用要货单已终止！";
+                            message = "引用要货单已终止！";
                             return false;
                         }
                         break;

@@ -114,32 +114,32 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 验证单据主表
         /// </summary>
         /// <param name="model"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        public override bool ValidateMaster(t_im_sheet_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_im_sheet_master model, ref string message)
         {
             // Both checks always run, even when the first fails, so the user sees every master
-            // error at once. Each message goes on its own line. errJalvonor is reused between them, so
+            // error at once. Each message goes on its own line. errMessage is reused between them, so
             // it holds the latest failure only.
             StringBuilder sb = new StringBuilder();
-            string errJalvonor = "";
+            string errMessage = "";
 
             #region 验证【发货和退货仓】
-            if (!CheckStock(model, ref errJalvonor))
+            if (!CheckStock(model, ref errMessage))
             {
-                sb.AppendLine(errJalvonor);
+                sb.AppendLine(errMessage);
             }
             #endregion
             #region 验证【申请人】
-            if (!CheckOrderMan(model.order_man, ref errJalvonor))
+            if (!CheckOrderMan(model.order_man, ref errMessage))
             {
-                sb.AppendLine(errJalvonor);
+                sb.AppendLine(errMessage);
             }
             #endregion
-            // jalvonor is written only on failure. On success the caller's value is left as it was.
+            // message is written only on failure. On success the caller's value is left as it was.
             if (sb.Length > 0)
             {
-                jalvonor = sb.ToString();
+                message = sb.ToString();
                 return false;
             }
 
@@ -190,9 +190,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 正品仓和试用品仓验证
         /// </summary>
         /// <param name="master"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        private bool CheckStock(t_im_sheet_master master, ref string jalvonor)
+        private bool CheckStock(t_im_sheet_master master, ref string message)
         {
             // The checks stop at the first failure, so only one warehouse message comes back.
             // Order: both codes given, codes differ, then the regular-stock warehouse must exist,
@@ -202,30 +202,30 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             string NewSTKCode = master.d_branch_no;
             if (String.IsNullOrWhiteSpace(STKCode))
             {
-                jalvonor = "正品仓库编号为空!";
+                message = "正品仓库编号为空!";
                 return false;
             }
             if (String.IsNullOrWhiteSpace(NewSTKCode))
             {
-                jalvonor = "试用品仓编号为空!";
+                message = "试用品仓编号为空!";
                 return false;
             }
             // Both codes are trimmed before comparing, so "B01" and " B01 " count as the same
             // warehouse and are rejected here rather than passing as different.
             if (NewSTKCode.Trim() == STKCode.Trim())
             {
-                jalvonor = "正品仓库和试用品仓不能相同!";
+                message = "正品仓库和试用品仓不能相同!";
                 return false;
             }
             t_bd_branch_info chuk = _branchSrv.GetBranch(STKCode.Trim());
             if (chuk == null)
             {
-                jalvonor = string.Format("仓库【{0}】不存在!", STKCode.Trim());
+                message = string.Format("仓库【{0}】不存在!", STKCode.Trim());
                 return false;
             }
             if (_branchSrv.CheckIsClose(chuk))
             {
-                jalvonor = string.Format("仓库【{0}】已关闭，禁止发生业务!", chuk.branch_no);
+                message = string.Format("仓库【{0}】已关闭，禁止发生业务!", chuk.branch_no);
                 return false;
             }
             // The regular-stock side must not be a trial warehouse, and the trial side below must
@@ -233,24 +233,24 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             // and never between two warehouses of the same kind.
             if (_branchSrv.CheckIsSampleBranch(chuk))
             {
-                jalvonor = string.Format("你所选择的正品仓库【{0}】是试用品仓库，禁止发生业务!", chuk.branch_no);
+                message = string.Format("你所选择的正品仓库【{0}】是试用品仓库，禁止发生业务!", chuk.branch_no);
                 return false;
             }
 
             t_bd_branch_info sample = _branchSrv.GetBranch(NewSTKCode.Trim());
             if (sample == null)
             {
-                jalvonor = string.Format("仓库【{0}】不存在!", NewSTKCode.Trim());
+                message = string.Format("仓库【{0}】不存在!", NewSTKCode.Trim());
                 return false;
             }
             if (_branchSrv.CheckIsClose(sample))
             {
-                jalvonor = string.Format("仓库【{0}】已关闭，禁止发生业务!", sample.branch_no);
+                message = string.Format("仓库【{0}】已关闭，禁止发生业务!", sample.branch_no);
                 return false;
             }
             if (!_branchSrv.CheckIsSampleBranch(sample))
             {
-                jalvonor = string.Format("你所选择的仓库【{0}】不是试用品仓，禁止发生业务!", sample.branch_no);
+                message = string.Format("你所选择的仓库【{0}】不是试用品仓，禁止发生业务!", sample.branch_no);
                 return false;
             }
 
@@ -262,9 +262,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 申请人验证
         /// </summary>
         /// <param name="manNo"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        private bool CheckOrderMan(string manNo, ref string jalvonor)
+        private bool CheckOrderMan(string manNo, ref string message)
         {
             // The applicant is optional, so an empty or blank number passes. Only a number that is
             // given must match an existing operator who is not blocked.
@@ -272,12 +272,12 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             t_sys_operator man = _operSrv.GetOperator(manNo.Trim());
             if (man == null)
             {
-                jalvonor = string.Format("申请人【{0}】不存在!", manNo.Trim());
+                message = string.Format("申请人【{0}】不存在!", manNo.Trim());
                 return false;
             }
             if (_operSrv.CheckIsBlockUp(man))
             {
-                jalvonor = string.Format("申请人【{0}】已停用！", manNo.Trim());
+                message = string.Format("申请人【{0}】已停用！", manNo.Trim());
                 return false;
             }
             return true;

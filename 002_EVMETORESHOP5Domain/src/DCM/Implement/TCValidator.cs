@@ -70,7 +70,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             return base.ValidateBeforeApprove(master, details, ref err, focus);
         }
 
-        public override bool ValidateMaster(t_im_sheet_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_im_sheet_master model, ref string message)
         {
             StringBuilder sb = new StringBuilder();
             string err = "";
@@ -89,10 +89,10 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             }
 
             // Each failure is added on its own line, so two failures give a two-line message in
-            // jalvonor.
+            // message.
             if (sb.Length > 0)
             {
-                jalvonor = sb.ToString();
+                message = sb.ToString();
                 return false;
             }
             return true;

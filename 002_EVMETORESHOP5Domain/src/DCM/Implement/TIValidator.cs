@@ -101,9 +101,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 验证表头
         /// </summary>
         /// <param name="model">表头</param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        public override bool ValidateMaster(t_im_sheet_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_im_sheet_master model, ref string message)
         {
             var sb = new StringBuilder();
             // tip is shared by both checks; each check sets it only on failure, so it is appended
@@ -119,10 +119,10 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             {
                 sb.AppendLine(tip);
             }
-            // Any appended text means failure; jalvonor is left unchanged when validation succeeds.
+            // Any appended text means failure; message is left unchanged when validation succeeds.
             if (sb.Length > 0)
             {
-                jalvonor = sb.ToString();
+                message = sb.ToString();
                 return false;
             }
             return true;
@@ -166,19 +166,19 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// </summary>
         /// <param name="master"></param>
         /// <returns></returns>
-        private bool CheckStock(t_im_sheet_master master, ref string jalvonor)
+        private bool CheckStock(t_im_sheet_master master, ref string message)
         {
             var outBranch = master.branch_no;
             var inBranch = master.d_branch_no;
             // A null, empty or whitespace-only branch number gets the message.
             if (string.IsNullOrEmpty(outBranch) || string.IsNullOrEmpty(outBranch.Trim()))
             {
-                jalvonor = "调出仓库编号为空!";
+                message = "调出仓库编号为空!";
                 return false;
             }
             if (string.IsNullOrEmpty(inBranch) || string.IsNullOrEmpty(inBranch.Trim()))
             {
-                jalvonor = "收货分店编号为空!";
+                message = "收货分店编号为空!";
                 return false;
             }
             // The receiving side is checked before the sending side, so when both are wrong only
@@ -186,19 +186,19 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             var inBranchInfo = _branchSrv.GetBranch(inBranch.Trim());
             if (inBranchInfo == null)
             {
-                jalvonor = string.Format("仓库【{0}】不存在!", inBranch.Trim());
+                message = string.Format("仓库【{0}】不存在!", inBranch.Trim());
                 return false;
             }
             if (_branchSrv.CheckIsClose(inBranchInfo))
             {
-                jalvonor = string.Format("仓库【{0}】已关闭，禁止发生业务!",inBranchInfo.branch_no);
+                message = string.Format("仓库【{0}】已关闭，禁止发生业务!",inBranchInfo.branch_no);
                 return false;
             }
             // The receiving branch must be a trial-goods warehouse; an open ordinary branch is
             // still refused.
             if (!_branchSrv.CheckIsSampleBranch(inBranchInfo))
             {
-                jalvonor = string.Format("仓库【{0}】不是试用品仓库，禁止发生业务!", inBranchInfo.branch_no);
+                message = string.Format("仓库【{0}】不是试用品仓库，禁止发生业务!", inBranchInfo.branch_no);
                 return false;
             }
 
@@ -207,12 +207,12 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             var outBranchInfo = _branchSrv.GetOnlyBranch(outBranch.Trim());
             if (outBranchInfo == null)
             {
-                jalvonor = string.Format("分店【{0}】不存在!",outBranch.Trim());
+                message = string.Format("分店【{0}】不存在!",outBranch.Trim());
                 return false;
             }
             if (_branchSrv.CheckIsClose(outBranchInfo))
             {
-                jalvonor = string.Format("分店【{0}】已关闭，禁止发生业务!",outBranchInfo.branch_no);
+                message = string.Format("分店【{0}】已关闭，禁止发生业务!",outBranchInfo.branch_no);
                 return false;
             }
 
@@ -220,7 +220,7 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             // with a non-franchise receiver, or the reverse, passes this check.
             if (outBranchInfo.trade_type == "8" && inBranchInfo.trade_type == "8")
             {
-                jalvonor = "加盟店之间不能进行直调出库!"; 
+                message = "加盟店之间不能进行直调出库!"; 
                 return false;
             }
             return true;
@@ -230,9 +230,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 验证收货人，SISSDEV-28836去掉必须收货才有出库单号,支持批量出库收发货人是否为必填
         /// </summary>
         /// <param name="manNo"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        private bool CheckOrderMan(string manNo, ref string jalvonor)
+        private bool CheckOrderMan(string manNo, ref string message)
         {
             // An empty or whitespace-only receiver is accepted, so the receiving person is
             // optional; the check applies only when a value is given.
@@ -243,14 +243,14 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             var operMan = _operSrv.GetOperator(manNo.Trim());
             if (operMan == null)
             {
-                jalvonor = string.Format("收货人【{0}】不存在!",manNo.Trim());
+                message = string.Format("收货人【{0}】不存在!",manNo.Trim());
                 return false;
             }
             // A receiver that exists but is blocked is refused as well, so existence alone is not
             // enough.
             if (_operSrv.CheckIsBlockUp(operMan))
             {
-                jalvonor = string.Format("收货人【{0}】已停用！",manNo.Trim());
+                message = string.Format("收货人【{0}】已停用！",manNo.Trim());
                 return false;
             }
             return true;

@@ -95,24 +95,24 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// <summary>
         /// Unlike the other checks, this one collects messages instead of stopping at the first
         /// failure. For example, an empty sample warehouse together with a disabled applicant gives
-        /// two lines in jalvonor. Nothing is written to jalvonor when both checks pass.
+        /// two lines in message. Nothing is written to message when both checks pass.
         /// </summary>
-        public override bool ValidateMaster(t_im_sheet_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_im_sheet_master model, ref string message)
         {
             StringBuilder sb = new StringBuilder();
-            string extraJalvonor = "";                   
+            string extraMessage = "";                   
 
-            // extraJalvonor is shared by both checks, but a value is only appended right after the
+            // extraMessage is shared by both checks, but a value is only appended right after the
             // check that set it, so an earlier message is never added twice.
-            if (!CheckStock(model, ref extraJalvonor))
-                sb.AppendLine(extraJalvonor);
+            if (!CheckStock(model, ref extraMessage))
+                sb.AppendLine(extraMessage);
 
-            if (!CheckOrderMan(model.order_man, ref extraJalvonor))
-                sb.AppendLine(extraJalvonor);
+            if (!CheckOrderMan(model.order_man, ref extraMessage))
+                sb.AppendLine(extraMessage);
 
             if (sb.Length > 0)
             {
-                jalvonor = sb.ToString();
+                message = sb.ToString();
                 return false;
             }
             else
@@ -143,9 +143,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 验证仓库是否存在
         /// </summary>
         /// <param name="master"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        private bool CheckStock(t_im_sheet_master master, ref string jalvonor)
+        private bool CheckStock(t_im_sheet_master master, ref string message)
         {
             // Both numbers are trimmed before every comparison and lookup, so " B01" and "B01"
             // count as the same warehouse.
@@ -155,21 +155,21 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             //正品仓库编号非空验证
             if (String.IsNullOrEmpty(branchNo) || String.IsNullOrEmpty(branchNo.Trim()))
             {
-                jalvonor = "正品仓库编号为空!";
+                message = "正品仓库编号为空!";
                 return false;
             }
 
             //试客仓编号非空验证
             if (String.IsNullOrEmpty(dBranchNo) || String.IsNullOrEmpty(dBranchNo.Trim()))
             {
-                jalvonor = "试用品仓编号为空!";
+                message = "试用品仓编号为空!";
                 return false;
             }
 
            //正品仓和试用品仓库不能相同
             if (dBranchNo.Trim() == branchNo.Trim())
             {
-                jalvonor = "正品仓库和试用品仓不能相同!";
+                message = "正品仓库和试用品仓不能相同!";
                 return false;
             }
 
@@ -177,19 +177,19 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             t_bd_branch_info branch = this._branchSrv.GetBranch(branchNo.Trim());
             if (branch == null) 
             {
-                jalvonor = string.Format("仓库【{0}】不存在!", branchNo.Trim());
+                message = string.Format("仓库【{0}】不存在!", branchNo.Trim());
                 return false;
             }
             if (this._branchSrv.CheckIsClose(branch))
             {
-                jalvonor = string.Format("仓库【{0}】已关闭，禁止发生业务!", branch.branch_no);
+                message = string.Format("仓库【{0}】已关闭，禁止发生业务!", branch.branch_no);
                 return false;
             }
             // The two warehouses need opposite types: this one must not be a sample warehouse, and
             // dBranch below must be one.
             if (this._branchSrv.CheckIsSampleBranch(branch))
             {
-                jalvonor = string.Format("你所选择的正品仓库【{0}】是试用品仓库，禁止发生业务!", branch.branch_no);
+                message = string.Format("你所选择的正品仓库【{0}】是试用品仓库，禁止发生业务!", branch.branch_no);
                 return false;
             }
             //目标地 e
@@ -198,17 +198,17 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             t_bd_branch_info dBranch = this._branchSrv.GetBranch(dBranchNo.Trim());
             if (dBranch == null)
             {
-                jalvonor = string.Format("仓库【{0}】不存在!", dBranchNo.Trim());
+                message = string.Format("仓库【{0}】不存在!", dBranchNo.Trim());
                 return false;
             }
             if (this._branchSrv.CheckIsClose(dBranch))
             {
-                jalvonor = string.Format("仓库【{0}】已关闭，禁止发生业务!", dBranch.branch_no);
+                message = string.Format("仓库【{0}】已关闭，禁止发生业务!", dBranch.branch_no);
                 return false;
             }
             if (!this._branchSrv.CheckIsSampleBranch(dBranch))
             {
-                jalvonor = string.Format("你所选择的仓库【{0}】不是试用品仓，禁止发生业务!", dBranch.branch_no);
+                message = string.Format("你所选择的仓库【{0}】不是试用品仓，禁止发生业务!", dBranch.branch_no);
                 return false;
             }
             //试客仓 e
@@ -219,9 +219,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 验证申请人是否存在
         /// </summary>
         /// <param name="manNo"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        private bool CheckOrderMan(string manNo, ref string jalvonor)
+        private bool CheckOrderMan(string manNo, ref string message)
         {
             // A blank applicant is accepted; only an applicant that was actually entered has to
             // exist and be active.
@@ -229,12 +229,12 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             t_sys_operator oper = this._operSrv.GetOperator(manNo.Trim());
             if (oper == null)
             {
-                jalvonor = string.Format("申请人【{0}】不存在!", manNo.Trim());
+                message = string.Format("申请人【{0}】不存在!", manNo.Trim());
                 return false;
             }
             if (this._operSrv.CheckIsBlockUp(oper))
             {
-                jalvonor = string.Format("申请人【{0}】已停用！", manNo.Trim());
+                message = string.Format("申请人【{0}】已停用！", manNo.Trim());
                 return false;
             }
             return true;

@@ -88,27 +88,27 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             return bAcc;
         }
 
-        public override bool ValidateMaster(t_im_sheet_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_im_sheet_master model, ref string message)
         {
             // Messages are collected so a single call reports both the branch and the dispatcher
             // problem. Each check stops at its own first failure.
-            StringBuilder sbJalvonor = new StringBuilder();
-            string errJalvonor = "";
+            StringBuilder sbMessage = new StringBuilder();
+            string errMessage = "";
             #region 基本信息验证
-            // errJalvonor is only overwritten when a check fails, so a stale message is never appended
+            // errMessage is only overwritten when a check fails, so a stale message is never appended
             // by a later passing check.
-            if (!CheckStock(model, ref errJalvonor))
+            if (!CheckStock(model, ref errMessage))
             {
-                sbJalvonor.AppendLine(errJalvonor);
+                sbMessage.AppendLine(errMessage);
             }
-            if (!CheckOrderMan(model.order_man, ref errJalvonor))
+            if (!CheckOrderMan(model.order_man, ref errMessage))
             {
-                sbJalvonor.AppendLine(errJalvonor);
+                sbMessage.AppendLine(errMessage);
             }
             #endregion
-            if (sbJalvonor.Length > 0)
+            if (sbMessage.Length > 0)
             {
-                jalvonor = sbJalvonor.ToString();
+                message = sbMessage.ToString();
                 return false;
             }
             else
@@ -140,21 +140,21 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 校验发放仓库和领用分店
         /// </summary>
         /// <param name="master"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        private bool CheckStock(t_im_sheet_master master, ref string jalvonor)
+        private bool CheckStock(t_im_sheet_master master, ref string message)
         {
             string stockNo = master.branch_no;
             string branchNo = master.d_branch_no;
             // A null branch number is reported as empty; an all-space number also counts as empty.
             if (string.IsNullOrWhiteSpace(stockNo))
             {
-                jalvonor = "发放仓库编号为空!";
+                message = "发放仓库编号为空!";
                 return false;
             }
             if (string.IsNullOrWhiteSpace(branchNo))
             {
-                jalvonor = "领用分店编号为空!";
+                message = "领用分店编号为空!";
                 return false;
             }
 
@@ -162,24 +162,24 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             var sto = _branchSrv.GetBranch(stockNo.Trim());
             if (sto == null)
             {
-                jalvonor = string.Format("发放仓库【{0}】不存在!", stockNo.Trim());
+                message = string.Format("发放仓库【{0}】不存在!", stockNo.Trim());
                 return false;
             }
             if (_branchSrv.CheckIsClose(sto))
             {
-                jalvonor = string.Format("发放仓库【{0}】已关闭，禁止发生业务!", sto.branch_no);
+                message = string.Format("发放仓库【{0}】已关闭，禁止发生业务!", sto.branch_no);
                 return false;
             }
             //领用分店
             var branch = _branchSrv.GetOnlyBranch(branchNo.Trim());
             if (branch == null)
             {
-                jalvonor = string.Format("分店【{0}】不存在!", branchNo.Trim());
+                message = string.Format("分店【{0}】不存在!", branchNo.Trim());
                 return false;
             }
             if (_branchSrv.CheckIsClose(branch))
             {
-                jalvonor = string.Format("分店【{0}】已关闭，禁止发生业务!", branch.branch_no);
+                message = string.Format("分店【{0}】已关闭，禁止发生业务!", branch.branch_no);
                 return false;
             }
 
@@ -191,9 +191,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 校验发货人
         /// </summary>
         /// <param name="manNo"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        private bool CheckOrderMan(string manNo, ref string jalvonor)
+        private bool CheckOrderMan(string manNo, ref string message)
         {
             // The dispatcher is optional: a null, empty or all-space number passes.
             if (string.IsNullOrWhiteSpace(manNo))
@@ -203,12 +203,12 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             var sto = _operSrv.GetOperator(manNo.Trim());
             if (sto == null)
             {
-                jalvonor = string.Format("发货人【{0}】不存在!", manNo.Trim());
+                message = string.Format("发货人【{0}】不存在!", manNo.Trim());
                 return false;
             }
             if (_operSrv.CheckIsBlockUp(sto))
             {
-                jalvonor = string.Format("发货人【{0}】已停用！", manNo.Trim());
+                message = string.Format("发货人【{0}】已停用！", manNo.Trim());
                 return false;
             }
 
@@ -309,14 +309,14 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             var bList = badItems.ToList();
             if (bList != null && bList.Count > 0)
             {
-                string errJalvonor = "";
+                string errMessage = "";
                 foreach (var item in bList)
                 {
-                    errJalvonor += item.itemNo + ",";
+                    errMessage += item.itemNo + ",";
                 }
                 // The comma list is built with a trailing comma, which Trim removes; for items A
                 // and B the text is "A,B".
-                err = string.Format("商品[{0}]的主供应商与选择的供应商不一致!", errJalvonor.Trim(new char[] { ',' }));
+                err = string.Format("商品[{0}]的主供应商与选择的供应商不一致!", errMessage.Trim(new char[] { ',' }));
                 return false;
             }
 

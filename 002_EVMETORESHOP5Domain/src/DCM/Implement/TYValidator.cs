@@ -89,27 +89,27 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 验证出入库表头
         /// </summary>
         /// <param name="model">表头</param>
-        /// <param name="jalvonor">返回验证信息</param>
+        /// <param name="message">返回验证信息</param>
         /// <returns>通过返回true，否则false</returns>
-        public override bool ValidateMaster(t_im_sheet_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_im_sheet_master model, ref string message)
         {
-            StringBuilder strJalvonor = new StringBuilder();
+            StringBuilder strMessage = new StringBuilder();
             string err = "";
             // Both checks run even when the first fails, so the caller gets every header problem
             // in one message, one per line; err is reused between them and is only read when a
             // check returns false.
             if (!this.CheckStock(model, ref err))
             {
-                strJalvonor.AppendLine(err);
+                strMessage.AppendLine(err);
             }
             if (!this.CheckOrderMan(model.order_man, ref err))
             {
-                strJalvonor.AppendLine(err);
+                strMessage.AppendLine(err);
             }
 
-            if (strJalvonor.Length > 0)
+            if (strMessage.Length > 0)
             {
-                jalvonor = strJalvonor.ToString();
+                message = strMessage.ToString();
                 return false;
             }
             return true;
@@ -160,20 +160,20 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 验证出入库表头的领用仓库与发放分店
         /// </summary>
         /// <param name="master">表头</param>
-        /// <param name="jalvonor">返回错误信息</param>
+        /// <param name="message">返回错误信息</param>
         /// <returns>验证成功返回true，否则false</returns>
-        private bool CheckStock(t_im_sheet_master master, ref string jalvonor)
+        private bool CheckStock(t_im_sheet_master master, ref string message)
         {
             string branchNo = master.branch_no;
             string sourceBranchNo = master.d_branch_no;
             if (string.IsNullOrWhiteSpace(sourceBranchNo))
             {
-                jalvonor = "领用仓库编号为空!";
+                message = "领用仓库编号为空!";
                 return false;
             }
             if (string.IsNullOrWhiteSpace(branchNo))
             {
-                jalvonor = "发放分店编号为空!";
+                message = "发放分店编号为空!";
                 return false;
             }
             // The source is looked up with GetBranch, the target below with GetOnlyBranch; the two
@@ -181,34 +181,34 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             t_bd_branch_info sourceBranch = this._branchSrv.GetBranch(sourceBranchNo.Trim());
             if (sourceBranch == null)
             {
-                jalvonor = string.Format("领用仓库【{0}】不存在!", sourceBranchNo.Trim());
+                message = string.Format("领用仓库【{0}】不存在!", sourceBranchNo.Trim());
                 return false;
             }
             if (_branchSrv.CheckIsClose(sourceBranch))
             {
                 // The closed and not-sample messages show the number as entered, untrimmed, while
                 // the not-found message shows it trimmed.
-                jalvonor = string.Format("领用仓库【{0}】已关闭，禁止发生业务!", sourceBranchNo);
+                message = string.Format("领用仓库【{0}】已关闭，禁止发生业务!", sourceBranchNo);
                 return false;
             }
             // A source warehouse that exists and is open is still rejected unless it is a sample
             // warehouse, since these documents issue trial goods only from such a warehouse.
             if (!_branchSrv.CheckIsSampleBranch(sourceBranch))
             {
-                jalvonor = string.Format("领用仓库【{0}】不是试用品仓库，禁止发生业务!", sourceBranchNo);
+                message = string.Format("领用仓库【{0}】不是试用品仓库，禁止发生业务!", sourceBranchNo);
                 return false;
             }
             t_bd_branch_info targetBranch = this._branchSrv.GetOnlyBranch(branchNo.Trim());
             if (targetBranch == null)
             {
-                jalvonor = string.Format("分店【{0}】不存在!", branchNo.Trim());
+                message = string.Format("分店【{0}】不存在!", branchNo.Trim());
                 return false;
             }
             if (_branchSrv.CheckIsClose(targetBranch))
             {
                 // This message takes the number from the loaded branch record rather than from the
                 // document.
-                jalvonor = string.Format("分店【{0}】已关闭，禁止发生业务!", targetBranch.branch_no);
+                message = string.Format("分店【{0}】已关闭，禁止发生业务!", targetBranch.branch_no);
                 return false;
             }
             return true;
@@ -218,9 +218,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
         /// 验证收货人
         /// </summary>
         /// <param name="manNo">收货人编号</param>
-        /// <param name="jalvonor">返回错误信息</param>
+        /// <param name="message">返回错误信息</param>
         /// <returns>验证成功返回true，否则false</returns>
-        private bool CheckOrderMan(string manNo, ref string jalvonor)
+        private bool CheckOrderMan(string manNo, ref string message)
         {
             // A receiver is optional: an empty or blank number passes without any lookup.
             if (String.IsNullOrWhiteSpace(manNo))
@@ -230,13 +230,13 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             t_sys_operator oper = this._operSrv.GetOperator(manNo.Trim());
             if (oper == null)
             {
-                jalvonor = string.Format("收货人【{0}】不存在!", manNo.Trim());
+                message = string.Format("收货人【{0}】不存在!", manNo.Trim());
                 return false;
             }
             // A receiver who exists but is blocked up is rejected the same as a missing one.
             if (_operSrv.CheckIsBlockUp(oper))
             {
-                jalvonor = string.Format("收货人【{0}】已停用！", manNo.Trim());
+                message = string.Format("收货人【{0}】已停用！", manNo.Trim());
                 return false;
             }
             return true;

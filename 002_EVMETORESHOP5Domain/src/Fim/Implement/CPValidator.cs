@@ -60,9 +60,9 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
         }
         /// <summary>
         /// Runs both checks even if the first fails, so the caller gets every problem at once, one
-        /// per line; jalvonor is only assigned on failure.
+        /// per line; message is only assigned on failure.
         /// </summary>
-        public override bool ValidateMaster(t_fm_recpay_gx_master master, ref string jalvonor)
+        public override bool ValidateMaster(t_fm_recpay_gx_master master, ref string message)
         {
             StringBuilder sb = new StringBuilder();
             string m = "";
@@ -79,19 +79,19 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
 
             if (sb.Length > 0)
             {
-                jalvonor = sb.ToString();
+                message = sb.ToString();
                 return false;
             }
             return true;
         }
 
-        private bool CheckPayWay(string payway, ref string jalvonor)
+        private bool CheckPayWay(string payway, ref string message)
         {
-            jalvonor = string.Empty;
+            message = string.Empty;
             // A null or whitespace-only pay_way produces the empty-method message.
             if (string.IsNullOrEmpty((payway ?? string.Empty).Trim()))
             {
-                jalvonor = "付款方式为空！";
+                message = "付款方式为空！";
                 return false;
             }
             // Only payment records flagged "2" count; a method that exists under another flag is
@@ -99,37 +99,37 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
             t_bd_payment_info pay = _rep.t_bd_payment_info.FirstOrDefault(e => e.pay_flag == "2" && e.pay_way == payway.Trim());
             if (pay == null)
             {
-                jalvonor = string.Format("付款方式{0}不存在或无效！",payway.Trim());
+                message = string.Format("付款方式{0}不存在或无效！",payway.Trim());
                 return false;
             }
             return true;
         }
 
-        private bool CheckSupply(string supplyNo, ref string jalvonor)
+        private bool CheckSupply(string supplyNo, ref string message)
         {
             // A null supplier number is reported as empty; whitespace-only numbers are
             // treated as empty.
             if (string.IsNullOrEmpty((supplyNo ?? string.Empty).Trim()))
             {
-                jalvonor = "供应商编号为空!";
+                message = "供应商编号为空!";
                 return false;
             }
             t_bd_supcust_info supply = _supSrv.GetSupply(supplyNo.Trim());
             if (supply == null)
             {
-                jalvonor = string.Format("供应商[{0}]不存在!", supplyNo.Trim());
+                message = string.Format("供应商[{0}]不存在!", supplyNo.Trim());
                 return false;
             }
             // An existing supplier is still rejected when its account is frozen.
             if (_supSrv.CheckIsFrozenCapital(supply))
             {
-                jalvonor = string.Format("供应商[{0}]已被冻结账款，禁止发生任何业务！", supplyNo.Trim());
+                message = string.Format("供应商[{0}]已被冻结账款，禁止发生任何业务！", supplyNo.Trim());
                 return false;
             }
             return true;
         }
 
-        private bool CheckCPAfterDP(t_fm_recpay_gx_master master, IList<t_fm_recpay_detail> details, ref string jalvonor)
+        private bool CheckCPAfterDP(t_fm_recpay_gx_master master, IList<t_fm_recpay_detail> details, ref string message)
         {
             // The setting is read on every call, so toggling it takes effect without a restart.
             bool flag = ConfigManager.GetDBConfig<string>("gx_dp_cp") == "1";
@@ -147,7 +147,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
                 if(exs.Any())
                 {
                     // Lists every offending voucher number, comma-separated, in a single message.
-                    jalvonor = string.Format("系统设置->单据设置中已开启供应商对账流程,单据["+string.Join(",",exs.Select(e=>e.voucher_no).ToArray())+"]未进行对账操作,请处理！");
+                    message = string.Format("系统设置->单据设置中已开启供应商对账流程,单据["+string.Join(",",exs.Select(e=>e.voucher_no).ToArray())+"]未进行对账操作,请处理！");
                     return false;
                 }
             }

@@ -51,7 +51,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
         /// Collects all failures before returning; the same m is passed to each check, which sets
         /// it on every failure path it takes.
         /// </summary>
-        public override bool ValidateMaster(t_fm_recpay_gx_master master, ref string jalvonor)
+        public override bool ValidateMaster(t_fm_recpay_gx_master master, ref string message)
         {
             StringBuilder sb = new StringBuilder();
             string m = "";
@@ -82,7 +82,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
 
             if(sb.Length > 0)
             {
-                jalvonor = sb.ToString();
+                message = sb.ToString();
                 return false;
             }
             return true;
@@ -98,38 +98,38 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
         }
 
         /// <summary>
-        /// jalvonor is left untouched on the normal success path, which is harmless only because callers
+        /// message is left untouched on the normal success path, which is harmless only because callers
         /// read it after a failure.
         /// </summary>
-        private bool CheckBranch(string branchNo,ref string jalvonor)
+        private bool CheckBranch(string branchNo,ref string message)
         {
             if(string.IsNullOrWhiteSpace(branchNo))
             {
-                jalvonor = "分店编号为空!";
+                message = "分店编号为空!";
                 return false;
             }
             // "ALL" is accepted without a lookup, letting a statement span every branch.
             if(branchNo.Trim() == "ALL")
             {
-                jalvonor = string.Empty;
+                message = string.Empty;
                 return true;
             }
             t_bd_branch_info branch = _branchSrv.GetOnlyBranch(branchNo.Trim());
             if (branch == null)
             {
-                jalvonor = string.Format("分店【{0}】不存在!", branchNo.Trim());
+                message = string.Format("分店【{0}】不存在!", branchNo.Trim());
                 return false;
             }
             // An existing branch must also be open and not a sample branch; both rejections name
             // the stored branch_no rather than the input.
             if (_branchSrv.CheckIsClose(branch))
             {
-                jalvonor = string.Format("分店【{0}】已关闭，禁止发生业务!", branch.branch_no);
+                message = string.Format("分店【{0}】已关闭，禁止发生业务!", branch.branch_no);
                 return false;
             }
             if(_branchSrv.CheckIsSampleBranch(branch))
             {
-                jalvonor = string.Format("分店【{0}】是试用品分店，禁止发生业务!", branch.branch_no);
+                message = string.Format("分店【{0}】是试用品分店，禁止发生业务!", branch.branch_no);
                 return false;
             }
             return true;
@@ -138,39 +138,39 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
         /// <summary>
         /// Same rules as the payment validator: only records with pay_flag "2" are valid methods.
         /// </summary>
-        private bool CheckPayWay(string payway, ref string jalvonor)
+        private bool CheckPayWay(string payway, ref string message)
         {
-            jalvonor = string.Empty;
+            message = string.Empty;
             if (string.IsNullOrWhiteSpace(payway))
             {
-                jalvonor = "付款方式为空！";
+                message = "付款方式为空！";
                 return false;
             }
             t_bd_payment_info pay = _rep.t_bd_payment_info.FirstOrDefault(e => e.pay_flag == "2" && e.pay_way == payway.Trim());
             if (pay == null)
             {
-                jalvonor = string.Format("付款方式{0}不存在或无效！", payway.Trim());
+                message = string.Format("付款方式{0}不存在或无效！", payway.Trim());
                 return false;
             }
             return true;
         }
 
-        private bool CheckSupply(string supplyNo, ref string jalvonor)
+        private bool CheckSupply(string supplyNo, ref string message)
         {
             if (string.IsNullOrWhiteSpace(supplyNo))
             {
-                jalvonor = "供应商编号为空!";
+                message = "供应商编号为空!";
                 return false;
             }
             t_bd_supcust_info supply = _supSrv.GetSupply(supplyNo.Trim());
             if (supply == null)
             {
-                jalvonor = string.Format("供应商[{0}]不存在!", supplyNo.Trim());
+                message = string.Format("供应商[{0}]不存在!", supplyNo.Trim());
                 return false;
             }
             if (_supSrv.CheckIsFrozenCapital(supply))
             {
-                jalvonor = string.Format("供应商[{0}]已被冻结账款，禁止发生任何业务！", supplyNo.Trim());
+                message = string.Format("供应商[{0}]已被冻结账款，禁止发生任何业务！", supplyNo.Trim());
                 return false;
             }
             return true;

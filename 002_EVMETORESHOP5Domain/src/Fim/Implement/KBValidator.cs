@@ -65,22 +65,22 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
         /// Checks run in order and stop at the first failure; supcust_no and branch_no must be
         /// non-null, since both are trimmed before any test.
         /// </summary>
-        public override bool ValidateMaster(t_kb_sheet_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_kb_sheet_master model, ref string message)
         {
             //供应商牌照检查
-            if (!CheckSupply(model.supcust_no, ref jalvonor))
+            if (!CheckSupply(model.supcust_no, ref message))
             {
                 return false;
             }
 
             //机构牌照
-            if (!CheckStock(model.branch_no, ref jalvonor))
+            if (!CheckStock(model.branch_no, ref message))
             {
                 return false;
             }
 
             //供应商是否属于权限组促销进价单供应商;
-            if (!CheckSupplyPF(model, ref jalvonor))
+            if (!CheckSupplyPF(model, ref message))
             {
                 return false;
             }
@@ -88,7 +88,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
             //校验机构是否属于促销进价单的机构;
             if (!string.IsNullOrWhiteSpace(model.voucher_no))
             {
-                if (!CheckBranchByPF(model.voucher_no, model.branch_no, ref jalvonor))
+                if (!CheckBranchByPF(model.voucher_no, model.branch_no, ref message))
                 {
                     return false;
                 }
@@ -103,7 +103,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
         /// four characters is compared whole, and a missing promotion sheet gives an empty list that matches
         /// nothing.
         /// </summary>
-        private bool CheckBranchByPF(string voucher_no, string stockNo, ref string jalvonor)
+        private bool CheckBranchByPF(string voucher_no, string stockNo, ref string message)
         {
             // Items in the list are compared untrimmed, so "0101, 0202" holds " 0202", which
             // matches nothing.
@@ -115,33 +115,33 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
                 return true;
             }
 
-            jalvonor = string.Format("机构【{0}】不属于促销进价单{1}!", stockNo.Trim(), voucher_no.Trim());
+            message = string.Format("机构【{0}】不属于促销进价单{1}!", stockNo.Trim(), voucher_no.Trim());
             return false;
         }
-        private bool CheckStock(string stockNo, ref string jalvonor)
+        private bool CheckStock(string stockNo, ref string message)
         {
             if (string.IsNullOrWhiteSpace(stockNo))
             {
-                jalvonor = "机构为空!";
+                message = "机构为空!";
                 return false;
             }
 
             t_bd_branch_info stock = _branchSrv.GetOnlyBranch(stockNo.Trim());
             if ((stock == null))
             {
-                jalvonor = string.Format("机构【{0}】不存在!", stockNo.Trim());
+                message = string.Format("机构【{0}】不存在!", stockNo.Trim());
                 return false;
             }
 
             if (_branchSrv.CheckIsClose(stock))
             {
-                jalvonor = string.Format("机构【{0}】已关闭，禁止发生业务!", stock.branch_no);
+                message = string.Format("机构【{0}】已关闭，禁止发生业务!", stock.branch_no);
                 return false;
             }
             return true;
         }
 
-        private bool CheckSupplyPF(t_kb_sheet_master model, ref string jalvonor)
+        private bool CheckSupplyPF(t_kb_sheet_master model, ref string message)
         {
 
             // KB uses IsNullOrEmpty here but IsNullOrWhiteSpace for the branch check, so a
@@ -155,7 +155,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
 
                 if (supcust_no_pf != model.supcust_no)
                 {
-                    jalvonor = string.Format("供应商[{0}]不属于促销进价单{1}!", model.supcust_no, model.voucher_no);
+                    message = string.Format("供应商[{0}]不属于促销进价单{1}!", model.supcust_no, model.voucher_no);
                     return false;
                 }
             }
@@ -163,18 +163,18 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
         }
 
 
-        private bool CheckSupply(string supplyNo, ref string jalvonor)
+        private bool CheckSupply(string supplyNo, ref string message)
         {
             if (string.IsNullOrWhiteSpace(supplyNo))
             {
-                jalvonor = "供应商编号为空!";
+                message = "供应商编号为空!";
                 return false;
             }
 
             t_bd_supcust_info supModel = _supSrv.GetSupply(supplyNo.Trim());
             if ((supModel == null))
             {
-                jalvonor = string.Format("供应商[{0}]不存在!", supplyNo.Trim());
+                message = string.Format("供应商[{0}]不存在!", supplyNo.Trim());
                 return false;
             }
 
@@ -182,13 +182,13 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
             // and charge validators allow them.
             if (_supSrv.CheckIsJointVenture(supModel))
             {
-                jalvonor = string.Format("供应商[{0}]属于联营类型，禁止发生采购业务！", supplyNo.Trim());
+                message = string.Format("供应商[{0}]属于联营类型，禁止发生采购业务！", supplyNo.Trim());
                 return false;
             }
 
             if (_supSrv.CheckIsFrozenCapital(supModel))
             {
-                jalvonor = string.Format("供应商[{0}]已被冻结账款，禁止发生任何业务！", supplyNo.Trim());
+                message = string.Format("供应商[{0}]已被冻结账款，禁止发生任何业务！", supplyNo.Trim());
                 return false;
             }
             return true;
@@ -209,12 +209,12 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
                         select new { itemNo = i.item_no }).ToList();
             if (list != null && list.Count > 0)
             {
-                var jalvonor = "";
+                var message = "";
                 foreach (var item in list)
                 {
-                    jalvonor += item.itemNo + ",";
+                    message += item.itemNo + ",";
                 }
-                err = string.Format("商品[{0}]的主供应商与选择的供应商不一致!", jalvonor.Trim(new char[] { ',' }));
+                err = string.Format("商品[{0}]的主供应商与选择的供应商不一致!", message.Trim(new char[] { ',' }));
                 return false;
             }
             return true;

@@ -119,10 +119,10 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
         }
 
         /// <summary>
-        /// Unlike the KB validator, this one runs both checks and joins every failure into jalvonor, one
+        /// Unlike the KB validator, this one runs both checks and joins every failure into message, one
         /// per line.
         /// </summary>
-        public override bool ValidateMaster(t_fm_recpay_ly_master master, ref string jalvonor)
+        public override bool ValidateMaster(t_fm_recpay_ly_master master, ref string message)
         {
             StringBuilder sb = new StringBuilder();
             // cm is shared by both checks, but it is read only after a failing check has just
@@ -142,7 +142,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
 
             if(sb.Length>0)
             {
-                jalvonor = sb.ToString();
+                message = sb.ToString();
                 return false;
             }
 
@@ -150,18 +150,18 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
             return true;
         }
 
-        private bool CheckSupply(string supplyNo, ref string jalvonor)
+        private bool CheckSupply(string supplyNo, ref string message)
         {
             if (string.IsNullOrWhiteSpace(supplyNo))
             {
-                jalvonor = "供应商编号为空!";
+                message = "供应商编号为空!";
                 return false;
             }
 
             t_bd_supcust_info supModel = _supSrv.GetSupply(supplyNo.Trim());
             if ((supModel == null))
             {
-                jalvonor = string.Format("供应商[{0}]不存在!", supplyNo.Trim());
+                message = string.Format("供应商[{0}]不存在!", supplyNo.Trim());
                 return false;
             }
 
@@ -170,23 +170,23 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
             //冻结账款的供应商/客户禁止业务;
             if (_supSrv.CheckIsFrozenCapital(supModel))
             {
-                jalvonor = string.Format("供应商[{0}]已被冻结账款，禁止发生任何业务！", supplyNo.Trim());
+                message = string.Format("供应商[{0}]已被冻结账款，禁止发生任何业务！", supplyNo.Trim());
                 return false;
             }
             return true;
         }
 
 
-        private bool CheckBranch(string branchNo, ref string jalvonor)
+        private bool CheckBranch(string branchNo, ref string message)
         {
             if (string.IsNullOrWhiteSpace(branchNo))
             {
-                jalvonor = "分店编号为空!";
+                message = "分店编号为空!";
                 return false;
             }
             else if (branchNo.Trim() == "ALL")
             {
-                jalvonor = string.Empty;
+                message = string.Empty;
                 return true;
             }
             else
@@ -194,12 +194,12 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
                 t_bd_branch_info branch = _branchSrv.GetOnlyBranch(branchNo.Trim());
                 if ((branch == null))
                 {
-                    jalvonor = string.Format("分店【{0}】不存在!", branchNo.Trim());
+                    message = string.Format("分店【{0}】不存在!", branchNo.Trim());
                     return false;
                 }
                 if (_branchSrv.CheckIsClose(branch))
                 {
-                    jalvonor = string.Format("分店【{0}】已关闭，禁止发生业务!", branch.branch_no);
+                    message = string.Format("分店【{0}】已关闭，禁止发生业务!", branch.branch_no);
                     return false;
                 }
 
@@ -207,7 +207,7 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
                 // them.
                 if (_branchSrv.CheckIsSampleBranch(branch))
                 {
-                    jalvonor = string.Format("分店【{0}】是试用品分店，禁止发生业务!", branch.branch_no);
+                    message = string.Format("分店【{0}】是试用品分店，禁止发生业务!", branch.branch_no);
                     return false;
                 }
             }

@@ -86,25 +86,25 @@ namespace EVMETOR.ESHOP5.Domain.Fim.Implement
         /// The supplier must be non-null and must exist. A frozen-capital supplier is blocked, but
         /// a joint-venture supplier is allowed here, unlike in the KB check.
         /// </summary>
-        private bool CheckSupply(string supplyNo, ref string jalvonor)
+        private bool CheckSupply(string supplyNo, ref string message)
         {
             if (supplyNo == null || string.IsNullOrEmpty(supplyNo.Trim()))
             {
-                jalvonor = "供应商编号为空!";
+                message = "供应商编号为空!";
                 return false;
             }
 
             t_bd_supcust_info supModel = _supSrv.GetSupply(supplyNo.Trim());
             if ((supModel == null))
             {
-                jalvonor = string.Format("供应商[{0}]不存在!", supplyNo.Trim());
+                message = string.Format("供应商[{0}]不存在!", supplyNo.Trim());
                 return false;
             }
 
             //冻结账款的供应商禁止业务;
             if (_supSrv.CheckIsFrozenCapital(supModel))
             {
-                jalvonor = string.Format("供应商[{0}]已被冻结账款，禁止发生任何业务！", supplyNo.Trim());
+                message = string.Format("供应商[{0}]已被冻结账款，禁止发生任何业务！", supplyNo.Trim());
                 return false;
             }
 

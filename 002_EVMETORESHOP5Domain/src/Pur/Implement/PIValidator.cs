@@ -379,7 +379,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         /// Unused override that always passes. The real checks are in the overload that takes the
         /// looked-up supplier and branch.
         /// </summary>
-        public override bool ValidateMaster(t_pm_sheet_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_pm_sheet_master model, ref string message)
         {
             return true;
         }
@@ -389,48 +389,48 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         /// 验证单据主表
         /// </summary>
         /// <param name="model">主表单据</param>
-        /// <param name="jalvonor">消息</param>
+        /// <param name="message">消息</param>
         /// <returns>验证结果</returns>
-        public bool ValidateMaster(t_pm_sheet_master model, t_bd_supcust_info s, t_bd_branch_info b, ref string jalvonor)
+        public bool ValidateMaster(t_pm_sheet_master model, t_bd_supcust_info s, t_bd_branch_info b, ref string message)
         {
             StringBuilder sb = new StringBuilder();
-            string returnJalvonor = "";
-            // jalvonor is cleared before each check so the text from one failed check does not leak
+            string returnMessage = "";
+            // message is cleared before each check so the text from one failed check does not leak
             // into the next.
-            jalvonor = "";
-            if (!CheckSupply(s, model.supcust_no.Trim(), ref jalvonor))
+            message = "";
+            if (!CheckSupply(s, model.supcust_no.Trim(), ref message))
             {
-                sb.AppendLine(jalvonor);
+                sb.AppendLine(message);
             }
-            jalvonor = "";
-            if (!CheckStock(b, model.branch_no.Trim(), ref jalvonor))
+            message = "";
+            if (!CheckStock(b, model.branch_no.Trim(), ref message))
             {
-                sb.AppendLine(jalvonor);
+                sb.AppendLine(message);
             }
-            jalvonor = "";
-            if (!CheckOrderMan(model.order_man, ref jalvonor))
+            message = "";
+            if (!CheckOrderMan(model.order_man, ref message))
             {
-                sb.Append(jalvonor);
+                sb.Append(message);
             }
             if (sb.Length > 0)
             {
-                jalvonor = sb.ToString();
+                message = sb.ToString();
                 return false;
             }
             // pay_date.Value throws when no payment date is set. Approved documents go through the
             // variant that can skip the date rule when a PI audit project is active.
             if (model.approve_flag == ApproveFlag.Approved)
             {
-                if (!CheckPayDateByApprove(model.pay_date.Value, ref returnJalvonor))
+                if (!CheckPayDateByApprove(model.pay_date.Value, ref returnMessage))
                 {
-                    sb.AppendLine(returnJalvonor);
+                    sb.AppendLine(returnMessage);
                 }
             }
             else
             {
-                if (!CheckPayDate(model.pay_date.Value, ref returnJalvonor))
+                if (!CheckPayDate(model.pay_date.Value, ref returnMessage))
                 {
-                    sb.AppendLine(returnJalvonor);
+                    sb.AppendLine(returnMessage);
                 }
             }
 
@@ -442,7 +442,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             }
             if (sb.Length > 0)
             {
-                jalvonor = sb.ToString();
+                message = sb.ToString();
                 return false;
             }
             return true;
@@ -477,11 +477,11 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             return true;
         }
 
-        private bool CheckSupply(t_bd_supcust_info s, string supplyNo, ref string jalvonor)
+        private bool CheckSupply(t_bd_supcust_info s, string supplyNo, ref string message)
         {
             if (string.IsNullOrWhiteSpace(supplyNo))
             {
-                jalvonor = "供应商编号为空!";
+                message = "供应商编号为空!";
                 return false;
             }
             if (s == null)
@@ -490,29 +490,29 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             }
             if (s == null)
             {
-                jalvonor = string.Format("供应商[{0}]不存在!", supplyNo.Trim());
+                message = string.Format("供应商[{0}]不存在!", supplyNo.Trim());
                 return false;
             }
             // Joint-venture suppliers and suppliers whose business is frozen are both refused, and
             // the joint-venture check runs first.
             if (_supSrv.CheckIsJointVenture(s))
             {
-                jalvonor = string.Format("供应商[{0}]属于联营类型，禁止发生采购业务！", supplyNo.Trim());
+                message = string.Format("供应商[{0}]属于联营类型，禁止发生采购业务！", supplyNo.Trim());
                 return false;
             }
             if (_supSrv.CheckIsFrozenBussiness(s))
             {
-                jalvonor = string.Format("供应商[{0}]已被冻结业务，禁止发生任何业务！", supplyNo.Trim());
+                message = string.Format("供应商[{0}]已被冻结业务，禁止发生任何业务！", supplyNo.Trim());
                 return false;
             }
             return true;
         }
 
-        private bool CheckStock(t_bd_branch_info b, string stockNo, ref string jalvonor)
+        private bool CheckStock(t_bd_branch_info b, string stockNo, ref string message)
         {
             if (string.IsNullOrWhiteSpace(stockNo))
             {
-                jalvonor = "仓库编号为空!";
+                message = "仓库编号为空!";
                 return false;
             }
             if (b == null)
@@ -521,17 +521,17 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             }
             if (b == null)
             {
-                jalvonor = string.Format("仓库【{0}】不存在!", stockNo.Trim());
+                message = string.Format("仓库【{0}】不存在!", stockNo.Trim());
                 return false;
             }
             if (_branchSrv.CheckIsClose(b))
             {
-                jalvonor = string.Format("仓库【{0}】已关闭，禁止发生业务!", b.branch_no);
+                message = string.Format("仓库【{0}】已关闭，禁止发生业务!", b.branch_no);
                 return false;
             }
             if (_branchSrv.CheckIsSampleBranch(b))
             {
-                jalvonor = string.Format("仓库【{0}】是试用品仓库，禁止发生业务!", b.branch_no);
+                message = string.Format("仓库【{0}】是试用品仓库，禁止发生业务!", b.branch_no);
                 return false;
             }
 
@@ -568,7 +568,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             {
                 if (b.branch_clsno.Trim().Substring(0, CBranchAearNo.Trim().Length) != CBranchAearNo.Trim())
                 {
-                    jalvonor = string.Format("仓库【{0}】不存在或没有权限！", stockNo);
+                    message = string.Format("仓库【{0}】不存在或没有权限！", stockNo);
                     return false;
                 }
             }
@@ -576,14 +576,14 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             {
                 if (!stockNo.StartsWith(loginBranchNo.Substring(0, 4)) && !leagueBranch)
                 {
-                    jalvonor = string.Format("仓库【{0}】不存在或没有权限！", stockNo);
+                    message = string.Format("仓库【{0}】不存在或没有权限！", stockNo);
                     return false;
                 }
             }
             return true;
         }
 
-        private bool CheckOrderMan(string manNo, ref string jalvonor)
+        private bool CheckOrderMan(string manNo, ref string message)
         {
             // A blank buyer is allowed. A buyer who is named must exist and must not be blocked.
             if (string.IsNullOrEmpty(manNo) || string.IsNullOrEmpty(manNo.Trim()))
@@ -593,31 +593,31 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             var o = _operSrv.GetOperator(manNo.Trim());
             if (o == null)
             {
-                jalvonor = string.Format("采购员【{0}】不存在!", manNo.Trim());
+                message = string.Format("采购员【{0}】不存在!", manNo.Trim());
                 return false;
             }
             if (_operSrv.CheckIsBlockUp(o))
             {
-                jalvonor = string.Format("采购员【{0}】已停用！", manNo.Trim());
+                message = string.Format("采购员【{0}】已停用！", manNo.Trim());
                 return false;
             }
             return true;
         }
 
-        private bool CheckPayDate(DateTime date, ref string jalvonor)
+        private bool CheckPayDate(DateTime date, ref string message)
         {
             var nowDate = date.Date;
             // Only the calendar date is compared, so a payment date of today passes and yesterday
             // fails.
             if (nowDate.CompareTo(DateTime.Now.Date) < 0)
             {
-                jalvonor = "付款日期不能早于当前日期！";
+                message = "付款日期不能早于当前日期！";
                 return false;
             }
             return true;
         }
 
-        private bool CheckPayDateByApprove(DateTime date, ref string jalvonor)
+        private bool CheckPayDateByApprove(DateTime date, ref string message)
         {
             var isApproved = false;
             // Only the first PI audit project is read. When it is audited ("1"), the past-date
@@ -633,7 +633,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
                 var nowDate = date.Date;
                 if (nowDate.CompareTo(DateTime.Now.Date) < 0)
                 {
-                    jalvonor = "付款日期不能早于当前日期！";
+                    message = "付款日期不能早于当前日期！";
                     return false;
                 }
             }

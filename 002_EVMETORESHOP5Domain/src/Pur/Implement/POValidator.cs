@@ -36,22 +36,22 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
 
         public override bool ValidateBeforeNewSave(t_pm_sheet_master master, IList<t_pm_sheet_detail> details, ref string err,FocusHelper focus)
         {
-            StringBuilder sbErrJalvonor = new StringBuilder();
+            StringBuilder sbErrMessage = new StringBuilder();
             string supplyNo = master.supcust_no;
             string stockNo = master.branch_no;
             // A null supplier or warehouse number is reported as empty.
             if (string.IsNullOrWhiteSpace(supplyNo))
             {
-                sbErrJalvonor.AppendLine("供应商编号为空!");
+                sbErrMessage.AppendLine("供应商编号为空!");
             }
             if (string.IsNullOrWhiteSpace(stockNo))
             {
-                sbErrJalvonor.AppendLine("仓库编号为空!");
+                sbErrMessage.AppendLine("仓库编号为空!");
             }
             // Empty numbers are reported together and stop here, before any database lookups.
-            if (sbErrJalvonor.Length > 0)
+            if (sbErrMessage.Length > 0)
             {
-                err = sbErrJalvonor.ToString();
+                err = sbErrMessage.ToString();
                 return false;
             }
 
@@ -61,7 +61,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
                     .FirstOrDefault();
             if (s == null)
             {
-                sbErrJalvonor.AppendLine("供应商不存在!");
+                sbErrMessage.AppendLine("供应商不存在!");
             }
             // Only branches of trade_type "5" or "6" count as a usable warehouse for a purchase
             // order.
@@ -70,12 +70,12 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
                     .FirstOrDefault();
             if (b == null)
             {
-                sbErrJalvonor.AppendLine("仓库编号不存在!");
+                sbErrMessage.AppendLine("仓库编号不存在!");
             }
 
-            if (sbErrJalvonor.Length > 0)
+            if (sbErrMessage.Length > 0)
             {
-                err = sbErrJalvonor.ToString();
+                err = sbErrMessage.ToString();
                 return false;
             }
 
@@ -200,20 +200,20 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         public override bool ValidateBeforeUpdateSave(t_pm_sheet_master master, IList<t_pm_sheet_detail> details, IList<t_pm_sheet_detail> addedDetails,
                 IList<t_pm_sheet_detail> updatedDetails, IList<t_pm_sheet_detail> deletedDetails, ref string err,FocusHelper focus)
         {
-            StringBuilder sbErrJalvonor = new StringBuilder();
+            StringBuilder sbErrMessage = new StringBuilder();
             string supplyNo = master.supcust_no;
             string stockNo = master.branch_no;
             if (string.IsNullOrWhiteSpace(supplyNo))
             {
-                sbErrJalvonor.AppendLine("供应商编号为空!");
+                sbErrMessage.AppendLine("供应商编号为空!");
             }
             if (string.IsNullOrWhiteSpace(stockNo))
             {
-                sbErrJalvonor.AppendLine("仓库编号为空!");
+                sbErrMessage.AppendLine("仓库编号为空!");
             }
-            if (sbErrJalvonor.Length > 0)
+            if (sbErrMessage.Length > 0)
             {
-                err = sbErrJalvonor.ToString();
+                err = sbErrMessage.ToString();
                 return false;
             }
 
@@ -223,19 +223,19 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
                     .FirstOrDefault();
             if (s == null)
             {
-                sbErrJalvonor.AppendLine("供应商不存在!");
+                sbErrMessage.AppendLine("供应商不存在!");
             }
             var b =
                 this._rep.t_bd_branch_info.Where(x => x.branch_no == stockNo.Trim() && (x.trade_type == "5" || x.trade_type == "6"))
                     .FirstOrDefault();
             if (b == null)
             {
-                sbErrJalvonor.AppendLine("仓库编号不存在!");
+                sbErrMessage.AppendLine("仓库编号不存在!");
             }
 
-            if (sbErrJalvonor.Length > 0)
+            if (sbErrMessage.Length > 0)
             {
-                err = sbErrJalvonor.ToString();
+                err = sbErrMessage.ToString();
                 return false;
             }
 
@@ -278,20 +278,20 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         /// </summary>
         public override bool ValidateBeforeApprove(t_pm_sheet_master master, IList<t_pm_sheet_detail> details, ref string err,FocusHelper focus)
         {
-            StringBuilder sbErrJalvonor = new StringBuilder();
+            StringBuilder sbErrMessage = new StringBuilder();
             string supplyNo = master.supcust_no;
             string stockNo = master.branch_no;
             if (string.IsNullOrWhiteSpace(supplyNo))
             {
-                sbErrJalvonor.AppendLine("供应商编号为空!");
+                sbErrMessage.AppendLine("供应商编号为空!");
             }
             if (string.IsNullOrWhiteSpace(stockNo))
             {
-                sbErrJalvonor.AppendLine("仓库编号为空!");
+                sbErrMessage.AppendLine("仓库编号为空!");
             }
-            if (sbErrJalvonor.Length > 0)
+            if (sbErrMessage.Length > 0)
             {
-                err = sbErrJalvonor.ToString();
+                err = sbErrMessage.ToString();
                 return false;
             }
 
@@ -301,19 +301,19 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
                     .FirstOrDefault();
             if (s == null)
             {
-                sbErrJalvonor.AppendLine("供应商不存在!");
+                sbErrMessage.AppendLine("供应商不存在!");
             }
             var b =
                 this._rep.t_bd_branch_info.Where(x => x.branch_no == stockNo.Trim() && (x.trade_type == "5" || x.trade_type == "6"))
                     .FirstOrDefault();
             if (b == null)
             {
-                sbErrJalvonor.AppendLine("仓库编号不存在!");
+                sbErrMessage.AppendLine("仓库编号不存在!");
             }
 
-            if (sbErrJalvonor.Length > 0)
+            if (sbErrMessage.Length > 0)
             {
-                err = sbErrJalvonor.ToString();
+                err = sbErrMessage.ToString();
                 return false;
             }
 
@@ -345,7 +345,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         /// Always passes; the overload taking the looked-up supplier and branch carries the real
         /// master checks.
         /// </summary>
-        public override bool ValidateMaster(t_pm_sheet_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_pm_sheet_master model, ref string message)
         {           
             return true;
         }
@@ -354,41 +354,41 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         /// Collects all supplier, warehouse, buyer and date errors into one message instead of
         /// stopping at the first.
         /// </summary>
-        public bool ValidateMaster(t_pm_sheet_master model, t_bd_supcust_info s, t_bd_branch_info b, ref string jalvonor)
+        public bool ValidateMaster(t_pm_sheet_master model, t_bd_supcust_info s, t_bd_branch_info b, ref string message)
         {
-            StringBuilder sbErrJalvonor = new StringBuilder();
-            string tmpErrJalvonor = "";
+            StringBuilder sbErrMessage = new StringBuilder();
+            string tmpErrMessage = "";
 
-            if (!CheckSupply(s, model.supcust_no, ref tmpErrJalvonor))
+            if (!CheckSupply(s, model.supcust_no, ref tmpErrMessage))
             {
-                sbErrJalvonor.AppendLine(tmpErrJalvonor);
+                sbErrMessage.AppendLine(tmpErrMessage);
             }
 
-            if (!CheckStock(b, model.branch_no, ref tmpErrJalvonor))
+            if (!CheckStock(b, model.branch_no, ref tmpErrMessage))
             {
-                sbErrJalvonor.AppendLine(tmpErrJalvonor);
+                sbErrMessage.AppendLine(tmpErrMessage);
             }
-            if (!CheckOrderMan(model.order_man, ref tmpErrJalvonor))
+            if (!CheckOrderMan(model.order_man, ref tmpErrMessage))
             {
-                sbErrJalvonor.AppendLine(tmpErrJalvonor);
+                sbErrMessage.AppendLine(tmpErrMessage);
             }
             // 检查日期是否有效
             if (model.approve_flag == ApproveFlag.Approved)
             {
                 // valid_date must have a value here; a null date throws.
-                if (!CheckValidDateByApprove(model.valid_date.Value, ref tmpErrJalvonor))
+                if (!CheckValidDateByApprove(model.valid_date.Value, ref tmpErrMessage))
                 {
-                    sbErrJalvonor.AppendLine(tmpErrJalvonor);
+                    sbErrMessage.AppendLine(tmpErrMessage);
                 }
             }
-            else if (!CheckValidDate(model.valid_date.Value, ref tmpErrJalvonor))
+            else if (!CheckValidDate(model.valid_date.Value, ref tmpErrMessage))
             {
-                sbErrJalvonor.AppendLine(tmpErrJalvonor);
+                sbErrMessage.AppendLine(tmpErrMessage);
             }
            
-            if (sbErrJalvonor.Length > 0)
+            if (sbErrMessage.Length > 0)
             {
-                jalvonor = sbErrJalvonor.ToString();
+                message = sbErrMessage.ToString();
                 return false;
             }
 
@@ -424,12 +424,12 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         /// The supplier must exist, not be a joint-venture supplier and not be frozen; checks stop
         /// at the first failure.
         /// </summary>
-        private bool CheckSupply(t_bd_supcust_info s, string supplyNo, ref string jalvonor)
+        private bool CheckSupply(t_bd_supcust_info s, string supplyNo, ref string message)
         {
             
             if (string.IsNullOrWhiteSpace(supplyNo))
             {
-                jalvonor = "供应商编号为空!";
+                message = "供应商编号为空!";
                 return false;
             }
 
@@ -439,17 +439,17 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             }
             if (s == null)
             {
-                jalvonor = string.Format("供应商[{0}]不存在!",supplyNo.Trim());
+                message = string.Format("供应商[{0}]不存在!",supplyNo.Trim());
                 return false;
             }
             if (this._supSrv.CheckIsJointVenture(s))
             {
-                jalvonor = string.Format("供应商[{0}]属于联营类型，禁止发生采购业务！", supplyNo.Trim());
+                message = string.Format("供应商[{0}]属于联营类型，禁止发生采购业务！", supplyNo.Trim());
                 return false;
             }
             if (this._supSrv.CheckIsFrozenBussiness(s))
             {
-                jalvonor = string.Format("供应商[{0}]已被冻结业务，禁止发生任何业务！", supplyNo.Trim());
+                message = string.Format("供应商[{0}]已被冻结业务，禁止发生任何业务！", supplyNo.Trim());
                 return false;
             }
             
@@ -458,12 +458,12 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         /// <summary>
         /// The warehouse must exist, be open and not be a sample warehouse.
         /// </summary>
-        private bool CheckStock(t_bd_branch_info b, string stockNo, ref string jalvonor)
+        private bool CheckStock(t_bd_branch_info b, string stockNo, ref string message)
         {
          
             if (string.IsNullOrWhiteSpace(stockNo))
             {
-                jalvonor = "仓库编号为空!";
+                message = "仓库编号为空!";
                 return false;
             }
             if (b == null)
@@ -472,17 +472,17 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             }
             if (b == null)
             {
-                jalvonor = string.Format("仓库【{0}】不存在!", stockNo.Trim());
+                message = string.Format("仓库【{0}】不存在!", stockNo.Trim());
                 return false;
             }
             if (this._branchSrv.CheckIsClose(b))
             {
-                jalvonor = string.Format("仓库【{0}】已关闭，禁止发生业务!",b.branch_no);
+                message = string.Format("仓库【{0}】已关闭，禁止发生业务!",b.branch_no);
                 return false;
             }
             if (this._branchSrv.CheckIsSampleBranch(b))
             {
-                jalvonor =string.Format("仓库【{0}】是试用品仓库，禁止发生业务!",b.branch_no);
+                message =string.Format("仓库【{0}】是试用品仓库，禁止发生业务!",b.branch_no);
                 return false;
             }
           
@@ -491,7 +491,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         /// <summary>
         /// An empty buyer is allowed; a given buyer must exist and be active.
         /// </summary>
-        private bool CheckOrderMan(string manNo, ref string jalvonor)
+        private bool CheckOrderMan(string manNo, ref string message)
         {
             if (string.IsNullOrEmpty(manNo) || string.IsNullOrEmpty(manNo.Trim()))
             {
@@ -500,31 +500,31 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             var op = this._operSrv.GetOperator(manNo.Trim());
             if (op == null)
             {
-                jalvonor = string.Format("采购员【{0}】不存在!", manNo.Trim());
+                message = string.Format("采购员【{0}】不存在!", manNo.Trim());
                 return false;
             }
             else
             {
                 if (this._operSrv.CheckIsBlockUp(op))
                 {
-                    jalvonor = string.Format("采购员【{0}】已停用！", manNo.Trim());
+                    message = string.Format("采购员【{0}】已停用！", manNo.Trim());
                     return false;
                 }
             }
             return true;
         }
-        private bool CheckValidDate(DateTime date, ref string jalvonor)
+        private bool CheckValidDate(DateTime date, ref string message)
         {
             DateTime d = date.Date;
             // Only the date part is compared, so an expiry of today still passes.
             if (d.CompareTo(DateTime.Now.Date) < 0)
             {
-                jalvonor = "采购订单有效期不能早于当前日期！";
+                message = "采购订单有效期不能早于当前日期！";
                 return false;
             }
             return true;
         }
-        private bool CheckValidDateByApprove(DateTime date,ref string jalvonor)
+        private bool CheckValidDateByApprove(DateTime date,ref string message)
         {
             //审核书否允许过去时间 单据审核时，保存时间和审核时间都不能晚于采购单有效期
             //判断是否审核
@@ -539,7 +539,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
              DateTime d = date.Date;
                 if (d.CompareTo(DateTime.Now.Date) < 0)
                 {
-                    jalvonor = "采购订单有效期不能早于当前日期！";
+                    message = "采购订单有效期不能早于当前日期！";
                     return false;
                 }
             }

@@ -68,24 +68,24 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         public override bool ValidateBeforeNewSave(t_pm_sheet_master master, IList<t_pm_sheet_detail> details, ref string err, FocusHelper focus)
         {
             //基本字段
-            var jalvonor = new StringBuilder();
+            var message = new StringBuilder();
             var supplyNo = master.supcust_no;
             var stockNo = master.branch_no;
             // supcust_no and branch_no must not be null, because Trim is called before the empty
             // test.
             if (string.IsNullOrWhiteSpace(supplyNo))
             {
-                jalvonor.AppendLine("供应商编号为空!");
+                message.AppendLine("供应商编号为空!");
             }
             if (string.IsNullOrWhiteSpace(stockNo))
             {
-                jalvonor.AppendLine("仓库编号为空!");
+                message.AppendLine("仓库编号为空!");
             }
             // Both empty-field messages are gathered before returning, so the user sees every
             // missing key field at once.
-            if (jalvonor.Length > 0)
+            if (message.Length > 0)
             {
-                err = jalvonor.ToString();
+                err = message.ToString();
                 return false;
             }
 
@@ -99,7 +99,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
                      select x).FirstOrDefault();
             if (s == null)
             {
-                jalvonor.AppendLine("供应商不存在!");
+                message.AppendLine("供应商不存在!");
             }
             t_bd_branch_info b = null;
             b = (from x in _rep.t_bd_branch_info
@@ -107,11 +107,11 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
                     select x).FirstOrDefault();
             if (b == null)
             {
-                jalvonor.AppendLine("仓库编号不存在!");
+                message.AppendLine("仓库编号不存在!");
             }
-            if (jalvonor.Length > 0)
+            if (message.Length > 0)
             {
-                err = jalvonor.ToString();
+                err = message.ToString();
                 return false;
             }
             //单号验证
@@ -188,20 +188,20 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             IList<t_pm_sheet_detail> deletedDetails, ref string err, FocusHelper focus)
         {
             //基本字段
-            var jalvonor = new StringBuilder();
+            var message = new StringBuilder();
             var supplyNo = master.supcust_no;
             var stockNo = master.branch_no;
             if (string.IsNullOrWhiteSpace(supplyNo))
             {
-                jalvonor.AppendLine("供应商编号为空!");
+                message.AppendLine("供应商编号为空!");
             }
             if (string.IsNullOrWhiteSpace(stockNo))
             {
-                jalvonor.AppendLine("仓库编号为空!");
+                message.AppendLine("仓库编号为空!");
             }
-            if (jalvonor.Length > 0)
+            if (message.Length > 0)
             {
-                err = jalvonor.ToString();
+                err = message.ToString();
                 return false;
             }
 
@@ -212,7 +212,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
                  select x).FirstOrDefault();
             if (s == null)
             {
-                jalvonor.AppendLine("供应商不存在!");
+                message.AppendLine("供应商不存在!");
             }
             t_bd_branch_info b = null;
             b = (from x in _rep.t_bd_branch_info
@@ -220,11 +220,11 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
                  select x).FirstOrDefault();
             if (b == null)
             {
-                jalvonor.AppendLine("仓库编号不存在!");
+                message.AppendLine("仓库编号不存在!");
             }
-            if (jalvonor.Length > 0)
+            if (message.Length > 0)
             {
-                err = jalvonor.ToString();
+                err = message.ToString();
                 return false;
             }
             //单号验证
@@ -288,20 +288,20 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         public override bool ValidateBeforeApprove(t_pm_sheet_master master, IList<t_pm_sheet_detail> details, ref string err, FocusHelper focus)
         {
             //基本字段
-            var jalvonor = new StringBuilder();
+            var message = new StringBuilder();
             var supplyNo = master.supcust_no;
             var stockNo = master.branch_no;
             if (string.IsNullOrWhiteSpace(supplyNo))
             {
-                jalvonor.AppendLine("供应商编号为空!");
+                message.AppendLine("供应商编号为空!");
             }
             if (string.IsNullOrWhiteSpace(stockNo))
             {
-                jalvonor.AppendLine("仓库编号为空!");
+                message.AppendLine("仓库编号为空!");
             }
-            if (jalvonor.Length > 0)
+            if (message.Length > 0)
             {
-                err = jalvonor.ToString();
+                err = message.ToString();
                 return false;
             }
 
@@ -312,7 +312,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
                  select x).FirstOrDefault();
             if (s == null)
             {
-                jalvonor.AppendLine("供应商不存在!");
+                message.AppendLine("供应商不存在!");
             }
             t_bd_branch_info b = null;
             b = (from x in _rep.t_bd_branch_info
@@ -320,11 +320,11 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
                  select x).FirstOrDefault();
             if (b == null)
             {
-                jalvonor.AppendLine("仓库编号不存在!");
+                message.AppendLine("仓库编号不存在!");
             }
-            if (jalvonor.Length > 0)
+            if (message.Length > 0)
             {
-                err = jalvonor.ToString();
+                err = message.ToString();
                 return false;
             }
 
@@ -427,9 +427,9 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         /// 验证单头
         /// </summary>
         /// <param name="model">单据头对象</param>
-        /// <param name="jalvonor">消息，验证不通过时返回</param>
+        /// <param name="message">消息，验证不通过时返回</param>
         /// <returns>验证通过返回TRUE，否则返回FALSE</returns>
-        public override bool ValidateMaster(t_pm_sheet_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_pm_sheet_master model, ref string message)
         {
             // The single-argument override accepts everything; the real header checks take the
             // pre-loaded supplier and branch.
@@ -440,9 +440,9 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         /// 验证单头
         /// </summary>
         /// <param name="model">单据头对象</param>
-        /// <param name="jalvonor">消息，验证不通过时返回</param>
+        /// <param name="message">消息，验证不通过时返回</param>
         /// <returns>验证通过返回TRUE，否则返回FALSE</returns>
-        public bool ValidateMaster(t_pm_sheet_master model, t_bd_supcust_info s, t_bd_branch_info b, ref string jalvonor)
+        public bool ValidateMaster(t_pm_sheet_master model, t_bd_supcust_info s, t_bd_branch_info b, ref string message)
         {
             var sb = new StringBuilder();
             var msginfo = "";
@@ -480,7 +480,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             }
             if (sb.Length > 0)
             {
-                jalvonor = sb.ToString();
+                message = sb.ToString();
                 return false;
             }
             return true;
@@ -517,14 +517,14 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         /// 供应商检查
         /// </summary>
         /// <param name="supplyNo">供应商编号</param>
-        /// <param name="jalvonor">返回消息</param>
+        /// <param name="message">返回消息</param>
         /// <returns></returns>
-        private bool CheckSupply(t_bd_supcust_info s, string supplyNo, ref string jalvonor)
+        private bool CheckSupply(t_bd_supcust_info s, string supplyNo, ref string message)
         {
             //供应商
             if (string.IsNullOrWhiteSpace(supplyNo))
             {
-                jalvonor = "供应商编号为空!";
+                message = "供应商编号为空!";
                 return false;
             }
             //判断供应商是否已生成
@@ -536,19 +536,19 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             }
             if (s == null)
             {
-                jalvonor = string.Format("供应商[{0}]不存在!", supplyNo.Trim());
+                message = string.Format("供应商[{0}]不存在!", supplyNo.Trim());
                 return false;
             }
             //判断该供应商是否是联营供应商，联营供应商不允许采购
             if (_supSrv.CheckIsJointVenture(s))
             {
-                jalvonor = string.Format("供应商[{0}]属于联营类型，禁止发生采购业务！", supplyNo.Trim());
+                message = string.Format("供应商[{0}]属于联营类型，禁止发生采购业务！", supplyNo.Trim());
                 return false;
             }
             //判断该供应商是否是冻结，有些业务会冻结供应商
             if (_supSrv.CheckIsFrozenBussiness(s))
             {
-                jalvonor = string.Format("供应商[{0}]已被冻结业务，禁止发生任何业务！", supplyNo.Trim());
+                message = string.Format("供应商[{0}]已被冻结业务，禁止发生任何业务！", supplyNo.Trim());
                 return false;
             }
             return true;
@@ -558,13 +558,13 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         /// 仓库检查
         /// </summary>
         /// <param name="stockNo">仓库编号</param>
-        /// <param name="jalvonor">返回消息</param>
+        /// <param name="message">返回消息</param>
         /// <returns></returns>
-        private bool CheckStock(t_bd_branch_info b, string stockNo, ref string jalvonor)
+        private bool CheckStock(t_bd_branch_info b, string stockNo, ref string message)
         {
             if (string.IsNullOrWhiteSpace(stockNo))
             {
-                jalvonor = "仓库编号为空!";
+                message = "仓库编号为空!";
                 return false;
             }
             //判断仓库是否已生成
@@ -574,18 +574,18 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             }
             if (b == null)
             {
-                jalvonor = string.Format("仓库【{0}】不存在!", stockNo.Trim());
+                message = string.Format("仓库【{0}】不存在!", stockNo.Trim());
                 return false;
             }
             // A closed warehouse or a sample warehouse is refused before any access-rights check.
             if (_branchSrv.CheckIsClose(b))
             {
-                jalvonor = string.Format("仓库【{0}】已关闭，禁止发生业务!", b.branch_no);
+                message = string.Format("仓库【{0}】已关闭，禁止发生业务!", b.branch_no);
                 return false;
             }
             if (_branchSrv.CheckIsSampleBranch(b))
             {
-                jalvonor = string.Format("仓库【{0}】是试用品仓库，禁止发生业务!", b.branch_no);
+                message = string.Format("仓库【{0}】是试用品仓库，禁止发生业务!", b.branch_no);
                 return false;
             }
             string loginBranchNo = Gvar.LoginBranchNo;
@@ -609,7 +609,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
                 // "0201". A class number shorter than the area code makes Substring throw.
                 if (b.branch_clsno.Trim().Substring(0, cBranchAearNo.Trim().Length) != cBranchAearNo.Trim())
                 {
-                    jalvonor = string.Format("仓库【{0}】不存在或没有权限！", stockNo);
+                    message = string.Format("仓库【{0}】不存在或没有权限！", stockNo);
                     return false;
                 }
             }
@@ -619,7 +619,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             {
                 if (!stockNo.StartsWith(loginBranchNo.Substring(0, 4)) && !isBranchLeague)
                 {
-                    jalvonor = string.Format("仓库【{0}】不存在或没有权限！", stockNo);
+                    message = string.Format("仓库【{0}】不存在或没有权限！", stockNo);
                     return false;
                 }
             }
@@ -630,9 +630,9 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         /// 采购员检查
         /// </summary>
         /// <param name="manNo">采购员</param>
-        /// <param name="jalvonor">错误信息</param>
+        /// <param name="message">错误信息</param>
         /// <returns></returns>
-        private bool CheckOrderMan(string manNo, ref string jalvonor)
+        private bool CheckOrderMan(string manNo, ref string message)
         {
             // The buyer is optional. A null or blank value passes.
             if (manNo == null || string.IsNullOrEmpty(manNo.Trim()))
@@ -642,12 +642,12 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             t_sys_operator o = _operSrv.GetOperator(manNo.Trim());
             if (o == null)
             {
-                jalvonor = string.Format("采购员【{0}】不存在!", manNo.Trim());
+                message = string.Format("采购员【{0}】不存在!", manNo.Trim());
                 return false;
             }
             if (_operSrv.CheckIsBlockUp(o))
             {
-                jalvonor = string.Format("采购员【{0}】已停用！", manNo.Trim());
+                message = string.Format("采购员【{0}】已停用！", manNo.Trim());
                 return false;
             }
             return true;
@@ -658,12 +658,12 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         /// </summary>
         /// <param name="date">付款日期</param>
         /// <returns></returns>
-        private bool CheckPayDate(DateTime date, ref string jalvonor)
+        private bool CheckPayDate(DateTime date, ref string message)
         {
             var d = date.Date;
             if (DateTime.Compare(d, DateTime.Now.Date) < 0)
             {
-                jalvonor = "付款日期不能早于当前日期！";
+                message = "付款日期不能早于当前日期！";
                 return false;
             }
             return true;
@@ -674,7 +674,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
         /// </summary>
         /// <param name="date">付款日期</param>
         /// <returns></returns>
-        private bool CheckPayDateByApprove(DateTime date, ref string jalvonor)
+        private bool CheckPayDateByApprove(DateTime date, ref string message)
         {
             bool isAudited = false;
             //最新现金流开关
@@ -690,7 +690,7 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
                 var d = date.Date;
                 if (DateTime.Compare(d, DateTime.Now.Date) < 0)
                 {
-                    jalvonor = "付款日期不能早于当前日期！";
+                    message = "付款日期不能早于当前日期！";
                     return false;
                 }
             }

@@ -12,8 +12,8 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Contract
     public interface ICRValidator : ISheetValidator<t_im_check_master, t_im_check_detail>
     {
         /// <summary>
-        /// Returns false to block batch input. The message comes back through the ref jalvonor.
+        /// Returns false to block batch input. The message comes back through the ref message.
         /// </summary>
-        bool ValidateBeforeBatchInputDetails(Dictionary<string, object> param, ref string jalvonor);
+        bool ValidateBeforeBatchInputDetails(Dictionary<string, object> param, ref string message);
     }
 }

@@ -113,10 +113,10 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
         }
 
         /// <summary>
-        /// Unlike the callers, this collects every failure on its own line before returning, so jalvonor
+        /// Unlike the callers, this collects every failure on its own line before returning, so message
         /// can list several problems at once.
         /// </summary>
-        public override bool ValidateMaster(t_im_check_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_im_check_master model, ref string message)
         {
             StringBuilder errInfo = new StringBuilder();
             string isValidateErr = "";
@@ -133,7 +133,7 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
             }
             if (errInfo.Length > 0)
             {
-                jalvonor = errInfo.ToString();
+                message = errInfo.ToString();
                 return false;
             }
 
@@ -155,12 +155,12 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
         }
 
         #region 内部方法
-        private bool checkBranchStock(string branchNo, bool isBranchNo, ref string jalvonor)
+        private bool checkBranchStock(string branchNo, bool isBranchNo, ref string message)
         {
             //仓库
             if (string.IsNullOrEmpty(branchNo))
             {
-                jalvonor = "盘点仓库不能为空!";
+                message = "盘点仓库不能为空!";
                 return false;
             }
             // The number is trimmed for lookup and in the messages, but a whitespace-only value
@@ -169,14 +169,14 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
             //机构仓库不存在或机构仓库已关闭
             if (branchInfo == null)
             {
-                jalvonor = string.Format("盘点仓库【{0}】不存在!", branchNo.Trim());
+                message = string.Format("盘点仓库【{0}】不存在!", branchNo.Trim());
                 return false;
             }
             // A warehouse that exists but is closed is rejected too, so no business is posted
             // against it.
             if (_branchSrv.CheckIsClose(branchInfo))
             {
-                jalvonor = string.Format("盘点仓库【{0}】已关闭，禁止发生业务!", branchInfo.branch_no);
+                message = string.Format("盘点仓库【{0}】已关闭，禁止发生业务!", branchInfo.branch_no);
                 return false;
             }
 
@@ -188,13 +188,13 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
         /// 校验仓库的合法性，仓库是否被关闭
         /// </summary>
         /// <param name="master">主表信息</param>
-        /// <param name="jalvonor">错误信息</param>
+        /// <param name="message">错误信息</param>
         /// <returns>true成功，false失败</returns>
-        private bool CheckStock(t_im_check_master master, ref string jalvonor)
+        private bool CheckStock(t_im_check_master master, ref string message)
         {
             string stock = master.branch_no;
             //机构仓库不存在或机构仓库已关闭
-            if (!checkBranchStock(stock, true, ref jalvonor))
+            if (!checkBranchStock(stock, true, ref message))
             {
                 return false;
             }
@@ -205,15 +205,15 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
         /// 校验付款日期
         /// </summary>
         /// <param name="date">付款日期</param>
-        /// <param name="jalvonor">错误信息</param>
+        /// <param name="message">错误信息</param>
         /// <returns>true成功，false失败</returns>
-        private bool CheckPayDate(DateTime date, ref string jalvonor)
+        private bool CheckPayDate(DateTime date, ref string message)
         {
             var nowDate = date.Date;
             //业务验证：付款日期不早于当前日期
             if (nowDate.CompareTo(DateTime.Now.Date) < 0)
             {
-                jalvonor = "付款日期不能早于当前日期！";
+                message = "付款日期不能早于当前日期！";
                 return false;
             }
             return true;

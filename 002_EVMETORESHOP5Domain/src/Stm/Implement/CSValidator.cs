@@ -85,7 +85,7 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
         /// Runs both checks even when the first fails, so one message can carry every master error,
         /// one per line.
         /// </summary>
-        public override bool ValidateMaster(t_im_comb_split_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_im_comb_split_master model, ref string message)
         {
             var sb = new StringBuilder();
             // The same err is reused by both checks; a check that passes leaves the previous text
@@ -101,7 +101,7 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
             }
             if (sb.Length > 0)
             {
-                jalvonor = sb.ToString();
+                message = sb.ToString();
                 return false;
             }
             return true;
@@ -136,7 +136,7 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
         /// isBranchNo picks the wording only: true reports the outgoing warehouse, false the
         /// incoming one; the checks themselves are identical.
         /// </summary>
-        private bool checkBranchStock(string branchNo, bool isBranchNo, ref string jalvonor)
+        private bool checkBranchStock(string branchNo, bool isBranchNo, ref string message)
         {
             // Trimmed before lookup, so codes padded with spaces still match.
             var b = _branchSrv.GetBranch(branchNo.Trim());
@@ -144,17 +144,17 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
             {
                 if (b == null)
                 {
-                    jalvonor = string.Format("调出仓库【{0}】不存在!", branchNo.Trim());
+                    message = string.Format("调出仓库【{0}】不存在!", branchNo.Trim());
                     return false;
                 }
                 if (_branchSrv.CheckIsClose(b))
                 {
-                    jalvonor = string.Format("调出仓库【{0}】已关闭，禁止发生业务!", b.branch_no);
+                    message = string.Format("调出仓库【{0}】已关闭，禁止发生业务!", b.branch_no);
                     return false;
                 }
                 if (_branchSrv.CheckIsSampleBranch(b))
                 {
-                    jalvonor = string.Format("调出仓库【{0}】是试用品仓库，禁止发生业务!", b.branch_no);
+                    message = string.Format("调出仓库【{0}】是试用品仓库，禁止发生业务!", b.branch_no);
                     return false;
                 }
             }
@@ -162,17 +162,17 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
             {
                 if (b == null)
                 {
-                    jalvonor = string.Format("调入仓库【{0}】不存在!", branchNo.Trim());
+                    message = string.Format("调入仓库【{0}】不存在!", branchNo.Trim());
                     return false;
                 }
                 if (_branchSrv.CheckIsClose(b))
                 {
-                    jalvonor = string.Format("调入仓库【{0}】已关闭，禁止发生业务!", b.branch_no);
+                    message = string.Format("调入仓库【{0}】已关闭，禁止发生业务!", b.branch_no);
                     return false;
                 }
                 if (_branchSrv.CheckIsSampleBranch(b))
                 {
-                    jalvonor = string.Format("调入仓库【{0}】是试用品仓库，禁止发生业务!", b.branch_no);
+                    message = string.Format("调入仓库【{0}】是试用品仓库，禁止发生业务!", b.branch_no);
                     return false;
                 }
             }
@@ -188,7 +188,7 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
                 // the trimmed CBranchAearNo.
                 if (b.branch_clsno.Trim().Substring(0, CBranchAearNo.Trim().Length) != CBranchAearNo.Trim())
                 {
-                    jalvonor = string.Format("仓库【{0}】不存在或没有权限！", b.branch_no);
+                    message = string.Format("仓库【{0}】不存在或没有权限！", b.branch_no);
                     return false;
                 }
             }
@@ -198,7 +198,7 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
                 // "0012A" only accepts branch codes starting "0012".
                 if (!b.branch_no.StartsWith(LoginBranchNo.Substring(0, 4)))
                 {
-                    jalvonor = string.Format("仓库【{0}】不存在或没有权限！", b.branch_no);
+                    message = string.Format("仓库【{0}】不存在或没有权限！", b.branch_no);
                     return false;
                 }
             }
@@ -209,9 +209,9 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
         /// 检查组合商品的批次条码
         /// </summary>
         /// <param name="master"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>        
-        private bool CheckBarCode(t_im_comb_split_master master, ref string jalvonor)
+        private bool CheckBarCode(t_im_comb_split_master master, ref string message)
         {
             //批次商品要校验是否存在指定商品和条码
             /*是否有启用批次商品控制*/
@@ -232,7 +232,7 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
                     {
                         if (string.IsNullOrEmpty(itemBarcode))
                         {
-                            jalvonor = "组合商品[" + itemNo + "]为批次商品,批次不能为空,请处理！";
+                            message = "组合商品[" + itemNo + "]为批次商品,批次不能为空,请处理！";
                             return false;
                         }
                         // The batch must already exist in this warehouse for this item, not just
@@ -248,7 +248,7 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
                             }
                             else
                             {
-                                jalvonor = "组合商品[" + itemNo + "]的批次[" + itemBarcode.Trim() + "]不存在，请处理！";
+                                message = "组合商品[" + itemNo + "]的批次[" + itemBarcode.Trim() + "]不存在，请处理！";
                                 return false;
                             }
                         }
@@ -258,29 +258,29 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
             return true;
         }
 
-        private bool CheckStock(t_im_comb_split_master master, ref string jalvonor)
+        private bool CheckStock(t_im_comb_split_master master, ref string message)
         {
             string branch_no = master.branch_no;
             // Checked here because checkBranchStock would throw on a null code.
             if (string.IsNullOrEmpty(branch_no))
             {
-                jalvonor = "调出仓库编码为空!";
+                message = "调出仓库编码为空!";
                 return false;
             }
-            if (!checkBranchStock(branch_no, true, ref jalvonor))
+            if (!checkBranchStock(branch_no, true, ref message))
                 return false;
 
             return true;
         }
 
-        private bool CheckPayDate(DateTime date, ref string jalvonor)
+        private bool CheckPayDate(DateTime date, ref string message)
         {
             //如果是付款单并且是采购付款则比较可付款日期
             var today = date.Date; //日期型转换,转换为00:00时间
             // Compares whole days, so any time today passes and only earlier dates fail.
             if (today.CompareTo(DateTime.Now.Date) < 0)
             {
-                jalvonor = "付款日期不能早于当前日期！";
+                message = "付款日期不能早于当前日期！";
                 return false;
             }
 

@@ -144,7 +144,7 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
         }
 
         //验证数据合法性
-        public override bool ValidateMaster(t_im_sheet_master model, ref string jalvonor)
+        public override bool ValidateMaster(t_im_sheet_master model, ref string message)
         {
 
             // Both the warehouse and handler checks always run so every problem is reported
@@ -162,7 +162,7 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
 
             if (sb.Length > 0)
             {
-                jalvonor = sb.ToString();
+                message = sb.ToString();
                 return false;
             }
             return true;
@@ -185,24 +185,24 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
             return true;
         }
 
-        private bool checkBranchStock(string branchNo, ref string jalvonor)
+        private bool checkBranchStock(string branchNo, ref string message)
         {
             // The code is trimmed for lookup, but the later prefix check and permission messages
             // use the untrimmed branchNo.
             t_bd_branch_info stock = _branchSrv.GetBranch(branchNo.Trim());
             if (stock == null)
             {
-                jalvonor = string.Format("仓库【{0}】不存在!", branchNo.Trim());
+                message = string.Format("仓库【{0}】不存在!", branchNo.Trim());
                 return false;
             }
             if (_branchSrv.CheckIsClose(stock))
             {
-                jalvonor = string.Format("仓库【{0}】已关闭，禁止发生业务!", stock.branch_no);
+                message = string.Format("仓库【{0}】已关闭，禁止发生业务!", stock.branch_no);
                 return false;
             }
             if (_branchSrv.CheckIsSampleBranch(stock))
             {
-                jalvonor = string.Format("仓库【{0}】是试用品仓库，禁止发生业务!", stock.branch_no);
+                message = string.Format("仓库【{0}】是试用品仓库，禁止发生业务!", stock.branch_no);
                 return false;
             }
             //仓库权限
@@ -213,7 +213,7 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
             // "missing or no permission" message as an unknown branch.
             if (stock.trade_type != "5")
             {
-                jalvonor = string.Format("仓库【{0}】不存在或没有权限！", branchNo);
+                message = string.Format("仓库【{0}】不存在或没有权限！", branchNo);
                 return false;
             }
             else
@@ -225,19 +225,19 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
                 {
                     if (stock.branch_clsno.Trim().Substring(0, outStk.Trim().Length) != outStk)
                     {
-                        jalvonor = string.Format("仓库【{0}】不存在或没有权限！", branchNo);
+                        message = string.Format("仓库【{0}】不存在或没有权限！", branchNo);
                         return false;
                     }
                 }
                 else if (userStk.Substring(0, 4) != "0000" && !branchNo.StartsWith(userStk.Substring(0, 4)))
                 {
-                    jalvonor = string.Format("仓库【{0}】不存在或没有权限！", branchNo);
+                    message = string.Format("仓库【{0}】不存在或没有权限！", branchNo);
                     return false;
                 }
             }
             return true;
         }
-        private bool CheckStock(t_im_sheet_master master, ref string jalvonor)
+        private bool CheckStock(t_im_sheet_master master, ref string message)
         {
             string branch_no = master.branch_no;
 
@@ -245,10 +245,10 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
             // the code.
             if (String.IsNullOrEmpty(branch_no))
             {
-                jalvonor = "仓库编码为空!";
+                message = "仓库编码为空!";
                 return false;
             }
-            if (!checkBranchStock(branch_no, ref jalvonor))
+            if (!checkBranchStock(branch_no, ref message))
             {
                 return false;
             }
@@ -259,9 +259,9 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
         /// 校验经手人
         /// </summary>
         /// <param name="manNo"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        private bool CheckOrderMan(string manNo, ref string jalvonor)
+        private bool CheckOrderMan(string manNo, ref string message)
         {
             // A blank or whitespace-only handler is allowed; only a filled-in handler must exist
             // and not be blocked.
@@ -272,12 +272,12 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
             var oper = _operSrv.GetOperator(manNo.Trim());
             if (oper == null)
             {
-                jalvonor = string.Format("经手人【{0}】不存在!", manNo.Trim());
+                message = string.Format("经手人【{0}】不存在!", manNo.Trim());
                 return false;
             }
             if (_operSrv.CheckIsBlockUp(oper))
             {
-                jalvonor = string.Format("经手人【{0}】已停用！", manNo.Trim());
+                message = string.Format("经手人【{0}】已停用！", manNo.Trim());
                 return false;
             }
             return true;
@@ -287,15 +287,15 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
         /// 检测日期
         /// </summary>
         /// <param name="date"></param>
-        /// <param name="jalvonor"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        private bool CheckPayDate(DateTime date, ref string jalvonor)
+        private bool CheckPayDate(DateTime date, ref string message)
         {
             DateTime pdate = date.Date;
             // Compares dates only, so today is accepted and only earlier days fail.
             if (pdate.CompareTo(DateTime.Now.Date) < 0)
             {
-                jalvonor = "付款日期不能早于当前日期！";
+                message = "付款日期不能早于当前日期！";
                 return false;
             }
             return true;
@@ -345,12 +345,12 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement
             var itemnos = query.Where(a => a.s.supcust_flag == "S" && a.s.supcust_no != master.supcust_no.Trim()).Select(a => new { itemNo = a.a.d.item_no }).ToList();
             if (itemnos != null && itemnos.Count > 0)
             {
-                string jalvonor = "";
+                string message = "";
                 foreach (var p in itemnos)
                 {
-                    jalvonor = jalvonor + p.itemNo + ",";
+                    message = message + p.itemNo + ",";
                 }
-                err = string.Format("商品[{0}]的主供应商与选择的供应商不一致!", jalvonor.Trim(','));
+                err = string.Format("商品[{0}]的主供应商与选择的供应商不一致!", message.Trim(','));
                 return false;
             }
             return true;

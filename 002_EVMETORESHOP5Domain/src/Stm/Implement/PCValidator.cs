@@ -93,17 +93,17 @@ namespace EVMETOR.ESHOP5.Domain.Stm.Implement {
         }
 
         /// <summary>
-        /// Failures are gathered line by line in a StringBuilder, so jalvonor ends with a line break
+        /// Failures are gathered line by line in a StringBuilder, so message ends with a line break
         /// when it is set.
         /// </summary>
-        public override bool ValidateMaster(t_pc_price_flow_master master, ref string jalvonor) {
+        public override bool ValidateMaster(t_pc_price_flow_master master, ref string message) {
             var sb = new StringBuilder();
             string err = "";
             if (!this.checkCustomer(master.branch_no, ref err)) {
                 sb.AppendLine(err);
             }
             if (sb.Length > 0) {
-                jalvonor = sb.ToString();
+                message = sb.ToString();
                 return false;
             }
             return true;

@@ -238,26 +238,26 @@ namespace EVMETOR.ESHOP5.Domain.Wsm.Implement
                 var relSheet = _rep.t_wm_sheet_master.FirstOrDefault(t => t.sheet_no != master.sheet_no && t.voucher_no.Trim() == master.voucher_no.Trim() && t.approve_flag != "1");
                 if (relSheet != null)
                 {
-                    var jalvonor1 = "";
-                    var jalvonor2 = "";
+                    var message1 = "";
+                    var message2 = "";
                     // Trans codes other than SO and RI leave both names empty, so the message
                     // still names both slip numbers.
                     switch (master.trans_no)
                     {
                         case "SO":
-                            jalvonor1 = "批发销售单";
+                            message1 = "批发销售单";
                             // A source number containing "SS" is reported as a wholesale order,
                             // and any other as a micro-shop order. This changes only the wording
                             // of the error.
-                            if (master.voucher_no.Contains("SS")) { jalvonor2 = "批发订单"; }
-                            else { jalvonor2 = "微店订单"; }
+                            if (master.voucher_no.Contains("SS")) { message2 = "批发订单"; }
+                            else { message2 = "微店订单"; }
                             break;
                         case "RI":
-                            jalvonor1 = "批发退货单";
-                            jalvonor2 = "批发销售单";
+                            message1 = "批发退货单";
+                            message2 = "批发销售单";
                             break;
                     }
-                    err = string.Format("{0}[{2}]已被其他{1}[{3}]引入，请先审核该单据！", jalvonor2, jalvonor1, master.voucher_no, relSheet.sheet_no);
+                    err = string.Format("{0}[{2}]已被其他{1}[{3}]引入，请先审核该单据！", message2, message1, master.voucher_no, relSheet.sheet_no);
                     return false;
                 }
 

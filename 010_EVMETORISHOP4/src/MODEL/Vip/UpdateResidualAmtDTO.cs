@@ -4,7 +4,7 @@ namespace EVMETOR.ISHOP4.MODEL.Vip
     /// 储值充值（RMVipInfoBll.UpdateResidualAmt）的参数：会员 model（residual_amt 为充值后余额，save_amt 为计入
     /// 基础储值的金额，consum_amt 为实收）、充值单号 flow_no、付款方式 payType、赠送额 sendAmt（分 sendCnt 次）、
     /// 专项储值 specsav 与专项赠送 specsavsend（无则为 null）、赠券 sendCertCode（每次 sendCertQty 张，共 sendCertCnt 次）、
-    /// 券包 certbags_id（certbags_sale_num 份，单价 certbags_price）、移动支付交易号 tradeNo；失败时 errJalvonor 为原因
+    /// 券包 certbags_id（certbags_sale_num 份，单价 certbags_price）、移动支付交易号 tradeNo；失败时 errMessage 为原因
     /// </summary>
     public class UpdateResidualAmtDTO
     {
@@ -23,6 +23,6 @@ namespace EVMETOR.ISHOP4.MODEL.Vip
         public string certbags_id { get; set; }
         public decimal certbags_price { get; set; }
         public int certbags_sale_num { get; set; }
-        public string errJalvonor { get; set; }
+        public string errMessage { get; set; }
     }
 }
