@@ -19,7 +19,6 @@ public partial class ProCode_Bas_AccountingCode : BasePage
     BDBaseCodeBll _bcb = new BDBaseCodeBll();
     BDPaymentInfoBll _bib = new BDPaymentInfoBll();
     SYSColumnsBll _objColumnBll = new SYSColumnsBll();
-    static Object PrintObj;
     CommReport objprint = new CommReport();
 
     protected void Page_Load(object sender, EventArgs e)

@@ -35,10 +35,6 @@ public partial class ProCode_Bas_BasItemListApp : BasePage
     /// 打印功能
     /// </summary>
     CommReport objprint = new CommReport();
-    /// <summary>
-    /// 打印对象
-    /// </summary>
-    static object PrintObj;
     //查询条件字符，用于区分翻页是否是查询引起的
     private string strQurey
     {

@@ -42,7 +42,6 @@ public partial class ProCode_Bas_ItemOut : BasePage
     {
         return HttpContext.Current.Session["PrintObj"];
     }
-    private static object PrintObj;
 
     private static string strQurey = string.Empty;//判断是否点击过快速查询按钮
     protected void Page_Load(object sender, EventArgs e)

@@ -20,7 +20,6 @@ using EVMETOR.ESHOP5.Common;
 
 public partial class ProCode_Bas_ItemBrand : BasePage
 {
-    private static object PrintObj;
     private BDBaseCodeBll _bcb = new BDBaseCodeBll();
     private BDItemBrandBll _brd = new BDItemBrandBll();
     private BDItemBrandBll _bdb = new BDItemBrandBll();

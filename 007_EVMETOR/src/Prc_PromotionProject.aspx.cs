@@ -21,7 +21,6 @@ public partial class ProCode_Prc_PromotionProject : BasePage
 {
     RMPlanMasterBll _planMasterBll = new RMPlanMasterBll();
     RMPlanDetailBll _planDetailBll = new RMPlanDetailBll();
-    static object PrintObj;
 
     protected void Page_Load(object sender, EventArgs e)
     {

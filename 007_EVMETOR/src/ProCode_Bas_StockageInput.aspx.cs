@@ -876,7 +876,6 @@ public partial class ProCode_Bas_StockageInput : BasePage
         Session["PrintObj"] = gvStandard.DtSource.ToJson();
         ScriptManager.RegisterStartupScript(Page, Page.GetType(), "onrptprint", "<script>Print()</script>", false);
     }
-    private static object PrintObj;
     [System.Web.Services.WebMethod(EnableSession = true)]
     public static object GetPrintObj()
     {

@@ -20,7 +20,6 @@ public partial class ProCode_Pur_Supplier : BasePage
     BDSupcustItemBll _objSupcustBll = new BDSupcustItemBll();
     BDSupcustClsBll _objSupClsBll = new BDSupcustClsBll();
     SYSColumnsBll _objColumnBll = new SYSColumnsBll();
-    private Object PrintObj = null;
     CommReport objprint = new CommReport();
     private string strQurey = string.Empty;
     SYSRoleBll _objRole = new SYSRoleBll();

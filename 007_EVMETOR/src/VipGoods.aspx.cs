@@ -19,7 +19,6 @@ public partial class ProCode_Vip_VipGoods : BasePage
     BDItemInfoBll _bdItemInfoBll = new BDItemInfoBll();
     BDBranchInfoBll _dbBranchInfoBll = new BDBranchInfoBll();
 
-    private static object PrintObj;
     protected void Page_Load(object sender, EventArgs e)
     {
 
