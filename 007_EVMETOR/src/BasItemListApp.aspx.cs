@@ -333,14 +333,14 @@ public partial class ProCode_Bas_BasItemListApp : BasePage
 
         Session["pintQryData"] = objprint;
 
-        Session["PrintObj"] = objprint.dtdata.ToJson();
+        Session["BasItemListApp_PrintObj"] = objprint.dtdata.ToJson();
         ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "onrptprint", "<script>Print()</script>", false);
     }
 
     [WebMethod(EnableSession = true)]
     public static object GetPrintObj()
     {
-        return HttpContext.Current.Session["PrintObj"];
+        return HttpContext.Current.Session["BasItemListApp_PrintObj"];
     }
 
     //树控件重用方法

@@ -40,7 +40,7 @@ public partial class ProCode_Bas_ItemOut : BasePage
     [WebMethod(EnableSession = true)]
     public static object GetPrintObj()
     {
-        return HttpContext.Current.Session["PrintObj"];
+        return HttpContext.Current.Session["Bas_ItemOut_PrintObj"];
     }
 
     private static string strQurey = string.Empty;//判断是否点击过快速查询按钮
@@ -410,7 +410,7 @@ public partial class ProCode_Bas_ItemOut : BasePage
         #endregion
         #region 打印部分代码
         Session.Add("pintQryData", _commReport);
-        Session["PrintObj"] = ExtensonMethod.ToJson(_commReport.dtdata);
+        Session["Bas_ItemOut_PrintObj"] = ExtensonMethod.ToJson(_commReport.dtdata);
         //打印
         ScriptManager.RegisterStartupScript(Page, Page.GetType(), "onrptprint", "<script>Print()</script>", false);
 

@@ -24,8 +24,8 @@ public partial class ProCode_Adm_Operator : BasePage
     SYSColumnsBll _objColumnBll = new SYSColumnsBll();
     private static object PrintObj
     {
-        get { return HttpContext.Current.Session["PrintObj"]; }
-        set { HttpContext.Current.Session["PrintObj"] = value; }
+        get { return HttpContext.Current.Session["Operator_PrintObj"]; }
+        set { HttpContext.Current.Session["Operator_PrintObj"] = value; }
     }
     private string strQurey
     {

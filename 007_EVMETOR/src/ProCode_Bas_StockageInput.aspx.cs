@@ -873,13 +873,13 @@ public partial class ProCode_Bas_StockageInput : BasePage
         objQry.rptParam = parameters;//设置打印列表参数
         objQry.dtdata = gvStandard.DtSource;
         Session["pintQryData"] = objQry;//放置Session
-        Session["PrintObj"] = gvStandard.DtSource.ToJson();
+        Session["StockageInput_PrintObj"] = gvStandard.DtSource.ToJson();
         ScriptManager.RegisterStartupScript(Page, Page.GetType(), "onrptprint", "<script>Print()</script>", false);
     }
     [System.Web.Services.WebMethod(EnableSession = true)]
     public static object GetPrintObj()
     {
-        return HttpContext.Current.Session["PrintObj"];
+        return HttpContext.Current.Session["StockageInput_PrintObj"];
     }
     protected void Print()
     {
@@ -924,7 +924,7 @@ public partial class ProCode_Bas_StockageInput : BasePage
         objQry.rptParam = parameters;//设置打印列表参数
         objQry.dtdata = gvStandard.DtSource;
         Session["pintQryData"] = objQry;//放置Session
-        Session["PrintObj"] = gvStandard.DtSource.ToJson();
+        Session["StockageInput_PrintObj"] = gvStandard.DtSource.ToJson();
         ScriptManager.RegisterStartupScript(Page, Page.GetType(), "onrptprint", "<script>Print()</script>", false);
     }
 
