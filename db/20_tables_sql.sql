@@ -55,7 +55,7 @@ create table if not exists dbo.t_bd_base_code_type (
     use_flag text
 );
 
--- 009 report queries (issue 6), ChartCouponAnalysis: the single coupons of a coupon set (t_rm_giftcert_baseinfo),
+-- 009 report queries, ChartCouponAnalysis: the single coupons of a coupon set (t_rm_giftcert_baseinfo),
 -- as 007 reads them (giftcert_no, gift_money; Prc_RptGiftQury filters oper_date, status, oper_id, giftcert_no).
 -- Issued: oper_date/send_branch; used: status '1', flow_no (t_rm_saleflow/t_rm_payflow), use_branch, pay_date.
 create table if not exists dbo.t_rm_gift_certificate (
@@ -73,7 +73,7 @@ create table if not exists dbo.t_rm_gift_certificate (
     pay_date timestamp(3)                          -- 使用时间
 );
 
--- 009 report queries (issue 6), WRptLotteryRecords / WRptLotteryQuery (and its CashPrize): one row per WeChat
+-- 009 report queries, WRptLotteryRecords / WRptLotteryQuery (and its CashPrize): one row per WeChat
 -- lottery draw of a member in an activity (t_wx_lottery_draw_info.id); a won draw has is_win '1' and its award;
 -- cashing it sets is_cashed '1', cashed_date and cashed_oper_id.
 create table if not exists dbo.t_wx_lottery_flow (

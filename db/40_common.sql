@@ -1,4 +1,4 @@
--- Shared page parts (issue 10): the tables and columns that the shared helpers of part 007 read and write.
+-- Shared page parts: the tables and columns that the shared helpers of part 007 read and write.
 
 -- PubClass.GetOperLog writes one row per logged operation; the operator log page (OperatorLog.aspx, menu E303)
 -- lists and deletes them by flow_id.

@@ -1,4 +1,4 @@
--- Lookup controls and the operator log (issue 10, job 92; administration job 11): the tables and columns that the
+-- Lookup controls and the operator log: the tables and columns that the
 -- code+name lookup (UCCommonDAL), its popup and the operator log page (OperatorLog.aspx, menu E303) read and write.
 
 -- The operator log table t_sys_operator_log is in 40_common.sql (PubClass.GetOperLog writes it).

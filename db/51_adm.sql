@@ -1,4 +1,4 @@
--- Administration (issue 11, jobs 6-10, 12, 13, 28): the tables and columns that the operator, role, password, online
+-- Administration: the tables and columns that the operator, role, password, online
 -- operator, computer and notice pages and the business navigation read and write through their ISHOP4 members.
 
 -- Operators (OperatorDetail: SYSOperatorDAL.Insert/Update/GetById): the columns beyond the EF model. Rates and

@@ -1,4 +1,4 @@
--- System settings, payment and POS setup, mobile publishing, command center (issue 12): the tables and columns that
+-- System settings, payment and POS setup, mobile publishing, command center: the tables and columns that
 -- these settings pages of part 007 read and write beside the system values in t_sys_system.
 
 -- Company information (CompanyInfo, SYSCustomerBll): one row per branch.

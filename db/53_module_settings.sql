@@ -1,4 +1,4 @@
--- Module settings tabs (issue 13): the tables and rows that the settings pages of part 007 read and write beside
+-- Module settings tabs: the tables and rows that the settings pages of part 007 read and write beside
 -- the system values in t_sys_system.
 
 -- The member settings page (VipSetting) names the member properties V1..V9, V0 and the special dates d1..d3 through

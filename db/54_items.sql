@@ -1,4 +1,4 @@
--- Items (issue 14, job 29): the item list, the item form and the picture page. The columns and tables their ISHOP4
+-- Items: the item list, the item form and the picture page. The columns and tables their ISHOP4
 -- members read and write beyond the EF model, and the units the form offers.
 
 -- The item form saves these beside the EF model's columns (BDItemInfoDAL.Insert/Update, SelectOrderMessage).

@@ -1,4 +1,4 @@
--- New-item applications (issue 14, job 30): BasItemImputApp enters an application, BasItemListApp lists, approves,
+-- New-item applications: BasItemImputApp enters an application, BasItemListApp lists, approves,
 -- rejects and deletes them (BDAppitemInfoBll / BDAppitemInfoDAL, BDItemInfoBll.GetItmeInfoAppList).
 
 -- The application: the item form's fields (as t_bd_item_info names them; sup_ly_rate is the joint-venture or

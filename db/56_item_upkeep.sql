@@ -1,4 +1,4 @@
--- Item upkeep (issue 15, jobs 31, 32, 33, 38): phase-out (ItemOut.aspx, menu 1304), batch update (ItemAllUpdate.aspx 1309,
+-- Item upkeep: phase-out (ItemOut.aspx, menu 1304), batch update (ItemAllUpdate.aspx 1309,
 -- ItemAllUpdateOther.aspx 1310, UpdateItemList.aspx 1311), renumbering (ItemNoUpdate.aspx 1305) and stock-level targets
 -- (StockageInput.aspx 1501, StockageCopy.aspx 1502). The tables and columns their ISHOP4 members read and write beyond the
 -- EF model.

@@ -1,4 +1,4 @@
--- Codes and partners (issue 16, jobs 34, 35, 36, 40, 50): brands, licence types, accounting codes, suppliers and
+-- Codes and partners: brands, licence types, accounting codes, suppliers and
 -- wholesale customers. The columns their ISHOP4 members write beyond the EF model, and the codes their forms offer.
 
 -- Accounting codes (AccountingCode, BDPaymentInfoDAL): whether a POS payment method opens the cash drawer (1 yes).

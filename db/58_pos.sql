@@ -1,4 +1,4 @@
--- POS clients (issue 18, jobs 53, 54, 55, 57): the POS print setting (PosPrintSet.aspx, menu 6105), the POS master-data
+-- POS clients: the POS print setting (PosPrintSet.aspx, menu 6105), the POS master-data
 -- download (DownloadService.asmx), the upload of sales, logs and accounts (UploadService.asmx) and the IC-card terminals
 -- (ICService.asmx): the tables and columns that PosPrintSetDAL, DownloadDAL and PosServiceDAL read and write.
 

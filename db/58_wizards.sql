@@ -1,4 +1,4 @@
--- Wizards and stock queries (issue 17, jobs 41, 43, 44, 46, 48, 49): the purchase wizard (Pur/PurchaseGuide.aspx, menu 3103),
+-- Wizards and stock queries: the purchase wizard (Pur/PurchaseGuide.aspx, menu 3103),
 -- the distribution wizard (Dcm/DcmGuide.aspx, A102), the requisition wizard (Dcm/DYGuide.aspx, A101), the transfer-in query
 -- (Adm/DIInformationQuery.aspx, A103), the stock-count batch (Stm/CheckNoApply.aspx, 9102, with its scope picker
 -- Stm/DynamicSelect.aspx) and the stock distribution report (Stm/RptBranchStockQuery.aspx, 9103): the columns that

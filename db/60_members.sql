@@ -1,4 +1,4 @@
--- Members and stored value (issue 20, jobs 58-63 and 73): the tables and columns that the member list, the card
+-- Members and stored value: the tables and columns that the member list, the card
 -- operations, the card change, the stored-value top-up and refund, the recharge bonus rules and the SMS page read and
 -- write through RMVipInfoBll, RMVipTypeBll, RMVipSaveSetBll, RMGiftCertificateBll, MSMessFlowBll and SheetManageBLL.
 

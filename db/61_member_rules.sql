@@ -1,4 +1,4 @@
--- Member rules and plans (issue 21, jobs 64-71): the tables and columns that the count-card plans (JCPlan,
+-- Member rules and plans: the tables and columns that the count-card plans (JCPlan,
 -- JCPlanDetail), the points rules (ScoreRule), the upgrade rules (VipUpgrade), the points gifts and their redemption
 -- (VipGoods, VipGoodsInput, ScoreToGoods), the cumulative-spend gift plans (VipCumalativeFullGiftSet), the marketing
 -- plans (VipMarkPlanInfo) and the member visits (AddVisit, AddVip, VisitDetail) read and write.

@@ -1,4 +1,4 @@
--- Promotions (issue 22, jobs 74-76): the promotion plan list (PromotionProject.aspx, menu 3301), the promotion wizard
+-- Promotions: the promotion plan list (PromotionProject.aspx, menu 3301), the promotion wizard
 -- (PromotionGuide.aspx) and the copy of a branch's promotions to other branches (PromotionBranchSelected.aspx): the
 -- tables and columns that RMPlanMasterDAL, RMPlanDetailDAL and RMGiftCertificateDAL read and write.
 

@@ -1,4 +1,4 @@
--- Gift certificates, sales targets and the stock ledger (issue 22, jobs 77-79, 81-83): the certificate type detail
+-- Gift certificates, sales targets and the stock ledger: the certificate type detail
 -- (Prc/GiftCertificateSetDetail.aspx, menu 3201), the batch issue to members (Prc/GiftCertificateBatch.aspx, 3203), the
 -- certificate query (Prc/RptGiftQury.aspx, 3202), a sales target (Rpt/AddTarget.aspx), the ledger recalculation
 -- (Rpt/JxcBalance.aspx, D501) and the month close (Rpt/MonthBalance.aspx, D502): the tables and columns that

@@ -1,4 +1,4 @@
--- WeChat pages (issue 23, jobs 84-88): the WeChat orders (Weixin/WOrderBillQuery.aspx, menu 4501, and the order detail
+-- WeChat pages: the WeChat orders (Weixin/WOrderBillQuery.aspx, menu 4501, and the order detail
 -- WOrderBillDetail.aspx), the members registered through WeChat (WVipInfo.aspx, 4503), the mall item pictures
 -- (WItemPicInfo.aspx?item_no=), the mall settings (WShopSetting.aspx, 4504) and the Youzan shop (YZSystemSettingNew.aspx,
 -- 4505): the tables and columns that WOrderBillDAL, WVipInfoDAL, WItemInfoDAL and RMVipTypeDAL.GetVipTypeById read and

@@ -10,7 +10,7 @@ using Xunit;
 namespace EVMETOR.ESHOP5.Tests
 {
     /// <summary>
-    /// The administration pages (issue 11) over HTTP: business navigation, About, change password, operators with
+    /// The administration pages over HTTP: business navigation, About, change password, operators with
     /// their detail page, roles and the grants RightModule honours, online operators, computers and notices.
     /// </summary>
     [Collection("Database")]

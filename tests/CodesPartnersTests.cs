@@ -13,7 +13,7 @@ using Xunit;
 namespace EVMETOR.ESHOP5.Tests
 {
     /// <summary>
-    /// Codes and partners (jobs 34, 35, 36, 40, 50) over HTTP: item brands (ProCode/Bas/ItemBrand.aspx, menu 1105), licence
+    /// Codes and partners over HTTP: item brands (ProCode/Bas/ItemBrand.aspx, menu 1105), licence
     /// types (ProCode/Bas/ItemLicenceTypeInput.aspx), accounting codes (ProCode/Bas/AccountingCode.aspx, menu 1102), suppliers
     /// (ProCode/Pur/Supplier.aspx, menu 3102, and their form ProCode/Pur/SupplierInput.aspx) and wholesale customers
     /// (ProCode/Wsm/Customer.aspx, menu 7101, with the same form), on codes the tests make.

@@ -7,7 +7,7 @@ using Xunit;
 namespace EVMETOR.ESHOP5.Tests
 {
     /// <summary>
-    /// New-item applications (job 30): an application entered on ProCode/Bas/BasItemImputApp.aspx is listed on
+    /// New-item applications: an application entered on ProCode/Bas/BasItemImputApp.aspx is listed on
     /// ProCode/Bas/BasItemListApp.aspx (menu 1208), where approving it makes it an item and rejecting (deleting) it
     /// removes it; over a class, brand, supplier and unit the test writes.
     /// </summary>

@@ -68,7 +68,7 @@ namespace EVMETOR.ESHOP5.Tests
     }
 
     /// <summary>
-    /// Job 89 over HTTP: the item pickers a sheet opens (ItemSelect.aspx, ItemSubcodeSelect.aspx), the barcode dialog
+    /// Over HTTP: the item pickers a sheet opens (ItemSelect.aspx, ItemSubcodeSelect.aspx), the barcode dialog
     /// and the colour x size quantity dialog.
     /// </summary>
     [Collection("Database")]

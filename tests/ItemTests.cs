@@ -62,7 +62,7 @@ namespace EVMETOR.ESHOP5.Tests
     }
 
     /// <summary>
-    /// Job 29 over HTTP: the item list (BasItemList.aspx, menu 1301), the item form (BasItemImput.aspx) with its picture
+    /// Over HTTP: the item list (BasItemList.aspx, menu 1301), the item form (BasItemImput.aspx) with its picture
     /// control, and the picture page (BasItemPic.aspx).
     /// </summary>
     [Collection("Database")]

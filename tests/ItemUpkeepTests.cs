@@ -4,7 +4,7 @@ using Xunit;
 namespace EVMETOR.ESHOP5.Tests
 {
     /// <summary>
-    /// Jobs 31, 32, 33 and 38 over HTTP: phasing items out (ItemOut.aspx, menu 1304), the batch updates (ItemAllUpdate.aspx
+    /// Over HTTP: phasing items out (ItemOut.aspx, menu 1304), the batch updates (ItemAllUpdate.aspx
     /// 1309; UpdateItemList.aspx 1311 with ItemAllUpdateOther.aspx 1310), renumbering (ItemNoUpdate.aspx 1305) and the
     /// stock-level targets (StockageInput.aspx 1501, StockageCopy.aspx 1502), over items the tests add through the item form.
     /// </summary>

@@ -12,7 +12,7 @@ using Xunit;
 namespace EVMETOR.ESHOP5.Tests
 {
     /// <summary>
-    /// Member rules and plans (jobs 64-71): count-card plans, points rules, upgrade rules, points gifts and their
+    /// Member rules and plans: count-card plans, points rules, upgrade rules, points gifts and their
     /// redemption, cumulative-spend gift plans, marketing plans and member visits, driven through their pages over
     /// member types, members and items the tests write.
     /// </summary>
@@ -94,7 +94,7 @@ namespace EVMETOR.ESHOP5.Tests
             }
         }
 
-        // Job 64: count-card plans.
+        // Count-card plans.
         [Fact]
         public void Count_card_plan_is_saved_listed_and_deleted_unless_members_recharged_it()
         {
@@ -127,7 +127,7 @@ namespace EVMETOR.ESHOP5.Tests
             Assert.Equal(0, Scalar<int>("select count(1) from t_rm_vip_storedinfo where server_no = {0}", Code("P")));
         }
 
-        // Job 65: points rules per member type.
+        // Points rules per member type.
         [Fact]
         public void Points_rule_is_saved_per_tier_and_shown_again_with_its_category_rows()
         {
@@ -167,7 +167,7 @@ namespace EVMETOR.ESHOP5.Tests
             }
         }
 
-        // Job 66: upgrade rules.
+        // Upgrade rules.
         [Fact]
         public void Upgrade_threshold_is_saved_per_tier_and_refused_when_another_tier_of_the_area_uses_it()
         {
@@ -192,7 +192,7 @@ namespace EVMETOR.ESHOP5.Tests
             }
         }
 
-        // Job 67: points gifts.
+        // Points gifts.
         [Fact]
         public void Points_gift_is_added_listed_refused_twice_for_the_same_dates_and_deleted()
         {
@@ -219,7 +219,7 @@ namespace EVMETOR.ESHOP5.Tests
             Assert.Equal(0, Scalar<int>("select count(1) from t_rm_vip_good where item_no = {0}", Code("G")));
         }
 
-        // Job 68: redeeming points for a gift.
+        // Redeeming points for a gift.
         [Fact]
         public void Redemption_lowers_the_points_by_the_gift_cost_writes_the_flow_counts_it_on_the_gift_and_is_refused_when_points_are_short()
         {
@@ -262,7 +262,7 @@ namespace EVMETOR.ESHOP5.Tests
             Assert.DoesNotContain(c.Rows("gvList"), r => r[1] == Code("G"));
         }
 
-        // Job 69: cumulative-spend gift plans.
+        // Cumulative-spend gift plans.
         [Fact]
         public void Cumulative_gift_plan_saves_its_range_and_gift_items_and_needs_both()
         {
@@ -298,7 +298,7 @@ namespace EVMETOR.ESHOP5.Tests
             Assert.DoesNotContain("ImgGridInsertSend", approved.Html);
         }
 
-        // Job 70: marketing plans.
+        // Marketing plans.
         [Fact]
         public void Marketing_plan_finds_new_members_and_saves_them_with_its_gift_items()
         {
@@ -392,7 +392,7 @@ namespace EVMETOR.ESHOP5.Tests
             }
         }
 
-        // Job 71: member visits.
+        // Member visits.
         [Fact]
         public void Visit_is_planned_for_chosen_members_recorded_and_not_planned_twice()
         {

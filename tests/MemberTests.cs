@@ -11,7 +11,7 @@ using Xunit;
 namespace EVMETOR.ESHOP5.Tests
 {
     /// <summary>
-    /// Members and stored value (issue 20): the member list (ProCode/Vip/VipInfo.aspx, menu 8101), the card operations
+    /// Members and stored value: the member list (ProCode/Vip/VipInfo.aspx, menu 8101), the card operations
     /// (CardOperate.aspx, 8107), the card change (CardChange.aspx, 8106), the stored-value top-up and reversal
     /// (ProCode/VIP/ValueCardRecharge.aspx 8108, ValueCardRefund.aspx 8109), the recharge bonus rules
     /// (VipRechargePresent.aspx, 8110) and the SMS page (ProCode/Sms/SendOne.aspx, 8601, against the provider stand-in),

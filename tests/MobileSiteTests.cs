@@ -11,7 +11,7 @@ using Xunit;
 namespace EVMETOR.ESHOP5.Tests
 {
     /// <summary>
-    /// Issue 24 over HTTP against the started site: the mobile site (PhoneWeb2, jobs 93-115). Its pages and masters
+    /// Over HTTP against the started site: the mobile site (PhoneWeb2). Its pages and masters
     /// are taken from the classes of the built EVMETOR.ESHOP5.Web.dll; the URL is the namespace's path under
     /// phoneweb2/, the case MobileAdm2 publishes (phoneweb2/Index.html).
     /// </summary>

@@ -6,7 +6,7 @@ using Xunit;
 namespace EVMETOR.ESHOP5.Tests
 {
     /// <summary>
-    /// The picker dialogs (jobs 90 and 91, and the accounting code picker) against the started site: each searches over
+    /// The picker dialogs and the accounting code picker against the started site: each searches over
     /// rows the test writes and shows them, with what it hands back to the page that opened it.
     /// </summary>
     [Collection("Database")]

@@ -10,7 +10,7 @@ using Xunit;
 namespace EVMETOR.ESHOP5.Tests
 {
     /// <summary>
-    /// Promotions (jobs 74-76) against the started site: the promotion wizard (ProCode/Prc/PromotionGuide.aspx), the plan
+    /// Promotions against the started site: the promotion wizard (ProCode/Prc/PromotionGuide.aspx), the plan
     /// list (ProCode/Prc/PromotionProject.aspx, menu 3301) and the copy of a branch's promotions to other branches
     /// (CommonPage/PromotionBranchSelected.aspx), over branches and plans the test writes.
     /// </summary>

@@ -20,7 +20,7 @@ namespace EVMETOR.ESHOP5.Tests
     }
 
     /// <summary>
-    /// Issue 7 over HTTP against the started site (./start.sh): the login page, the main frame behind the licence
+    /// Over HTTP against the started site (./start.sh): the login page, the main frame behind the licence
     /// check (the operator cookie), and RightModule sending operators to the login or the no-right page.
     /// </summary>
     public class StartSiteTests
@@ -122,7 +122,7 @@ namespace EVMETOR.ESHOP5.Tests
     }
 
     /// <summary>
-    /// Issue 5 over HTTP: the login API's answers and EvmetorAuthorize on the report API.
+    /// Over HTTP: the login API's answers and EvmetorAuthorize on the report API.
     /// </summary>
     [Collection("Database")]
     public class LoginApiSiteTests

@@ -14,7 +14,7 @@ using Xunit;
 namespace EVMETOR.ESHOP5.Tests
 {
     /// <summary>
-    /// System settings (jobs 14-27) over HTTP against the started site: the system settings tabs of menu E201, the
+    /// System settings over HTTP against the started site: the system settings tabs of menu E201, the
     /// payment setups, the add-on licences, the POS receipt and installer pages, mobile publishing and the command
     /// center. Each test opens a page as the main frame does, saves with the page's button and reads the values from
     /// the database and from the reopened page; the system values a test saves are put back afterwards.

@@ -8,7 +8,7 @@ using Xunit;
 namespace EVMETOR.ESHOP5.Tests
 {
     /// <summary>
-    /// Issue 25 over HTTP: the WeChat scan login. An operator is bound through api/WeiXin/BindWeiXinUser (the WeChat
+    /// Over HTTP: the WeChat scan login. An operator is bound through api/WeiXin/BindWeiXinUser (the WeChat
     /// service, system value wx_service_domain, answers the binding QR content); the WeChat side sends the scanning
     /// user back to Do.aspx with its code, which Do.aspx has the same service check, then logs the operator in through
     /// api/Login/Login, up to the licence check.
