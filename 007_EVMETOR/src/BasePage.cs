@@ -206,6 +206,22 @@ public class BasePage : System.Web.UI.Page
 
     #region alert方法
     /// <summary>
+    /// A picker's callback (?callback=) goes into its row script only when it is a plain function name.
+    /// </summary>
+    protected static bool IsScriptCallback(string callback)
+    {
+        return !string.IsNullOrEmpty(callback) && Regex.IsMatch(callback, @"^[A-Za-z_$][\w$]*(\.[A-Za-z_$][\w$]*)*$");
+    }
+
+    /// <summary>
+    /// A picker's callback arguments (?callbackArgs=) go into its row script only when they are plain values.
+    /// </summary>
+    protected static bool IsScriptCallbackArgs(string callbackArgs)
+    {
+        return !string.IsNullOrEmpty(callbackArgs) && Regex.IsMatch(callbackArgs, @"^\s*(-?[\w.$]+|'[^'\\]*'|""[^""\\]*"")(\s*,\s*(-?[\w.$]+|'[^'\\]*'|""[^""\\]*""))*\s*$");
+    }
+
+    /// <summary>
     /// 消息提示窗口
     /// </summary>
     /// <param name="str_Message">提示消息</param>

@@ -15,7 +15,6 @@ using EVMETOR.ISHOP4.MODEL;
 using EVMETOR.ISHOP4.BLL;
 using EVMETOR.WebControl;
 using System.Text;
-using System.Text.RegularExpressions;
 
 public partial class CommonPage_ClothFeatureSelect : BasePage
 {
@@ -85,13 +84,13 @@ public partial class CommonPage_ClothFeatureSelect : BasePage
             //读取多选框弹出界面的每页显示条数
             this.gvItemList.PageSize = SIString.TryInt(PubClass.GetSystemValue("pop_pagesize_set", "12"));
             //回调函数名
-            if (!string.IsNullOrEmpty(Request.QueryString["callback"]) && Regex.IsMatch(Request.QueryString["callback"], @"^[A-Za-z_$][\w$]*(\.[A-Za-z_$][\w$]*)*$"))
+            if (IsScriptCallback(Request.QueryString["callback"]))
             {
                 hidCallback.Value = Request.QueryString["callback"];
             }
 
             //回调函数参数
-            if (!string.IsNullOrEmpty(Request.QueryString["callbackArgs"]) && Regex.IsMatch(Request.QueryString["callbackArgs"], @"^\s*(-?[\w.$]+|'[^'\\]*'|""[^""\\]*"")(\s*,\s*(-?[\w.$]+|'[^'\\]*'|""[^""\\]*""))*\s*$"))
+            if (IsScriptCallbackArgs(Request.QueryString["callbackArgs"]))
             {
                 hidCallbackArgs.Value = Request.QueryString["callbackArgs"];
             }

@@ -11,7 +11,6 @@ using EVMETOR.WebControl;
 using EVMETOR.Common;
 using EVMETOR.ESHOP5.Common;
 using System.Text;
-using System.Text.RegularExpressions;
 
 /// <summary>
 /// "选择商品" 弹出界面
@@ -120,12 +119,12 @@ public partial class CommonPage_ItemSubcodeSelect : BasePage
 
             #region 页面初始化
 
-            if (!string.IsNullOrEmpty(Request.QueryString["callback"]) && Regex.IsMatch(Request.QueryString["callback"], @"^[A-Za-z_$][\w$]*(\.[A-Za-z_$][\w$]*)*$"))
+            if (IsScriptCallback(Request.QueryString["callback"]))
             {
                 hidCallback.Value = Request.QueryString["callback"];
             }
 
-            if (!string.IsNullOrEmpty(Request.QueryString["callbackArgs"]) && Regex.IsMatch(Request.QueryString["callbackArgs"], @"^\s*(-?[\w.$]+|'[^'\\]*'|""[^""\\]*"")(\s*,\s*(-?[\w.$]+|'[^'\\]*'|""[^""\\]*""))*\s*$"))
+            if (IsScriptCallbackArgs(Request.QueryString["callbackArgs"]))
             {
                 hidCallbackArgs.Value = Request.QueryString["callbackArgs"];
             }

@@ -10,7 +10,6 @@ using System.Data;
 using EVMETOR.WebControl;
 using EVMETOR.Common;
 using System.Text;
-using System.Text.RegularExpressions;
 
 /// <summary>
 /// ItemSelect选择商品
@@ -113,11 +112,11 @@ public partial class CommonPage_ItemSelect : BasePage
             {
                 btnInsert.Visible = false;
             }
-            if (!string.IsNullOrEmpty(Request.QueryString["callback"]) && Regex.IsMatch(Request.QueryString["callback"], @"^[A-Za-z_$][\w$]*(\.[A-Za-z_$][\w$]*)*$"))
+            if (IsScriptCallback(Request.QueryString["callback"]))
             {
                 this.hidCallback.Value = Request.QueryString["callback"];
             }
-            if (!string.IsNullOrEmpty(Request.QueryString["callbackArgs"]) && Regex.IsMatch(Request.QueryString["callbackArgs"], @"^\s*(-?[\w.$]+|'[^'\\]*'|""[^""\\]*"")(\s*,\s*(-?[\w.$]+|'[^'\\]*'|""[^""\\]*""))*\s*$"))
+            if (IsScriptCallbackArgs(Request.QueryString["callbackArgs"]))
             {
                 this.hidCallbackArgs.Value = Request.QueryString["callbackArgs"];
             }
