@@ -187,22 +187,7 @@ public partial class ProCode_Weixin_WOrderBillQuery : BasePage
     {
         ColumnsSetting.GetSettings(Request["menuId"].Trim(), 1, GVar.OperId, this.gvOrder);
         PagingBase pageModel = ColumnsSetting.GetPagingModel(gvOrder);
-        Dictionary<string, string> dicConditions = GetConditions();
-        string strGrant = PubClass.GetSystemValue("super_grant_flag", "0");
-
-        if (strGrant.Equals("1"))
-        {
-            SYSOperatorBll bll = new SYSOperatorBll();
-            DataTable dt = bll.SelectOperatorById(GVar.OperId);
-            dicConditions.Add("super_grant_flag", SIString.TryStr(dt.Rows[0]["super_grant_flag"], "0"));
-        }
-        else
-        {
-            dicConditions.Add("super_grant_flag", "0");
-        }
-        dicConditions.Add("cross_branch", PubClass.GetSystemValue("worder_crossbranch_query", "0"));
-
-        this._bif.GetOrderListSumarry(pageModel, dicConditions);
+        FabricDataBind(pageModel);
 
         ColumnsSetting.SetPagingModel(pageModel, gvOrder);
     }
