@@ -18,7 +18,7 @@ public partial class ProCode_Vip_JCPlanDetail : BasePage
     private BDBranchAreaBll _bab = new BDBranchAreaBll();
     
     string strTitle { get { return ViewState["strTitle"] as string ?? string.Empty; } set { ViewState["strTitle"] = value; } }
-    public static string Refreshid = "noRefreshid";  
+    public string Refreshid { get { return ViewState["Refreshid"] as string ?? "noRefreshid"; } set { ViewState["Refreshid"] = value; } }
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -28,7 +28,6 @@ public partial class ProCode_Vip_JCPlanDetail : BasePage
             if (Request.QueryString["Refreshid"] != null)
             {
                 Refreshid = Request.QueryString["Refreshid"].ToString(); //窗口父页面按钮ID
-                ViewState["Refreshid"] = Request.QueryString["Refreshid"].ToString();
             }
             initUI(); //初始化下拉列表
             GetData();  //获取数据
@@ -330,8 +329,7 @@ public partial class ProCode_Vip_JCPlanDetail : BasePage
 
     protected void btnClose_Click(object sender, EventArgs e)
     {
-        string refreshId = ViewState["Refreshid"] as string ?? "noRefreshid";
-        ScriptManager.RegisterStartupScript(Page, GetType(), "SHOW", "<script>parent.close();try{parent.document.getElementById('" + HttpUtility.JavaScriptStringEncode(refreshId) + "').click();}catch(e){parent.location.href = parent.location.href  + '?filter='+Math.random();}</script>", false);
+        ScriptManager.RegisterStartupScript(Page, GetType(), "SHOW", "<script>parent.close();try{parent.document.getElementById('" + HttpUtility.JavaScriptStringEncode(Refreshid) + "').click();}catch(e){parent.location.href = parent.location.href  + '?filter='+Math.random();}</script>", false);
 
     }
 

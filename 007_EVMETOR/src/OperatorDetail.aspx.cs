@@ -16,7 +16,7 @@ using EVMETOR.ESHOP5.PublicComponent;
 
 public partial class ProCode_Adm_OperatorDetail : BasePage
 {
-    static String Refreshid = "noRefreshid";
+    String Refreshid { get { return ViewState["Refreshid"] as string ?? "noRefreshid"; } set { ViewState["Refreshid"] = value; } }
     SYSOperatorBll _objOperatorBll = new SYSOperatorBll();
     BDItemClsBll _objItemClsBll = new BDItemClsBll();
     BDItemBrandBll _objItemBrand = new BDItemBrandBll();

@@ -58,7 +58,7 @@ public partial class ProCode_Pur_SupplierInput : BasePage
     /// <summary>
     /// 刷新标识
     /// </summary>
-    public static string Refreshid = "noRefreshid";
+    public string Refreshid { get { return ViewState["Refreshid"] as string ?? "noRefreshid"; } set { ViewState["Refreshid"] = value; } }
 
     /// <summary>
     /// 单位标识 S供应商 C客户
