@@ -206,6 +206,14 @@ public class BasePage : System.Web.UI.Page
 
     #region alert方法
     /// <summary>
+    /// 将参数值编码后放入脚本中的地址字符串
+    /// </summary>
+    protected static string ScriptUrlParam(string value)
+    {
+        return HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(value ?? string.Empty));
+    }
+
+    /// <summary>
     /// A picker's callback (?callback=) goes into its row script only when it is a plain function name.
     /// </summary>
     protected static bool IsScriptCallback(string callback)

@@ -331,7 +331,7 @@ public partial class ProCode_Bas_UpdateItemList : BasePage
 
         // URL-encoded for the query string first, then escaped so it can sit inside the quoted
         // JavaScript literal below.
-        string menuIdParam = HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(sql));
+        string menuIdParam = ScriptUrlParam(sql);
         ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "onrptprint", "<script>var win=window.open('../../RdlcDoc/ReportShow.aspx?ReportName=" + strReportName + "&menuId=" + menuIdParam + "','newwindow','top=0,left=0,menubar=no, scrollbars=no,location=no,resizable=yes');var h = screen.availHeight;var w = screen.availWidth;win.resizeTo(w,h);window.opener=null;window.open('','_self');  </script>", false);
 
 

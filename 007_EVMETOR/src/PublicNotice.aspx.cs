@@ -68,7 +68,7 @@ public partial class ProCode_Amd_PublicNotice : BasePage
         // The id is URL-encoded, then JS-string-encoded, because it goes into a URL inside a
         // quoted script literal.
         ScriptManager.RegisterStartupScript(Page, this.GetType(), "SHOW",
-            "<script> " + sd + "window.showModalDialog('PublicNoticeInput.aspx?type_id=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(this.HFlowID.Value)) + "&type=3&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px;title=系统公告 - 查看; center=yes; scroll=no; resizable=no; status=no');</script>",
+            "<script> " + sd + "window.showModalDialog('PublicNoticeInput.aspx?type_id=" + ScriptUrlParam(this.HFlowID.Value) + "&type=3&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px;title=系统公告 - 查看; center=yes; scroll=no; resizable=no; status=no');</script>",
             false);
         this.hidTypeId.Text = "";
         this.SetData();

@@ -1201,13 +1201,6 @@ public partial class ProCode_Pur_SupplierInput : BasePage
         }
     }
     /// <summary>
-    /// 将参数值编码后放入脚本中的地址字符串
-    /// </summary>
-    private static string ScriptUrlParam(string value)
-    {
-        return HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(value ?? string.Empty));
-    }
-    /// <summary>
     /// 关闭
     /// </summary>
     protected void btnClose_Click(object sender, EventArgs e)

@@ -648,7 +648,7 @@ public partial class ProCode_VIP_ValueCardRecharge : BasePage
         string paraHeight = "var iWidth=400;var iHeight=180;var iTop = (window.screen.availHeight-70-iHeight)/2;var iLeft = (window.screen.availWidth-210-iWidth)/2;";
         System.Web.UI.ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "SHOW",
                                "<script> " + paraHeight + " window.showModalDialog('../../CommonPage/ZfbPay.aspx?menuId=" +
-                               HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request.QueryString["menuId"])) + "&zpa=" + payAm + "&flow=" + flowNo + "&vip=" +
+                               ScriptUrlParam(Request.QueryString["menuId"]) + "&zpa=" + payAm + "&flow=" + flowNo + "&vip=" +
                                vip + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=支付宝付款; center=yes; scroll=no; resizable=no; status=no');</script>", false);
         //先不执行充值动作，等待支付宝支付成功才充值
     }
@@ -659,7 +659,7 @@ public partial class ProCode_VIP_ValueCardRecharge : BasePage
         string paraHeight = "var iWidth=400;var iHeight=180;var iTop = (window.screen.availHeight-70-iHeight)/2;var iLeft = (window.screen.availWidth-210-iWidth)/2;";
         System.Web.UI.ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "SHOW",
                                "<script> " + paraHeight + " window.showModalDialog('../../CommonPage/WzfPay.aspx?menuId=" +
-                               HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request.QueryString["menuId"])) + "&wpa=" + payAm + "&flow=" + flowNo + "&vip=" +
+                               ScriptUrlParam(Request.QueryString["menuId"]) + "&wpa=" + payAm + "&flow=" + flowNo + "&vip=" +
                                vip + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=微信支付付款; center=yes; scroll=no; resizable=no; status=no');</script>", false);
         //先不执行充值动作，等待微信支付成功才充值
     }

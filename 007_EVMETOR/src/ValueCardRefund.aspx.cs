@@ -503,7 +503,7 @@ public partial class ProCode_VIP_ValueCardRefund : BasePage
         string zfbValue = bll.Encrypt((-1 * payAmt).ToString());
 
         string iAttribu = "var iWidth=400;var iHeight=180;var iTop = (window.screen.availHeight-70-iHeight)/2;var iLeft = (window.screen.availWidth-210-iWidth)/2;"; //获得窗口的垂直位置;
-        ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "SHOW", "<script> " + iAttribu + " window.showModalDialog('../../CommonPage/SpyPay.aspx?menuId=" + ScriptUrlArg(Request.QueryString["menuId"].ToString()) + "&zpa=" + zfbValue + "&flow=" + flowNo + "&vip=" + ScriptUrlArg(vip) + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=聚合PAY退款; center=yes; scroll=no; resizable=no; status=no');</script>", false);
+        ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "SHOW", "<script> " + iAttribu + " window.showModalDialog('../../CommonPage/SpyPay.aspx?menuId=" + ScriptUrlParam(Request.QueryString["menuId"].ToString()) + "&zpa=" + zfbValue + "&flow=" + flowNo + "&vip=" + ScriptUrlParam(vip) + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=聚合PAY退款; center=yes; scroll=no; resizable=no; status=no');</script>", false);
     }
 
     /// <summary>
@@ -515,7 +515,7 @@ public partial class ProCode_VIP_ValueCardRefund : BasePage
         string zfbValue = bll.Encrypt((-1 * payAmt).ToString());
 
         string iAttribu = "var iWidth=400;var iHeight=180;var iTop = (window.screen.availHeight-70-iHeight)/2;var iLeft = (window.screen.availWidth-210-iWidth)/2;"; //获得窗口的垂直位置;
-        ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "SHOW", "<script> " + iAttribu + " window.showModalDialog('../../CommonPage/ZfbPay.aspx?menuId=" + ScriptUrlArg(Request.QueryString["menuId"].ToString()) + "&zpa=" + zfbValue + "&flow=" + flowNo + "&vip=" + ScriptUrlArg(vip) + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=支付宝退款; center=yes; scroll=no; resizable=no; status=no');</script>", false);
+        ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "SHOW", "<script> " + iAttribu + " window.showModalDialog('../../CommonPage/ZfbPay.aspx?menuId=" + ScriptUrlParam(Request.QueryString["menuId"].ToString()) + "&zpa=" + zfbValue + "&flow=" + flowNo + "&vip=" + ScriptUrlParam(vip) + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=支付宝退款; center=yes; scroll=no; resizable=no; status=no');</script>", false);
     }
 
     /// <summary>
@@ -529,15 +529,7 @@ public partial class ProCode_VIP_ValueCardRefund : BasePage
         RMVipInfoBll bll = this._objVipInfoBll;
         string zfbValue = bll.Encrypt((-1 * payAmt).ToString());
         string iAttribu = "var iWidth=400;var iHeight=180;var iTop = (window.screen.availHeight-70-iHeight)/2;var iLeft = (window.screen.availWidth-210-iWidth)/2;"; //获得窗口的垂直位置;
-        ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "SHOW", "<script> " + iAttribu + " window.showModalDialog('../../CommonPage/WzfPay.aspx?menuId=" + ScriptUrlArg(Request.QueryString["menuId"].ToString()) + "&wpa=" + zfbValue + "&flow=" + flowNo + "&vip=" + ScriptUrlArg(vip) + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=微信支付退款; center=yes; scroll=no; resizable=no; status=no');</script>", false);
-    }
-
-    /// <summary>
-    /// 页面脚本中的地址参数
-    /// </summary>
-    private static string ScriptUrlArg(string value)
-    {
-        return HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(value));
+        ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "SHOW", "<script> " + iAttribu + " window.showModalDialog('../../CommonPage/WzfPay.aspx?menuId=" + ScriptUrlParam(Request.QueryString["menuId"].ToString()) + "&wpa=" + zfbValue + "&flow=" + flowNo + "&vip=" + ScriptUrlParam(vip) + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=微信支付退款; center=yes; scroll=no; resizable=no; status=no');</script>", false);
     }
 
     /// <summary>

@@ -287,7 +287,7 @@ public partial class ProCode_Weixin_WVipInfo : BasePage
 
         // The menu id is URL-encoded for the query string and then escaped for the JavaScript
         // string literal it sits in.
-        string menuIdParam = HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(menuId));
+        string menuIdParam = ScriptUrlParam(menuId);
         System.Web.UI.ScriptManager.RegisterStartupScript(Page, Page.GetType(), "onrptprint", "<script>var win=window.open('../../RdlcDoc/ReportShow.aspx?ReportName=" + sqlReportName + "&menuId=" + menuIdParam + "','newwindow','top=0,left=0,menubar=no, scrollbars=no,location=no,resizable=yes');var h = screen.availHeight;var w = screen.availWidth;win.resizeTo(w,h);window.opener=null;window.open('','_self');  </script>", false);
     }
 }

@@ -234,7 +234,7 @@ namespace EVMETOR.ESHOP5.Web
             string strSize = "var iWidth=720;var iHeight=520;var iTop = (window.screen.availHeight-30-iHeight)/2;var iLeft = (window.screen.availWidth-10-iWidth)/2;";
             ScriptManager.RegisterStartupScript(Page, this.GetType(), "SHOW", "<script> " + strSize +
                 "window.showModalDialog('" + Settings.Path + "/ProCode/Pur/SupplierInput.aspx?menuId="
-                + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request.QueryString["menuId"].ToString())) + "&item_no=&regionNo="
+                + ScriptUrlParam(Request.QueryString["menuId"].ToString()) + "&item_no=&regionNo="
                 + regionNo + "&regionName=" + regionName + "&supFlag=C&type=1&Refreshid=" + btnRefresh.ClientID + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title="
                 + Title + " - 新增;center=yes; scroll=no; resizable=no; status=no');</script>", false);
         }
@@ -245,7 +245,7 @@ namespace EVMETOR.ESHOP5.Web
         protected void btnCopy_Click(object sender, EventArgs e)
         {
             string strSize = "var iWidth=720;var iHeight=520;var iTop = (window.screen.availHeight-30-iHeight)/2;var iLeft = (window.screen.availWidth-10-iWidth)/2;";
-            ScriptManager.RegisterStartupScript(Page, this.GetType(), "SHOW", "<script> " + strSize + "window.showModalDialog('" + Settings.Path + "/ProCode/Pur/SupplierInput.aspx?menuId=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request.QueryString["menuId"].ToString())) + "&item_no=" + hidItemN0.Text.Trim() + "&supFlag=C&type=2&Refreshid=" + btnRefresh.ClientID + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px;title=" + Title + " - 复制; center=yes; scroll=no; resizable=no; status=no');</script>", false);
+            ScriptManager.RegisterStartupScript(Page, this.GetType(), "SHOW", "<script> " + strSize + "window.showModalDialog('" + Settings.Path + "/ProCode/Pur/SupplierInput.aspx?menuId=" + ScriptUrlParam(Request.QueryString["menuId"].ToString()) + "&item_no=" + hidItemN0.Text.Trim() + "&supFlag=C&type=2&Refreshid=" + btnRefresh.ClientID + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px;title=" + Title + " - 复制; center=yes; scroll=no; resizable=no; status=no');</script>", false);
         }
         /// <summary>
         /// 编辑按钮Click事件
@@ -253,7 +253,7 @@ namespace EVMETOR.ESHOP5.Web
         protected void btnModify_Click(object sender, EventArgs e)
         {
             string strSize = "var iWidth=720;var iHeight=520;var iTop = (window.screen.availHeight-30-iHeight)/2;var iLeft = (window.screen.availWidth-10-iWidth)/2;";
-            ScriptManager.RegisterStartupScript(Page, this.GetType(), "SHOW", "<script> " + strSize + "window.showModalDialog('" + Settings.Path + "/ProCode/Pur/SupplierInput.aspx?menuId=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request.QueryString["menuId"].ToString())) + "&item_no=" + hidItemN0.Text.Trim() + "&supFlag=C&type=3&Refreshid=" + btnRefresh.ClientID + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=" + Title + " - 编辑;center=yes; scroll=no; resizable=no; status=no');</script>", false);
+            ScriptManager.RegisterStartupScript(Page, this.GetType(), "SHOW", "<script> " + strSize + "window.showModalDialog('" + Settings.Path + "/ProCode/Pur/SupplierInput.aspx?menuId=" + ScriptUrlParam(Request.QueryString["menuId"].ToString()) + "&item_no=" + hidItemN0.Text.Trim() + "&supFlag=C&type=3&Refreshid=" + btnRefresh.ClientID + "&filter='+Math.random(), window, 'dialogHeight='+iHeight+'px; dialogWidth='+iWidth+'px; title=" + Title + " - 编辑;center=yes; scroll=no; resizable=no; status=no');</script>", false);
         }
 
         /// <summary>
