@@ -316,13 +316,15 @@ namespace EVMETOR.ESHOP5.Tests
                 c.Open("ProCode/Adm/OperationDataCenter.aspx", "E403").Click("btnReturn");
                 Assert.Contains("window.location='" + Site.Url + "/DCLogin.aspx'", c.Html);
 
-                string file = "main" + u + ".png";
+                // a name with an apostrophe reaches the scripts as text
+                string file = "shop's main" + u + ".png", inScript = "shop\\u0027s main" + u + ".png";
                 var up = new PageClient().Open("ProCode/Adm/OperationLogoUpFile.aspx?uptype=2", "E402", Site.Url + "/ProCode/Adm/OperationCenter.aspx");
                 up.Upload("btnUpload", "FileUpload1", file, Png());
                 Assert.Contains("上传成功！", up.Alerts);
+                Assert.Contains("parent.refreshimg('2','../../Photo/Operate/" + inScript + "');", up.Html);
                 Assert.Equal("~/Photo/Operate/" + file, SystemValue("oper_cen_mainlogo"));
                 c.Open("ProCode/Adm/OperationCenter.aspx", "E402");
-                Assert.Contains("document.getElementById('imgUpPic2').src = '../../Photo/Operate/" + file + "';", c.Html);
+                Assert.Contains("document.getElementById('imgUpPic2').src = '../../Photo/Operate/" + inScript + "';", c.Html);
             }
         }
 

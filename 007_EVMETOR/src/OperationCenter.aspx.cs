@@ -209,14 +209,14 @@ public partial class ProCode_Adm_OperationCenter : BasePage
         jalvonor = PubClass.GetSystemValue("oper_cen_logo", "");
         if (jalvonor != "")
         {
-            RegisterJs2("1", "document.getElementById('imgUpPic1').src = '" + jalvonor.Replace("~", "../..") + "';", this.Page);
+            RegisterJs2("1", "document.getElementById('imgUpPic1').src = '" + HttpUtility.JavaScriptStringEncode(jalvonor.Replace("~", "../..")) + "';", this.Page);
         }
 
         string jalvonor2 = "";
         jalvonor2 = PubClass.GetSystemValue("oper_cen_mainlogo", "");
         if (jalvonor2 != "")
         {
-            RegisterJs2("2", "document.getElementById('imgUpPic2').src = '" + jalvonor2.Replace("~", "../..") + "';", this.Page);
+            RegisterJs2("2", "document.getElementById('imgUpPic2').src = '" + HttpUtility.JavaScriptStringEncode(jalvonor2.Replace("~", "../..")) + "';", this.Page);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Web;
 using System.Web.UI.WebControls;
 using System.IO;
 
@@ -60,7 +61,7 @@ public partial class ProCode_Adm_OperationLogoUpFile : BasePage
 
                         Alert("上传成功！", this.Page);
 
-                        RegisterJs("parent.close();parent.refreshimg('" + hidUpType.Text.ToString() + "','../../Photo/Operate/" + name + "');", this.Page);
+                        RegisterJs("parent.close();parent.refreshimg('" + HttpUtility.JavaScriptStringEncode(hidUpType.Text.ToString()) + "','../../Photo/Operate/" + HttpUtility.JavaScriptStringEncode(name) + "');", this.Page);
                     }
                 }
                 catch (Exception ex)
