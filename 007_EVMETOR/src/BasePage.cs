@@ -1118,6 +1118,9 @@ public class BasePage : System.Web.UI.Page
     /// </summary>
     /// <param name="strJson">FiltrateWhereModel JSON数据</param>
     /// <returns></returns>
+    private static readonly string[] FiltrateConditions = { "AND", "OR" };
+    private static readonly string[] FiltrateExpressions = { "=", "<>", ">", ">=", "<", "<=", "含有", "左含有", "不含" };
+
     protected string CreateFiltrateWhere(string strJson)
     {
         StringBuilder strBuilder = new StringBuilder();
@@ -1134,7 +1137,7 @@ public class BasePage : System.Web.UI.Page
             }
             else
             {
-                if (string.IsNullOrEmpty(lstModel[i].Condition))
+                if (!FiltrateConditions.Contains((lstModel[i].Condition ?? "").Trim().ToUpper()))
                 {
                     lstModel[i].Condition = "AND";
                 }
@@ -1145,6 +1148,11 @@ public class BasePage : System.Web.UI.Page
 
             if (!string.IsNullOrEmpty(itemModel.Value))
             {
+                // Only a column name, one of the comparisons below and, in the text box without quotes, a number go into the clause.
+                decimal number;
+                if (!Regex.IsMatch(itemModel.Text ?? "", @"^\w+(\.\w+)?$") || !FiltrateExpressions.Contains(itemModel.Expression)
+                    || (itemModel.Format == "5" && !decimal.TryParse(itemModel.Value, out number)))
+                    continue;
                 string[] types = new string[] { "oper_date", "pay_date", "acc_date", "work_date", "end_date", "begin_date" };
                 //日期格式处理
                 if (types.Contains(itemModel.Text))
