@@ -14,6 +14,7 @@ using EVMETOR.ESHOP5.Entity;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -1286,6 +1287,14 @@ namespace EVMETOR.ESHOP5.WebApi
 
             string rootPath = HttpContext.Current.Server.MapPath(@"~/ExportFiles");
             string fileServerPath = data["fileServerPath"].ToObject<string>();
+            // Only a file that Upload saved under ~/ExportFiles is read and then deleted.
+            string rootDir = Path.GetFullPath(rootPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            if (!Path.GetFullPath(Path.Combine(rootPath, fileServerPath ?? "")).StartsWith(rootDir, StringComparison.OrdinalIgnoreCase))
+            {
+                ret.success = false;
+                ret.message = "导入文件不在上传目录中！";
+                return ret;
+            }
             List<ImportColumnMap> columnMaps = data["columnMaps"].ToObject<List<ImportColumnMap>>();
             bool hasColumnHeader = data["hasColumnHeader"].ToObject<bool>();
             string branchNo = data["branchNo"] == null ? CurrentBranchNo : data["branchNo"].ToObject<string>();
