@@ -133,9 +133,12 @@ namespace EVMETOR.ESHOP5.Tests
         {
             AddType("A");
             Db.Exec("insert into t_bd_item_cls (item_clsno, item_clsname, comp_rate) values ({0}, '类别', 0)", Code("C"));
+            Db.Exec("insert into t_rm_vip_reference (vip_type, sys_var_id, sys_var_value) values ({0}, 'pos_vip_policy', '0')", Code("A"));
             try
             {
                 var c = new PageClient().Open("ProCode/Vip/ScoreRule.aspx", "8104");
+                // The tier first shown keeps its stored special-price option off.
+                Assert.DoesNotMatch(@"<input(?=[^>]*value=""Radio3"")(?=[^>]*checked)[^>]*>", c.Html);
                 c.Set("ddlviptype", Code("A")).PostBack("ddlviptype");
                 c.Set("g1", "Radio1").Set("jfType", "rd1").Set("hidRDSel", "1").Set("tb5", "10").Set("tbfk", "2")
                  .Set("gs", "radScoreY").Set("txtScoreVal", "50").Click("btnSave");
@@ -149,6 +152,8 @@ namespace EVMETOR.ESHOP5.Tests
                 Assert.Equal("5.0000|2", Scalar<string>("select vip_amt || '|' || vip_num from t_rm_vip_set where vip_type = {0} and jf_type = '4' and vip_item_cls = {1}", Code("A"), Code("C")));
                 c.Set("hidRDSel", "4").Set("ProType$txtNO", Code("C")).Set("txtProMoney", "5").Click("btnAdd1");
                 Assert.Contains("添加失败！该商品类别已存在列表中！", c.Alerts);
+                c.Set("hidRDSel", "4").Set("ProType$txtNO", Code("C")).Set("txtProMoney", "").Click("btnAdd1");
+                Assert.Contains("添加失败！金额不能为零！", c.Alerts);
 
                 c.Set("hidRDSel", "4").Set("jfType", "rd4").Set("tb8", "20").Click("btnSave");
                 var again = new PageClient().Open("ProCode/Vip/ScoreRule.aspx", "8104");

@@ -122,10 +122,9 @@ public class ProCode_Vip_ScoreRule : BasePage
             tb3.Text = tb3.Text.Trim() == "" ? "1" : tb3.Text;
             tb4.Text = tb4.Text.Trim() == "" ? "1" : tb4.Text;
 
-            // These are set after ShowTable, so on first load both options show as on even when
-            // the stored value says off.
-            Radio3.Checked = true;
-            Radio4.Checked = true;
+            // Both options show as on unless ShowTable loaded them as off.
+            Radio3.Checked = !Radio3_2.Checked;
+            Radio4.Checked = !Radio4_2.Checked;
 
             // ShowInfo runs after ShowTable, so the first-order bonus section reflects the tier
             // ShowTable just loaded.
@@ -954,9 +953,9 @@ public class ProCode_Vip_ScoreRule : BasePage
         {
             model.jf_type = "4";
             model.vip_item_cls = ProType.objNo.Text.Trim();
-            // decimal.Parse throws on empty or non-numeric text. The earned points fall back to 1
-            // when the box does not parse.
-            model.vip_amt = (decimal.Parse(txtProMoney.Text.Trim()));
+            // An empty or non-numeric amount counts as 0, which Add refuses. The earned points fall
+            // back to 1 when the box does not parse.
+            model.vip_amt = SIString.TryDec(txtProMoney.Text.Trim());
             model.vip_num = SIString.TryInt(txtVipNum.Text.Trim(), 1);
         }
         else if (flag == "5" || flag == "6" || flag == "7" || flag == "8")
@@ -971,7 +970,7 @@ public class ProCode_Vip_ScoreRule : BasePage
         {
             model.jf_type = "9";
             model.vip_item_cls = txtPP.objNo.Text.Trim();
-            model.vip_amt = (decimal.Parse(txtPPMoney.Text.Trim()));
+            model.vip_amt = SIString.TryDec(txtPPMoney.Text.Trim());
             model.vip_num = SIString.TryInt(txtPPVipNum.Text.Trim(), 1);
         }
         else
@@ -1105,7 +1104,7 @@ public class ProCode_Vip_ScoreRule : BasePage
         DataTable dt = _rmVipSetBll.GetVipSetList(typeid, jf);
         // When the list is empty, a single blank row is added so the grid still binds and shows
         // its layout instead of collapsing.
-        if (dt == null || dt.Rows.Count < 1)
+        if (dt != null && dt.Rows.Count < 1)
         {
             dt.Rows.Add(dt.NewRow());
         }
