@@ -63,6 +63,7 @@ namespace EVMETOR.ESHOP5.Tests
                 var c = new PageClient().Open("ProCode/Adm/SystemSetting.aspx", "E201");
                 c.Set("rdoBrandNo", "rdoBrandNoY").Set("txtSheetDate", "44").Click("btnSave");
                 Assert.Contains("现有品牌存在多级情况，无法启用品牌一级六位功能！", c.Alerts);
+                Assert.DoesNotContain("保存成功！", c.Alerts);
                 Assert.NotEqual("1", SystemValue("brand_one_level_6bit"));
                 Assert.NotEqual("44", SystemValue("Query_Day"));
 

@@ -81,8 +81,10 @@ public class ProCode_Adm_SystemSetting : BasePage
     {
         try
         {
-            Save();
-            BasePage.Alert("保存成功！", this.Page);
+            if (Save())
+            {
+                BasePage.Alert("保存成功！", this.Page);
+            }
             if (PubClass.GetSystemValue("alipay_version", "1.0") == "1.0")
             {
                 BasePage.RegisterJs("setZfb1();", this.Page);
@@ -106,9 +108,10 @@ public class ProCode_Adm_SystemSetting : BasePage
     /// <summary>
     /// Writes each setting straight to storage as it goes, with no rollback. If a later step
     /// throws, for example on a non-numeric day count, every setting written before it stays saved.
-    /// The exception then reaches btnSave_Click, which shows the failure message.
+    /// The exception then reaches btnSave_Click, which shows the failure message. A brand rule that
+    /// refuses the change stops the save before anything is written, and Save returns false.
     /// </summary>
-    public void Save()
+    public bool Save()
     {
         string strCaption = "系统设置";
         string strOperTypeName = "";
@@ -129,7 +132,7 @@ public class ProCode_Adm_SystemSetting : BasePage
             if (_brandBLL.IsHaveSubBrandForTopBrand())
             {
                 BasePage.Alert("现有品牌存在多级情况，无法启用品牌一级六位功能！", this.Page);
-                return;
+                return false;
             }
         }
         else
@@ -137,12 +140,12 @@ public class ProCode_Adm_SystemSetting : BasePage
             if (_brandBLL.IsHave6bitBrandNo())
             {
                 BasePage.Alert("现有品牌编码存在6位情况，无法恢复多级品牌！", this.Page);
-                return;
+                return false;
             }
-            if (_brandBLL.IsOnlyHave2bitBrandNo())
+            if (!_brandBLL.IsOnlyHave2bitBrandNo())
             {
                 BasePage.Alert("一级品牌编码只能2位编码，才可以恢复多级品牌；现有一级品牌编码不仅仅有2位情况，无法恢复多级品牌！", this.Page);
-                return;
+                return false;
             }
         }
         PubClass.SetSystemValue("brand_one_level_6bit", val); //启用一级品牌编码长度只能2位，并且、品牌编码只能6位。否则编辑品牌和新增时，对品牌编码进行验证。
@@ -500,6 +503,7 @@ public class ProCode_Adm_SystemSetting : BasePage
         BasePage.GVar.RateFormat = ddlRateFormt.SelectedValue;
 
         #endregion 显示格式（双控）
+        return true;
     }
 
     /// <summary>

@@ -79,11 +79,11 @@ namespace EVMETOR.ISHOP4.BLL
         }
 
         /// <summary>
-        /// 一级品牌编码是否不全为2位：有编码不是2位的一级品牌时为 true（这时不能恢复多级品牌）
+        /// 一级品牌编码是否全为2位（这时才可以恢复多级品牌）
         /// </summary>
         public bool IsOnlyHave2bitBrandNo()
         {
-            return _dal.CountTopBrandNotOfLength(2) > 0;
+            return _dal.CountTopBrandNotOfLength(2) == 0;
         }
 
         /// <summary>
