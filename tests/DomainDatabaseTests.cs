@@ -284,6 +284,23 @@ namespace EVMETOR.ESHOP5.Tests
         }
 
         [Fact]
+        public void Dcm_pos_transfer_in_refuses_a_warehouse_that_is_no_shop()
+        {
+            string shop = "Z" + Db.Unique(3);
+            Db.Exec("insert into t_bd_branch_info (branch_no, branch_name, branch_header, trade_type, \"IsClose\") values ({0}, '门店', '0000', '3', '0')", shop);
+            try
+            {
+                string err = null;
+                Assert.False(new DIValidatorForPos().ValidateMaster(new t_im_sheet_master { branch_no = shop, d_branch_no = "000001", order_man = "" }, ref err));
+                Assert.Equal("调入仓库【000001】所在分店不存在!", err.Trim());
+            }
+            finally
+            {
+                Db.Exec("delete from t_bd_branch_info where branch_no = {0}", shop);
+            }
+        }
+
+        [Fact]
         public void Stm_stock_check_refuses_a_closed_warehouse()
         {
             string stock = "W" + Db.Unique(5);

@@ -328,8 +328,9 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
                 message = string.Format("调入仓库【{0}】不存在!", inDestStockNo.Trim());
                 return false;
             }
-            // inOwnerBranch is not null-checked here, yet every rule from the trade_type "1" block
-            // onward reads it directly.
+            // inOwnerBranch may be null when the warehouse number does not resolve through
+            // GetOnlyBranch. The rules from the trade_type "1" block onward are reached only when
+            // it resolves; otherwise a message is returned.
             t_bd_branch_info inOwnerBranch = _branchSrv.GetOnlyBranch(inDestStockNo.Trim());
 
             //针对设置加盟店之间能否进行转换
@@ -356,6 +357,11 @@ namespace EVMETOR.ESHOP5.Domain.DCM.Implement
             if (_branchSrv.CheckIsSampleBranch(inBranch))
             {
                 message = string.Format("调入仓库【{0}】所在分店是试用品分店，禁止发生业务!", inBranch.branch_no);
+                return false;
+            }
+            if (inOwnerBranch == null)
+            {
+                message = string.Format("调入仓库【{0}】所在分店不存在!", inDestStockNo.Trim());
                 return false;
             }
             //以下为总部转下属店
