@@ -93,6 +93,14 @@ namespace EVMETOR.ESHOP5.Tests
 
             c.Set("txtQuery", Oper(2)).Click("hidQuery");
             Assert.Equal(new[] { Oper(2), "其他" + u }, c.Rows("gvBaseCode").Single().Skip(1).Take(2).ToArray());
+
+            // Opened for the role page with no name box, a click on the row still writes the code and closes the popup.
+            var role = new PageClient().Open("CommonPage/UCBaseCode.aspx?UCBaseType=User&BtnID=x_hidQuery&PageName=Role&HidButtonID=" +
+                                             "&FilterCondition=&txtShow=&txtNO=x_txtNO&txtOtherID=&txtName=", null, Site.Url + "/" + Page);
+            role.Set("txtQuery", "查找" + u).Click("hidQuery");
+            onclick = WebUtility.HtmlDecode(Regex.Match(role.Html, @"<tr onclick=""([^""]*" + Oper(1) + @"[^""]*)""").Groups[1].Value);
+            Assert.Contains("getElementById('x_txtNO').value='" + Oper(1) + "'", onclick);
+            Assert.Contains("parent.close();", onclick);
         }
 
         [Fact]

@@ -315,10 +315,10 @@ public partial class CommonPage_UCBaseCode:BasePage
                     Script += "   try{Doc.parentModalDialog().document.getElementById('" + JsQuery("txtName") + "').value='" + e.Row.Cells[2].Text.Trim() + "';}catch(e){}";
                     if (Request.QueryString["HidButtonID"].ToString().Trim() != "")
                         Script += " try{ Doc.parentModalDialog().document.getElementById('" + JsQuery("HidButtonID") + "').click();}catch(e){}";
-                    Script += "parent.close();";
-                    Script += " } ";
-                    e.Row.Attributes.Add("onclick", Script);
                 }
+                Script += "parent.close();";
+                Script += " } ";
+                e.Row.Attributes.Add("onclick", Script);
             }
             else if (Request.QueryString["PageName"].ToString().Trim() == "MailJalvonor" || Request.QueryString["PageName"].ToString().Trim() == "JCBranch" || Request.QueryString["PageName"].ToString().Trim() == "ValueCardRecharge_Multi")
             {
