@@ -22,7 +22,19 @@ public partial class CommonPage_ItemSelect : BasePage
     BDSupcustInfoBll dbSupcustInfoBll = new BDSupcustInfoBll();
     BDBaseCodeBll bdBaseCodeBll = new BDBaseCodeBll();
     BDItemInfoBll bdItemInfoBll = new BDItemInfoBll();
-    static string modeItem = string.Empty;
+    private string modeItem
+    {
+        get
+        {
+            if (this.ViewState["modeItem"] == null)
+                return "";
+            return this.ViewState["modeItem"].ToString();
+        }
+        set
+        {
+            this.ViewState["modeItem"] = value;
+        }
+    }
 #endregion
 
     #region 属性
