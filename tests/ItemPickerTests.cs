@@ -172,8 +172,10 @@ namespace EVMETOR.ESHOP5.Tests
         public void Item_picker_with_ticks_hands_a_double_clicked_item_to_its_callback()
         {
             var rows = new PickerRows();
-            var page = new PageClient().Open("CommonPage/ItemSubcodeSelect.aspx?mutilFlag=1&callback=Pick&callbackArgs=0&item_no=I" + rows.U);
+            var page = new PageClient().Open("CommonPage/ItemSubcodeSelect.aspx?mutilFlag=1&showColor=1&callback=Pick&callbackArgs=0&item_no=I" + rows.U);
             Assert.Contains("Pick(0,returnVal)", RowScript(page, "ondblclick", rows.ItemA));
+            // the colour setting leaves the ticks in place
+            Assert.Contains("name=\"chkItem\" value='" + rows.ItemA + "'", page.Html);
         }
 
         [Fact]

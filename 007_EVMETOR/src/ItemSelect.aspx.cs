@@ -191,7 +191,7 @@ public partial class CommonPage_ItemSubcodeSelect : BasePage
             }
             else
             {
-                (gvItemList.Columns[0] as IDataField).ColVisible = false;
+                (gvItemList.Columns[3] as IDataField).ColVisible = false;
             }
 
             //是否允许全选

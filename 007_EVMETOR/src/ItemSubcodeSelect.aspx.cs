@@ -205,7 +205,7 @@ public partial class CommonPage_ItemSelect : BasePage
             }
             else
             {
-                (gvItemList.Columns[0] as IDataField).ColVisible = false;
+                (gvItemList.Columns[3] as IDataField).ColVisible = false;
             }
             #endregion
             #region  全选显示
