@@ -417,18 +417,18 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
                 message = sb.ToString();
                 return false;
             }
-            // pay_date.Value throws when no payment date is set. Approved documents go through the
+            // A sheet with no payment date has no date to check. Approved documents go through the
             // variant that can skip the date rule when a PI audit project is active.
             if (model.approve_flag == ApproveFlag.Approved)
             {
-                if (!CheckPayDateByApprove(model.pay_date.Value, ref returnMessage))
+                if (model.pay_date.HasValue && !CheckPayDateByApprove(model.pay_date.Value, ref returnMessage))
                 {
                     sb.AppendLine(returnMessage);
                 }
             }
             else
             {
-                if (!CheckPayDate(model.pay_date.Value, ref returnMessage))
+                if (model.pay_date.HasValue && !CheckPayDate(model.pay_date.Value, ref returnMessage))
                 {
                     sb.AppendLine(returnMessage);
                 }

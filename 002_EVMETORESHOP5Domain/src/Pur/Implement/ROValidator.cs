@@ -463,17 +463,16 @@ namespace EVMETOR.ESHOP5.Domain.Pur.Implement
             }
             if (model.approve_flag == ApproveFlag.Approved)
             {
-                // pay_date.Value throws when pay_date has no value, so every caller must supply a
-                // pay date. Approved slips use the audit-aware check; all others must have a pay
-                // date no earlier than today.
-                if (!CheckPayDateByApprove(model.pay_date.Value, ref msginfo))
+                // A slip with no pay date has no date to check. Approved slips use the audit-aware
+                // check; all others must have a pay date no earlier than today.
+                if (model.pay_date.HasValue && !CheckPayDateByApprove(model.pay_date.Value, ref msginfo))
                 {
                     sb.AppendLine(msginfo);
                 }
             }
             else
             {
-                if (!CheckPayDate(model.pay_date.Value, ref msginfo))
+                if (model.pay_date.HasValue && !CheckPayDate(model.pay_date.Value, ref msginfo))
                 {
                     sb.AppendLine(msginfo);
                 }
