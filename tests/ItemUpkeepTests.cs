@@ -180,6 +180,20 @@ namespace EVMETOR.ESHOP5.Tests
             copy.Set("txtBaseItemPlace$txtNO", from).Set("txtTargetItemPlace$txtNO", to).Click("btnSave");
             Assert.Contains("复制成功！", copy.Alerts);
             Assert.Equal("2.00 10.00", ItemRows.Value(target, to, itemNo));
+
+            // A sheet of barcodes with upper and lower limits is imported before a location is chosen;
+            // the import button posts back by script.
+            var book = new NPOI.HSSF.UserModel.HSSFWorkbook();
+            var line = book.CreateSheet().CreateRow(0);
+            line.CreateCell(0).SetCellValue(itemNo);
+            line.CreateCell(1).SetCellValue(12);
+            line.CreateCell(2).SetCellValue(4);
+            var file = new System.IO.MemoryStream();
+            book.Write(file);
+            var import = new PageClient().Open("ProCode/Bas/StockageInput.aspx", "1501");
+            import.Set("__EVENTTARGET", "btnImport").Set("hideFileName", "targets.xls").Upload("fileUploadItemNo", "targets.xls", file.ToArray(), "__EVENTARGUMENT");
+            Assert.Contains("导入完成,无效,淘汰或停购的商品号会自动舍弃", import.Alerts);
+            Assert.Contains(import.Rows("gvStandard"), x => x.Contains(itemNo) && x.Contains("12") && x.Contains("4"));
         }
 
         [Fact]

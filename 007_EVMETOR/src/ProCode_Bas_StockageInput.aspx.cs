@@ -1100,7 +1100,7 @@ public partial class ProCode_Bas_StockageInput : BasePage
             string rel = importCardId;
             string[] relist = rel.Split(',');
             //循环简写导入
-            string plcaeNo = txtItemPlace.objTextShow.Text.ToString().Trim().Substring(1, 8);
+            string plcaeNo = txtItemPlace.objNo.Text.Trim();
             string[] dtlDrs = dtlDrTxt.Split(',');
             string[] dtlCra = dtlCrTxt.Split(',');
             if (relist.Length <= 0)
