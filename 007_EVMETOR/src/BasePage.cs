@@ -1113,14 +1113,14 @@ public class BasePage : System.Web.UI.Page
         return gvCols;
     }
 
+    private static readonly string[] FiltrateConditions = { "AND", "OR" };
+    private static readonly string[] FiltrateExpressions = { "=", "<>", ">", ">=", "<", "<=", "含有", "左含有", "不含" };
+
     /// <summary>
     /// 根据数据过滤WHERE语句
     /// </summary>
     /// <param name="strJson">FiltrateWhereModel JSON数据</param>
     /// <returns></returns>
-    private static readonly string[] FiltrateConditions = { "AND", "OR" };
-    private static readonly string[] FiltrateExpressions = { "=", "<>", ">", ">=", "<", "<=", "含有", "左含有", "不含" };
-
     protected string CreateFiltrateWhere(string strJson)
     {
         StringBuilder strBuilder = new StringBuilder();
@@ -1148,7 +1148,8 @@ public class BasePage : System.Web.UI.Page
 
             if (!string.IsNullOrEmpty(itemModel.Value))
             {
-                // Only a column name, one of the comparisons below and, in the text box without quotes, a number go into the clause.
+                // Only a column name, one of the comparisons below and, where the value goes in without
+                // quotes (format 5), a number go into the clause.
                 decimal number;
                 if (!Regex.IsMatch(itemModel.Text ?? "", @"^\w+(\.\w+)?$") || !FiltrateExpressions.Contains(itemModel.Expression)
                     || (itemModel.Format == "5" && !decimal.TryParse(itemModel.Value, out number)))
