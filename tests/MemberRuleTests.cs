@@ -161,6 +161,10 @@ namespace EVMETOR.ESHOP5.Tests
                 Assert.Equal("2", again.Value("tbfk"));
                 Assert.Equal("20", again.Value("tb8"));
                 Assert.Contains(again.Rows("gv1"), r => r[0] == Code("C") && r[3] == "2");
+                // A parent-card ratio that is no number is saved as 0, as the page's other rates are.
+                again.Set("tbfk", "x").Click("btnSave");
+                Assert.Contains("保存成功!", again.Alerts);
+                Assert.Equal("0", Scalar<string>("select sys_var_value from t_rm_vip_reference where vip_type = {0} and sys_var_id = 'pos_father_jf'", Code("A")));
 
                 // A day list with an empty entry is refused.
                 again.Set("g8", "Radio8").Set("tb2", "1,,15").Click("btnSave");

@@ -488,9 +488,9 @@ public class ProCode_Vip_ScoreRule : BasePage
         #region 父卡积分比率设置
         if (!string.IsNullOrEmpty(tbfk.Text))
         {
-            // Only written when the box has text. Convert.ToDecimal throws on non-numeric input,
-            // and nothing on this page catches that exception.
-            ht.Add("pos_father_jf", Convert.ToDecimal(tbfk.Text.Trim()));
+            // Only written when the box has text. Text that is no number is saved as
+            // SIString.TryDec's 0, as the page's other rates are.
+            ht.Add("pos_father_jf", SIString.TryDec(tbfk.Text.Trim()));
         }
         #endregion
         #region 启用商品积分【0:折扣--范围】【1:毛利--数值】
@@ -1184,7 +1184,7 @@ public class ProCode_Vip_ScoreRule : BasePage
         PubClass.GetOperLog(modeName, messageStr, operMode, acctime, tableMess);
 
         messageStr = typeNameCode + "父卡积分比率设置，子卡积1分，对应父卡积分";
-        acctime = "子卡积1分，对应父卡积分:" + (!string.IsNullOrEmpty(tbfk.Text.Trim()) ? Convert.ToDecimal(tbfk.Text.Trim()).ToString() : "");
+        acctime = "子卡积1分，对应父卡积分:" + (!string.IsNullOrEmpty(tbfk.Text.Trim()) ? SIString.TryDec(tbfk.Text.Trim()).ToString() : "");
         PubClass.GetOperLog(modeName, messageStr, operMode, acctime, tableMess);
 
         if (rd1.Checked)
