@@ -4,6 +4,7 @@ using EVMETOR.ESHOP5.Entity;
 namespace EVMETOR.ESHOP5.Domain.Admin.Contract {
     /// <summary>
     /// 基本代码
+    /// Looks up base code rows by type number and code id.
     /// </summary>
     public interface IBaseCodeService {
         /// <summary>
